@@ -1,0 +1,14 @@
+using System.Security.Cryptography.X509Certificates;
+using UnityEngine;
+using Alsanor.SBS.Runtime.Networking.SSL;
+
+namespace Alsanor.Core.Network.SSL
+{
+	/// <summary>
+	/// A single yes/no check on the certificate passed in.
+	/// </summary>
+	public interface ISbsCertificateValidator
+	{
+		bool IsCertificateValid( X509Certificate certificate );
+	}
+}

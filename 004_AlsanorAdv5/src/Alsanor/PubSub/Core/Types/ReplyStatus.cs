@@ -1,0 +1,8 @@
+namespace Alsanor.PubSub.Core.Types
+{
+    public enum ReplyStatus
+    {
+        Ok,
+        Error
+    }
+}

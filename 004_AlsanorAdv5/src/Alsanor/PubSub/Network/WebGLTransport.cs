@@ -1,0 +1,9 @@
+namespace Alsanor.PubSub.Network
+{
+    /// <summary>
+    /// Empty type with no members.
+    /// </summary>
+    public class WebGLTransport
+    {
+    }
+}

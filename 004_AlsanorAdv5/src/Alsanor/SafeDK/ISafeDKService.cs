@@ -1,0 +1,10 @@
+namespace Alsanor.SafeDK
+{
+    public interface ISafeDKService
+    {
+		/// <summary>
+		/// The only member, a synchronous string getter.
+		/// </summary>
+		string GetUserId();
+    }
+}

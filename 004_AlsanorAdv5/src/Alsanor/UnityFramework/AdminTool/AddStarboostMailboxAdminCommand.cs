@@ -1,0 +1,22 @@
+using Newtonsoft.Json;
+using Alsanor.Adv5.Services;
+
+namespace Alsanor.UnityFramework.AdminTool
+{
+	/// <summary>
+	/// Mailbox grant of a starboost amount.
+	/// </summary>
+	public class AddStarboostMailboxAdminCommand : MailboxMessageCommand
+	{
+		[JsonProperty("amount")] public int Amount;
+
+		protected override MailboxMessageState CreateMailboxMessageState()
+		{
+			var messageState = new MailboxMessageState();
+			messageState.CreatedDate = Scheduler.UtcNow;
+			messageState.Name = this.Name;
+			messageState.Amount = this.Amount;
+			return messageState;
+		}
+	}
+}

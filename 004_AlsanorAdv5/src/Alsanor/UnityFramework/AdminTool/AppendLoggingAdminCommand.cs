@@ -1,0 +1,26 @@
+using Newtonsoft.Json;
+using UnityEngine;
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Core.ServerLog;
+using Alsanor.Adv5.Start;
+
+namespace Alsanor.UnityFramework.AdminTool
+{
+	/// <summary>
+	/// Adds or replaces the log outputs on the logger object; nothing happens if it is missing.
+	/// </summary>
+	public class AppendLoggingAdminCommand : AdminToolCommand
+	{
+		protected override void DoExecute()
+		{
+			GameObject logger = GameObject.Find(InitLoggerCommand.GameObjectName);
+			if (logger != null)
+			{
+				logger.AddOrReplace<DebugLogAppender>();
+				logger.AddOrReplace<SOSMaxSocketAppender>();
+				logger.AddOrReplace<ServerSocketAppender>();
+				logger.AddOrReplace<SBSTrackingLogAppenderBehaviour>();
+			}
+		}
+	}
+}

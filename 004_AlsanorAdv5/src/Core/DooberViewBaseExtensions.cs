@@ -1,0 +1,35 @@
+using UnityEngine;
+
+namespace Alsanor.Adv5.Core
+{
+	public static class DooberViewBaseExtensions
+	{
+		public static int GetDooberParticleAmountByResourceAmount(this DooberViewBase doober)
+		{
+			// The resource amount is clamped to MaxAmount before it is mapped.
+			var amount = Mathf.Min(doober.DooberResource.Amount, doober.MaxAmount);
+
+			return GetDooberParticleAmountByResourceAmount(doober, amount);
+		}
+		
+		public static int GetDooberParticleAmountByResourceAmount(this DooberViewBase doober, int amount)
+		{
+			// The map is used only when the resource amount is above MaxAmount; its entries are
+			// read in order, and the value of the last key below the amount wins.
+			if (doober.ResourceToDooberAmountMap.Dictionary != null && doober.DooberResource.Amount > doober.MaxAmount)
+			{
+				foreach (var particleAmountItem in doober.ResourceToDooberAmountMap.Dictionary)
+				{
+					if (doober.DooberResource.Amount > particleAmountItem.Key)
+					{
+						amount = particleAmountItem.Value;
+					}
+					else return amount;
+				}
+			}
+
+			// At most 100 particles are ever returned.
+			return Mathf.Min(amount, 100);
+		}
+	}
+}

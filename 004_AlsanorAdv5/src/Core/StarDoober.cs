@@ -1,0 +1,7 @@
+namespace Alsanor.Adv5.Core
+{
+	/// <summary>
+	/// Doober view for stars.
+	/// </summary>
+	public class StarDoober : DooberViewBase { }
+}

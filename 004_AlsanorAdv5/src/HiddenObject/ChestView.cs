@@ -1,0 +1,32 @@
+using DG.Tweening;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Alsanor.Adv5.Commons;
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Core.PlatformAPI.ServiceAPI;
+using Alsanor.Adv5.HiddenObjects.Scripts.UI.Level;
+using Alsanor.Adv5.MasteryStars;
+using Alsanor.Adv5.Placements;
+using Alsanor.Adv5.Player;
+using Alsanor.Adv5.UACKeys;
+using Alsanor.Adv5.UI;
+using Alsanor.Adv5.UI.Welcome;
+using Alsanor.UserAccount;
+
+namespace Alsanor.Adv5.HiddenObject
+{
+    /// <summary>
+    /// Holds scene references only; it has no logic, so every field must be assigned in the
+    /// Inspector before a controller uses it.
+    /// </summary>
+    public class ChestView : MonoBehaviour
+    {
+        public Animator Animator;
+        public AnimationEventDispatcher AnimationEventDispatcher;
+        public RectTransform ChestTransform;
+        public Image RewardIcon;
+        public Image ChestIcon;
+        public TextMeshProUGUI ChestText;
+    }
+}

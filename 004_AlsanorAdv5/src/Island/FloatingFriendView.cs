@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Alsanor.Adv5.Island {
+    public class FloatingFriendView : MonoBehaviour {
+        public FloatingFriendItem friendPrefab;
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine.UI;
+
+namespace Alsanor.Adv5.Island
+{
+  /// <summary>
+  /// Seasonal HUD button that adds a fill image for the season's progress.
+  /// </summary>
+  public class SeasonalButtonV2View : SeasonalButtonView
+  {
+    public Image SeasonProgress;
+  }
+}

@@ -1,0 +1,27 @@
+using DG.Tweening;
+using Substance;
+using UnityEngine;
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.SharedComponents;
+using Alsanor.Adv5.Tutorial;
+using Alsanor.Bridge.Tracking;
+using Alsanor.Coroutines;
+
+namespace Alsanor.Adv5.Island
+{
+    /// <summary>
+    /// Tutorial steps for visiting friends, listed in order; HasSeenTutorial marks the tutorial as
+    /// finished.
+    /// </summary>
+    public enum VisitFriendsTutorialState
+    {
+        ClearShrubMessage,
+        ClearShrubAction,
+        BoatFocus,
+        VisitFriend,
+        OnFriendsIsland,
+        FindFreePlace,
+        PlaceShrub,
+        HasSeenTutorial,
+    }
+}

@@ -1,0 +1,14 @@
+namespace Alsanor.Adv5.OutOfEnergy
+{
+    public enum OutOfEnergyFunnelSource
+    {
+        /// <summary>
+        /// Unknown is 0, so a default value reads as Unknown.
+        /// </summary>
+        Unknown,
+        Iso,
+        EndRound,
+        SceneBrowser,
+        SpotTheDifference
+    }
+}

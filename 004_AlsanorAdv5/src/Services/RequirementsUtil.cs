@@ -1,0 +1,47 @@
+namespace Alsanor.Adv5.Services
+{
+    /// <summary>
+    /// Parses comparator strings such as "&gt;2", "&lt;2" or "2".
+    /// </summary>
+    public class RequirementsUtil
+    {
+        /// <summary>
+        /// A lone "&gt;" is not treated as greater-than, because a value must follow the operator.
+        /// </summary>
+        public static bool IsRequirementOperatorGreaterThan(string input)
+        {
+            return input.Length > 1 && input[0] == '>';
+        }
+
+        /// <summary>
+        /// Reads only the text after a '&gt;' or '&lt;'. A bare "2" has no operator, so nothing is
+        /// split off and the result is 0. "&lt;2" and "&gt;2" both give 2, and unparsable text also
+        /// gives 0.
+        /// </summary>
+        public static int GetRequirementValueAsInt(string input)
+        {
+            var splitStrings = input.Split('>', '<');
+            var value = 0;
+            if (splitStrings.Length > 1)
+            {
+                int.TryParse(splitStrings[1], out value);
+            }
+            return value;
+        }
+
+        /// <summary>
+        /// Float version with the same rules: "2.5" gives 0 and "&gt;2.5" gives 2.5. Parsing uses
+        /// the current culture.
+        /// </summary>
+        public static float GetRequirementValueAsFloat(string input)
+        {
+            var splitStrings = input.Split('>', '<');
+            var value = 0f;
+            if (splitStrings.Length > 1)
+            {
+                float.TryParse(splitStrings[1], out value);
+            }
+            return value;
+        }
+    }
+}

@@ -1,0 +1,45 @@
+namespace Alsanor.Adv5.Services
+{
+	using UnityEngine;
+	using Alsanor.Services.ErrorAnalytics;
+	using NLog;
+
+	/// <summary>
+	/// Keeps the error-reporting appender registered with LoggerFactory only while this component
+	/// is enabled.
+	/// </summary>
+	public class SBSErrorAnalyticsLogAppenderBehaviour : MonoBehaviour
+	{
+		SBSErrorAnalyticsLogAppender appender;
+
+		bool isAppenderAdded;
+
+		void Awake()
+		{
+			appender = new SBSErrorAnalyticsLogAppender();
+			LoggerFactory.AddAppender(Send);
+			// The flag stops OnEnable, which runs right after Awake, from adding Send a second
+			// time.
+			isAppenderAdded = true;
+		}
+
+		void OnEnable()
+		{
+			if (!isAppenderAdded) {
+				LoggerFactory.AddAppender (Send);
+				isAppenderAdded = true;
+			}
+		}
+
+		void OnDisable()
+		{
+			LoggerFactory.RemoveAppender (Send);
+			isAppenderAdded = false;
+		}
+
+		void Send(Logger logger, LogLevel logLevel, string message)
+		{
+			appender.Send(logger, logLevel, message);
+		}
+	}
+}

@@ -1,0 +1,19 @@
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Services;
+
+namespace Alsanor.Adv5.Start
+{
+	/// <summary>
+	/// Initialises purchase tracking through the injected service.
+	/// </summary>
+	public class InitSoomlaServiceCommand : ICommand
+	{
+		[Inject]
+		public ISoomlaService SoomlaService { private get; set; }
+
+		public void Execute()
+		{
+			SoomlaService.Init();
+		}
+	}
+}

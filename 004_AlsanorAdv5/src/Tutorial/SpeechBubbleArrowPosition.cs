@@ -1,0 +1,14 @@
+namespace Alsanor.Adv5.Tutorial
+{
+	/// <summary>
+	/// None sits at 2, between the bottom and top positions, not at 0.
+	/// </summary>
+	public enum SpeechBubbleArrowPosition
+	{
+		BottomLeft,
+		BottomRight,
+		None,
+		TopLeft,
+		TopRight
+	}
+}
