@@ -43,7 +43,7 @@ namespace Alsanor.Foundation.Json
             }
             public override bool CanWrite { get { return true; } }
         }
-        internal class SbsJsonContract : JsonContract
+        internal class SbsJsonContract : JsonLinqContract
         {
             internal SbsJsonContract(Type underlyingType)
                 : base(underlyingType)
@@ -71,14 +71,14 @@ namespace Alsanor.Foundation.Json
                 var property = base.CreatePropertyFromConstructorParameter(matchingMemberProperty, parameterInfo);
                 // The flag is OR-ed so an ignore already set by the base resolver stays set; this
                 // attribute can only add an ignore, never clear one.
-                property.Ignored |= JsonTypeReflector.GetAttribute<JsonIgnoreAttribute>(parameterInfo) != null;
+                property.Ignored |= parameterInfo.GetCustomAttribute<JsonIgnoreAttribute>() != null;
                 return property;
             }
 
             protected override JsonProperty CreateProperty(MemberInfo member, Newtonsoft.Json.MemberSerialization memberSerialization)
             {
                 var property = base.CreateProperty(member, memberSerialization);
-                property.Ignored |= JsonTypeReflector.GetAttribute<JsonIgnoreAttribute>(member) != null;
+                property.Ignored |= member.GetCustomAttribute<JsonIgnoreAttribute>() != null;
                 return property;
             }
         }
