@@ -1,6 +1,5 @@
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Core;
-using Zenject;
 
 namespace Alsanor.Adv5
 {

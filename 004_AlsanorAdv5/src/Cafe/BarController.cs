@@ -11,7 +11,7 @@ using Alsanor.Adv5.Island;
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Tutorial;
 using Alsanor.Coroutines;
-using Alsanor.Services.SBS;
+using static Alsanor.Services.SBS;
 
 namespace Alsanor.Adv5.Cafe
 {

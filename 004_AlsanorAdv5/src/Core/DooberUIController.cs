@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using NLog;
-using strange.extensions.mediation.impl;
 using UnityEngine;
 using Alsanor.Adv5.Hud;
 using Alsanor.Coroutines;

@@ -160,7 +160,7 @@ namespace Alsanor.Adv5.Core
         {
             // The Unity system language is returned as it stands, without checking IsSupported or
             // falling back to DefaultLanguage.
-            return Application.systemLanguage;
+            return (AlsanorSystemLanguage)Application.systemLanguage;
         }
     }
 }

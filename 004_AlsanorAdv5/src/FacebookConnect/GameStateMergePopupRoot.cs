@@ -1,4 +1,3 @@
-using Substance.Collections.Generic;
 using Stores;
 using TMPro;
 using UnityEngine;

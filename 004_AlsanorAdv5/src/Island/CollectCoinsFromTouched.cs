@@ -1,6 +1,5 @@
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
-using Substance.Collections.Generic;
 
 namespace Alsanor.Adv5.Island
 {

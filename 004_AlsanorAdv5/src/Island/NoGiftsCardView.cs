@@ -1,4 +1,3 @@
-using Substance.Game;
 using Alsanor.Adv5.Services;
 
 namespace Alsanor.Adv5.Island

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Substance;
 using UnityEngine;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.SharedComponents;

@@ -6,7 +6,7 @@ using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
 using Alsanor.Services.KeyValueStore;
-using Alsanor.Services.SBS;
+using static Alsanor.Services.SBS;
 
 namespace Alsanor.Adv5.IslandMap
 {

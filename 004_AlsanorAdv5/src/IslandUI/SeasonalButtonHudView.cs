@@ -1,7 +1,6 @@
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UIExtensions;
 using DG.Tweening;
 using Alsanor.Adv5.Hud;
 

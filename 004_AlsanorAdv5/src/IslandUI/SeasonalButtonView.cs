@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UIExtensions;
 using TMPro;
 
 namespace Alsanor.Adv5.IslandUI

@@ -4,7 +4,6 @@ using DG.Tweening;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
-using Zenject;
 
 namespace Alsanor.Adv5.LifeCycleSales
 {

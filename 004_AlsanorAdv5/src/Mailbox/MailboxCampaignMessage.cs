@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
-using Alsanor.Services.SBS;
+using static Alsanor.Services.SBS;
 using UnityEngine;
 using System.Linq;
 using System.Collections;

@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine.SceneManagement;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.Core.Libraries.Patterns.Inject.Attributes;
 using Alsanor.Coroutines;
 using Coroutines = Alsanor.Coroutines.Coroutines;
 

@@ -5,7 +5,7 @@ using System.Linq;
 using Alsanor.Adv5.Core;
 using Alsanor.Coroutines;
 using Alsanor.MessageQueue;
-using Alsanor.Services.SBS;
+using static Alsanor.Services.SBS;
 
 namespace Alsanor.Adv5.Services
 {

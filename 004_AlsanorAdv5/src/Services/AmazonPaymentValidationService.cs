@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Alsanor.AbTesting.CustomAssignments.Common;
 using Alsanor.Foundation.Json;
 using Alsanor.Services.Payment;
-using Alsanor.Services.SBS;
+using static Alsanor.Services.SBS;
 using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.Services

@@ -5,7 +5,7 @@ using Alsanor.Coroutines;
 using Alsanor.Foundation.Json;
 using Alsanor.Services;
 using Alsanor.Services.Payment;
-using Alsanor.Services.SBS;
+using static Alsanor.Services.SBS;
 using Newtonsoft.Json;
 using NLog;
 

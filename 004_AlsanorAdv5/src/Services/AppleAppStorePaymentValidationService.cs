@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Alsanor.Foundation.Json;
 using Alsanor.Services.Payment;
-using Alsanor.Services.SBS;
+using static Alsanor.Services.SBS;
 using Alsanor.AbTesting.CustomAssignments.Common;
 using Alsanor.Coroutines;
 

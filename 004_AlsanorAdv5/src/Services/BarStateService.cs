@@ -7,7 +7,7 @@ namespace Alsanor.Adv5.Services
     using Alsanor.Coroutines;
     using Alsanor.MessageQueue;
     using Alsanor.Services.AssetBundleManager;
-    using Alsanor.Services.SBS;
+    using static Alsanor.Services.SBS;
 
     /// <summary>
     /// Holds the bar state for the local player: drinks received and gifted, hearts sent back, the

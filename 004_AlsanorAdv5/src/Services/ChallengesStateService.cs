@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
-using Substance.Collections.Generic;
 using Alsanor.Adv5.Core;
 using Alsanor.Coroutines;
 

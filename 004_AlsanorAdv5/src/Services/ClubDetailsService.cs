@@ -1,6 +1,6 @@
 using System.Linq;
 using Alsanor.Adv5.Core;
-using Alsanor.Services.SBS;
+using static Alsanor.Services.SBS;
 using System.Collections.Generic;
 using UnityEngine;
 using Alsanor.Coroutines;

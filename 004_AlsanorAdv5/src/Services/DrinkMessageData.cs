@@ -4,7 +4,7 @@ namespace Alsanor.Adv5.Services
     using Newtonsoft.Json;
     using Alsanor.Adv5.Core;
     using Alsanor.Services.AssetBundleManager;
-    using Alsanor.Services.SBS;
+    using static Alsanor.Services.SBS;
 
     /// <summary>
     /// Payload of a drink message; the JSON names are the wire format.

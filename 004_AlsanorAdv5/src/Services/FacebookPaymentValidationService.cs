@@ -4,7 +4,7 @@ using Alsanor.Adv5.Core;
 using Alsanor.AbTesting.CustomAssignments.Common;
 using Alsanor.Foundation.Json;
 using Alsanor.Services.Payment;
-using Alsanor.Services.SBS;
+using static Alsanor.Services.SBS;
 using Alsanor.Coroutines;
 using Alsanor.UnityFramework;
 using Logger = NLog.Log;

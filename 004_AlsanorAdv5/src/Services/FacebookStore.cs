@@ -11,8 +11,7 @@ using Alsanor.Core.Network;
 using Alsanor.Coroutines;
 using Alsanor.Foundation.Json;
 using NLog;
-using Alsanor.Services.SBS;
-using Alsanor.Services.SBS.Data;
+using static Alsanor.Services.SBS;
 using Coroutines = Alsanor.Coroutines.Coroutines;
 
 namespace Alsanor.Adv5.Services

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Alsanor.Coroutines;
-using Alsanor.Services.SBS;
+using static Alsanor.Services.SBS;
 
 namespace Alsanor.Adv5.Services
 {

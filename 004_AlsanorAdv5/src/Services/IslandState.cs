@@ -10,7 +10,7 @@ using Alsanor.Coroutines;
 using Alsanor.Foundation.Json;
 using Alsanor.Serialization;
 using Alsanor.Services.KeyValueStore;
-using Alsanor.Services.SBS;
+using static Alsanor.Services.SBS;
 
 namespace Alsanor.Adv5.Services
 {

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using Substance.Collections.Generic;
 using UnityEngine;
 using Alsanor.Adv5.Core;
 

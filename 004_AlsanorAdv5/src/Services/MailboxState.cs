@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Newtonsoft.Json;
-using Substance.Collections.Generic;
 using Alsanor.Adv5.Core;
 
 namespace Alsanor.Adv5.Services

@@ -6,8 +6,6 @@ using Alsanor.Core.Utilities;
 using System;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Core.Attributes;
-using Alsanor.Services.SBS.DataSync.States.Alsanor.Game.June.Users.Player;
-using Alsanor.Services.SBS.DataSync.States.Alsanor.Game.June;
 
 namespace Alsanor.Adv5.Services
 {

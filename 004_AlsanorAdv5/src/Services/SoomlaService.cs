@@ -1,5 +1,5 @@
 using Soomla.Traceback;
-using Alsanor.Services.SBS;
+using static Alsanor.Services.SBS;
 using Alsanor.Services.Tracking;
 
 public interface ISoomlaService

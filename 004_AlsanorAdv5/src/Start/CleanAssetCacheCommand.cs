@@ -1,7 +1,6 @@
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Core;
 using UnityEngine;
-using Zenject;
 
 namespace Alsanor.Adv5.Start
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Core;
 using Alsanor.Coroutines;
-using Zenject;
 
 namespace Alsanor.Adv5.Start
 {

@@ -6,7 +6,6 @@ namespace Alsanor.Adv5.Start
 	using Coroutines;
 	using NLog;
 	using PubSub.Core.Types;
-	using PubSub.Models;
 	using Services;
 
 	public class InitPubSubHeartsCommand : ICommand

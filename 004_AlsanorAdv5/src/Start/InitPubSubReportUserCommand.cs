@@ -8,8 +8,6 @@ namespace Alsanor.Adv5.Start
 	using PlayerProfiles;
 	using PubSub;
 	using PubSub.Core;
-	using PubSub.Models;
-	using PubSub.Models.ModelData;
 	using Services;
 	using UnityEngine;
 

@@ -5,7 +5,7 @@ using Alsanor.Adv5.Services;
 using Alsanor.Core.Network;
 using Alsanor.Coroutines;
 using Alsanor.Foundation.Json;
-using Alsanor.Services.SBS;
+using static Alsanor.Services.SBS;
 
 namespace Alsanor.Adv5.Start
 {

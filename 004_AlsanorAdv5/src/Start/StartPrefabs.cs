@@ -5,6 +5,7 @@ namespace Alsanor.Adv5.Start
     using UnityEngine.Video;
     using Alsanor.Adv5.Core;
     using Alsanor.Adv5.Services;
+    using NLog.Unity;
 
     /// <summary>
     /// Holds the prefab and scene references assigned in the inspector that startup code

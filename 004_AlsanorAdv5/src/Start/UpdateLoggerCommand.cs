@@ -3,6 +3,7 @@ using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
 using Alsanor.Logging;
 using Log = NLog.Log;
+using NLog.Unity;
 
 namespace Alsanor.Adv5.Start
 {

@@ -4,7 +4,6 @@ using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Island;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
-using Zenject;
 using Log = NLog.Log;
 
 namespace Alsanor.Adv5.Tools

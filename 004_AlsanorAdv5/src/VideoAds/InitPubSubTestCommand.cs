@@ -6,7 +6,7 @@ using Alsanor.Adv5.Core.Services;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
 using Alsanor.PubSub.Core.Types;
-using Alsanor.Services.SBS;
+using static Alsanor.Services.SBS;
 
 namespace Alsanor.Adv5.VideoAds
 {

@@ -15,6 +15,7 @@ namespace Alsanor.Clubs
 		UpdateMemberPermissionDenied,
 		ClubOrMemberNotFound,
 		InviteAlreadySentToMember,
-		ClubClosedOrMemberAlreadyPartOfOtherClub
+		ClubClosedOrMemberAlreadyPartOfOtherClub,
+		Ok = Success
 	}
 }

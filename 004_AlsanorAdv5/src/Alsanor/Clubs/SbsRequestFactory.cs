@@ -4,14 +4,15 @@ using Alsanor.Logging;
 using UnityEngine.Scripting;
 using Alsanor.Services.Authentication;
 using System.Collections.Generic;
+using Alsanor.Clubs;
 
-namespace Alsanor.Clubs
+namespace Alsanor.Core.Network
 {
 	/// <summary>
 	/// Builds signed request descriptions for the social club endpoints. Nothing here sends a
 	/// request; the caller executes it and passes the reply to SbsResponseExtensions.
 	/// </summary>
-	public class SbsRequestFactory
+	public partial class SbsRequestFactory
 	{
 		public class Clubs
 		{

@@ -20,7 +20,7 @@ namespace Alsanor.PubSub
         /// <summary>
         /// The signed query string is appended to this URL in Init.
         /// </summary>
-        protected const string endPointUrl = "wss://api.sbs.example/pubsub/v1/users/websocket";
+        protected static string endPointUrl { get { return PubSubSettings.EndpointUrl; } }
         
         /// <summary>
         /// The underlying .net ws websocket client for cross platform support

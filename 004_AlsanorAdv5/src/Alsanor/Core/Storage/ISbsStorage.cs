@@ -1,6 +1,5 @@
 using System.Security.Cryptography;
 using Alsanor.Core.Data;
-using Alsanor.UnityFramework;
 
 namespace Alsanor.Core.Storage
 {

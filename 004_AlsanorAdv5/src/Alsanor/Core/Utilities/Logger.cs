@@ -1,5 +1,4 @@
 using UnityEngine;
-using Alsanor.UnityFramework;
 
 namespace Alsanor.Core.Utilities
 {

@@ -27,7 +27,8 @@ namespace Alsanor.PubSub.Network
         public virtual void Open()
         {
             // Returns at once; the result arrives later through OnOpen or OnError.
-            client.ConnectAsync();
+            // The library's ConnectAsync needs delegate BeginInvoke, which .NET does not support.
+            System.Threading.Tasks.Task.Run(() => client.Connect());
         }
 
         public virtual void SetProxy(string url, string user, string password)
@@ -46,7 +47,7 @@ namespace Alsanor.PubSub.Network
 
         public virtual void Close(UInt16 code)
         {
-            client.CloseAsync(code);
+            System.Threading.Tasks.Task.Run(() => client.Close(code));
         }
 
         public virtual void SendString(string payload)

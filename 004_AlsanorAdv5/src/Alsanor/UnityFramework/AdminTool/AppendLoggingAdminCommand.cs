@@ -3,6 +3,7 @@ using UnityEngine;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Core.ServerLog;
 using Alsanor.Adv5.Start;
+using NLog.Unity;
 
 namespace Alsanor.UnityFramework.AdminTool
 {

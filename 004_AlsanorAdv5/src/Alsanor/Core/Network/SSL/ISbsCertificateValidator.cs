@@ -1,6 +1,5 @@
 using System.Security.Cryptography.X509Certificates;
 using UnityEngine;
-using Alsanor.SBS.Runtime.Networking.SSL;
 
 namespace Alsanor.Core.Network.SSL
 {

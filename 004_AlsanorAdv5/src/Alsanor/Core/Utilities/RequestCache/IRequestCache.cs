@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Alsanor.Core.Network;
-using Alsanor.UnityFramework;
 
 namespace Alsanor.Core.Utilities.RequestCache
 {

@@ -1,0 +1,31 @@
+using Alsanor.Core.Utilities;
+
+namespace Alsanor.Logging
+{
+	/// <summary>
+	/// Short-hand log of the framework's services (<c>Log.Warn("...")</c>); it writes through the framework's
+	/// <see cref="Alsanor.Core.Utilities.Log"/>, so its level and handler apply.
+	/// </summary>
+	public static class Log
+	{
+		public static void Debug (string message, params object[] args)
+		{
+			Alsanor.Core.Utilities.Log.Write (SeverityId.Debug, message, args);
+		}
+
+		public static void Info (string message, params object[] args)
+		{
+			Alsanor.Core.Utilities.Log.Write (SeverityId.Info, message, args);
+		}
+
+		public static void Warn (string message, params object[] args)
+		{
+			Alsanor.Core.Utilities.Log.Write (SeverityId.Warning, message, args);
+		}
+
+		public static void Error (string message, params object[] args)
+		{
+			Alsanor.Core.Utilities.Log.Write (SeverityId.Error, message, args);
+		}
+	}
+}

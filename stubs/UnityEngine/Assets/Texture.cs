@@ -1,0 +1,124 @@
+// Stands in for the Unity engine's textures: Texture, Texture2D (a real pixel array, PNG load/encode) and
+// RenderTexture (pixels that Graphics.Blit copies); nothing is drawn.
+using System;
+
+namespace UnityEngine
+{
+    public class Texture : Object
+    {
+        internal int w, h;
+        internal Color32[] pixels = new Color32[0];
+
+        public virtual int width { get => w; set => Resize(value, h); }
+        public virtual int height { get => h; set => Resize(w, value); }
+        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+        public TextureWrapMode wrapMode { get; set; }
+        public int anisoLevel { get; set; } = 1;
+
+        internal void Resize(int width, int height)
+        {
+            w = Math.Max(0, width); h = Math.Max(0, height);
+            if (pixels.Length != w * h) pixels = new Color32[w * h];
+        }
+
+        // Nearest-pixel copy from another texture's pixels.
+        internal void CopyPixels(Texture source)
+        {
+            if (source == null || source.w == 0 || source.h == 0) return;
+            for (int y = 0; y < h; y++)
+                for (int x = 0; x < w; x++)
+                    pixels[y * w + x] = source.pixels[(y * source.h / h) * source.w + x * source.w / w];
+        }
+    }
+
+    public class Texture2D : Texture
+    {
+        Texture2D() : this(2, 2) { }
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) { format = textureFormat; Resize(width, height); }
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) : this(width, height, textureFormat, mipChain) { }
+
+        public TextureFormat format { get; private set; }
+        public bool isReadable => true;
+
+        public Color GetPixel(int x, int y) => w == 0 || h == 0 ? Color.clear : (Color)pixels[Mathf.Clamp(y, 0, h - 1) * w + Mathf.Clamp(x, 0, w - 1)];
+        public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = color; }
+        public Color[] GetPixels() => Array.ConvertAll(pixels, p => (Color)p);
+        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+        {
+            var block = new Color[blockWidth * blockHeight];
+            for (int j = 0; j < blockHeight; j++)
+                for (int i = 0; i < blockWidth; i++) block[j * blockWidth + i] = GetPixel(x + i, y + j);
+            return block;
+        }
+        public void SetPixels(Color[] colors) { for (int i = 0; i < pixels.Length && i < colors.Length; i++) pixels[i] = colors[i]; }
+        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
+        {
+            for (int j = 0; j < blockHeight; j++)
+                for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
+        }
+        public Color32[] GetPixels32() => (Color32[])pixels.Clone();
+        public void SetPixels32(Color32[] colors) { for (int i = 0; i < pixels.Length && i < colors.Length; i++) pixels[i] = colors[i]; }
+        public void Apply() { }
+        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
+        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { this.format = format; Resize(width, height); return true; }
+        public bool Reinitialize(int width, int height) { Resize(width, height); return true; }
+
+        // Reads the pixels from the active RenderTexture into the given place.
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
+        {
+            var from = RenderTexture.active;
+            if (from == null) return;
+            for (int j = 0; j < (int)source.height; j++)
+                for (int i = 0; i < (int)source.width; i++)
+                {
+                    int sx = (int)source.x + i, sy = (int)source.y + j;
+                    if (sx >= 0 && sy >= 0 && sx < from.w && sy < from.h) SetPixel(destX + i, destY + j, from.pixels[sy * from.w + sx]);
+                }
+        }
+
+        // PNG data is decoded; other images (JPEG) are not: the texture keeps its size and pixels and the call fails.
+        public bool LoadImage(byte[] data) => LoadImage(data, false);
+        public bool LoadImage(byte[] data, bool markNonReadable)
+        {
+            if (!Png.TryDecode(data, out int width, out int height, out var decoded)) return false;
+            w = width; h = height; pixels = decoded;
+            return true;
+        }
+
+        public byte[] EncodeToPNG() => Png.Encode(w, h, pixels);
+
+        public static Texture2D whiteTexture { get { var t = new Texture2D(4, 4); t.SetPixels32(Array.ConvertAll(t.pixels, _ => (Color32)Color.white)); return t; } }
+        public static Texture2D blackTexture { get { var t = new Texture2D(4, 4); t.SetPixels32(Array.ConvertAll(t.pixels, _ => new Color32(0, 0, 0, 255))); return t; } }
+    }
+
+    public class RenderTexture : Texture
+    {
+        RenderTexture() : this(256, 256, 0) { }
+        public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { this.depth = depth; this.format = format; Resize(width, height); }
+
+        public static RenderTexture active { get; set; }
+        public int depth { get; set; }
+        public RenderTextureFormat format { get; set; }
+        public bool autoGenerateMips { get; set; } = true;
+        public bool useMipMap { get; set; }
+        public int antiAliasing { get; set; } = 1;
+        bool created;
+
+        public bool Create() { created = true; return true; }
+        public bool IsCreated() => created;
+        public void Release() { created = false; }
+        public void DiscardContents() { }
+
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default) =>
+            new RenderTexture(width, height, depthBuffer, format) { created = true };
+
+        public static void ReleaseTemporary(RenderTexture temp)
+        {
+            if (temp == null) return;
+            if (active == temp) active = null;
+            temp.Release();
+        }
+    }
+}

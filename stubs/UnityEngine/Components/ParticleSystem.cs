@@ -1,0 +1,218 @@
+// Stands in for the Unity engine's ParticleSystem: keeps the settings and the play state; emitted particles
+// live out their lifetime on the game's clock (Time.time), nothing is drawn and no particles are emitted on their own.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class ParticleSystem : Component
+    {
+        readonly List<Particle> particles = new List<Particle>();
+        bool playing, paused;
+        float elapsed, last = float.NaN;
+
+        internal float duration = 5f, simulationSpeed = 1f, gravityMultiplier;
+        internal bool loop = true, playOnAwake = true, emissionEnabled = true, collisionEnabled, colorOverLifetimeEnabled;
+        internal int maxParticles = 1000;
+        internal MinMaxCurve startLifetime = 5f, startSpeed = 5f, startSize = 1f, startDelay = 0f, gravityModifier = 0f, rateOverTime = 10f;
+        internal MinMaxGradient startColor = Color.white, lifetimeColor = Color.white;
+        internal ParticleSystemSimulationSpace space = ParticleSystemSimulationSpace.Local;
+
+        public MainModule main => new MainModule(this);
+        public EmissionModule emission => new EmissionModule(this);
+        public CollisionModule collision => new CollisionModule(this);
+        public ColorOverLifetimeModule colorOverLifetime => new ColorOverLifetimeModule(this);
+
+        public bool isPlaying { get { Advance(); return playing && !paused; } }
+        public bool isPaused { get { Advance(); return paused; } }
+        public bool isStopped { get { Advance(); return !playing && !paused && particles.Count == 0; } }
+        public bool isEmitting { get { Advance(); return playing && !paused && emissionEnabled && (loop || elapsed < duration); } }
+        public int particleCount { get { Advance(); return particles.Count; } }
+        public float time { get { Advance(); return elapsed; } set { Advance(); elapsed = value; } }
+
+        IEnumerable<ParticleSystem> Systems(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
+
+        public void Play() => Play(true);
+        public void Play(bool withChildren)
+        {
+            foreach (var ps in Systems(withChildren))
+            {
+                ps.Advance();
+                if (!ps.playing) ps.elapsed = 0f;
+                ps.playing = true; ps.paused = false;
+            }
+        }
+
+        public void Stop() => Stop(true, ParticleSystemStopBehavior.StopEmitting);
+        public void Stop(bool withChildren) => Stop(withChildren, ParticleSystemStopBehavior.StopEmitting);
+        public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior)
+        {
+            foreach (var ps in Systems(withChildren))
+            {
+                ps.Advance();
+                ps.playing = false; ps.paused = false; ps.elapsed = 0f;
+                if (stopBehavior == ParticleSystemStopBehavior.StopEmittingAndClear) ps.particles.Clear();
+            }
+        }
+
+        public void Pause() => Pause(true);
+        public void Pause(bool withChildren) { foreach (var ps in Systems(withChildren)) { ps.Advance(); ps.paused = true; } }
+
+        public void Clear() => Clear(true);
+        public void Clear(bool withChildren) { foreach (var ps in Systems(withChildren)) ps.particles.Clear(); }
+
+        public bool IsAlive() => IsAlive(true);
+        public bool IsAlive(bool withChildren)
+        {
+            foreach (var ps in Systems(withChildren))
+            {
+                ps.Advance();
+                if (ps.particles.Count > 0 || ps.playing && (ps.loop || ps.elapsed < ps.duration)) return true;
+            }
+            return false;
+        }
+
+        // Runs the system forward by t seconds and leaves it paused, as the engine does.
+        public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true)
+        {
+            foreach (var ps in Systems(withChildren))
+            {
+                ps.Advance();
+                if (restart) { ps.particles.Clear(); ps.elapsed = 0f; }
+                ps.playing = true; ps.paused = false;
+                ps.Step(t);
+                ps.paused = true;
+            }
+        }
+
+        public void Emit(int count)
+        {
+            Advance();
+            Vector3 at = space == ParticleSystemSimulationSpace.World ? transform.position : Vector3.zero;
+            for (int i = 0; i < count && particles.Count < maxParticles; i++)
+            {
+                float life = startLifetime.Value;
+                particles.Add(new Particle { position = at, remainingLifetime = life, startLifetime = life, startSize = startSize.Value, startColor = startColor.color });
+            }
+        }
+
+        public int GetParticles(Particle[] buffer)
+        {
+            Advance();
+            int n = Mathf.Min(buffer.Length, particles.Count);
+            particles.CopyTo(0, buffer, 0, n);
+            return n;
+        }
+
+        public void SetParticles(Particle[] buffer) => SetParticles(buffer, buffer.Length);
+        public void SetParticles(Particle[] buffer, int size)
+        {
+            Advance();
+            particles.Clear();
+            for (int i = 0; i < size && i < buffer.Length; i++) if (buffer[i].remainingLifetime > 0f) particles.Add(buffer[i]);
+        }
+
+        // Brings the system up to the game's clock.
+        void Advance()
+        {
+            float now = Time.time;
+            if (float.IsNaN(last)) last = now;
+            float dt = now - last;
+            last = now;
+            if (dt > 0f && !paused) Step(dt);
+        }
+
+        void Step(float dt)
+        {
+            dt *= simulationSpeed;
+            if (playing) elapsed += dt;
+            for (int i = particles.Count - 1; i >= 0; i--)
+            {
+                var p = particles[i];
+                p.remainingLifetime -= dt;
+                if (p.remainingLifetime <= 0f) { particles.RemoveAt(i); continue; }
+                p.position += p.velocity * dt;
+                particles[i] = p;
+            }
+            if (playing && !loop && elapsed >= duration && particles.Count == 0) playing = false;
+        }
+
+        public struct Particle
+        {
+            public Vector3 position { get; set; }
+            public Vector3 velocity { get; set; }
+            public float remainingLifetime { get; set; }
+            public float startLifetime { get; set; }
+            public float startSize { get; set; }
+            public Color32 startColor { get; set; }
+            public float rotation { get; set; }
+        }
+
+        public struct MinMaxCurve
+        {
+            public MinMaxCurve(float constant) { constantMin = constantMax = constant; }
+            public MinMaxCurve(float min, float max) { constantMin = min; constantMax = max; }
+            public float constant { get => constantMax; set => constantMin = constantMax = value; }
+            public float constantMin { get; set; }
+            public float constantMax { get; set; }
+            // As in the engine, the multiplier shares its storage with constantMax.
+            public float curveMultiplier { get => constantMax; set => constantMax = value; }
+            internal float Value => constantMin == constantMax ? constantMax : Random.Range(constantMin, constantMax);
+            public float Evaluate(float time) => constantMax;
+            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
+        }
+
+        public struct MinMaxGradient
+        {
+            public MinMaxGradient(Color color) { this.color = color; gradient = null; }
+            public MinMaxGradient(Gradient gradient) { this.gradient = gradient; color = gradient != null ? gradient.Evaluate(0f) : Color.white; }
+            public Color color { get; set; }
+            public Gradient gradient { get; set; }
+            public Color Evaluate(float time) => gradient != null ? gradient.Evaluate(time) : color;
+            public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
+            public static implicit operator MinMaxGradient(Gradient gradient) => new MinMaxGradient(gradient);
+        }
+
+        // The modules are handles: setting a property writes straight through to the system.
+        public struct MainModule
+        {
+            readonly ParticleSystem ps;
+            internal MainModule(ParticleSystem ps) { this.ps = ps; }
+            public float duration { get => ps.duration; set => ps.duration = value; }
+            public bool loop { get => ps.loop; set => ps.loop = value; }
+            public bool playOnAwake { get => ps.playOnAwake; set => ps.playOnAwake = value; }
+            public int maxParticles { get => ps.maxParticles; set => ps.maxParticles = value; }
+            public float simulationSpeed { get => ps.simulationSpeed; set => ps.simulationSpeed = value; }
+            public ParticleSystemSimulationSpace simulationSpace { get => ps.space; set => ps.space = value; }
+            public MinMaxCurve startLifetime { get => ps.startLifetime; set => ps.startLifetime = value; }
+            public MinMaxCurve startSpeed { get => ps.startSpeed; set => ps.startSpeed = value; }
+            public MinMaxCurve startSize { get => ps.startSize; set => ps.startSize = value; }
+            public MinMaxCurve startDelay { get => ps.startDelay; set => ps.startDelay = value; }
+            public MinMaxGradient startColor { get => ps.startColor; set => ps.startColor = value; }
+            public MinMaxCurve gravityModifier { get => ps.gravityModifier; set => ps.gravityModifier = value; }
+            public float gravityModifierMultiplier { get => ps.gravityModifier.constantMax; set => ps.gravityModifier = value; }
+        }
+
+        public struct EmissionModule
+        {
+            readonly ParticleSystem ps;
+            internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
+            public bool enabled { get => ps.emissionEnabled; set => ps.emissionEnabled = value; }
+            public MinMaxCurve rateOverTime { get => ps.rateOverTime; set => ps.rateOverTime = value; }
+        }
+
+        public struct CollisionModule
+        {
+            readonly ParticleSystem ps;
+            internal CollisionModule(ParticleSystem ps) { this.ps = ps; }
+            public bool enabled { get => ps.collisionEnabled; set => ps.collisionEnabled = value; }
+        }
+
+        public struct ColorOverLifetimeModule
+        {
+            readonly ParticleSystem ps;
+            internal ColorOverLifetimeModule(ParticleSystem ps) { this.ps = ps; }
+            public bool enabled { get => ps.colorOverLifetimeEnabled; set => ps.colorOverLifetimeEnabled = value; }
+            public MinMaxGradient color { get => ps.lifetimeColor; set => ps.lifetimeColor = value; }
+        }
+    }
+}

@@ -1,0 +1,26 @@
+// Stands in for the Unity engine's UnityEngine.Debug: log lines to standard output.
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        static void Write(string level, object message)
+        {
+            var text = message is null ? "Null" : message.ToString();
+            Console.Out.WriteLine(level == null ? text : level + ": " + text);
+        }
+
+        public static void Log(object message) => Write(null, message);
+        public static void Log(object message, Object context) => Write(null, message);
+        public static void LogFormat(string format, params object[] args) => Write(null, string.Format(format, args));
+        public static void LogWarning(object message) => Write("Warning", message);
+        public static void LogWarning(object message, Object context) => Write("Warning", message);
+        public static void LogWarningFormat(string format, params object[] args) => Write("Warning", string.Format(format, args));
+        public static void LogError(object message) => Write("Error", message);
+        public static void LogError(object message, Object context) => Write("Error", message);
+        public static void LogErrorFormat(string format, params object[] args) => Write("Error", string.Format(format, args));
+        public static void LogException(Exception exception) => Write("Exception", exception);
+        public static void LogException(Exception exception, Object context) => Write("Exception", exception);
+    }
+}

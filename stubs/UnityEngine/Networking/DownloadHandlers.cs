@@ -1,0 +1,166 @@
+// Stands in for the Unity engine's download and upload handlers: the request hands each received chunk to
+// ReceiveData (which keeps the bytes unless a subclass overrides it without calling the base), the length to
+// ReceiveContentLengthHeader, and calls CompleteContent at the end; the typed handlers make their asset then.
+using System;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine.Networking
+{
+    public class DownloadHandler : IDisposable
+    {
+        readonly MemoryStream received = new MemoryStream();
+        protected ulong expectedLength;
+
+        public bool isDone { get; private set; }
+        public string error { get; protected set; }
+        public byte[] data => GetData();
+        public string text => GetText();
+
+        protected virtual byte[] GetData() => received.ToArray();
+        protected virtual string GetText()
+        {
+            var bytes = GetData();
+            return bytes == null ? null : Encoding.UTF8.GetString(bytes);
+        }
+        protected virtual float GetProgress() => isDone ? 1f : expectedLength > 0 ? Mathf.Clamp01((float)received.Length / expectedLength) : 0f;
+        protected virtual bool ReceiveData(byte[] data, int dataLength)
+        {
+            received.Write(data, 0, dataLength);
+            return true;
+        }
+        protected virtual void ReceiveContentLengthHeader(ulong contentLength) => ReceiveContentLength((int)contentLength);
+        protected virtual void ReceiveContentLength(int contentLength) { }
+        protected virtual void CompleteContent() { }
+
+        internal void ContentLength(long length) { expectedLength = (ulong)length; ReceiveContentLengthHeader((ulong)length); }
+        internal bool Receive(byte[] chunk) => ReceiveData(chunk, chunk.Length);
+        internal void Complete(bool success)
+        {
+            isDone = true;
+            if (success) Made();
+            CompleteContent();
+        }
+        // For the typed handlers: make the asset from the whole body.
+        internal virtual void Made() { }
+        internal byte[] Received => received.ToArray();
+
+        public virtual void Dispose() { }
+    }
+
+    public class DownloadHandlerBuffer : DownloadHandler
+    {
+        public static string GetContent(UnityWebRequest www) => www.downloadHandler?.text;
+    }
+
+    public class DownloadHandlerScript : DownloadHandler
+    {
+        public DownloadHandlerScript() { }
+        public DownloadHandlerScript(byte[] preallocatedBuffer) { }
+    }
+
+    public class DownloadHandlerFile : DownloadHandler
+    {
+        readonly string path;
+        FileStream file;
+        public DownloadHandlerFile(string path) { this.path = path; }
+        public bool removeFileOnAbort { get; set; }
+        protected override bool ReceiveData(byte[] data, int dataLength)
+        {
+            if (file == null) { Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path))); file = File.Create(path); }
+            file.Write(data, 0, dataLength);
+            return true;
+        }
+        protected override byte[] GetData() => throw new NotSupportedException("Raw data access is not supported");
+        protected override void CompleteContent()
+        {
+            if (file == null) File.WriteAllBytes(path, new byte[0]);
+            file?.Dispose();
+            file = null;
+        }
+        public override void Dispose()
+        {
+            file?.Dispose();
+            if (file != null && removeFileOnAbort && !isDone) File.Delete(path);
+            file = null;
+        }
+    }
+
+    public class DownloadHandlerTexture : DownloadHandler
+    {
+        Texture2D made;
+        public DownloadHandlerTexture() : this(true) { }
+        public DownloadHandlerTexture(bool readable) { }
+        // A PNG body is decoded; other images leave a blank 2x2 texture.
+        public Texture2D texture => made;
+        internal override void Made()
+        {
+            made = new Texture2D(2, 2);
+            made.LoadImage(Received);
+        }
+        public static Texture2D GetContent(UnityWebRequest www) => (www.downloadHandler as DownloadHandlerTexture)?.texture;
+    }
+
+    public class DownloadHandlerAudioClip : DownloadHandler
+    {
+        readonly string url;
+        public DownloadHandlerAudioClip(string url, AudioType audioType) { this.url = url; }
+        public DownloadHandlerAudioClip(Uri uri, AudioType audioType) : this(uri.AbsoluteUri, audioType) { }
+        public bool streamAudio { get; set; }
+        public bool compressed { get; set; }
+        // A blank clip named after the file: no audio is decoded.
+        public AudioClip audioClip { get; private set; }
+        internal override void Made() => audioClip = AudioClip.Create(Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath), 0, 1, 44100, false);
+        public static AudioClip GetContent(UnityWebRequest www) => (www.downloadHandler as DownloadHandlerAudioClip)?.audioClip;
+    }
+
+    public class DownloadHandlerAssetBundle : DownloadHandler
+    {
+        readonly string url;
+        readonly Hash128 hash;
+        readonly bool cached;
+        bool fromCache;
+
+        public DownloadHandlerAssetBundle(string url, uint crc) { this.url = url; }
+        public DownloadHandlerAssetBundle(string url, uint version, uint crc) : this(url, new Hash128(0, version), crc) { }
+        public DownloadHandlerAssetBundle(string url, Hash128 hash, uint crc) { this.url = url; this.hash = hash; cached = true; }
+        public DownloadHandlerAssetBundle(string url, CachedAssetBundle cachedBundle, uint crc) { this.url = url; hash = cachedBundle.hash; cached = true; name = cachedBundle.name; }
+        readonly string name;
+
+        public AssetBundle assetBundle { get; private set; }
+        public static AssetBundle GetContent(UnityWebRequest www) => (www.downloadHandler as DownloadHandlerAssetBundle)?.assetBundle;
+
+        string BundleName => name ?? Caching.NameOf(url);
+
+        // With a hash or version, a bundle already in the cache is read from there instead of the network.
+        internal string CachedFile()
+        {
+            if (!cached) return null;
+            string file = Caching.FileOf(BundleName, hash);
+            fromCache = File.Exists(file);
+            return fromCache ? file : null;
+        }
+
+        internal override void Made()
+        {
+            byte[] bytes = Received;
+            assetBundle = AssetBundle.LoadFromMemory(bytes);
+            if (assetBundle == null) { error = "Failed to decompress data for the AssetBundle '" + url + "'."; return; }
+            assetBundle.name = BundleName;
+            if (cached && !fromCache) Caching.Store(BundleName, hash, bytes);
+        }
+    }
+
+    public class UploadHandler : IDisposable
+    {
+        public byte[] data { get; protected set; }
+        public string contentType { get; set; }
+        public float progress => 0f;
+        public virtual void Dispose() { }
+    }
+
+    public class UploadHandlerRaw : UploadHandler
+    {
+        public UploadHandlerRaw(byte[] data) { this.data = data ?? new byte[0]; }
+    }
+}
