@@ -23,7 +23,7 @@ public class DownloadIndicatorController : IDisposable {
     private float totalProgress = 0;
     
     private readonly Dictionary<string, float> assetProgress = new Dictionary<string, float>();
-    public AssetBundleManager.DownloadMonitor DownloadMonitor => downloadMonitor;
+    public Alsanor.Services.AssetBundleManager.DownloadMonitor DownloadMonitor => downloadMonitor;
 
     public DownloadIndicatorController(Image progressViewImage) {
         this.progressViewImage = progressViewImage;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections;
 using NLog;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
 using Alsanor.Services;
 using Alsanor.Services.ConfigServiceV2;

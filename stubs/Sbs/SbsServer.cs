@@ -254,13 +254,13 @@ namespace SbsStandIn
         {
             if (call.Is("POST", "messagequeue", "v1", "queues", "*", "users", "*"))
             {
-                var message = SbsMessageQueue.Push(call.Parts[4], call.Parts[6], call.UserId, call.Json());
+                var message = SbsMessageQueue.Push(call.Parts[3], call.Parts[5], call.UserId, call.Json());
                 return SbsServerResponse.Of(HttpStatusCode.Created, message);
             }
             if (call.Is("GET", "messagequeue", "v1", "queues", "*"))
             {
                 long since = call.Query.TryGetValue("since", out var s) ? long.Parse(s) : 0;
-                return SbsServerResponse.Of(HttpStatusCode.OK, SbsMessageQueue.Since(call.Parts[4], call.UserId, since));
+                return SbsServerResponse.Of(HttpStatusCode.OK, SbsMessageQueue.Since(call.Parts[3], call.UserId, since));
             }
             return null;
         }

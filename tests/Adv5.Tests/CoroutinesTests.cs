@@ -1,10 +1,10 @@
 using System;
-using System.Collections;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
 using UnityEngine;
 using Xunit;
+using Assert = Xunit.Assert;
 
 namespace Adv5.Tests
 {
@@ -117,6 +117,29 @@ namespace Adv5.Tests
             Assert.True(Engine.RunUntil(() => future.IsCompleted, 10));
             Assert.Equal("20,ad network unreachable", steps);
             Assert.Equal("done", future.Value);
+        }
+
+        [Fact]
+        public void StartAllAndAwaitWaitsForEveryProcessAndHandsOnAFailure()
+        {
+            var first = new AdUnitProcess("first", MediationResult.RequestTimedOut);
+            var second = new AdUnitProcess("second", MediationResult.RequestTimedOut);
+            var both = Coroutines.StartAllAndAwait(first.Execute(), second.Execute()).Start();
+
+            first.Complete(MediationResult.RequestFilled);
+            Engine.RunFrames(3);
+            Assert.False(both.IsCompleted);
+            second.Complete(MediationResult.RequestNoInventory);
+            Assert.True(Engine.RunUntil(() => both.IsCompleted, 5));
+            Assert.True(both.IsSucceeded);
+
+            var waiting = new AdUnitProcess("waiting", MediationResult.RequestTimedOut);
+            var failing = Coroutines.StartAllAndAwait(waiting.Execute(), new FailingAdUnitProcess().Execute()).Start();
+            Assert.True(Engine.RunUntil(() => failing.IsCompleted, 10));
+            Assert.IsType<InvalidOperationException>(failing.Error);
+            float left = waiting.SecondsUntilTimeout;
+            Engine.RunFrames(5);
+            Assert.Equal(left, waiting.SecondsUntilTimeout);
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.Aviary
 {
+    using Coroutines = Alsanor.Coroutines.Coroutines;
     /// <summary>
     /// Closes egg selection first, then force-closes its confirm popup, each only if loaded.
     /// </summary>

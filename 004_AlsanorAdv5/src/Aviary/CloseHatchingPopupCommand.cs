@@ -4,6 +4,7 @@ using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.Aviary
 {
+    using Coroutines = Alsanor.Coroutines.Coroutines;
     /// <summary>
     /// Closes the hatching popup if it is loaded, otherwise returns an empty coroutine.
     /// </summary>

@@ -1,4 +1,5 @@
 namespace Alsanor.Adv5.Aviary {
+    using Coroutines = Alsanor.Coroutines.Coroutines;
 
     using System;
     using Coroutines;

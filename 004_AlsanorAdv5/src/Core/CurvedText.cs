@@ -5,6 +5,7 @@ using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.Core
 {
+	using Coroutines = Alsanor.Coroutines.Coroutines;
 	
 	/// <summary>
 	/// Bends TextMesh Pro glyphs along VertexCurve, scaled by CurveScale, redoing the mesh only

@@ -72,7 +72,7 @@ namespace Alsanor.Adv5.Core
                 SortingOrder = sortingOrder,
                 ShowFlourish = true,
                 BlockInput = false,
-                IgnoresHud = resourceType != ResourceType.Coins && resourceType != ResourceType.Diamond && resourceType != ResourceType.Energy
+                IgnoresHud = resourceType != ResourceType.Coin && resourceType != ResourceType.Diamond && resourceType != ResourceType.Energy
             };
         }
         

@@ -6,6 +6,7 @@ using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.Core
 {
+    using Coroutines = Alsanor.Coroutines.Coroutines;
     /// <summary>
     /// Starts and tracks particle tweens for reward items; Dispose and CompleteAllParticleTweens
     /// act on every controller created so far.

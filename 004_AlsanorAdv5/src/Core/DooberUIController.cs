@@ -7,7 +7,6 @@ using NLog;
 using UnityEngine;
 using Alsanor.Adv5.Hud;
 using Alsanor.Coroutines;
-using Alsanor.Service;
 using Random = UnityEngine.Random;
 
 namespace Alsanor.Adv5.Core

@@ -1,7 +1,7 @@
 using System.Text;
 using Helpshift;
 using NLog;
-using static Alsanor.Adv5.StringExtension;
+using static Alsanor.Adv5.Core.StringExtension;
 using static Helpshift.HelpshiftInboxMessageActionType;
 using Log = NLog.Log;
 namespace Alsanor.Adv5.Core {

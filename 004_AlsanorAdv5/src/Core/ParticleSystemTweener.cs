@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Stores;
 using UnityEngine;
 using Alsanor.Adv5.Services;
 

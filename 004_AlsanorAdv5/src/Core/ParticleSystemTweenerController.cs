@@ -8,6 +8,7 @@ using UnityEngine;
 
 namespace Alsanor.Adv5.Core
 {
+    using Coroutines = Alsanor.Coroutines.Coroutines;
     /// <summary>
     /// Drives a particle effect toward a world point by spawning one pooled dummy transform per
     /// particle slot, tweening those dummies along a path and copying their positions back into the

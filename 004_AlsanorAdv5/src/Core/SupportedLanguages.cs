@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Alsanor.Adv5.Framework;
 using Alsanor.Adv5.Services;
 using JetBrains.Annotations;
 using NLog;

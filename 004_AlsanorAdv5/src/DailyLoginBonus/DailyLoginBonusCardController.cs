@@ -8,6 +8,7 @@ using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.DailyLoginBonus
 {
+    using Coroutines = Alsanor.Coroutines.Coroutines;
     /// <summary>
     /// Drives one day card's animator state, scale, width, tilt and claim button, and the slide
     /// between pages.

@@ -5,6 +5,7 @@ using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.DailyLoginBonus
 {
+    using Coroutines = Alsanor.Coroutines.Coroutines;
     public class PlaceDailyLoginBonusIsoCommand : ICommandAsync
     {
         private readonly RewardController rewardController;

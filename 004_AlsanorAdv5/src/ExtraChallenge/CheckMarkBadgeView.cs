@@ -1,3 +1,4 @@
+using Alsanor.Adv5.Core;
 using UnityEngine;
 using UnityEngine.UI;
 

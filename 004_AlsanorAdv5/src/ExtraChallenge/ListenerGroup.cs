@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Alsanor.Adv5.ExtraChallenge
+namespace Alsanor.Adv5.Core
 {
 	/// <summary>
 	/// Listener list that callers may change while it is being invoked.

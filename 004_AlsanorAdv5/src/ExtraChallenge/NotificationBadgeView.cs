@@ -3,7 +3,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace Alsanor.Adv5.ExtraChallenge
+namespace Alsanor.Adv5.Core
 {
 	/// <summary>
 	/// Badge label and its scale in and out tween settings.

@@ -10,6 +10,7 @@ using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.Island
 {
+    using Coroutines = Alsanor.Coroutines.Coroutines;
     public class HolidaySalePopupController : PopupSceneController<HolidaySalePopupController, HolidaySalePopupRoot>
     {
         [Inject] public IslandUIController IslandUIController { private get; set; }

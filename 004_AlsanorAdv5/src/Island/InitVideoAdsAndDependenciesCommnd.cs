@@ -7,6 +7,7 @@ using Alsanor.Adv5.VideoAds;
 
 namespace Alsanor.Adv5.Island
 {
+    using Coroutines = Alsanor.Coroutines.Coroutines;
 
     public class InitVideoAdsAndDependenciesCommnd : ICommand
     {

@@ -8,6 +8,7 @@ using Alsanor.Services.AssetBundleManager;
 
 namespace Alsanor.Adv5.Island
 {
+    using Coroutines = Alsanor.Coroutines.Coroutines;
     /// <summary>
     /// Downloads iso item asset bundles and registers their sprites so views can show the new
     /// artwork.

@@ -14,6 +14,7 @@ using UnityEngine.UI;
 
 namespace Alsanor.Adv5.Island
 {
+    using Coroutines = Alsanor.Coroutines.Coroutines;
     /// <summary>
     /// Side panel for choosing a plant to give on a friend's island. Display shows exactly one of
     /// three states: shop list, out of supply, or friend already gifted.

@@ -18,6 +18,7 @@ using Object = UnityEngine.Object;
 
 namespace Alsanor.Adv5.Island
 	{
+		using Coroutines = Alsanor.Coroutines.Coroutines;
 		public class StorageController : SceneController<StorageController, StorageRoot>, IBackButtonHandler
 		{
 			public StorageSlotFilter SlotFilter;

@@ -11,6 +11,7 @@ using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.IslandMap
 {
+    using Coroutines = Alsanor.Coroutines.Coroutines;
     /// <summary>
     /// Spotlight tutorial that introduces the tutorial island: highlights the island map button,
     /// opens the map, unlocks and spotlights the island, then switches to it.

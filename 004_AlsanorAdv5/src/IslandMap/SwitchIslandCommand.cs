@@ -9,6 +9,7 @@ using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.IslandMap
 {
+    using Coroutines = Alsanor.Coroutines.Coroutines;
     /// <summary>
     /// Moves the player to another island: drops current views, swaps saved state, rebuilds items
     /// and loads the new island's scene.

@@ -10,6 +10,7 @@ using static Alsanor.Services.SBS;
 
 namespace Alsanor.Adv5.IslandMap
 {
+    using Coroutines = Alsanor.Coroutines.Coroutines;
     /// <summary>
     /// Saves the current island's items, loads the target's items and replaces the game state; the
     /// result is true only when the island had no saved items and was seeded.

@@ -6,6 +6,7 @@ using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.IslandMap
 {
+    using Coroutines = Alsanor.Coroutines.Coroutines;
     /// <summary>
     /// Unlocks an island, saves this, then pans to it and uncovers it with a pause before labels
     /// appear.

@@ -13,6 +13,7 @@ using static Alsanor.Adv5.Services.StoreProductConfigExtensions;
 
 namespace Alsanor.Adv5.IslandUI
 {
+	using Coroutines = Alsanor.Coroutines.Coroutines;
 	/// <summary>
 	/// Island button for the holiday sale: shows a countdown (or "!" in the last-chance phase) and
 	/// opens the holiday sale popup on click.

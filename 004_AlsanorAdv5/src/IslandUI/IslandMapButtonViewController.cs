@@ -8,6 +8,7 @@ using static Alsanor.Adv5.Core.CoroutinesExtension;
 
 namespace Alsanor.Adv5.IslandUI
 {
+	using Coroutines = Alsanor.Coroutines.Coroutines;
 	/// <summary>
 	/// Island map button whose badge shows the map notification count, refreshed every second while
 	/// the feature is available.

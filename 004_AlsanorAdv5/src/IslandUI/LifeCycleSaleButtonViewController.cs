@@ -14,6 +14,7 @@ using Random = UnityEngine.Random;
 
 namespace Alsanor.Adv5.IslandUI
 {
+    using Coroutines = Alsanor.Coroutines.Coroutines;
     /// <summary>
     /// Island button for a lifecycle sale: shows a countdown to the sale end and opens the
     /// lifecycle sales popup.

@@ -11,6 +11,7 @@ using DG.Tweening;
 
 namespace Alsanor.Adv5.IslandUI
 {
+	using Coroutines = Alsanor.Coroutines.Coroutines;
 	/// <summary>
 	/// Seasonal event button: shows progress, a countdown and a completion badge, and re-checks the
 	/// season at its end or at the next start.

@@ -1,5 +1,6 @@
 namespace Alsanor.Adv5.Mailbox
 {
+	using Coroutines = Alsanor.Coroutines.Coroutines;
 	using System;
 	using System.Collections;
 	using System.Collections.Generic;

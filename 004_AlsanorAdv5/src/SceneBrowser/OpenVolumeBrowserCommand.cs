@@ -6,6 +6,7 @@ using Coroutines = Alsanor.Coroutines.Coroutines;
 
 namespace Alsanor.Adv5.SceneBrowser
 {
+    using Coroutines = Alsanor.Coroutines.Coroutines;
     public class OpenVolumeBrowserCommand : ICommandAsync
     {
         [Inject]

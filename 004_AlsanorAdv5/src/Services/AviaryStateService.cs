@@ -117,7 +117,7 @@ namespace Alsanor.Adv5.Services
             if (!IsCoolingDown(now)) return BarkState.RenovationAvailable;
             switch (State.VideoAdState)
             {
-                case LandmarkVideoAdState.Available:
+                case LandmarkVideoAdState.None:
                     return BarkState.VideoAdsAvailable;
                 case LandmarkVideoAdState.Watched:
                     return BarkState.ExtraShift;

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.Migration;
 using Alsanor.Coroutines;
 using Newtonsoft.Json;
 using UnityEngine;

@@ -11,7 +11,7 @@ namespace Alsanor.Adv5.Services
     /// Runs the active challenge: one task per difficulty kept in a dictionary alongside
     /// State.Tasks, token accounting toward the prize, skips, replacements and tracking.
     /// </summary>
-    public class ChallengesStateService
+    public partial class ChallengesStateService
     {
         public ChallengesState State { get; protected set; }
         public RewardController RewardController { get; private set; }

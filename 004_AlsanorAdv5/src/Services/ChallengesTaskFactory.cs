@@ -1,6 +1,5 @@
 using System;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.Core.Extensions;
 using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.Services

@@ -2,7 +2,6 @@ using System;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.ComponentModel;
-using Alsanor.Adv5.Social;
 
 namespace Alsanor.Adv5.Services
 {
@@ -106,6 +105,9 @@ namespace Alsanor.Adv5.Services
         
         [JsonProperty("cafe")]
         public CafeConstantConfig CafeConstantConfig;
+
+        [JsonProperty("visit_friends")]
+        public VisitFriendsConstantsConfig VisitFriendsConfig = new VisitFriendsConstantsConfig();
     }
 
     public class CurrencyContantsConfig

@@ -1,4 +1,3 @@
-using Alsanor.Adv5.Services.Platform;
 
 // ReSharper disable once CheckNamespace
 namespace Alsanor.Adv5.Services
@@ -49,6 +48,8 @@ namespace Alsanor.Adv5.Services
         public TimeLimitedEventConstantsConfig TimeLimitedEventConstantsConfig { get { return config.TimeLimitedEventConstantsConfig; } }
 
         public CafeConstantConfig CafeConstantConfig{get{return config.CafeConstantConfig;}}
+
+        public VisitFriendsConstantsConfig VisitFriendsConfig { get { return config.VisitFriendsConfig; } }
 
         public void Init(ConstantsConfig config)
         {

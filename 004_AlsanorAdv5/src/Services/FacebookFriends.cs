@@ -4,8 +4,6 @@ using UnityEngine;
 using Alsanor.Adv5.Core;
 using Alsanor.Coroutines;
 using Alsanor.Core;
-using Alsanor.Core.Attributes;
-using Alsanor.Services.UDP.Social;
 
 namespace Alsanor.Adv5.Services
 {

@@ -16,6 +16,7 @@ using Coroutines = Alsanor.Coroutines.Coroutines;
 
 namespace Alsanor.Adv5.Services
 {
+    using Coroutines = Alsanor.Coroutines.Coroutines;
     public class FacebookStore : IStore
     {
         private readonly Log Log = Log.Logger<FacebookStore>();

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using Alsanor.UnityFramework.AdminTool;
 
 namespace Alsanor.Adv5.Services
 {

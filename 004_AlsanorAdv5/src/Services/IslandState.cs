@@ -8,7 +8,7 @@ using UnityEngine;
 using Alsanor.Adv5.Core;
 using Alsanor.Coroutines;
 using Alsanor.Foundation.Json;
-using Alsanor.Serialization;
+using JsonIgnore = Newtonsoft.Json.JsonIgnoreAttribute;
 using Alsanor.Services.KeyValueStore;
 using static Alsanor.Services.SBS;
 
@@ -190,7 +190,7 @@ namespace Alsanor.Adv5.Services
     {
         public static Type GetSceneRoot(this IslandId island)
         {
-            string ns = typeof(Island.IslandIsometryEnvironmentIslandDefaultRoot).Namespace;
+            string ns = "Alsanor.Adv5.Island"; // the namespace of IslandIsometryEnvironmentIslandDefaultRoot
             // The root type is found by name from the enum's numeric value in the namespace of the
             // default root; for a value of 3 this looks for IslandIsometryEnvironmentIsland3Root.
             // Type.GetType returns null when no such type exists.

@@ -237,7 +237,7 @@ namespace Alsanor.Adv5.Services
             {
                 return BarkState.RenovationAvailable;
             }
-            else if (isoItem.VideoAdState == LandmarkVideoAdState.NotWatched)
+            else if (isoItem.VideoAdState == LandmarkVideoAdState.None)
             {
                 return BarkState.VideoAdsAvailable;
             }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Alsanor.Adv5.Analytics;
 
 namespace Alsanor.Adv5.Services
 {

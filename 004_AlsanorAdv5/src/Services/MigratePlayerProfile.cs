@@ -1,4 +1,5 @@
 using System;
+using Alsanor.Adv5.Core;
 using static Alsanor.Services.SBS;
 
 namespace Alsanor.Adv5.Services

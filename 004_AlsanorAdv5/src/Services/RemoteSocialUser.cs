@@ -5,7 +5,6 @@ using Alsanor.Coroutines;
 using Alsanor.Core.Utilities;
 using System;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.Core.Attributes;
 
 namespace Alsanor.Adv5.Services
 {

@@ -46,7 +46,7 @@ namespace Alsanor.Adv5.Services
         /// Earned stars are full, the current star shows its fraction clamped to 0..1, and later
         /// stars are 0.
         /// </summary>
-        public static float GetStarProgress(SceneState scene, int index, long baseScore, int currentStar)
+        public static float GetStarProgress(this SceneState scene, int index, long baseScore, int currentStar)
         {
             if (index < currentStar)
             {

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Alsanor.Adv5.Core;
 using Alsanor.Coroutines;
-using Alsanor.Services.FileService;
 using System;
 
 namespace Alsanor.Adv5.Services

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Alsanor.Core.Extensions;
-using Alsanor.Locastic;
 using System.Linq;
 
 namespace Alsanor.Adv5.Services

@@ -2,7 +2,7 @@ using NLog;
 using Alsanor.Adv5.Core;
 using Alsanor.Services;
 using Alsanor.Services.ConfigServiceV2;
-using Alsanor.Services.Core.Storage;
+using Alsanor.Core.Storage;
 
 namespace Alsanor.Adv5.Services
 {

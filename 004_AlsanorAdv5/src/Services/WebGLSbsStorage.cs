@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine.Networking;
-using Alsanor.Services.Core.Data;
-using Alsanor.Services.Core.Storage;
+using Alsanor.Core.Data;
+using Alsanor.Core.Storage;
 using UnityEngine;
 
 namespace Alsanor.Adv5.Services

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.PennyHunt;
 
 namespace Alsanor.Adv5.Shared
 {

@@ -1,5 +1,6 @@
 namespace Alsanor.Adv5.Start
 {
+    using Coroutines = Alsanor.Coroutines.Coroutines;
     using System.Collections;
     using System.Collections.Generic;
 	using Core;

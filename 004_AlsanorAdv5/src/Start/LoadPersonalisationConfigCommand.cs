@@ -9,6 +9,7 @@ using static Alsanor.Services.SBS;
 
 namespace Alsanor.Adv5.Start
 {
+    using Coroutines = Alsanor.Coroutines.Coroutines;
     /// <summary>
     /// Fetches personalisation attributes with one retry; any failure, non-200 status or parse
     /// error yields a default PersonalisationConfig, so callers never see an exception.

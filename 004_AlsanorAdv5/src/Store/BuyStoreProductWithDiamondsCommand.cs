@@ -1,5 +1,6 @@
 namespace Alsanor.Adv5.Store
 {
+    using Coroutines = Alsanor.Coroutines.Coroutines;
     using Coroutines;
     using Hud;
     using OutOfCurrency;

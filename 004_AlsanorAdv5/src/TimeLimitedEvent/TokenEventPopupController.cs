@@ -1,5 +1,6 @@
 namespace Alsanor.Adv5.TimeLimitedEvent
 {
+    using Coroutines = Alsanor.Coroutines.Coroutines;
     using Tween;
     using System;
     using DG.Tweening;

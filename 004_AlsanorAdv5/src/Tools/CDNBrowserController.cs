@@ -283,7 +283,7 @@ namespace Alsanor.Adv5.Tools
             var sceneName = appEnvironment.SBSGameId;
             // Adds the current tick count as a query value so each request has a new URL and is
             // not served from a cache.
-            var url = $"https://cdn-sbs-config.example/ab_config/{sceneName}.json?time{DateTime.UtcNow.Ticks}";
+            var url = $"{appEnvironment.CdnUrl}/ab_config/{sceneName}.json?time{DateTime.UtcNow.Ticks}";
             return url;
         }
         public static Config ExtractGameConfigFromOldConfigJson(string json)

@@ -6,6 +6,7 @@ using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.Tutorial
 {
+	using Coroutines = Alsanor.Coroutines.Coroutines;
 	/// <summary>
 	/// Drives the show, hide, move and resize tweens of a SpotlightView's mask.
 	/// </summary>

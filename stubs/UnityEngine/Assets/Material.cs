@@ -93,6 +93,8 @@ namespace UnityEngine
         public int renderQueue { get; set; } = -1;
         public Color color { get => props.values.ContainsKey(ColorId) ? props.GetColor(ColorId) : Color.white; set => props.SetColor(ColorId, value); }
         public Texture mainTexture { get => props.GetTexture(MainTexId); set => props.SetTexture(MainTexId, value); }
+        public Vector2 mainTextureOffset { get; set; }
+        public Vector2 mainTextureScale { get; set; } = Vector2.one;
 
         public bool HasProperty(string name) => true;
         public bool HasProperty(int id) => true;

@@ -84,6 +84,7 @@ namespace UnityEngine
     {
         public ParticleSystemRenderMode renderMode { get; set; }
         public Mesh mesh { get; set; }
+        public Vector3 pivot { get; set; }
     }
 
     public class MeshFilter : Component

@@ -19,6 +19,8 @@ namespace UnityEngine
 
         public int GetInstanceID() => id;
 
+        public HideFlags hideFlags { get; set; }
+
         // A field-by-field copy with its own id, for Instantiate of stand-in assets (materials, textures...).
         internal Object ShallowCopy()
         {

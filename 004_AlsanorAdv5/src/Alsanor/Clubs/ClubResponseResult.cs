@@ -16,6 +16,7 @@ namespace Alsanor.Clubs
 		ClubOrMemberNotFound,
 		InviteAlreadySentToMember,
 		ClubClosedOrMemberAlreadyPartOfOtherClub,
-		Ok = Success
+		Ok = Success,
+		SUCCESS = Success
 	}
 }

@@ -11,36 +11,57 @@ namespace Alsanor.Coroutines
 	/// </summary>
 	public static class CoroutineExtensions
 	{
+		/// <summary>
+		/// A routine that yields the value once (see <see cref="Coroutines.Yield{T}"/>).
+		/// </summary>
 		public static IEnumerator<T> Yield<T> (this T value)
 		{
 			return Coroutines.Yield<T> (value);
 		}
 
+		/// <summary>
+		/// Starts the routine on the <see cref="CoroutineRunner"/> (see <see cref="Coroutines.Start(IEnumerator)"/>).
+		/// </summary>
 		public static Future<object> Start (this IEnumerator routine)
 		{
 			return Coroutines.Start (routine);
 		}
 
+		/// <summary>
+		/// Starts the routine; it stops as soon as the token is cancelled.
+		/// </summary>
 		public static Future<object> Start (this IEnumerator routine, ICancellationToken token)
 		{
 			return Coroutines.Start (routine, token);
 		}
 
+		/// <summary>
+		/// Starts the routine; the future gives its typed result.
+		/// </summary>
 		public static Future<T> Start<T> (this IEnumerator<T> routine)
 		{
 			return Coroutines.Start<T> (routine);
 		}
 
+		/// <summary>
+		/// Starts the routine; it stops as soon as the token is cancelled.
+		/// </summary>
 		public static Future<T> Start<T> (this IEnumerator<T> routine, ICancellationToken token)
 		{
 			return Coroutines.Start<T> (routine, token);
 		}
 
+		/// <summary>
+		/// Starts all routines side by side and waits until all are done.
+		/// </summary>
 		public static IEnumerator StartAllAndAwait (this IEnumerable<IEnumerator> routines)
 		{
 			return Coroutines.StartAllAndAwait (routines);
 		}
 
+		/// <summary>
+		/// Starts a routine for every item and waits until all are done.
+		/// </summary>
 		public static IEnumerator StartAllAndAwait<T> (this IEnumerable<T> items, Func<T, IEnumerator> routine)
 		{
 			return Coroutines.StartAllAndAwait<T> (items, routine);

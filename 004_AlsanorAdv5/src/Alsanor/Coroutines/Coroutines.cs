@@ -97,7 +97,12 @@ namespace Alsanor.Coroutines
 		{
 			// Started here, not when the waiting routine first runs.
 			var futures = routines.Where (routine => routine != null).Select (routine => (Future) Start (routine)).ToList ();
-			return AwaitAll (futures, futures.Select (future => future.Await ()).ToList ());
+			foreach (var future in futures)
+			{
+				// Their failures are handed on by the waiting routine.
+				future.MarkAwaited ();
+			}
+			return AwaitAll (futures);
 		}
 
 		/// <summary>
@@ -342,13 +347,22 @@ namespace Alsanor.Coroutines
 			yield return new ReturnOperation (value);
 		}
 
-		private static IEnumerator AwaitAll (List<Future> futures, List<IEnumerator> awaits)
+		private static IEnumerator AwaitAll (List<Future> futures)
 		{
 			try
 			{
-				foreach (var awaiting in awaits)
+				while (true)
 				{
-					yield return awaiting;
+					var failed = futures.FirstOrDefault (future => future.HasFailed);
+					if (failed != null)
+					{
+						throw failed.Error;
+					}
+					if (futures.All (future => future.IsCompleted))
+					{
+						yield break;
+					}
+					yield return null;
 				}
 			}
 			finally

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Runtime.ExceptionServices;
 using Alsanor.Coroutines.IEnumeratorExtension;
 using Alsanor.Coroutines.YieldOperations;
 using UnityEngine;
@@ -91,8 +92,16 @@ namespace Alsanor.Coroutines
 		/// </summary>
 		public IEnumerator Await ()
 		{
-			awaited = true;
+			MarkAwaited ();
 			return AwaitCompletion ();
+		}
+
+		/// <summary>
+		/// A routine waits for this future and takes over its failure, so the failure is not logged here.
+		/// </summary>
+		internal void MarkAwaited ()
+		{
+			awaited = true;
 		}
 
 		/// <summary>
@@ -189,7 +198,7 @@ namespace Alsanor.Coroutines
 			}
 			if (Error != null)
 			{
-				throw Error;
+				ExceptionDispatchInfo.Capture (Error).Throw ();
 			}
 			yield return new ReturnOperation (IsCanceled ? null : Result);
 		}

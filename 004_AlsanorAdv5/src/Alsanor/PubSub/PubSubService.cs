@@ -1,5 +1,6 @@
 namespace Alsanor.PubSub
 {
+    using Coroutines = Alsanor.Coroutines.Coroutines;
     using System;
     using System.Collections;
     using System.Collections.Generic;

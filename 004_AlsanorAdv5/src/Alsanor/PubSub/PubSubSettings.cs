@@ -8,7 +8,6 @@ namespace Alsanor.PubSub
     /// </summary>
     public static class PubSubSettings
     {
-        public const int DefaultPort = 18765;
         public const string DefaultEndpointUrl = "ws://127.0.0.1:18765/pubsub/v1/users/websocket";
 
         private static string endpointUrl;

@@ -2,6 +2,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Services;
 
 namespace Alsanor.UnityFramework.AdminTool
 {

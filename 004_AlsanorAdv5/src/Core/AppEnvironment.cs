@@ -1,0 +1,91 @@
+using System;
+
+namespace Alsanor.Adv5.Core
+{
+    /// <summary>
+    /// The backend environment the build talks to, with the ids and keys of its services and the
+    /// hosts it connects to. Every host is on this machine (127.0.0.1). The current environment is
+    /// named by the environment variable ADV5_ENV ("ci", "staging" or "production", the default);
+    /// ADV5_CDN_URL moves the content delivery folder's address.
+    /// </summary>
+    public class AppEnvironment
+    {
+        public const string EnvironmentVariable = "ADV5_ENV";
+        public const string CdnUrlVariable = "ADV5_CDN_URL";
+        public const string LocalHost = "127.0.0.1";
+        public const string DefaultCdnUrl = "http://" + LocalHost + ":18080/cdn";
+
+        public static readonly AppEnvironment CI = new AppEnvironment("ci", "adv5-ci");
+        public static readonly AppEnvironment Staging = new AppEnvironment("staging", "adv5-staging");
+        public static readonly AppEnvironment Production = new AppEnvironment("production", "adv5-production");
+
+        private static AppEnvironment current;
+
+        public readonly string EnvironmentID;
+        public readonly string SBSGameId;
+        public readonly string SBSPublicKey;
+        public readonly string SoomlaAppKey;
+        public readonly string ErrorAnalyticsGameId;
+
+        private AppEnvironment(string environmentId, string gameId)
+        {
+            EnvironmentID = environmentId;
+            SBSGameId = gameId;
+            SBSPublicKey = gameId + "-public-key";
+            SoomlaAppKey = gameId + "-soomla";
+            ErrorAnalyticsGameId = gameId + "-errors";
+        }
+
+        /// <summary>
+        /// Base URL of the content delivery folder (configs, manifests and asset bundles), with the
+        /// environment's own sub-folder.
+        /// </summary>
+        public string CdnUrl
+        {
+            get
+            {
+                var baseUrl = System.Environment.GetEnvironmentVariable(CdnUrlVariable);
+                return (string.IsNullOrEmpty(baseUrl) ? DefaultCdnUrl : baseUrl.TrimEnd('/')) + "/" + EnvironmentID;
+            }
+        }
+
+        /// <summary>
+        /// The real-time message service (see Alsanor.PubSub.PubSubSettings).
+        /// </summary>
+        public string PubSubUrl
+        {
+            get { return Alsanor.PubSub.PubSubSettings.EndpointUrl; }
+        }
+
+        public static AppEnvironment GetCurrent()
+        {
+            if (current == null)
+            {
+                current = FromId(System.Environment.GetEnvironmentVariable(EnvironmentVariable));
+            }
+
+            return current;
+        }
+
+        /// <summary>
+        /// The environment of that id (case ignored); an unknown or empty id gives Production.
+        /// </summary>
+        public static AppEnvironment FromId(string environmentId)
+        {
+            foreach (var environment in new[] {CI, Staging, Production})
+            {
+                if (string.Equals(environment.EnvironmentID, environmentId, StringComparison.OrdinalIgnoreCase))
+                {
+                    return environment;
+                }
+            }
+
+            return Production;
+        }
+
+        public override string ToString()
+        {
+            return EnvironmentID;
+        }
+    }
+}

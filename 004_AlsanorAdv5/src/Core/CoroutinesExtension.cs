@@ -1,0 +1,22 @@
+using System;
+using System.Collections;
+using Alsanor.Coroutines;
+using Log = NLog.Log;
+
+namespace Alsanor.Adv5.Core
+{
+    public static class CoroutinesExtension
+    {
+        private static readonly Log Log = NLog.Log.Logger<Future>();
+
+        /// <summary>
+        /// Starts the routine fire-and-forget: an exception it throws is logged and ends only this
+        /// routine, never the caller or the frame. The returned future can still be disposed to
+        /// stop it; the token, when given, stops it as well.
+        /// </summary>
+        public static Future<object> StartAndCatch(this IEnumerator routine, ICancellationToken token = null)
+        {
+            return Coroutines.Coroutines.Start(routine.Catch(exception => Log.Error("Routine failed: {0}", exception)), token);
+        }
+    }
+}

@@ -1,0 +1,152 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Alsanor.Adv5.Core
+{
+    /// <summary>
+    /// Highlights that point the player at a button or an island item (tutorials, offers): the
+    /// object's images or sprites are drawn with a glowing material until the highlight is removed,
+    /// which gives each its own material back.
+    /// </summary>
+    public static class SpriteEffectFactory
+    {
+        public const string ButtonHighlightShader = "Alsanor/UI/ButtonHighlight";
+        public const string IsoItemHighlightShader = "Alsanor/Sprites/IsoItemHighlight";
+
+        private static readonly Dictionary<Graphic, Material> highlightedGraphics = new Dictionary<Graphic, Material>();
+        private static readonly Dictionary<Renderer, Material> highlightedRenderers = new Dictionary<Renderer, Material>();
+
+        public static bool IsHighlighted(GameObject gameObject)
+        {
+            if (gameObject == null)
+            {
+                return false;
+            }
+
+            foreach (Graphic graphic in gameObject.GetComponents<Graphic>())
+            {
+                if (highlightedGraphics.ContainsKey(graphic))
+                {
+                    return true;
+                }
+            }
+
+            foreach (Renderer renderer in gameObject.GetComponentsInChildren<Renderer>(true))
+            {
+                if (highlightedRenderers.ContainsKey(renderer))
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// Highlights the UI images on the object itself; highlighting twice changes nothing.
+        /// </summary>
+        public static void AddButtonHighlight(this GameObject gameObject)
+        {
+            if (gameObject == null)
+            {
+                return;
+            }
+
+            var material = new Material(Shader.Find(ButtonHighlightShader));
+            foreach (Graphic graphic in gameObject.GetComponents<Graphic>())
+            {
+                if (!highlightedGraphics.ContainsKey(graphic))
+                {
+                    highlightedGraphics.Add(graphic, graphic.material);
+                    graphic.material = material;
+                }
+            }
+        }
+
+        public static void RemoveButtonHighlight(this GameObject gameObject)
+        {
+            if (gameObject == null)
+            {
+                return;
+            }
+
+            foreach (Graphic graphic in gameObject.GetComponents<Graphic>())
+            {
+                Material original;
+                if (highlightedGraphics.TryGetValue(graphic, out original))
+                {
+                    graphic.material = original;
+                    highlightedGraphics.Remove(graphic);
+                }
+            }
+            ForgetDestroyed();
+        }
+
+        /// <summary>
+        /// Highlights every sprite of an island item, its parts in the children included.
+        /// </summary>
+        public static void AddIsoItemHighlight(this GameObject gameObject)
+        {
+            if (gameObject == null)
+            {
+                return;
+            }
+
+            var material = new Material(Shader.Find(IsoItemHighlightShader));
+            foreach (Renderer renderer in gameObject.GetComponentsInChildren<Renderer>(true))
+            {
+                if (!highlightedRenderers.ContainsKey(renderer))
+                {
+                    highlightedRenderers.Add(renderer, renderer.sharedMaterial);
+                    renderer.sharedMaterial = material;
+                }
+            }
+        }
+
+        public static void RemoveIsoItemHighlight(this GameObject gameObject)
+        {
+            if (gameObject == null)
+            {
+                return;
+            }
+
+            foreach (Renderer renderer in gameObject.GetComponentsInChildren<Renderer>(true))
+            {
+                Material original;
+                if (highlightedRenderers.TryGetValue(renderer, out original))
+                {
+                    renderer.sharedMaterial = original;
+                    highlightedRenderers.Remove(renderer);
+                }
+            }
+            ForgetDestroyed();
+        }
+
+        /// <summary>
+        /// Drops the entries of objects destroyed while highlighted.
+        /// </summary>
+        private static void ForgetDestroyed()
+        {
+            var deadGraphics = new List<Graphic>();
+            foreach (Graphic graphic in highlightedGraphics.Keys)
+            {
+                if (graphic == null)
+                {
+                    deadGraphics.Add(graphic);
+                }
+            }
+            deadGraphics.ForEach(graphic => highlightedGraphics.Remove(graphic));
+
+            var deadRenderers = new List<Renderer>();
+            foreach (Renderer renderer in highlightedRenderers.Keys)
+            {
+                if (renderer == null)
+                {
+                    deadRenderers.Add(renderer);
+                }
+            }
+            deadRenderers.ForEach(renderer => highlightedRenderers.Remove(renderer));
+        }
+    }
+}

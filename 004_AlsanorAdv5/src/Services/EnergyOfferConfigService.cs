@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Alsanor.Adv5.Services
+{
+    /// <summary>
+    /// The energy offers (refills and energy extensions) by product id.
+    /// </summary>
+    public class EnergyOfferConfigService
+    {
+        private List<EnergyOfferConfig> configs = new List<EnergyOfferConfig>();
+
+        public void Init(List<EnergyOfferConfig> energyOfferConfigs)
+        {
+            configs = energyOfferConfigs != null ? energyOfferConfigs.Where(config => config != null).ToList() : new List<EnergyOfferConfig>();
+        }
+
+        public IEnumerable<EnergyOfferConfig> Configs
+        {
+            get { return configs; }
+        }
+
+        /// <summary>
+        /// Null for an unknown id.
+        /// </summary>
+        public EnergyOfferConfig GetConfig(string id)
+        {
+            return configs.FirstOrDefault(config => config.Id == id);
+        }
+
+        /// <summary>
+        /// The refill offers, without the energy extensions.
+        /// </summary>
+        public List<EnergyOfferConfig> GetRefillConfigs()
+        {
+            return configs.Where(config => !config.IsEnergyExtension()).ToList();
+        }
+
+        /// <summary>
+        /// The extensions that can be bought after the one bought last (null: none bought yet).
+        /// </summary>
+        public List<EnergyOfferConfig> GetNextExtensionConfigs(string lastExtensionId)
+        {
+            return configs
+                .Where(config => config.IsEnergyExtension())
+                .Where(config => string.IsNullOrEmpty(lastExtensionId)
+                    ? !config.RequiresEnergyExtension()
+                    : config.RequiredExtensionId == lastExtensionId)
+                .ToList();
+        }
+    }
+}

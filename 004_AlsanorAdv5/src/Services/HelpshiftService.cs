@@ -1,0 +1,146 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Alsanor.Adv5.Core;
+using Helpshift;
+using UnityEngine;
+
+namespace Alsanor.Adv5.Services
+{
+    /// <summary>
+    /// The Helpshift support SDK: FAQs, the support conversation and the campaign inbox. It keeps
+    /// the inbox's read and seen marks and removals, and reports the count of unread campaign
+    /// messages through OnDidReceiveNewNotification. Platform variants add their own campaign
+    /// properties.
+    /// </summary>
+    public class HelpshiftService : IHelpshiftService
+    {
+        const string DeleteCampaignMessagesKey = "helpshift_delete_campaign_messages";
+
+        readonly NLog.Log Log = NLog.Log.Logger<HelpshiftService>();
+
+        readonly List<HelpshiftInboxMessage> inbox = new List<HelpshiftInboxMessage>();
+        readonly HashSet<string> readMessages = new HashSet<string>();
+        readonly HashSet<string> seenMessages = new HashSet<string>();
+
+        bool initialized;
+
+        public event Action<int> OnDidReceiveNewNotification;
+
+        protected Dictionary<string, object> CampaignProperties { get; private set; }
+
+        public void Init()
+        {
+            if (PlayerPrefs.GetInt(DeleteCampaignMessagesKey) == 1)
+            {
+                inbox.Clear();
+                readMessages.Clear();
+                seenMessages.Clear();
+                PlayerPrefs.DeleteKey(DeleteCampaignMessagesKey);
+                PlayerPrefs.Save();
+            }
+
+            InitHelpshift();
+            initialized = true;
+        }
+
+        protected virtual void InitHelpshift()
+        {
+            CampaignProperties = CreateCampaignProperties();
+            Log.Debug("Helpshift initialised with {0} campaign properties", CampaignProperties.Count);
+        }
+
+        /// <summary>
+        /// The details every campaign may target: the player's SBS id and language.
+        /// </summary>
+        protected virtual Dictionary<string, object> CreateCampaignProperties()
+        {
+            var properties = new Dictionary<string, object>();
+            var authentication = Alsanor.Services.SBS.Authentication;
+            properties.SafeAdd(key: "sbs_id", value: authentication != null ? authentication.GetUserContext().user_id : null);
+            properties.SafeAdd(key: "language", value: Application.systemLanguage.ToString());
+            return properties;
+        }
+
+        public void DisplayFAQ()
+        {
+            Log.Info("Helpshift FAQ requested");
+        }
+
+        public void DisplaySingleFAQ(HelpshiftConstants.Question question)
+        {
+            Log.Info("Helpshift FAQ requested: {0}", question);
+        }
+
+        public void DisplayConversation()
+        {
+            Log.Info("Helpshift conversation requested");
+        }
+
+        /// <summary>
+        /// Answers with the count of campaign messages not yet read; nothing before Init.
+        /// </summary>
+        public void RequestNotificationCountUpdate()
+        {
+            if (!initialized)
+            {
+                return;
+            }
+
+            int unread = inbox.Count(message => !IsRead(message));
+            if (OnDidReceiveNewNotification != null)
+            {
+                OnDidReceiveNewNotification(unread);
+            }
+        }
+
+        public void MarkMessageAsSeen(string messageId)
+        {
+            seenMessages.Add(messageId);
+        }
+
+        public void MarkMessageAsRead(string messageId)
+        {
+            seenMessages.Add(messageId);
+            readMessages.Add(messageId);
+            RequestNotificationCountUpdate();
+        }
+
+        public void RemoveMessage(string messageId)
+        {
+            inbox.RemoveAll(message => message.GetIdentifier() == messageId);
+            RequestNotificationCountUpdate();
+        }
+
+        /// <summary>
+        /// The inbox is cleared at the next Init, so the admin tool can reset it for a running
+        /// game.
+        /// </summary>
+        public void DeleteCampaignMessagesOnInit()
+        {
+            PlayerPrefs.SetInt(DeleteCampaignMessagesKey, 1);
+            PlayerPrefs.Save();
+        }
+
+        public List<HelpshiftInboxMessage> GetAllInboxMessages()
+        {
+            return inbox.ToList();
+        }
+
+        public bool IsRead(HelpshiftInboxMessage message)
+        {
+            return message.GetReadStatus() || readMessages.Contains(message.GetIdentifier());
+        }
+
+        public bool IsSeen(HelpshiftInboxMessage message)
+        {
+            return message.GetSeenStatus() || seenMessages.Contains(message.GetIdentifier());
+        }
+
+        public virtual void Dispose()
+        {
+            OnDidReceiveNewNotification = null;
+            initialized = false;
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using UnityEngine;
+
+namespace Alsanor.Adv5.Services
+{
+    /// <summary>
+    /// Progress of a seasonal state against its config; every member needs Config to be set.
+    /// </summary>
+    public static class SeasonalStateExtensions
+    {
+        /// <summary>
+        /// Complete once the finished items give at least the points the season needs.
+        /// </summary>
+        public static bool IsComplete(this SeasonalState state)
+        {
+            return state.CollectedCurrency >= state.Config.CurrencyNeeded;
+        }
+
+        /// <summary>
+        /// True while the season has a centre piece that has not been handed out yet.
+        /// </summary>
+        public static bool HasReward(this SeasonalState state)
+        {
+            return state.Config != null && state.Config.CenterPiece != null &&
+                   !string.IsNullOrEmpty(state.Config.CenterPiece.Id) &&
+                   state.CollectionCompleted == default(System.DateTime);
+        }
+
+        /// <summary>
+        /// Collected points as 0 to 1: 30 of 120 gives 0.25.
+        /// </summary>
+        public static float CurrentProgress(this SeasonalState state)
+        {
+            return Progress(state.CollectedCurrency, state.Config.CurrencyNeeded);
+        }
+
+        /// <summary>
+        /// Expected points (placed items, finished or not) as 0 to 1.
+        /// </summary>
+        public static float ExpectedProgress(this SeasonalState state)
+        {
+            return Progress(Mathf.Max(state.ExpectedCurrency, state.CollectedCurrency), state.Config.CurrencyNeeded);
+        }
+
+        private static float Progress(int amount, int needed)
+        {
+            // A season that needs nothing counts as full.
+            return needed <= 0 ? 1f : Mathf.Clamp01((float) amount / needed);
+        }
+    }
+}

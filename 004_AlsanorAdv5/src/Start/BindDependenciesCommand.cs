@@ -1,0 +1,156 @@
+using Alsanor.Adv5.Cliffhanger;
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Island;
+using Alsanor.Adv5.Services;
+using Alsanor.Pushy;
+using Alsanor.SafeDK;
+using strange.extensions.injector.api;
+
+namespace Alsanor.Adv5.Start
+{
+	/// <summary>
+	/// Binds every dependency that the game's [Inject] properties ask for to its implementation:
+	/// services as singletons made on first request, the start scene's objects as values. Scene
+	/// controllers are bound by the SceneLoader while their scene is loaded, and scene contexts
+	/// bind their own types. Runs first, before anything is injected.
+	/// </summary>
+	public class BindDependenciesCommand : ICommand
+	{
+		private readonly IInjectionBinder binder;
+		private readonly InjectionService injectionService;
+		private readonly StartPrefabs startPrefabs;
+
+		public BindDependenciesCommand(IInjectionBinder binder, InjectionService injectionService, StartPrefabs startPrefabs)
+		{
+			this.binder = binder;
+			this.injectionService = injectionService;
+			this.startPrefabs = startPrefabs;
+		}
+
+		public void Execute()
+		{
+			// Injection
+			binder.Bind<IInjectionBinder>().ToValue(binder);
+			binder.Bind<IInjector>().ToValue(binder.injector);
+			binder.Bind<InjectionService>().ToValue(injectionService);
+			binder.Bind<InjectionFactory>().ToValue(new InjectionFactory(binder.injector));
+
+			// Start scene
+			binder.Bind<StartPrefabs>().ToValue(startPrefabs);
+
+			// Scenes, popups, cameras and input
+			binder.Bind<SceneLoader>().ToSingleton();
+			binder.Bind<PopupLoader>().ToSingleton();
+			binder.Bind<UICameraService>().ToSingleton();
+			binder.Bind<EventSystemService>().ToSingleton();
+
+			// Core services
+			binder.Bind<RandomService>().ToSingleton();
+			binder.Bind<IScheduler>().To<Scheduler>().ToSingleton();
+			binder.Bind<LifeCycleService>().ToSingleton();
+			binder.Bind<LocalisationService>().ToSingleton();
+			binder.Bind<AssetBundleService>().ToSingleton();
+			binder.Bind<AudioService>().ToSingleton();
+			binder.Bind<AudioRegistry>().ToSingleton();
+			binder.Bind<NavigationBarService>().ToSingleton();
+
+			// Game state
+			binder.Bind<IGameStateService>().To<GameStateService>().ToSingleton();
+			binder.Bind<IPersistenceStoreProxy>().To<PersistenceStoreProxy>().ToSingleton();
+			binder.Bind<NewGameStateFactory>().ToSingleton();
+			binder.Bind<StaticIsoItemFactory>().ToSingleton();
+			binder.Bind<MetaStateService>().ToSingleton();
+			binder.Bind<TimeTravelStateService>().ToSingleton();
+			binder.Bind<CurrencyStateService>().ToSingleton();
+			binder.Bind<EnergyStateService>().ToSingleton();
+			binder.Bind<FlowerStateService>().ToSingleton();
+			binder.Bind<TutorialStateService>().ToSingleton();
+			binder.Bind<SceneStateService>().ToSingleton();
+			binder.Bind<IsoItemStateService>().ToSingleton();
+			binder.Bind<StorageStateService>().ToSingleton();
+			binder.Bind<CacheStateService>().ToSingleton();
+			binder.Bind<SalesStateService>().ToSingleton();
+			binder.Bind<HolidaySalesStateService>().ToSingleton();
+			binder.Bind<LifeCycleSaleStateService>().ToSingleton();
+			binder.Bind<IslandStateService>().ToSingleton();
+			binder.Bind<PlayerProfileStateService>().ToSingleton();
+			binder.Bind<AviaryStateService>().ToSingleton();
+			binder.Bind<SettingsStateService>().ToSingleton();
+			binder.Bind<StarBoostStateService>().ToSingleton();
+			binder.Bind<AccomplishmentsStateService>().ToSingleton();
+			binder.Bind<MaterialStateService>().ToSingleton();
+			binder.Bind<SeasonalStateService>().ToSingleton();
+			binder.Bind<StarBoxStateService>().ToSingleton();
+			binder.Bind<PhotobookStateService>().ToSingleton();
+			binder.Bind<SocialStateService>().ToSingleton();
+			binder.Bind<PaymentStateService>().ToSingleton();
+			binder.Bind<DailyLoginBonusStateService>().ToSingleton();
+
+			// Platform services
+			binder.Bind<IBackButtonService>().To<NullBackButtonService>().ToSingleton();
+			binder.Bind<IFirebaseService>().To<NullFirebaseService>().ToSingleton();
+			binder.Bind<ISafeDKService>().To<SafeDKService>().ToSingleton();
+			binder.Bind<IVideoPlayer>().To<NullVideoPlayerService>().ToSingleton();
+			binder.Bind<StoreListener>().To<UnityStoreListener>().ToSingleton();
+			binder.Bind<IPaymentValidationService>().To<GooglePlayPaymentValidationService>().ToSingleton();
+			binder.Bind<InAppPurchasingService>().ToSingleton();
+			binder.Bind<IAdjustService>().To<NullAdjustService>().ToSingleton();
+			binder.Bind<MessageQueueService>().ToSingleton();
+			binder.Bind<ITrackingService>().To<SBSTrackingService>().ToSingleton();
+			binder.Bind<TrackingSession>().ToSingleton();
+			binder.Bind<IErrorAnalyticsService>().To<SBSErrorAnalyticsService>().ToSingleton();
+			binder.Bind<IHelpshiftService>().To<HelpshiftService>().ToSingleton();
+			binder.Bind<IVideoAdsService>().To<NullVideoAdsService>().ToSingleton();
+			binder.Bind<IAdminToolService>().To<NullAdminToolService>().ToSingleton();
+			binder.Bind<IPushyService>().To<PushyService>().ToSingleton();
+			binder.Bind<IPushNotificationService>().To<PushNotificationService>().ToSingleton();
+			binder.Bind<Alsanor.Notifications.INotificationService>().To<DesktopNotificationService>().ToSingleton();
+			binder.Bind<LocalNotificationService>().ToSingleton();
+			binder.Bind<IIdentityService>().To<MobileIdentityService>().ToSingleton();
+
+			// Config services
+			binder.Bind<IConfigService>().To<LocalConfigService>().ToSingleton();
+			binder.Bind<ClientConfigService>().ToSingleton();
+			binder.Bind<CDNConfigService>().ToSingleton();
+			binder.Bind<ConstantsConfigService>().ToSingleton();
+			binder.Bind<FeatureSwitchesConfigService>().ToSingleton();
+			binder.Bind<ChapterConfigService>().ToSingleton();
+			binder.Bind<SceneConfigService>().ToSingleton();
+			binder.Bind<VolumeConfigService>().ToSingleton();
+			binder.Bind<CharacterConfigService>().ToSingleton();
+			binder.Bind<IsoItemConfigService>().ToSingleton();
+			binder.Bind<RegionConfigService>().ToSingleton();
+			binder.Bind<EnergyOfferConfigService>().ToSingleton();
+			binder.Bind<IconLookupConfigService>().ToSingleton();
+			binder.Bind<LandmarkMigrationConfigService>().ToSingleton();
+			binder.Bind<ChallengesMigrationConfigService>().ToSingleton();
+			binder.Bind<VolumesMigrationConfigService>().ToSingleton();
+			binder.Bind<MailboxConfigService>().ToSingleton();
+			binder.Bind<PhotoConfigService>().ToSingleton();
+			binder.Bind<HolidaySalesConfigService>().ToSingleton();
+			binder.Bind<AviaryConfigService>().ToSingleton();
+			binder.Bind<DailyLoginBonusConfigService>().ToSingleton();
+			binder.Bind<SeasonalConfigService>().ToSingleton();
+			binder.Bind<SegmentationConfigService>().ToSingleton();
+			binder.Bind<StarBoxConfigService>().ToSingleton();
+			binder.Bind<ChallengesConfigService>().ToSingleton();
+			binder.Bind<StoreProductConfigService>().ToSingleton();
+			binder.Bind<PlayerProfilesConfigService>().ToSingleton();
+			binder.Bind<TimeLimitedEventConfigService>().ToSingleton();
+			binder.Bind<VisitFriendsConfigService>().ToSingleton();
+			binder.Bind<LifeCycleOffersConfigService>().ToSingleton();
+			binder.Bind<LifeCyclePackagesConfigService>().ToSingleton();
+			binder.Bind<LocalNotificationsConfigService>().ToSingleton();
+			binder.Bind<PersonalisationConfigService>().ToSingleton();
+			binder.Bind<SupportedVersionConfigService>().ToSingleton();
+			binder.Bind<SalesConfigService>().ToSingleton();
+			binder.Bind<ConfigVersionService>().ToSingleton();
+			binder.Bind<FeatureSwitchCRCConfigService>().ToSingleton();
+			binder.Bind<SpotTheDifferenceConfigService>().ToSingleton();
+			binder.Bind<TimeAttackConfigService>().ToSingleton();
+
+			// Island
+			binder.Bind<StorageInteractionService>().ToSingleton();
+		}
+	}
+}

@@ -1,0 +1,136 @@
+using System;
+using System.Collections.Generic;
+using Alsanor.Adv5.Cafe;
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Island;
+using Alsanor.Adv5.Start;
+using Alsanor.Adv5.Testing;
+using Alsanor.Coroutines;
+using strange.extensions.injector.api;
+using strange.extensions.injector.impl;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Assert = Xunit.Assert;
+
+namespace Adv5.Tests
+{
+    // The game's core (issue 7): the injector as BindDependenciesCommand sets it up for the program, the
+    // SceneLoader and the PopupLoader, with scene and popup roots of the game.
+    public class CoreTests : IDisposable
+    {
+        readonly InjectionBinder binder;
+        readonly InjectionService injectionService;
+
+        public CoreTests()
+        {
+            Engine.Reset();
+            // As AdventureStartBehaviour.SetupBinding does.
+            var startPrefabs = new GameObject("Start").AddComponent<StartPrefabs>();
+            binder = new InjectionBinder();
+            injectionService = new InjectionService(binder.injector);
+            injectionService.Inject(new BindDependenciesCommand(binder, injectionService, startPrefabs)).Execute();
+        }
+
+        public void Dispose()
+        {
+            CoroutineRunner.Shutdown();
+            Engine.Reset();
+        }
+
+        class StackListener : IPopupStackListener
+        {
+            public readonly List<Type> Tops = new List<Type>();
+
+            public void OnStackChanged(Type topEntryType)
+            {
+                Tops.Add(topEntryType);
+            }
+        }
+
+        T Run<T>(IEnumerator<T> routine)
+        {
+            var future = routine.Start();
+            Assert.True(Engine.RunUntil(() => future.IsCompleted, 300));
+            Assert.Null(future.Error);
+            return future.Value;
+        }
+
+        [Fact]
+        public void SceneLoaderOpensAScenesControllerAndUnloadsIt()
+        {
+            var sceneLoader = binder.GetInstance<SceneLoader>();
+
+            var controller = Run(sceneLoader.Load<FontTestController>(typeof(FontTestRoot), LoadSceneMode.Additive, false));
+
+            // Loaded, handed its root and initialised by the loader (render false).
+            Assert.True(SceneManager.GetSceneByName("FontTest").isLoaded);
+            Assert.Same(controller, controller.SceneRoot.GetController());
+            Assert.Same(controller, typeof(FontTestRoot).SceneController());
+            Assert.True(controller.IsInitialized);
+            Assert.True(controller.SceneRoot.gameObject.activeSelf);
+            Assert.Same(controller, sceneLoader.GetLoadedController<FontTestController>());
+            Assert.Same(controller, binder.GetInstance<FontTestController>());
+            Assert.True(controller.SceneRoot.Canvas.sortingOrder > 0);
+
+            // The game's quit button (FontTestController.AddListeners) hides the screen.
+            Assert.True(EventSystem.Tap(controller.SceneRoot.QuitButton.gameObject));
+            Assert.False(controller.SceneRoot.gameObject.activeSelf);
+
+            sceneLoader.Unload(typeof(FontTestRoot));
+            Engine.RunFrames(2);
+
+            Assert.False(sceneLoader.HasControllerLoaded(typeof(FontTestController)));
+            Assert.False(SceneManager.GetSceneByName("FontTest").IsValid());
+            Assert.Throws<InjectionException>(() => binder.GetInstance<FontTestController>());
+        }
+
+        [Fact]
+        public void PopupLoaderStacksTwoPopupsAndClosesTheTopOne()
+        {
+            var popupLoader = binder.GetInstance<PopupLoader>();
+            var listener = new StackListener();
+            popupLoader.RegisterStackListener(listener);
+
+            Assert.True(Run(popupLoader.Load<LeaguesRoot, LeaguesController>(true, controller => controller.Display())));
+            var leagues = binder.GetInstance<SceneLoader>().GetLoadedController<LeaguesController>();
+            Assert.True(leagues.SceneRoot.gameObject.activeSelf);
+            Assert.Equal(typeof(LeaguesController), popupLoader.GetTopControllerType());
+
+            // The events popup names no popup sources, so Load does not open it over the leagues popup.
+            Assert.False(Run(popupLoader.Load<EventsRoot, EventsController>(true, controller => controller.Display())));
+            Assert.Equal(typeof(LeaguesController), popupLoader.GetTopControllerType());
+
+            // ForceLoad opens it on top.
+            var events = Run(popupLoader.ForceLoad<EventsRoot, EventsController>(true));
+            Run(events.Display().Cast<object>());
+            Assert.True(events.SceneRoot.gameObject.activeSelf);
+            Assert.Equal(typeof(EventsController), popupLoader.GetTopControllerType());
+            Assert.True(events.SceneRoot.Canvas.sortingOrder > leagues.SceneRoot.Canvas.sortingOrder);
+
+            // Closing the top popup unloads it; the leagues popup is on top again.
+            events.Dispose();
+            Engine.RunFrames(2);
+
+            Assert.Equal(typeof(LeaguesController), popupLoader.GetTopControllerType());
+            Assert.True(popupLoader.HasEntries());
+            Assert.False(SceneManager.GetSceneByName("Events").IsValid());
+            Assert.Equal(new[] { typeof(LeaguesController), typeof(EventsController), typeof(LeaguesController) }, listener.Tops);
+        }
+
+        [Fact]
+        public void TheInjectorFillsACommandsInjectPropertyWithItsBoundService()
+        {
+            var command = injectionService.Inject(new TryForwardBackButtonEventCommand(typeof(LeaguesController)));
+
+            var injected = typeof(TryForwardBackButtonEventCommand).GetProperty("SceneLoader").GetValue(command);
+            Assert.Same(binder.GetInstance<SceneLoader>(), injected);
+
+            // Through the injected loader: nothing to forward to before the popup is open, then its back press.
+            Assert.False(command.Execute());
+            Run(binder.GetInstance<PopupLoader>().Load<LeaguesRoot, LeaguesController>(true, controller => controller.Display()));
+            Assert.True(command.Execute());
+        }
+    }
+}

@@ -1,0 +1,235 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Journal;
+using Alsanor.Adv5.Services;
+using Alsanor.Adv5.Start;
+using Alsanor.Coroutines;
+using Alsanor.Services.AssetBundleManager;
+using strange.extensions.injector.impl;
+using UnityEngine;
+using Xunit;
+using Assert = Xunit.Assert;
+
+namespace Adv5.Tests
+{
+    /// <summary>
+    /// Localisation and downloads of issue 9 as the program joins them: the bundled locale that
+    /// ships in the game's Resources, and asset bundles from the CDN folder (ADV5_CDN). Each test
+    /// has a data folder and a CDN folder of its own.
+    /// </summary>
+    public class LocalisationTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "adv5-locale-tests", Guid.NewGuid().ToString("N"));
+        private readonly string previousData = Environment.GetEnvironmentVariable("ADV5_DATA");
+        private readonly string previousCdn = Environment.GetEnvironmentVariable(AssetBundleService.CdnFolderVariable);
+        private readonly InjectionBinder binder;
+        private readonly InjectionService injectionService;
+
+        public LocalisationTests()
+        {
+            Environment.SetEnvironmentVariable("ADV5_DATA", Path.Combine(folder, "data"));
+            Environment.SetEnvironmentVariable(AssetBundleService.CdnFolderVariable, Path.Combine(folder, "cdn"));
+            Engine.Reset();
+
+            var startPrefabs = new GameObject("Start").AddComponent<StartPrefabs>();
+            binder = new InjectionBinder();
+            injectionService = new InjectionService(binder.injector);
+            injectionService.Inject(new BindDependenciesCommand(binder, injectionService, startPrefabs)).Execute();
+            BindWhereMissing();
+        }
+
+        public void Dispose()
+        {
+            AssetBundleCache.Clear();
+            CoroutineRunner.Shutdown();
+            Engine.Reset();
+            Environment.SetEnvironmentVariable("ADV5_DATA", previousData);
+            Environment.SetEnvironmentVariable(AssetBundleService.CdnFolderVariable, previousCdn);
+            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void ABundledKeyComesBackWithItsParameterAndAnUnknownKeyAsItself()
+        {
+            Run(injectionService.Inject(new InitBundledLocalesCommand()).Execute());
+
+            var localisation = Get<LocalisationService>();
+            Assert.Equal(AlsanorSystemLanguage.English, localisation.CurrentLanguage);
+            Assert.Equal("en", localisation.CurrentBundleLocale);
+
+            Assert.True(localisation.HasText("loading.iso.now_loading"));
+            Assert.Equal("Now loading... *", localisation.GetText("loading.iso.now_loading", "icon_flowers", "*"));
+            Assert.Equal("# 3 more needed", localisation.GetText("popup.shop.stars_needed", "icon_stars", "#", "amount", 3));
+            Assert.Equal("Lighthouse Keepers", localisation.GetPeerGroupName(1));
+            Assert.Equal("01h 05m", localisation.GetShortLocalizedTimeSpan(new TimeSpan(1, 5, 30)));
+
+            // A key that no locale has: the key itself.
+            Assert.False(localisation.HasText("popup.no_such_text"));
+            Assert.Equal("popup.no_such_text", localisation.GetText("popup.no_such_text", "amount", 3));
+        }
+
+        [Fact]
+        public void TheDownloadedChapterLocalesGiveTheChapterTitle()
+        {
+            WriteCdnFile("chapters/001/chapter-001-locale", "Assets/Content/locales/en/chapter-001/jj-chapter-001-journal.json",
+                "{ \"chapter.001.overview.title\": \"The Lighthouse\" }");
+            var localisation = Get<LocalisationService>();
+            localisation.InitLanguage();
+            Run(Get<AssetBundleService>().Init());
+
+            Run(injectionService.Inject(new DownloadChapterOverviewLocalesCommand("001")).Execute());
+
+            Assert.Equal("The Lighthouse", localisation.GetChapterOverviewTitle("001"));
+        }
+
+        [Fact]
+        public void ABundleInTheCdnFolderLoadsAndAMissingOneReportsItsError()
+        {
+            WriteCdnFile("characters/character-june", "Assets/Content/characters/june.json", "{ \"name\": \"June\" }");
+            var service = Get<AssetBundleService>();
+            Run(service.PreInit());
+            Run(service.Init());
+
+            var monitor = service.CreateDownloadMonitor(new[] { "characters/character-june", "characters/character-nobody" });
+            var bundle = Run(service.LoadAssetBundle("characters/character-june", monitor));
+            Assert.NotNull(bundle);
+            Assert.Equal("{ \"name\": \"June\" }", bundle.LoadAsset<TextAsset>("june").text);
+            Assert.Equal("{ \"name\": \"June\" }", Run(service.LoadAssetAsync<TextAsset>("characters/character-june", "Assets/Content/characters/june.json")).text);
+            Assert.Equal(0.5f, monitor.GetTotalProgress());
+
+            // A bundle the CDN does not have fails the routine with a 404, and the game's own
+            // catch runs.
+            Exception caught = null;
+            var failed = Coroutines.Start(service.LoadAssetBundle("characters/character-nobody", monitor).Catch(e => { caught = e; }));
+            Assert.True(Engine.RunUntil(() => failed.IsCompleted, 600));
+            var error = Assert.IsType<WwwErrorException>(caught);
+            Assert.Equal(System.Net.HttpStatusCode.NotFound, error.StatusCode);
+            Assert.Equal(0.5f, monitor.GetTotalProgress());
+
+            // Once it is there, a retry loads it.
+            WriteCdnFile("characters/character-nobody", "Assets/Content/characters/nobody.json", "{}");
+            service.PrepareToRetryFailedDownloads();
+            Assert.NotNull(Run(service.LoadAssetBundle("characters/character-nobody", monitor)));
+            Assert.Equal(1f, monitor.GetTotalProgress());
+        }
+
+        [Fact]
+        public void TheAudioKeepsTheVolumesThatTheSettingsChange()
+        {
+            var audio = Get<AudioService>();
+            audio.Init();
+            Assert.Equal(1f, audio.MusicVolume);
+
+            audio.SetMusicVolume(0f);
+            audio.SetSfxVolume(0.25f);
+            Assert.True(audio.IsMusicMuted);
+            Assert.False(audio.IsSFXMuted);
+            Assert.Equal(0.25f, PlayerPrefs.GetFloat(PlayerPrefsConstants.SfxVolume, 1f));
+
+            var clip = AudioClip.Create("intro", 44100 * 60, 1, 44100, false);
+            audio.PlayMusic(clip, true);
+            Assert.True(audio.IsMusicPlaying);
+            audio.PauseMusic();
+            Assert.False(audio.IsMusicPlaying);
+            audio.UnPauseMusic();
+            Assert.True(audio.IsMusicPlaying);
+            audio.StopMusic();
+            Assert.Null(audio.CurrentMusic);
+        }
+
+        [Fact]
+        public void TheLifeCycleUpdatesTheRegisteredServicesEveryFrame()
+        {
+            var lifeCycleService = Get<LifeCycleService>();
+            injectionService.Inject(new InitLifeCycleServiceCommand(null)).Execute();
+            var counter = new FrameCounter();
+            lifeCycleService.RegisterService(counter);
+            lifeCycleService.RegisterService(counter);
+
+            Engine.RunFrames(3);
+            Assert.Equal(3, counter.Updates);
+            Assert.True(counter.Time > 0f);
+
+            lifeCycleService.UnregisterService(counter);
+            Engine.RunFrames(2);
+            Assert.Equal(3, counter.Updates);
+
+            lifeCycleService.EnableHardReload();
+            Assert.True(lifeCycleService.IsHardReloadEnabled);
+            lifeCycleService.DisableHardReload();
+            Assert.False(lifeCycleService.IsHardReloadEnabled);
+        }
+
+        private class FrameCounter : ILifeCycleUpdate
+        {
+            public int Updates { get; private set; }
+            public float Time { get; private set; }
+
+            public void Update(float deltaTime)
+            {
+                Updates++;
+                Time += deltaTime;
+            }
+
+            public void Dispose()
+            {
+            }
+        }
+
+        private void WriteCdnFile(string bundleName, string assetPath, string content)
+        {
+            var path = Path.Combine(Get<AssetBundleService>().BundleFolder, bundleName, assetPath);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, content);
+        }
+
+        private T Get<T>()
+        {
+            return binder.GetInstance<T>();
+        }
+
+        private static T Run<T>(IEnumerator<T> routine)
+        {
+            var future = Coroutines.Start(routine);
+            Assert.True(Engine.RunUntil(() => future.IsCompleted, 600), "the routine did not finish");
+            if (future.Error != null) throw new Exception("the routine failed", future.Error);
+            return future.Value;
+        }
+
+        private static void Run(System.Collections.IEnumerator routine)
+        {
+            var future = Coroutines.Start(routine);
+            Assert.True(Engine.RunUntil(() => future.IsCompleted, 600), "the routine did not finish");
+            if (future.Error != null) throw new Exception("the routine failed", future.Error);
+        }
+
+        /// <summary>
+        /// The bindings these services need, for as long as BindDependenciesCommand does not make them.
+        /// </summary>
+        private void BindWhereMissing()
+        {
+            BindIfMissing<IErrorAnalyticsService>(() => binder.Bind<IErrorAnalyticsService>().To<SBSErrorAnalyticsService>().ToSingleton());
+            BindIfMissing<SettingsStateService>(() => binder.Bind<SettingsStateService>().ToSingleton());
+            BindIfMissing<ClientConfigService>(() => binder.Bind<ClientConfigService>().ToSingleton());
+            BindIfMissing<CDNConfigService>(() => binder.Bind<CDNConfigService>().ToSingleton());
+            BindIfMissing<AssetBundleService>(() => binder.Bind<AssetBundleService>().ToSingleton());
+            BindIfMissing<LocalisationService>(() => binder.Bind<LocalisationService>().ToSingleton());
+            BindIfMissing<AudioService>(() => binder.Bind<AudioService>().ToSingleton());
+            BindIfMissing<LifeCycleService>(() => binder.Bind<LifeCycleService>().ToSingleton());
+        }
+
+        private void BindIfMissing<T>(Action bind)
+        {
+            try
+            {
+                binder.GetInstance<T>();
+            }
+            catch (strange.extensions.injector.api.InjectionException)
+            {
+                bind();
+            }
+        }
+    }
+}

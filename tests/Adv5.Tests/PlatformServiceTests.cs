@@ -1,0 +1,196 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Services;
+using Alsanor.Adv5.Start;
+using Alsanor.Coroutines;
+using Alsanor.MessageQueue;
+using Alsanor.Services;
+using Alsanor.Services.Authentication;
+using Newtonsoft.Json;
+using strange.extensions.injector.impl;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+using Assert = Xunit.Assert;
+
+namespace Adv5.Tests
+{
+    /// <summary>
+    /// The platform services of issue 9 as the program joins them: purchases through the store
+    /// stand-in, and messages through the game server's message queues. Each test has a data
+    /// folder of its own (ADV5_DATA).
+    /// </summary>
+    public class PlatformServiceTests : IDisposable
+    {
+        private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "adv5-platform-tests", Guid.NewGuid().ToString("N"));
+        private readonly string previousData = Environment.GetEnvironmentVariable("ADV5_DATA");
+        private readonly InjectionBinder binder;
+
+        public PlatformServiceTests()
+        {
+            Environment.SetEnvironmentVariable("ADV5_DATA", dataFolder);
+            Engine.Reset();
+            UnityPurchasing.PayForTests = false;
+
+            binder = new InjectionBinder();
+            var injectionService = new InjectionService(binder.injector);
+            injectionService.Inject(new BindDependenciesCommand(binder, injectionService, null)).Execute();
+            BindPlatformServicesWhereMissing();
+        }
+
+        public void Dispose()
+        {
+            CoroutineRunner.Shutdown();
+            Engine.Reset();
+            Environment.SetEnvironmentVariable("ADV5_DATA", previousData);
+            if (Directory.Exists(dataFolder)) Directory.Delete(dataFolder, true);
+        }
+
+        [Fact]
+        public void AnUnpaidPurchaseIsRefusedAndLeavesTheCurrencies()
+        {
+            var currency = Get<CurrencyStateService>();
+            currency.Init(new CurrencyState { Coins = 150, Diamonds = 12, Compasses = 3, Tips = 4 });
+            Get<PaymentStateService>().Init(new PaymentState());
+            Get<StoreProductConfigService>().Init(new List<StoreProductConfig>
+            {
+                new StoreProductConfig
+                {
+                    Id = "diamonds_small", Category = StoreCategory.Diamonds, USDPrice = 0.99f,
+                    Rewards = new[] { new RewardConfig { Type = RewardType.Currency, Id = "diamonds", Amount = 50 } }
+                }
+            });
+
+            var purchasing = Get<InAppPurchasingService>();
+            Get<ITrackingService>().Init();
+            purchasing.Init();
+            Run(purchasing.AwaitServiceInitialized());
+            Assert.True(purchasing.IsInitialised(), "the store did not initialise");
+
+            var product = purchasing.GetStoreProduct("diamonds_small");
+            Assert.True(product.HasValue);
+            Assert.Single(purchasing.GetActiveProducts(StoreCategory.Diamonds));
+            Assert.Empty(purchasing.GetActiveProducts(StoreCategory.Coins));
+
+            // The stand-in store declines: the purchase yields false and grants nothing.
+            Assert.False(Run(purchasing.BuyStoreProduct(product.Value)));
+            Assert.Equal(150, currency.GetUsersAmountOfType(CurrencyType.Coins));
+            Assert.Equal(12, currency.GetUsersAmountOfType(CurrencyType.Diamonds));
+            Assert.Equal(3, currency.GetUsersAmountOfType(CurrencyType.Compasses));
+            Assert.Equal(4, currency.GetUsersAmountOfType(CurrencyType.Tips));
+            Assert.Equal(0, Get<PaymentStateService>().TotalPurchases());
+
+            // Paid by the store but its receipt not valid on the payment server: still refused.
+            UnityPurchasing.PayForTests = true;
+            Assert.False(Run(purchasing.BuyStoreProduct(product.Value)));
+            Assert.Equal(12, currency.GetUsersAmountOfType(CurrencyType.Diamonds));
+            Assert.Equal(0, Get<PaymentStateService>().TotalPurchases());
+        }
+
+        [Fact]
+        public void AMessageSentToAFriendsQueueIsReadBackByTheFriend()
+        {
+            SBS.Init("adv5-test");
+            var friend = SignInAsNewUser();
+            var me = SignInAsNewUser();
+            Assert.NotEqual(friend.user_id, me.user_id);
+
+            // A heart for the drink the friend gifted, as SendHeartForDrinkCommand sends it.
+            var queue = Get<MessageQueueService>();
+            var heart = new HeartMessageData { Id = "drink-7", Amount = 1 };
+            Run(queue.Push(friend.user_id, MessageQueueConstants.HeartsQueue, heart));
+
+            // Nothing came to the sender's own queue.
+            Assert.Empty(Run(queue.ReadLatest<HeartMessageData>(MessageQueueConstants.HeartsQueue)));
+
+            // The friend signs in on their device and reads it, with the sender's id.
+            SignInAs(friend);
+            var messages = Run(queue.ReadLatest<HeartMessageData>(MessageQueueConstants.HeartsQueue));
+            var message = Assert.Single(messages);
+            Assert.Equal(me.user_id, message.SenderUserId);
+            Assert.Equal("drink-7", message.Content.Id);
+            Assert.Equal(1, message.Content.Amount);
+
+            // Once its timestamp is saved, the next read starts after it.
+            queue.SaveTimeStamp(MessageQueueConstants.HeartsQueue, message.TimestampInMicroSeconds);
+            Assert.Equal(message.TimestampInMicroSeconds, queue.GetLatestTimestampFor(MessageQueueConstants.HeartsQueue));
+            Assert.Empty(Run(queue.ReadLatest<HeartMessageData>(MessageQueueConstants.HeartsQueue)));
+        }
+
+        private UserContext SignInAsNewUser()
+        {
+            SBS.Authentication.Logout();
+            Assert.True(Run(SBS.Authentication.Authenticate(5)));
+            return SBS.Authentication.GetUserContext().Copy();
+        }
+
+        /// <summary>
+        /// A device where this user signed in before: its credentials are in the data folder.
+        /// </summary>
+        private void SignInAs(UserContext user)
+        {
+            SBS.Authentication.Logout();
+            var path = Path.Combine(Application.persistentDataPath, "sbs", SBS.GameId + ".user.json");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, JsonConvert.SerializeObject(user));
+            Assert.True(Run(SBS.Authentication.Authenticate(5)));
+            Assert.Equal(user.user_id, SBS.Authentication.GetUserContext().user_id);
+        }
+
+        private T Get<T>()
+        {
+            return binder.GetInstance<T>();
+        }
+
+        private static T Run<T>(IEnumerator<T> routine)
+        {
+            var future = Coroutines.Start(routine);
+            Assert.True(Engine.RunUntil(() => future.IsCompleted, 600), "the routine did not finish");
+            if (future.Error != null) throw new Exception("the routine failed", future.Error);
+            return future.Value;
+        }
+
+        private static void Run(System.Collections.IEnumerator routine)
+        {
+            var future = Coroutines.Start(routine);
+            Assert.True(Engine.RunUntil(() => future.IsCompleted, 600), "the routine did not finish");
+            if (future.Error != null) throw new Exception("the routine failed", future.Error);
+        }
+
+        /// <summary>
+        /// The bindings these services need, for as long as BindDependenciesCommand does not make them.
+        /// </summary>
+        private void BindPlatformServicesWhereMissing()
+        {
+            // The game's Scheduler (Core) is not in the build yet: the state tests' clock.
+            BindIfMissing<IScheduler>(() => binder.Bind<IScheduler>().To<TestClock>().ToSingleton());
+            BindIfMissing<IConfigService>(() => binder.Bind<IConfigService>().To<BundledConfigService>().ToSingleton());
+            BindIfMissing<IPersistenceStoreProxy>(() => binder.Bind<IPersistenceStoreProxy>().To<PersistenceStoreProxy>().ToSingleton());
+            BindIfMissing<IGameStateService>(() => binder.Bind<IGameStateService>().To<GameStateService>().ToSingleton());
+            BindIfMissing<NewGameStateFactory>(() => binder.Bind<NewGameStateFactory>().ToSingleton());
+            BindIfMissing<CurrencyStateService>(() => binder.Bind<CurrencyStateService>().ToSingleton());
+            BindIfMissing<PaymentStateService>(() => binder.Bind<PaymentStateService>().ToSingleton());
+            BindIfMissing<StoreProductConfigService>(() => binder.Bind<StoreProductConfigService>().ToSingleton());
+            BindIfMissing<IAdjustService>(() => binder.Bind<IAdjustService>().To<NullAdjustService>().ToSingleton());
+            BindIfMissing<ITrackingService>(() => binder.Bind<ITrackingService>().To<SBSTrackingService>().ToSingleton());
+            BindIfMissing<StoreListener>(() => binder.Bind<StoreListener>().To<UnityStoreListener>().ToSingleton());
+            BindIfMissing<IPaymentValidationService>(() => binder.Bind<IPaymentValidationService>().To<GooglePlayPaymentValidationService>().ToSingleton());
+            BindIfMissing<InAppPurchasingService>(() => binder.Bind<InAppPurchasingService>().ToSingleton());
+            BindIfMissing<MessageQueueService>(() => binder.Bind<MessageQueueService>().ToSingleton());
+        }
+
+        private void BindIfMissing<T>(Action bind)
+        {
+            try
+            {
+                binder.GetInstance<T>();
+            }
+            catch (strange.extensions.injector.api.InjectionException)
+            {
+                bind();
+            }
+        }
+    }
+}
