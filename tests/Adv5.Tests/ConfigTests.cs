@@ -1,12 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Start;
-using Alsanor.Coroutines;
-using strange.extensions.injector.impl;
-using UnityEngine;
 using Xunit;
 using Assert = Xunit.Assert;
 
@@ -18,32 +13,15 @@ namespace Adv5.Tests
     /// is not there, so the bundled one stands alone) and InitConfigServicesCommand, which hands
     /// each section to its service.
     /// </summary>
-    public class ConfigTests : IDisposable
+    public class ConfigTests : TestGame
     {
-        private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "adv5-config-tests", Guid.NewGuid().ToString("N"));
-        private readonly string previousData = Environment.GetEnvironmentVariable("ADV5_DATA");
-        private InjectionBinder binder;
-
-        public ConfigTests()
-        {
-            Environment.SetEnvironmentVariable("ADV5_DATA", dataFolder);
-            Engine.Reset();
-        }
-
-        public void Dispose()
-        {
-            Engine.Reset();
-            Environment.SetEnvironmentVariable("ADV5_DATA", previousData);
-            if (Directory.Exists(dataFolder)) Directory.Delete(dataFolder, true);
-        }
-
         [Fact]
         public void TheBundledConfigReachesTheConfigServices()
         {
             StartConfig();
 
             var client = Get<ClientConfigService>();
-            Assert.Equal(new Version(1, 4, 0), client.LocalVersion);
+            Assert.Equal(new System.Version(1, 4, 0), client.LocalVersion);
             Assert.Equal("hd", client.GetClientAssetResolution());
             Assert.Equal("1.4.0", client.GetConfigVersion());
 
@@ -112,97 +90,9 @@ namespace Adv5.Tests
         /// </summary>
         private void StartConfig()
         {
-            binder = new InjectionBinder();
-            var injectionService = new InjectionService(binder.injector);
-            injectionService.Inject(new BindDependenciesCommand(binder, injectionService, null)).Execute();
-            BindConfigServicesWhereMissing();
-
             injectionService.Inject(new InitClientConfigServiceCommand()).Execute();
-            var configInit = Coroutines.Start(Get<IConfigService>().Init());
-            Assert.True(Engine.RunUntil(() => configInit.IsCompleted, 300), "the config did not load");
-            Assert.Null(configInit.Error);
+            Run(Get<IConfigService>().Init());
             injectionService.Inject(new InitConfigServicesCommand(new PersonalisationConfig())).Execute();
-        }
-
-        private T Get<T>()
-        {
-            return binder.GetInstance<T>();
-        }
-
-        /// <summary>
-        /// The bindings the config needs, for as long as BindDependenciesCommand does not make them.
-        /// </summary>
-        private void BindConfigServicesWhereMissing()
-        {
-            // The game's Scheduler (Core) is not in the build yet: the clock of GameStateTests.
-            BindIfMissing<IScheduler>(() => binder.Bind<IScheduler>().To<TestClock>().ToSingleton());
-            BindIfMissing<IErrorAnalyticsService>(() => binder.Bind<IErrorAnalyticsService>().To<Breadcrumbs>().ToSingleton());
-            BindIfMissing<SettingsStateService>(() => binder.Bind<SettingsStateService>().ToSingleton());
-            BindIfMissing<IConfigService>(() => binder.Bind<IConfigService>().To<LocalConfigService>().ToSingleton());
-            BindIfMissing<ClientConfigService>(() => binder.Bind<ClientConfigService>().ToSingleton());
-            BindIfMissing<ConfigVersionService>(() => binder.Bind<ConfigVersionService>().ToSingleton());
-            BindIfMissing<CDNConfigService>(() => binder.Bind<CDNConfigService>().ToSingleton());
-            BindIfMissing<ConstantsConfigService>(() => binder.Bind<ConstantsConfigService>().ToSingleton());
-            BindIfMissing<FeatureSwitchesConfigService>(() => binder.Bind<FeatureSwitchesConfigService>().ToSingleton());
-            BindIfMissing<FeatureSwitchCRCConfigService>(() => binder.Bind<FeatureSwitchCRCConfigService>().ToSingleton());
-            BindIfMissing<ChapterConfigService>(() => binder.Bind<ChapterConfigService>().ToSingleton());
-            BindIfMissing<SceneConfigService>(() => binder.Bind<SceneConfigService>().ToSingleton());
-            BindIfMissing<VolumeConfigService>(() => binder.Bind<VolumeConfigService>().ToSingleton());
-            BindIfMissing<CharacterConfigService>(() => binder.Bind<CharacterConfigService>().ToSingleton());
-            BindIfMissing<IsoItemConfigService>(() => binder.Bind<IsoItemConfigService>().ToSingleton());
-            BindIfMissing<RegionConfigService>(() => binder.Bind<RegionConfigService>().ToSingleton());
-            BindIfMissing<EnergyOfferConfigService>(() => binder.Bind<EnergyOfferConfigService>().ToSingleton());
-            BindIfMissing<IconLookupConfigService>(() => binder.Bind<IconLookupConfigService>().ToSingleton());
-            BindIfMissing<LandmarkMigrationConfigService>(() => binder.Bind<LandmarkMigrationConfigService>().ToSingleton());
-            BindIfMissing<ChallengesMigrationConfigService>(() => binder.Bind<ChallengesMigrationConfigService>().ToSingleton());
-            BindIfMissing<VolumesMigrationConfigService>(() => binder.Bind<VolumesMigrationConfigService>().ToSingleton());
-            BindIfMissing<MailboxConfigService>(() => binder.Bind<MailboxConfigService>().ToSingleton());
-            BindIfMissing<PhotoConfigService>(() => binder.Bind<PhotoConfigService>().ToSingleton());
-            BindIfMissing<HolidaySalesConfigService>(() => binder.Bind<HolidaySalesConfigService>().ToSingleton());
-            BindIfMissing<AviaryConfigService>(() => binder.Bind<AviaryConfigService>().ToSingleton());
-            BindIfMissing<DailyLoginBonusConfigService>(() => binder.Bind<DailyLoginBonusConfigService>().ToSingleton());
-            BindIfMissing<SeasonalConfigService>(() => binder.Bind<SeasonalConfigService>().ToSingleton());
-            BindIfMissing<SegmentationConfigService>(() => binder.Bind<SegmentationConfigService>().ToSingleton());
-            BindIfMissing<StarBoxConfigService>(() => binder.Bind<StarBoxConfigService>().ToSingleton());
-            BindIfMissing<ChallengesConfigService>(() => binder.Bind<ChallengesConfigService>().ToSingleton());
-            BindIfMissing<StoreProductConfigService>(() => binder.Bind<StoreProductConfigService>().ToSingleton());
-            BindIfMissing<TimeAttackConfigService>(() => binder.Bind<TimeAttackConfigService>().ToSingleton());
-            BindIfMissing<PlayerProfilesConfigService>(() => binder.Bind<PlayerProfilesConfigService>().ToSingleton());
-            BindIfMissing<TimeLimitedEventConfigService>(() => binder.Bind<TimeLimitedEventConfigService>().ToSingleton());
-            BindIfMissing<VisitFriendsConfigService>(() => binder.Bind<VisitFriendsConfigService>().ToSingleton());
-            BindIfMissing<LifeCycleOffersConfigService>(() => binder.Bind<LifeCycleOffersConfigService>().ToSingleton());
-            BindIfMissing<LifeCyclePackagesConfigService>(() => binder.Bind<LifeCyclePackagesConfigService>().ToSingleton());
-            BindIfMissing<LocalNotificationsConfigService>(() => binder.Bind<LocalNotificationsConfigService>().ToSingleton());
-            BindIfMissing<PersonalisationConfigService>(() => binder.Bind<PersonalisationConfigService>().ToSingleton());
-            BindIfMissing<SupportedVersionConfigService>(() => binder.Bind<SupportedVersionConfigService>().ToSingleton());
-        }
-
-        private void BindIfMissing<T>(Action bind)
-        {
-            try
-            {
-                binder.GetInstance<T>();
-            }
-            catch (strange.extensions.injector.api.InjectionException)
-            {
-                bind();
-            }
-        }
-
-        /// <summary>
-        /// Keeps the breadcrumbs, where the program has no error analytics of its own bound.
-        /// </summary>
-        private class Breadcrumbs : IErrorAnalyticsService
-        {
-            public readonly List<string> Crumbs = new List<string>();
-            public void Init() { }
-            public void AddBreadcrumb(string breadcrumb) { Crumbs.Add(breadcrumb); }
-            public bool IsInitialized() { return true; }
-            public void UpdateUserInfo(string deviceId, string userId) { }
-            public void NotifyStart() { }
-            public void ReportException(Exception exception) { }
-            public void ReportNetworkError(CustomNetworkException exception) { }
-            public void ReportWarning(string message, Dictionary<string, object> metadata = null) { }
         }
     }
 }

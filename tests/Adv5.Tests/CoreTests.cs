@@ -7,7 +7,6 @@ using Alsanor.Adv5.Start;
 using Alsanor.Adv5.Testing;
 using Alsanor.Coroutines;
 using strange.extensions.injector.api;
-using strange.extensions.injector.impl;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -18,27 +17,8 @@ namespace Adv5.Tests
 {
     // The game's core (issue 7): the injector as BindDependenciesCommand sets it up for the program, the
     // SceneLoader and the PopupLoader, with scene and popup roots of the game.
-    public class CoreTests : IDisposable
+    public class CoreTests : TestGame
     {
-        readonly InjectionBinder binder;
-        readonly InjectionService injectionService;
-
-        public CoreTests()
-        {
-            Engine.Reset();
-            // As AdventureStartBehaviour.SetupBinding does.
-            var startPrefabs = new GameObject("Start").AddComponent<StartPrefabs>();
-            binder = new InjectionBinder();
-            injectionService = new InjectionService(binder.injector);
-            injectionService.Inject(new BindDependenciesCommand(binder, injectionService, startPrefabs)).Execute();
-        }
-
-        public void Dispose()
-        {
-            CoroutineRunner.Shutdown();
-            Engine.Reset();
-        }
-
         class StackListener : IPopupStackListener
         {
             public readonly List<Type> Tops = new List<Type>();
@@ -49,18 +29,10 @@ namespace Adv5.Tests
             }
         }
 
-        T Run<T>(IEnumerator<T> routine)
-        {
-            var future = routine.Start();
-            Assert.True(Engine.RunUntil(() => future.IsCompleted, 300));
-            Assert.Null(future.Error);
-            return future.Value;
-        }
-
         [Fact]
         public void SceneLoaderOpensAScenesControllerAndUnloadsIt()
         {
-            var sceneLoader = binder.GetInstance<SceneLoader>();
+            var sceneLoader = Get<SceneLoader>();
 
             var controller = Run(sceneLoader.Load<FontTestController>(typeof(FontTestRoot), LoadSceneMode.Additive, false));
 
@@ -71,7 +43,7 @@ namespace Adv5.Tests
             Assert.True(controller.IsInitialized);
             Assert.True(controller.SceneRoot.gameObject.activeSelf);
             Assert.Same(controller, sceneLoader.GetLoadedController<FontTestController>());
-            Assert.Same(controller, binder.GetInstance<FontTestController>());
+            Assert.Same(controller, Get<FontTestController>());
             Assert.True(controller.SceneRoot.Canvas.sortingOrder > 0);
 
             // The game's quit button (FontTestController.AddListeners) hides the screen.
@@ -83,18 +55,18 @@ namespace Adv5.Tests
 
             Assert.False(sceneLoader.HasControllerLoaded(typeof(FontTestController)));
             Assert.False(SceneManager.GetSceneByName("FontTest").IsValid());
-            Assert.Throws<InjectionException>(() => binder.GetInstance<FontTestController>());
+            Assert.Throws<InjectionException>(() => Get<FontTestController>());
         }
 
         [Fact]
         public void PopupLoaderStacksTwoPopupsAndClosesTheTopOne()
         {
-            var popupLoader = binder.GetInstance<PopupLoader>();
+            var popupLoader = Get<PopupLoader>();
             var listener = new StackListener();
             popupLoader.RegisterStackListener(listener);
 
             Assert.True(Run(popupLoader.Load<LeaguesRoot, LeaguesController>(true, controller => controller.Display())));
-            var leagues = binder.GetInstance<SceneLoader>().GetLoadedController<LeaguesController>();
+            var leagues = Get<SceneLoader>().GetLoadedController<LeaguesController>();
             Assert.True(leagues.SceneRoot.gameObject.activeSelf);
             Assert.Equal(typeof(LeaguesController), popupLoader.GetTopControllerType());
 
@@ -125,11 +97,11 @@ namespace Adv5.Tests
             var command = injectionService.Inject(new TryForwardBackButtonEventCommand(typeof(LeaguesController)));
 
             var injected = typeof(TryForwardBackButtonEventCommand).GetProperty("SceneLoader").GetValue(command);
-            Assert.Same(binder.GetInstance<SceneLoader>(), injected);
+            Assert.Same(Get<SceneLoader>(), injected);
 
             // Through the injected loader: nothing to forward to before the popup is open, then its back press.
             Assert.False(command.Execute());
-            Run(binder.GetInstance<PopupLoader>().Load<LeaguesRoot, LeaguesController>(true, controller => controller.Display()));
+            Run(Get<PopupLoader>().Load<LeaguesRoot, LeaguesController>(true, controller => controller.Display()));
             Assert.True(command.Execute());
         }
     }

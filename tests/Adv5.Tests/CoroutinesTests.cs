@@ -11,17 +11,10 @@ namespace Adv5.Tests
     // The maker's coroutine library (Alsanor.Coroutines) on the engine stand-in's frame loop, through the
     // game's own callers: AdUnitProcess (a ContinueWith chain waiting for an ad network's answer) and
     // ActiveGameObjectCancellationToken.
-    public class CoroutinesTests : IDisposable
+    public class CoroutinesTests : TestGame
     {
-        public CoroutinesTests()
+        public CoroutinesTests() : base(bind: false)
         {
-            Engine.Reset();
-        }
-
-        public void Dispose()
-        {
-            CoroutineRunner.Shutdown();
-            Engine.Reset();
         }
 
         // An ad unit whose network fails while the game waits for its answer.

@@ -5,9 +5,7 @@ using System.Linq;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Start;
-using Alsanor.Coroutines;
 using Alsanor.Services;
-using strange.extensions.injector.impl;
 using UnityEngine;
 using Xunit;
 using Assert = Xunit.Assert;
@@ -20,28 +18,15 @@ namespace Adv5.Tests
     /// the stand-in game server, and the migration of an old save. Each test has a data folder of
     /// its own (ADV5_DATA).
     /// </summary>
-    public class GameStateTests : IDisposable
+    public class GameStateTests : TestGame
     {
         private static readonly DateTime Start = new DateTime(2026, 3, 1, 9, 0, 0, DateTimeKind.Utc);
 
-        private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "adv5-gamestate-tests", Guid.NewGuid().ToString("N"));
-        private readonly string previousData = Environment.GetEnvironmentVariable("ADV5_DATA");
-
-        private InjectionBinder binder;
-        private TestClock scheduler;
+        private IScheduler scheduler;
         private string loadedJson;
 
-        public GameStateTests()
+        public GameStateTests() : base(bind: false)
         {
-            Environment.SetEnvironmentVariable("ADV5_DATA", dataFolder);
-            Engine.Reset();
-        }
-
-        public void Dispose()
-        {
-            Engine.Reset();
-            Environment.SetEnvironmentVariable("ADV5_DATA", previousData);
-            if (Directory.Exists(dataFolder)) Directory.Delete(dataFolder, true);
         }
 
         [Fact]
@@ -55,7 +40,7 @@ namespace Adv5.Tests
             Assert.True(startCoins >= 120, "a new player has coins to spend");
             Assert.True(startEnergy > 30 && secondsPerEnergy > 0, "a new player has energy that refills");
             Assert.True(Get<SceneStateService>().HasUnlocked("001-01"));
-            Assert.Equal(Alsanor.Adv5.Tutorial.FunnelConstants.StartStep, Get<TutorialStateService>().GetCurrentStep());
+            Assert.Equal(global::Alsanor.Adv5.Tutorial.FunnelConstants.StartStep, Get<TutorialStateService>().GetCurrentStep());
             Assert.NotEmpty(gameState.MetaState.Migrations);
 
             var gameStateService = Get<IGameStateService>();
@@ -123,7 +108,7 @@ namespace Adv5.Tests
 
             // Without the device copy the server's copy is loaded.
             saved = ForceSave();
-            Directory.Delete(Path.Combine(dataFolder, "gamestate"), true);
+            Directory.Delete(Path.Combine(DataFolder, "gamestate"), true);
             StartGame();
             Assert.Equal(saved, loadedJson);
         }
@@ -162,11 +147,10 @@ namespace Adv5.Tests
             old.UserState.EnergyState.CurrentEnergy = 50;
             old.UserState.EnergyState.SecondsPerEnergy = 300;
             old.UserState.EnergyState.EnergyPerScene = 10;
-            Directory.CreateDirectory(Path.Combine(dataFolder, "gamestate"));
+            Directory.CreateDirectory(Path.Combine(DataFolder, "gamestate"));
 
-            SignIn();
-            var userId = SBS.Authentication.GetUserContext().user_id;
-            File.WriteAllText(Path.Combine(dataFolder, "gamestate", userId + ".json"), GameStateSerializer.Serialize(old));
+            var userId = SignIn();
+            File.WriteAllText(Path.Combine(DataFolder, "gamestate", userId + ".json"), GameStateSerializer.Serialize(old));
 
             var gameState = StartGame(signIn: false);
             var scene = gameState.UserState.SceneState["001-01"];
@@ -193,19 +177,8 @@ namespace Adv5.Tests
         private string ForceSave()
         {
             var gameStateService = Get<IGameStateService>();
-            Assert.True(SbsTests.Run(gameStateService.ForceSaveGameState().Await()), "the forced save did not reach the server");
+            Assert.True(Run(gameStateService.ForceSaveGameState().Await()), "the forced save did not reach the server");
             return GameStateSerializer.Serialize(((GameStateService) gameStateService).GameState);
-        }
-
-        private T Get<T>()
-        {
-            return binder.GetInstance<T>();
-        }
-
-        private void SignIn()
-        {
-            SBS.Init("adv5-test");
-            Assert.True(SbsTests.Run(SBS.Authentication.Authenticate(5)));
         }
 
         /// <summary>
@@ -221,74 +194,19 @@ namespace Adv5.Tests
                 SignIn();
             }
 
-            binder = new InjectionBinder();
-            var injectionService = new InjectionService(binder.injector);
-            injectionService.Inject(new BindDependenciesCommand(binder, injectionService, null)).Execute();
-            BindStateServicesWhereMissing();
+            SetupBinding();
 
-            scheduler = (TestClock) binder.GetInstance<IScheduler>();
+            scheduler = Get<IScheduler>();
             scheduler.Init(Start);
-            var configInit = Coroutines.Start(Get<IConfigService>().Init());
-            Assert.True(Engine.RunUntil(() => configInit.IsCompleted, 300) && configInit.Error == null, "the config did not load");
+            Run(Get<IConfigService>().Init());
             InitConfig();
 
-            var gameState = SbsTests.Run(Get<IGameStateService>().Load());
+            var gameState = Run(Get<IGameStateService>().Load());
             loadedJson = GameStateSerializer.Serialize(gameState);
             injectionService.Inject(new MigrateGameStateCommand(gameState)).Execute();
             injectionService.Inject(new TimeTravelCommand(gameState)).Execute();
             injectionService.Inject(new InitStateServicesCommand(gameState)).Execute();
             return gameState;
-        }
-
-        /// <summary>
-        /// The bindings the state needs, for as long as BindDependenciesCommand does not make them:
-        /// the state services, their config services and the persistence, as singletons.
-        /// </summary>
-        private void BindStateServicesWhereMissing()
-        {
-            // The game's Scheduler (Core) is not in the build yet: a clock that the test moves on.
-            binder.Bind<IScheduler>().To<TestClock>().ToSingleton();
-            // LocalConfigService is not in the build yet: the bundled config files, read the same way.
-            BindIfMissing<IConfigService>(() => binder.Bind<IConfigService>().To<BundledConfigService>().ToSingleton());
-            BindIfMissing<IPersistenceStoreProxy>(() => binder.Bind<IPersistenceStoreProxy>().To<PersistenceStoreProxy>().ToSingleton());
-            BindIfMissing<IGameStateService>(() => binder.Bind<IGameStateService>().To<GameStateService>().ToSingleton());
-            BindIfMissing<ITrackingService>(() => binder.Bind<ITrackingService>().To<SBSTrackingService>().ToSingleton());
-            foreach (var type in new[]
-            {
-                typeof(NewGameStateFactory), typeof(StaticIsoItemFactory),
-                typeof(ConstantsConfigService), typeof(SceneConfigService), typeof(IsoItemConfigService), typeof(RegionConfigService),
-                typeof(SeasonalConfigService), typeof(HolidaySalesConfigService), typeof(SalesConfigService), typeof(FeatureSwitchesConfigService),
-                typeof(LifeCycleOffersConfigService), typeof(AviaryConfigService), typeof(DailyLoginBonusConfigService), typeof(PhotoConfigService),
-                typeof(StarBoxConfigService), typeof(ChallengesMigrationConfigService), typeof(VolumesMigrationConfigService), typeof(LandmarkMigrationConfigService),
-                typeof(MetaStateService), typeof(TimeTravelStateService), typeof(CurrencyStateService), typeof(EnergyStateService),
-                typeof(FlowerStateService), typeof(TutorialStateService), typeof(SceneStateService), typeof(IsoItemStateService),
-                typeof(StorageStateService), typeof(CacheStateService), typeof(SalesStateService), typeof(HolidaySalesStateService),
-                typeof(LifeCycleSaleStateService), typeof(IslandStateService), typeof(PlayerProfileStateService), typeof(AviaryStateService),
-                typeof(SettingsStateService), typeof(StarBoostStateService), typeof(AccomplishmentsStateService), typeof(MaterialStateService),
-                typeof(SeasonalStateService), typeof(StarBoxStateService), typeof(PhotobookStateService), typeof(SocialStateService),
-                typeof(PaymentStateService), typeof(DailyLoginBonusStateService)
-            })
-            {
-                GetType().GetMethod(nameof(BindSingletonIfMissing), System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .MakeGenericMethod(type).Invoke(this, null);
-            }
-        }
-
-        private void BindSingletonIfMissing<T>()
-        {
-            BindIfMissing<T>(() => binder.Bind<T>().ToSingleton());
-        }
-
-        private void BindIfMissing<T>(Action bind)
-        {
-            try
-            {
-                binder.GetInstance<T>();
-            }
-            catch (strange.extensions.injector.api.InjectionException)
-            {
-                bind();
-            }
         }
 
         /// <summary>
@@ -338,94 +256,5 @@ namespace Adv5.Tests
             Get<VolumesMigrationConfigService>().Init(new List<VolumesMigrationConfig> { new VolumesMigrationConfig() });
             Get<LandmarkMigrationConfigService>().Init(new List<LandmarkMigrationConfig> { new LandmarkMigrationConfig() });
         }
-    }
-
-    /// <summary>
-    /// The game's clock as IScheduler has it, moved on by the test: Update advances the time and
-    /// runs the jobs that fall due, recurring ones at their interval.
-    /// </summary>
-    public class TestClock : IScheduler
-    {
-        private class Job : IDisposable
-        {
-            public Action<DateTime, float> Action;
-            public TimeSpan Interval;
-            public bool Recurring;
-            public DateTime Due;
-            public bool Cancelled;
-            public void Dispose() => Cancelled = true;
-        }
-
-        private readonly List<Job> jobs = new List<Job>();
-
-        public DateTime UtcNow { get; private set; } = DateTime.UtcNow;
-
-        public DateTime LocalNow => UtcNow.ToLocalTime();
-
-        public double UtcTimeStamp => (UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
-
-        public void Init(DateTime epochTime) => UtcNow = DateTime.SpecifyKind(epochTime, DateTimeKind.Utc);
-
-        public void Update(float deltaTime)
-        {
-            UtcNow = UtcNow.AddSeconds(deltaTime);
-            foreach (var job in jobs.ToList())
-            {
-                while (!job.Cancelled && job.Due <= UtcNow)
-                {
-                    job.Action(UtcNow, deltaTime);
-                    if (!job.Recurring) job.Cancelled = true;
-                    job.Due = job.Due.Add(job.Interval);
-                }
-            }
-            jobs.RemoveAll(job => job.Cancelled);
-        }
-
-        public IDisposable Schedule(string name, Action<DateTime, float> action, TimeSpan timeSpan, bool recurring = false, TimeSpan delay = default(TimeSpan))
-        {
-            var job = new Job { Action = action, Interval = timeSpan, Recurring = recurring, Due = UtcNow.Add(delay).Add(timeSpan) };
-            jobs.Add(job);
-            return job;
-        }
-
-        public IDisposable Schedule(string name, Action action, TimeSpan timeSpan, bool recurring = false, TimeSpan delay = default(TimeSpan))
-            => Schedule(name, (now, delta) => action(), timeSpan, recurring, delay);
-
-        public IDisposable ScheduleSecond(string name, Action tickAction) => Schedule(name, tickAction, TimeSpan.FromSeconds(1), true);
-
-        public IDisposable ScheduleSecond(string name, Action<DateTime, float> tickAction) => Schedule(name, tickAction, TimeSpan.FromSeconds(1), true);
-
-        public void ScheduleOnNextFrame(string name, Action action) => Schedule(name, action, TimeSpan.Zero);
-
-        public void Dispose() => jobs.Clear();
-    }
-
-    /// <summary>
-    /// The config as the game bundles it (Resources/config beside the game assembly), for as long
-    /// as LocalConfigService is not in the build: only the default game state is read.
-    /// </summary>
-    public class BundledConfigService : IConfigService
-    {
-        private Config config;
-
-        public System.Collections.IEnumerator Init()
-        {
-            var folder = Path.Combine(Path.GetDirectoryName(typeof(Config).Assembly.Location), "Resources", "config");
-            var defaultGameState = File.ReadAllText(Path.Combine(folder, "default_game_state.json"));
-            config = Newtonsoft.Json.JsonConvert.DeserializeObject<Config>("{\"default_game_state\": " + defaultGameState + "}");
-            return Coroutines.Empty();
-        }
-
-        public SupportedVersionConfig GetVersionConfig() => throw new NotSupportedException();
-
-        public Config GetConfig() => config;
-
-        public string ABTestGroups() => string.Empty;
-
-        public string PersonalisationString() => string.Empty;
-
-        public void OverrideABTestGroups(string newGroups) => throw new NotSupportedException();
-
-        public void RevertABTestGroups() => throw new NotSupportedException();
     }
 }

@@ -11,7 +11,7 @@ namespace Adv5.Tests
         {
             public string Name { get; set; }
             public JSONNode Payload { get; set; }
-            [Alsanor.Foundation.Json.JsonIgnore]
+            [global::Alsanor.Foundation.Json.JsonIgnore]
             public string Secret { get; set; }
         }
 

@@ -4,10 +4,9 @@ using System.IO;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Journal;
 using Alsanor.Adv5.Services;
-using Alsanor.Adv5.Start;
 using Alsanor.Coroutines;
+using Alsanor.Adv5.Start;
 using Alsanor.Services.AssetBundleManager;
-using strange.extensions.injector.impl;
 using UnityEngine;
 using Xunit;
 using Assert = Xunit.Assert;
@@ -19,35 +18,20 @@ namespace Adv5.Tests
     /// ships in the game's Resources, and asset bundles from the CDN folder (ADV5_CDN). Each test
     /// has a data folder and a CDN folder of its own.
     /// </summary>
-    public class LocalisationTests : IDisposable
+    public class LocalisationTests : TestGame
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "adv5-locale-tests", Guid.NewGuid().ToString("N"));
-        private readonly string previousData = Environment.GetEnvironmentVariable("ADV5_DATA");
         private readonly string previousCdn = Environment.GetEnvironmentVariable(AssetBundleService.CdnFolderVariable);
-        private readonly InjectionBinder binder;
-        private readonly InjectionService injectionService;
 
         public LocalisationTests()
         {
-            Environment.SetEnvironmentVariable("ADV5_DATA", Path.Combine(folder, "data"));
-            Environment.SetEnvironmentVariable(AssetBundleService.CdnFolderVariable, Path.Combine(folder, "cdn"));
-            Engine.Reset();
-
-            var startPrefabs = new GameObject("Start").AddComponent<StartPrefabs>();
-            binder = new InjectionBinder();
-            injectionService = new InjectionService(binder.injector);
-            injectionService.Inject(new BindDependenciesCommand(binder, injectionService, startPrefabs)).Execute();
-            BindWhereMissing();
+            Environment.SetEnvironmentVariable(AssetBundleService.CdnFolderVariable, Path.Combine(Folder, "cdn"));
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             AssetBundleCache.Clear();
-            CoroutineRunner.Shutdown();
-            Engine.Reset();
-            Environment.SetEnvironmentVariable("ADV5_DATA", previousData);
             Environment.SetEnvironmentVariable(AssetBundleService.CdnFolderVariable, previousCdn);
-            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            base.Dispose();
         }
 
         [Fact]
@@ -183,53 +167,6 @@ namespace Adv5.Tests
             var path = Path.Combine(Get<AssetBundleService>().BundleFolder, bundleName, assetPath);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllText(path, content);
-        }
-
-        private T Get<T>()
-        {
-            return binder.GetInstance<T>();
-        }
-
-        private static T Run<T>(IEnumerator<T> routine)
-        {
-            var future = Coroutines.Start(routine);
-            Assert.True(Engine.RunUntil(() => future.IsCompleted, 600), "the routine did not finish");
-            if (future.Error != null) throw new Exception("the routine failed", future.Error);
-            return future.Value;
-        }
-
-        private static void Run(System.Collections.IEnumerator routine)
-        {
-            var future = Coroutines.Start(routine);
-            Assert.True(Engine.RunUntil(() => future.IsCompleted, 600), "the routine did not finish");
-            if (future.Error != null) throw new Exception("the routine failed", future.Error);
-        }
-
-        /// <summary>
-        /// The bindings these services need, for as long as BindDependenciesCommand does not make them.
-        /// </summary>
-        private void BindWhereMissing()
-        {
-            BindIfMissing<IErrorAnalyticsService>(() => binder.Bind<IErrorAnalyticsService>().To<SBSErrorAnalyticsService>().ToSingleton());
-            BindIfMissing<SettingsStateService>(() => binder.Bind<SettingsStateService>().ToSingleton());
-            BindIfMissing<ClientConfigService>(() => binder.Bind<ClientConfigService>().ToSingleton());
-            BindIfMissing<CDNConfigService>(() => binder.Bind<CDNConfigService>().ToSingleton());
-            BindIfMissing<AssetBundleService>(() => binder.Bind<AssetBundleService>().ToSingleton());
-            BindIfMissing<LocalisationService>(() => binder.Bind<LocalisationService>().ToSingleton());
-            BindIfMissing<AudioService>(() => binder.Bind<AudioService>().ToSingleton());
-            BindIfMissing<LifeCycleService>(() => binder.Bind<LifeCycleService>().ToSingleton());
-        }
-
-        private void BindIfMissing<T>(Action bind)
-        {
-            try
-            {
-                binder.GetInstance<T>();
-            }
-            catch (strange.extensions.injector.api.InjectionException)
-            {
-                bind();
-            }
         }
     }
 }

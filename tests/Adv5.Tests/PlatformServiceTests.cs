@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
-using Alsanor.Adv5.Start;
-using Alsanor.Coroutines;
 using Alsanor.MessageQueue;
 using Alsanor.Services;
 using Alsanor.Services.Authentication;
 using Newtonsoft.Json;
-using strange.extensions.injector.impl;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -22,30 +19,11 @@ namespace Adv5.Tests
     /// stand-in, and messages through the game server's message queues. Each test has a data
     /// folder of its own (ADV5_DATA).
     /// </summary>
-    public class PlatformServiceTests : IDisposable
+    public class PlatformServiceTests : TestGame
     {
-        private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "adv5-platform-tests", Guid.NewGuid().ToString("N"));
-        private readonly string previousData = Environment.GetEnvironmentVariable("ADV5_DATA");
-        private readonly InjectionBinder binder;
-
         public PlatformServiceTests()
         {
-            Environment.SetEnvironmentVariable("ADV5_DATA", dataFolder);
-            Engine.Reset();
             UnityPurchasing.PayForTests = false;
-
-            binder = new InjectionBinder();
-            var injectionService = new InjectionService(binder.injector);
-            injectionService.Inject(new BindDependenciesCommand(binder, injectionService, null)).Execute();
-            BindPlatformServicesWhereMissing();
-        }
-
-        public void Dispose()
-        {
-            CoroutineRunner.Shutdown();
-            Engine.Reset();
-            Environment.SetEnvironmentVariable("ADV5_DATA", previousData);
-            if (Directory.Exists(dataFolder)) Directory.Delete(dataFolder, true);
         }
 
         [Fact]
@@ -137,60 +115,6 @@ namespace Adv5.Tests
             File.WriteAllText(path, JsonConvert.SerializeObject(user));
             Assert.True(Run(SBS.Authentication.Authenticate(5)));
             Assert.Equal(user.user_id, SBS.Authentication.GetUserContext().user_id);
-        }
-
-        private T Get<T>()
-        {
-            return binder.GetInstance<T>();
-        }
-
-        private static T Run<T>(IEnumerator<T> routine)
-        {
-            var future = Coroutines.Start(routine);
-            Assert.True(Engine.RunUntil(() => future.IsCompleted, 600), "the routine did not finish");
-            if (future.Error != null) throw new Exception("the routine failed", future.Error);
-            return future.Value;
-        }
-
-        private static void Run(System.Collections.IEnumerator routine)
-        {
-            var future = Coroutines.Start(routine);
-            Assert.True(Engine.RunUntil(() => future.IsCompleted, 600), "the routine did not finish");
-            if (future.Error != null) throw new Exception("the routine failed", future.Error);
-        }
-
-        /// <summary>
-        /// The bindings these services need, for as long as BindDependenciesCommand does not make them.
-        /// </summary>
-        private void BindPlatformServicesWhereMissing()
-        {
-            // The game's Scheduler (Core) is not in the build yet: the state tests' clock.
-            BindIfMissing<IScheduler>(() => binder.Bind<IScheduler>().To<TestClock>().ToSingleton());
-            BindIfMissing<IConfigService>(() => binder.Bind<IConfigService>().To<BundledConfigService>().ToSingleton());
-            BindIfMissing<IPersistenceStoreProxy>(() => binder.Bind<IPersistenceStoreProxy>().To<PersistenceStoreProxy>().ToSingleton());
-            BindIfMissing<IGameStateService>(() => binder.Bind<IGameStateService>().To<GameStateService>().ToSingleton());
-            BindIfMissing<NewGameStateFactory>(() => binder.Bind<NewGameStateFactory>().ToSingleton());
-            BindIfMissing<CurrencyStateService>(() => binder.Bind<CurrencyStateService>().ToSingleton());
-            BindIfMissing<PaymentStateService>(() => binder.Bind<PaymentStateService>().ToSingleton());
-            BindIfMissing<StoreProductConfigService>(() => binder.Bind<StoreProductConfigService>().ToSingleton());
-            BindIfMissing<IAdjustService>(() => binder.Bind<IAdjustService>().To<NullAdjustService>().ToSingleton());
-            BindIfMissing<ITrackingService>(() => binder.Bind<ITrackingService>().To<SBSTrackingService>().ToSingleton());
-            BindIfMissing<StoreListener>(() => binder.Bind<StoreListener>().To<UnityStoreListener>().ToSingleton());
-            BindIfMissing<IPaymentValidationService>(() => binder.Bind<IPaymentValidationService>().To<GooglePlayPaymentValidationService>().ToSingleton());
-            BindIfMissing<InAppPurchasingService>(() => binder.Bind<InAppPurchasingService>().ToSingleton());
-            BindIfMissing<MessageQueueService>(() => binder.Bind<MessageQueueService>().ToSingleton());
-        }
-
-        private void BindIfMissing<T>(Action bind)
-        {
-            try
-            {
-                binder.GetInstance<T>();
-            }
-            catch (strange.extensions.injector.api.InjectionException)
-            {
-                bind();
-            }
         }
     }
 }

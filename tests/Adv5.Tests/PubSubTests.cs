@@ -15,30 +15,24 @@ namespace Adv5.Tests
     /// <summary>
     /// The game's PubSub client against the stand-in message server on 127.0.0.1.
     /// </summary>
-    public class PubSubTests : IDisposable
+    public class PubSubTests : TestGame
     {
         public class Drink
         {
             public string Kind;
         }
 
-        private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "adv5-pubsub-tests", Guid.NewGuid().ToString("N"));
-        private readonly string previousData = Environment.GetEnvironmentVariable("ADV5_DATA");
-
-        public PubSubTests()
+        public PubSubTests() : base(bind: false)
         {
-            Environment.SetEnvironmentVariable("ADV5_DATA", dataFolder);
             SbsPubSubServer.Start(0);
             PubSubSettings.EndpointUrl = SbsPubSubServer.Url;
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            Engine.Reset();
             SbsPubSubServer.Stop();
             PubSubSettings.EndpointUrl = null;
-            Environment.SetEnvironmentVariable("ADV5_DATA", previousData);
-            if (Directory.Exists(dataFolder)) Directory.Delete(dataFolder, true);
+            base.Dispose();
         }
 
         /// <summary>Runs frames until done, giving the socket's threads real time between them.</summary>
@@ -57,20 +51,20 @@ namespace Adv5.Tests
         [Fact]
         public void ASubscriberGetsTheMessagesNewerThanSinceAndThenEachNewOne()
         {
-            var userId = SbsTests.StartAndSignIn();
+            var userId = StartAndSignIn();
             var older = SbsMessageQueue.Push("drinks", userId, "friend", System.Text.Json.Nodes.JsonNode.Parse("{\"Kind\":\"tea\"}"));
             SbsMessageQueue.Push("drinks", userId, "friend", System.Text.Json.Nodes.JsonNode.Parse("{\"Kind\":\"juice\"}"));
 
             var received = new List<MessageQueueMessage>();
             var service = new PubSubService(SBS.Authentication, SBS.GameId);
             service.Init();
-            var connect = Alsanor.Coroutines.Coroutines.Start(service.Connect());
+            var connect = global::Alsanor.Coroutines.Coroutines.Start(service.Connect());
             Assert.True(Pump(() => connect.IsCompleted));
             Assert.True(connect.Value);
 
             var topic = "messages/v1/queue/drinks/" + userId;
             var since = new Dictionary<string, object> { { "since", (long)older["timestamp"] } };
-            var subscribe = Alsanor.Coroutines.Coroutines.Start(service.Subscribe<MessageQueueMessage>(topic, received.Add, since));
+            var subscribe = global::Alsanor.Coroutines.Coroutines.Start(service.Subscribe<MessageQueueMessage>(topic, received.Add, since));
             Assert.True(Pump(() => subscribe.IsCompleted));
             Assert.True(subscribe.Value);
 

@@ -14,39 +14,10 @@ namespace Adv5.Tests
     /// The game server's SDK through the game's callers, against the in-process stand-in server;
     /// each test has a data folder of its own (ADV5_DATA), so its server state starts empty.
     /// </summary>
-    public class SbsTests : IDisposable
+    public class SbsTests : TestGame
     {
-        private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "adv5-sbs-tests", Guid.NewGuid().ToString("N"));
-        private readonly string previousData = Environment.GetEnvironmentVariable("ADV5_DATA");
-
-        public SbsTests()
+        public SbsTests() : base(bind: false)
         {
-            Environment.SetEnvironmentVariable("ADV5_DATA", dataFolder);
-            Engine.Reset();
-        }
-
-        public void Dispose()
-        {
-            Engine.Reset();
-            Environment.SetEnvironmentVariable("ADV5_DATA", previousData);
-            if (Directory.Exists(dataFolder)) Directory.Delete(dataFolder, true);
-        }
-
-        internal static T Run<T>(IEnumerator<T> routine)
-        {
-            var future = routine.Start();
-            Assert.True(Engine.RunUntil(() => future.IsCompleted, 300), "routine did not finish");
-            if (future.Error != null) throw new Exception("routine failed", future.Error);
-            return future.Value;
-        }
-
-        /// <summary>A start of the app: the SDK set up anew and signed in.</summary>
-        internal static string StartAndSignIn()
-        {
-            Engine.Reset();
-            SBS.Init("adv5-test");
-            Assert.True(Run(SBS.Authentication.Authenticate(5)));
-            return SBS.Authentication.GetUserContext().user_id;
         }
 
         [Fact]
@@ -61,14 +32,32 @@ namespace Adv5.Tests
             Assert.NotEqual(first, StartAndSignIn());
         }
 
-        [Fact(Skip = "Services/SBSAuthenticator.cs waits on AppEnvironment and CustomNetworkException (the game's core, later issues)")]
+        [Fact]
         public void SbsAuthenticatorFindsTheSameUserAfterARestart()
         {
+            SetupBinding();
+            Run(injectionService.Inject(new global::Alsanor.Adv5.Services.SBSAuthenticator()).Authenticate());
+            var first = SBS.Authentication.GetUserContext().user_id;
+
+            Engine.Reset();
+            SetupBinding();
+            Run(injectionService.Inject(new global::Alsanor.Adv5.Services.SBSAuthenticator()).Authenticate());
+            Assert.Equal(first, SBS.Authentication.GetUserContext().user_id);
         }
 
-        [Fact(Skip = "Services/ConsentPersistenceStore.cs waits on ConsentState (ConsentManager.cs), whose UnixDateTimeConverter needs the game's DateTime extensions (later issue)")]
+        [Fact]
         public void ConsentPersistenceStoreReadsBackWhatItWrote()
         {
+            StartAndSignIn();
+            var consent = new global::Alsanor.Adv5.Services.ConsentStateService();
+            Assert.Equal(default(DateTime), Run(consent.LoadLastConsent()));
+
+            var given = new DateTime(2026, 5, 4, 3, 2, 1, DateTimeKind.Utc);
+            consent.Update(given);
+            Engine.RunFrames(30);
+
+            StartAndSignIn();
+            Assert.Equal(given, Run(new global::Alsanor.Adv5.Services.ConsentStateService().LoadLastConsent()).ToUniversalTime());
         }
 
         [Fact]
@@ -78,11 +67,9 @@ namespace Adv5.Tests
             Assert.True(Run(SBS.KeyValueStore.WriteJsonToBucket("island_1", "{\"items\":[1]}", 1, (mine, server) => mine)).Success);
 
             // A second device of the same user: it has not seen the first write, so its write meets newer data.
-            Engine.Reset();
-            SBS.Init("adv5-test");
-            Assert.True(Run(SBS.Authentication.Authenticate(5)));
+            StartAndSignIn();
             var merged = Run(SBS.KeyValueStore.WriteJsonToBucket("island_1", "{\"items\":[2]}", 1,
-                (mine, server) => new Alsanor.Core.Data.SbsRichData(server.Data.Replace("]", ",2]"), 1)));
+                (mine, server) => new global::Alsanor.Core.Data.SbsRichData(server.Data.Replace("]", ",2]"), 1)));
             Assert.True(merged.Success);
             Assert.Equal("{\"items\":[1,2]}", merged.MergedSbsData.Data);
 

@@ -5,7 +5,6 @@ using Alsanor.Core.Extensions;
 
 namespace Alsanor.Adv5.Adventure
 {
-    using Coroutines = Alsanor.Coroutines.Coroutines;
     /// <summary>
     /// Holds spoken lines for an item; the lines it shows depend on the active blocker and,
     /// optionally, the held pickup.

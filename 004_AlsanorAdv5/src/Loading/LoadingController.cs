@@ -10,7 +10,6 @@ using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.Loading
 {
-    using Coroutines = Alsanor.Coroutines.Coroutines;
     /// <summary>
     /// Loading screen with a main progress bar, a basic fade screen, a spinner and a friend-visit
     /// variant that mirrors progress.

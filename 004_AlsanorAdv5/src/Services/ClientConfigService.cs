@@ -1,7 +1,6 @@
 using System;
 using Newtonsoft.Json;
 using UnityEngine;
-using Version = System.Version;
 
 namespace Alsanor.Adv5.Services
 {
@@ -37,7 +36,7 @@ namespace Alsanor.Adv5.Services
         /// <summary>
         /// The client's version ("1.4.0"); 0.0 when the config names none or an unreadable one.
         /// </summary>
-        public Version LocalVersion { get; private set; } = new Version(0, 0);
+        public System.Version LocalVersion { get; private set; } = new System.Version(0, 0);
 
         public int BuildNumber
         {
@@ -80,10 +79,10 @@ namespace Alsanor.Adv5.Services
             return string.IsNullOrEmpty(config.ClientVersion) ? LocalVersion.ToString() : config.ClientVersion;
         }
 
-        private static Version ParseVersion(string version)
+        private static System.Version ParseVersion(string version)
         {
-            Version parsed;
-            return !string.IsNullOrEmpty(version) && Version.TryParse(version.Trim(), out parsed) ? parsed : new Version(0, 0);
+            System.Version parsed;
+            return !string.IsNullOrEmpty(version) && System.Version.TryParse(version.Trim(), out parsed) ? parsed : new System.Version(0, 0);
         }
     }
 }

@@ -5,7 +5,7 @@ namespace Alsanor.Adv5.Services
     /// <summary>
     /// Hands each part of the loaded (and migrated) game state to the service that owns it. From
     /// then on the services read and change the state, and GameStateService saves it. (The bar,
-    /// challenges, mailbox, tip shop, time-limited event and visit-friends state services join
+    /// challenges, mailbox, tip shop and time-limited event state services join
     /// here once their files build.)
     /// </summary>
     public class InitStateServicesCommand : ICommand
@@ -36,6 +36,8 @@ namespace Alsanor.Adv5.Services
         [Inject] public SocialStateService SocialStateService { private get; set; }
         [Inject] public PaymentStateService PaymentStateService { private get; set; }
         [Inject] public DailyLoginBonusStateService DailyLoginBonusStateService { private get; set; }
+        [Inject] public VisitFriendsStateService VisitFriendsStateService { private get; set; }
+        [Inject] public MessageQueueService MessageQueueService { private get; set; }
 
         private readonly GameState gameState;
 
@@ -76,6 +78,8 @@ namespace Alsanor.Adv5.Services
             SocialStateService.Init(user.SocialState);
             PaymentStateService.Init(user.Payment);
             DailyLoginBonusStateService.Init(user.DailyLoginBonusState);
+            VisitFriendsStateService.Init(user.VisitFriendsState);
+            MessageQueueService.Init(user.MessageQueueState);
         }
     }
 }

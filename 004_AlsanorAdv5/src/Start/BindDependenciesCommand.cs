@@ -1,5 +1,6 @@
 using Alsanor.Adv5.Cliffhanger;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Hud;
 using Alsanor.Adv5.Island;
 using Alsanor.Adv5.Services;
 using Alsanor.Pushy;
@@ -43,6 +44,7 @@ namespace Alsanor.Adv5.Start
 			binder.Bind<PopupLoader>().ToSingleton();
 			binder.Bind<UICameraService>().ToSingleton();
 			binder.Bind<EventSystemService>().ToSingleton();
+			binder.Bind<HudViewControllerService>().ToSingleton();
 
 			// Core services
 			binder.Bind<RandomService>().ToSingleton();
@@ -85,6 +87,10 @@ namespace Alsanor.Adv5.Start
 			binder.Bind<SocialStateService>().ToSingleton();
 			binder.Bind<PaymentStateService>().ToSingleton();
 			binder.Bind<DailyLoginBonusStateService>().ToSingleton();
+			binder.Bind<VisitFriendsStateService>().ToSingleton();
+			binder.Bind<ChapterStateService>().ToSingleton();
+			binder.Bind<VolumeStateService>().ToSingleton();
+			binder.Bind<ProfileStateService>().ToSingleton();
 
 			// Platform services
 			binder.Bind<IBackButtonService>().To<NullBackButtonService>().ToSingleton();

@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Start;
+using Alsanor.Coroutines;
+using Alsanor.Services;
+using strange.extensions.injector.impl;
+using UnityEngine;
+using Xunit;
+using Assert = Xunit.Assert;
+
+namespace Adv5.Tests
+{
+    /// <summary>
+    /// What every test of the game starts from: a folder of its own (the data folder ADV5_DATA in
+    /// it), the engine reset, and the program's binder as AdventureStartBehaviour.SetupBinding makes
+    /// it with BindDependenciesCommand; routines are run to their end on the frame loop.
+    /// </summary>
+    public abstract class TestGame : IDisposable
+    {
+        protected readonly string Folder = Path.Combine(Path.GetTempPath(), "adv5-tests", Guid.NewGuid().ToString("N"));
+        private readonly string previousData = Environment.GetEnvironmentVariable("ADV5_DATA");
+        protected InjectionBinder binder;
+        protected InjectionService injectionService;
+
+        protected TestGame(bool bind = true)
+        {
+            Environment.SetEnvironmentVariable("ADV5_DATA", DataFolder);
+            Engine.Reset();
+            if (bind)
+            {
+                SetupBinding();
+            }
+        }
+
+        protected string DataFolder => Path.Combine(Folder, "data");
+
+        public virtual void Dispose()
+        {
+            CoroutineRunner.Shutdown();
+            Engine.Reset();
+            Environment.SetEnvironmentVariable("ADV5_DATA", previousData);
+            if (Directory.Exists(Folder)) Directory.Delete(Folder, true);
+        }
+
+        /// <summary>A new binder, bound by the program's BindDependenciesCommand.</summary>
+        protected void SetupBinding()
+        {
+            var startPrefabs = new GameObject("Start").AddComponent<StartPrefabs>();
+            binder = new InjectionBinder();
+            injectionService = new InjectionService(binder.injector);
+            injectionService.Inject(new BindDependenciesCommand(binder, injectionService, startPrefabs)).Execute();
+        }
+
+        protected T Get<T>()
+        {
+            return binder.GetInstance<T>();
+        }
+
+        public static T Run<T>(IEnumerator<T> routine)
+        {
+            var future = Coroutines.Start(routine);
+            Assert.True(Engine.RunUntil(() => future.IsCompleted, 600), "the routine did not finish");
+            if (future.Error != null) throw new Exception("the routine failed", future.Error);
+            return future.Value;
+        }
+
+        public static void Run(System.Collections.IEnumerator routine)
+        {
+            var future = Coroutines.Start(routine);
+            Assert.True(Engine.RunUntil(() => future.IsCompleted, 600), "the routine did not finish");
+            if (future.Error != null) throw new Exception("the routine failed", future.Error);
+        }
+
+        /// <summary>The game server's SDK set up and signed in; gives the user's id.</summary>
+        public static string SignIn()
+        {
+            SBS.Init("adv5-test");
+            Assert.True(Run(SBS.Authentication.Authenticate(5)));
+            return SBS.Authentication.GetUserContext().user_id;
+        }
+
+        /// <summary>A start of the app: the engine reset and the SDK signed in anew.</summary>
+        public static string StartAndSignIn()
+        {
+            Engine.Reset();
+            return SignIn();
+        }
+    }
+}
