@@ -1,7 +1,7 @@
 // Stands in for the SBS game server (the maker's backend) behind the game's SBS SDK: an in-process router over
 // files under Application.persistentDataPath. Users and signatures, key-value buckets, personalisation, push
-// registrations, payment receipt validation and the message queue live here; clubs and the web store in their
-// own files beside this one.
+// registrations, payment receipt validation, the message queue and the games' signed configs live here; clubs
+// and the web store in their own files beside this one.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -70,6 +70,7 @@ namespace SbsStandIn
                 {
                     if (call.Is("POST", "auth", "v1", "users")) return CreateUser(call);
                     if (call.Is("POST", "errors", "v1", "reports")) return StoreErrorReport(call);
+                    if (call.Is("GET", "config", "v2", "*", "configs")) return ReadConfig(call);
                     if (!Authenticate(call)) return SbsServerResponse.Of(HttpStatusCode.Unauthorized);
                     return Route(call) ?? SbsServerResponse.Of(HttpStatusCode.NotFound);
                 }
@@ -246,6 +247,56 @@ namespace SbsStandIn
                 Store.Write(file, log);
                 return PaymentReceiptsValid;
             }
+        }
+
+        // ---- configs: the operator publishes a game's config; GET /config/v2/{game}/configs serves it (no sign-in
+        // needed) signed with the server's RSA key (SHA-256), its ETag the body's hash, 304 when If-None-Match has it.
+
+        /// <summary>Deploys the config JSON that the game's config route serves from now on.</summary>
+        public static void PublishConfig(string gameId, string json)
+        {
+            lock (Lock) Store.Write(Store.UserFile("configs", gameId), JsonNode.Parse(json));
+        }
+
+        /// <summary>The public key that config signatures are checked with: base64 DER (SubjectPublicKeyInfo).</summary>
+        public static string ConfigPublicKey()
+        {
+            lock (Lock)
+            {
+                using (var rsa = ConfigSigningKey()) return Convert.ToBase64String(rsa.ExportSubjectPublicKeyInfo());
+            }
+        }
+
+        /// <summary>The server's key, made once and kept in its folder.</summary>
+        private static RSA ConfigSigningKey()
+        {
+            var rsa = RSA.Create(2048);
+            var stored = (string)Store.Read("config-signing-key.json")["private_key"];
+            if (stored != null)
+            {
+                rsa.ImportPkcs8PrivateKey(Convert.FromBase64String(stored), out _);
+                return rsa;
+            }
+            Store.Write("config-signing-key.json", new JsonObject { ["private_key"] = Convert.ToBase64String(rsa.ExportPkcs8PrivateKey()) });
+            return rsa;
+        }
+
+        private static SbsServerResponse ReadConfig(SbsCall call)
+        {
+            var stored = Store.ReadOrNull(Store.UserFile("configs", call.Parts[2]));
+            if (stored == null) return SbsServerResponse.Of(HttpStatusCode.NotFound);
+            var body = stored.ToJsonString();
+            var etag = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(body))).ToLowerInvariant();
+            if (Header(call.Headers, "if-none-match") == etag) return WithETag(SbsServerResponse.Of(HttpStatusCode.NotModified), etag);
+            var response = WithETag(new SbsServerResponse { Status = (int)HttpStatusCode.OK, Body = body }, etag);
+            using (var rsa = ConfigSigningKey())
+            {
+                response.Headers["x-sbs-signature"] = Convert.ToBase64String(rsa.SignData(Encoding.UTF8.GetBytes(body), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1));
+            }
+            response.Headers["x-sbs-signature-algorithm"] = "SHA256withRSA";
+            response.Headers["x-sbs-abtests"] = call.Query.TryGetValue("abtests", out var abTests) ? abTests : string.Empty;
+            response.Headers["x-sbs-personalization"] = string.Empty;
+            return response;
         }
 
         // ---- message queue: POST /messagequeue/v1/queues/{queue}/users/{entity} pushes, GET /messagequeue/v1/queues/{queue}?since= reads the caller's

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Security.Cryptography;
+using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Start;
 using Xunit;
@@ -9,9 +11,9 @@ namespace Adv5.Tests
 {
     /// <summary>
     /// The config that ships with the game (Resources/config, Resources/client_config) through the
-    /// program's own start steps: the client config, the config service (the game server's config
-    /// is not there, so the bundled one stands alone) and InitConfigServicesCommand, which hands
-    /// each section to its service.
+    /// program's own start steps: the client config, the config service (the game server serves an
+    /// empty signed config, so the bundled one gives every value) and InitConfigServicesCommand,
+    /// which hands each section to its service.
     /// </summary>
     public class ConfigTests : TestGame
     {
@@ -84,12 +86,28 @@ namespace Adv5.Tests
             Assert.False(Get<StoreProductConfigService>().GetConfig("any").HasValue);
         }
 
+        [Fact]
+        public void AConfigNotSignedWithTheServersKeyIsRefused()
+        {
+            SignIn();
+            PublishServerConfig();
+            using (var otherKey = RSA.Create())
+            {
+                Environment.SetEnvironmentVariable(AppEnvironment.SbsPublicKeyVariable, Convert.ToBase64String(otherKey.ExportSubjectPublicKeyInfo()));
+            }
+            injectionService.Inject(new InitClientConfigServiceCommand()).Execute();
+            var error = Assert.Throws<Exception>(() => Run(Get<IConfigService>().Init()));
+            Assert.Contains("signature is not valid", error.InnerException.ToString());
+        }
+
         /// <summary>
         /// The start steps of AdventureStartBehaviour that concern the config, on the program's
-        /// binder.
+        /// binder, after the sign-in and the server's config published.
         /// </summary>
         private void StartConfig()
         {
+            SignIn();
+            PublishServerConfig();
             injectionService.Inject(new InitClientConfigServiceCommand()).Execute();
             Run(Get<IConfigService>().Init());
             injectionService.Inject(new InitConfigServicesCommand(new PersonalisationConfig())).Execute();

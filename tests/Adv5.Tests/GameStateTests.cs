@@ -198,6 +198,7 @@ namespace Adv5.Tests
 
             scheduler = Get<IScheduler>();
             scheduler.Init(Start);
+            PublishServerConfig();
             Run(Get<IConfigService>().Init());
             InitConfig();
 

@@ -5,6 +5,7 @@ using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Start;
 using Alsanor.Coroutines;
 using Alsanor.Services;
+using SbsStandIn;
 using strange.extensions.injector.impl;
 using UnityEngine;
 using Xunit;
@@ -21,6 +22,7 @@ namespace Adv5.Tests
     {
         protected readonly string Folder = Path.Combine(Path.GetTempPath(), "adv5-tests", Guid.NewGuid().ToString("N"));
         private readonly string previousData = Environment.GetEnvironmentVariable("ADV5_DATA");
+        private readonly string previousSbsKey = Environment.GetEnvironmentVariable(AppEnvironment.SbsPublicKeyVariable);
         protected InjectionBinder binder;
         protected InjectionService injectionService;
 
@@ -41,6 +43,7 @@ namespace Adv5.Tests
             CoroutineRunner.Shutdown();
             Engine.Reset();
             Environment.SetEnvironmentVariable("ADV5_DATA", previousData);
+            Environment.SetEnvironmentVariable(AppEnvironment.SbsPublicKeyVariable, previousSbsKey);
             if (Directory.Exists(Folder)) Directory.Delete(Folder, true);
         }
 
@@ -79,6 +82,16 @@ namespace Adv5.Tests
             SBS.Init("adv5-test");
             Assert.True(Run(SBS.Authentication.Authenticate(5)));
             return SBS.Authentication.GetUserContext().user_id;
+        }
+
+        /// <summary>
+        /// The game server's operator deploys the game's config (by default empty: every value
+        /// comes from the bundled config), and the app gets the server's key to check it with.
+        /// </summary>
+        public static void PublishServerConfig(string json = "{}")
+        {
+            SbsServer.PublishConfig(AppEnvironment.GetCurrent().SBSGameId, json);
+            Environment.SetEnvironmentVariable(AppEnvironment.SbsPublicKeyVariable, SbsServer.ConfigPublicKey());
         }
 
         /// <summary>A start of the app: the engine reset and the SDK signed in anew.</summary>

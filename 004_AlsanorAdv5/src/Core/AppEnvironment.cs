@@ -6,12 +6,14 @@ namespace Alsanor.Adv5.Core
     /// The backend environment the build talks to, with the ids and keys of its services and the
     /// hosts it connects to. Every host is on this machine (127.0.0.1). The current environment is
     /// named by the environment variable ADV5_ENV ("ci", "staging" or "production", the default);
-    /// ADV5_CDN_URL moves the content delivery folder's address.
+    /// ADV5_CDN_URL moves the content delivery folder's address; ADV5_SBS_PUBLIC_KEY is the game
+    /// server's public key.
     /// </summary>
     public class AppEnvironment
     {
         public const string EnvironmentVariable = "ADV5_ENV";
         public const string CdnUrlVariable = "ADV5_CDN_URL";
+        public const string SbsPublicKeyVariable = "ADV5_SBS_PUBLIC_KEY";
         public const string LocalHost = "127.0.0.1";
         public const string DefaultCdnUrl = "http://" + LocalHost + ":18080/cdn";
 
@@ -23,7 +25,6 @@ namespace Alsanor.Adv5.Core
 
         public readonly string EnvironmentID;
         public readonly string SBSGameId;
-        public readonly string SBSPublicKey;
         public readonly string SoomlaAppKey;
         public readonly string ErrorAnalyticsGameId;
 
@@ -31,9 +32,17 @@ namespace Alsanor.Adv5.Core
         {
             EnvironmentID = environmentId;
             SBSGameId = gameId;
-            SBSPublicKey = gameId + "-public-key";
             SoomlaAppKey = gameId + "-soomla";
             ErrorAnalyticsGameId = gameId + "-errors";
+        }
+
+        /// <summary>
+        /// The game server's public key (base64 DER or PEM) that the signatures of its configs are
+        /// checked with; none set, no config passes.
+        /// </summary>
+        public string SBSPublicKey
+        {
+            get { return System.Environment.GetEnvironmentVariable(SbsPublicKeyVariable) ?? string.Empty; }
         }
 
         /// <summary>

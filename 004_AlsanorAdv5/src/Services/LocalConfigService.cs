@@ -5,7 +5,6 @@ using System.Text;
 using NLog;
 using UnityEngine;
 using Alsanor.Adv5.Core;
-using Alsanor.Coroutines;
 using Alsanor.Foundation.Json;
 using Newtonsoft.Json;
 
@@ -18,7 +17,6 @@ namespace Alsanor.Adv5.Services
     public class LocalConfigService : IConfigService
     {
         private SbsConfigService sbsConfigService;
-        private bool hasServerConfig;
         private readonly Dictionary<string, JSONNode> localConfigs = new Dictionary<string, JSONNode>();
         private readonly NLog.Log Log = NLog.Log.Logger<LocalConfigService>();
 
@@ -40,10 +38,7 @@ namespace Alsanor.Adv5.Services
             // The server service is created only after the local files are loaded. Callers must
             // wait for the returned coroutine before calling GetConfig.
             sbsConfigService = InjectionService.Inject(new SbsConfigService());
-            // Where the server's config can't be had, the bundled config stands alone.
-            return localConfigs.Count == 0 ? sbsConfigService.Init() : sbsConfigService.Init()
-                .ContinueWith(() => { hasServerConfig = true; })
-                .Catch(exception => Log.Warn("server config not loaded, using the bundled config: {0}", exception.Message));
+            return sbsConfigService.Init();
         }
 
         public SupportedVersionConfig GetVersionConfig()
@@ -57,7 +52,7 @@ namespace Alsanor.Adv5.Services
         /// </summary>
         public Config GetConfig()
         {
-            Config config = hasServerConfig || localConfigs.Count == 0 ? sbsConfigService.GetConfig() : new Config();
+            Config config = sbsConfigService.GetConfig();
 
             var configJson = GetConfigJson();
             JsonConvert.PopulateObject(configJson, config, new JsonSerializerSettings
