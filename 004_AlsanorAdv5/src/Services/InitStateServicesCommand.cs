@@ -5,7 +5,7 @@ namespace Alsanor.Adv5.Services
     /// <summary>
     /// Hands each part of the loaded (and migrated) game state to the service that owns it. From
     /// then on the services read and change the state, and GameStateService saves it. (The bar,
-    /// challenges, mailbox, tip shop and time-limited event state services join
+    /// mailbox, tip shop and time-limited event state services join
     /// here once their files build.)
     /// </summary>
     public class InitStateServicesCommand : ICommand
@@ -38,6 +38,7 @@ namespace Alsanor.Adv5.Services
         [Inject] public DailyLoginBonusStateService DailyLoginBonusStateService { private get; set; }
         [Inject] public VisitFriendsStateService VisitFriendsStateService { private get; set; }
         [Inject] public MessageQueueService MessageQueueService { private get; set; }
+        [Inject] public ChallengesStateService ChallengesStateService { private get; set; }
 
         private readonly GameState gameState;
 
@@ -80,6 +81,7 @@ namespace Alsanor.Adv5.Services
             DailyLoginBonusStateService.Init(user.DailyLoginBonusState);
             VisitFriendsStateService.Init(user.VisitFriendsState);
             MessageQueueService.Init(user.MessageQueueState);
+            ChallengesStateService.Init(user.ChallengesState);
         }
     }
 }

@@ -52,9 +52,11 @@ namespace Alsanor.Adv5.Start
 			binder.Bind<LifeCycleService>().ToSingleton();
 			binder.Bind<LocalisationService>().ToSingleton();
 			binder.Bind<AssetBundleService>().ToSingleton();
+			binder.Bind<RewardControllerFactory>().ToSingleton();
 			binder.Bind<AudioService>().ToSingleton();
 			binder.Bind<AudioRegistry>().ToSingleton();
 			binder.Bind<NavigationBarService>().ToSingleton();
+			binder.Bind<SpriteLibraryService>().ToSingleton();
 
 			// Game state
 			binder.Bind<IGameStateService>().To<GameStateService>().ToSingleton();
@@ -91,6 +93,9 @@ namespace Alsanor.Adv5.Start
 			binder.Bind<ChapterStateService>().ToSingleton();
 			binder.Bind<VolumeStateService>().ToSingleton();
 			binder.Bind<ProfileStateService>().ToSingleton();
+			binder.Bind<ChallengesStateService>().ToSingleton();
+			binder.Bind<ChallengesTaskFactory>().ToSingleton();
+			binder.Bind<TipShopStateService>().ToSingleton();
 
 			// Platform services
 			binder.Bind<IBackButtonService>().To<NullBackButtonService>().ToSingleton();
@@ -150,6 +155,7 @@ namespace Alsanor.Adv5.Start
 			binder.Bind<PersonalisationConfigService>().ToSingleton();
 			binder.Bind<SupportedVersionConfigService>().ToSingleton();
 			binder.Bind<SalesConfigService>().ToSingleton();
+			binder.Bind<CafeConfigService>().ToSingleton();
 			binder.Bind<ConfigVersionService>().ToSingleton();
 			binder.Bind<FeatureSwitchCRCConfigService>().ToSingleton();
 			binder.Bind<SpotTheDifferenceConfigService>().ToSingleton();

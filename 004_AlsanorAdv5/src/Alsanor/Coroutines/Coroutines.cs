@@ -270,7 +270,8 @@ namespace Alsanor.Coroutines
 		}
 
 		/// <summary>
-		/// On an exception of the routine, the fallback's value is the result.
+		/// On an exception of the routine, the fallback's value is the result. A fallback that only returns null
+		/// binds here: the result is then null.
 		/// </summary>
 		public static IEnumerator<T> Catch<T> (this IEnumerator<T> routine, Func<Exception, T> fallback)
 		{
@@ -278,9 +279,13 @@ namespace Alsanor.Coroutines
 		}
 
 		/// <summary>
-		/// On an exception of the routine, runs the routine the fallback makes; its result is the result.
+		/// On an exception of the routine, runs the routine the fallback makes; its result is the result (a null
+		/// routine gives a null result).
+		/// The routine's type is a parameter of its own so that a fallback returning only null, which has no type
+		/// to infer it from, is not ambiguous with the value form above.
 		/// </summary>
-		public static IEnumerator<T> Catch<T> (this IEnumerator<T> routine, Func<Exception, IEnumerator<T>> fallback)
+		public static IEnumerator<T> Catch<T, TRoutine> (this IEnumerator<T> routine, Func<Exception, TRoutine> fallback)
+			where TRoutine : IEnumerator<T>
 		{
 			return new Routine<T> (Run (new CatchOperation (routine, exception => fallback (exception))));
 		}
