@@ -36,6 +36,21 @@ namespace Alsanor.Adv5.Core
         [Inject]
         public PopupLoader PopupLoader { protected get; set; }
 
+        [Inject]
+        public Alsanor.Adv5.Services.LocalisationService LocalisationService { protected get; set; }
+
+        [Inject]
+        public Alsanor.Adv5.Services.AudioService AudioService { protected get; set; }
+
+        [Inject]
+        public Alsanor.Adv5.Services.ITrackingService TrackingService { protected get; set; }
+
+        [Inject]
+        public IScheduler Scheduler { protected get; set; }
+
+        [Inject]
+        public Alsanor.Adv5.Services.IErrorAnalyticsService ErrorAnalyticsService { protected get; set; }
+
         public TSceneRoot SceneRoot { get; private set; }
 
         public bool IsInitialized { get; private set; }
