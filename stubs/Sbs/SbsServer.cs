@@ -92,6 +92,7 @@ namespace SbsStandIn
             if (call.Parts.Length >= 3 && call.Parts[0] == "messagequeue") return MessageQueueRoute(call);
             if (call.Parts.Length >= 3 && call.Parts[0] == "social" && call.Parts[2] == "clubs") return SbsClubs.Route(call);
             if (call.Parts.Length >= 2 && call.Parts[0] == "user") return SbsWebStore.Route(call);
+            if (call.Parts.Length >= 3 && call.Parts[0] == "peergroups") return SbsPeerGroups.Route(call);
             return null;
         }
 

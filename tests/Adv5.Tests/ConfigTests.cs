@@ -68,6 +68,11 @@ namespace Adv5.Tests
             Assert.Equal("bundled-1", Get<ConfigVersionService>().CurrentConfigVersion());
             Assert.False(Get<SupportedVersionConfigService>().NeedsUpdate());
 
+            var cafe = Get<CafeConfigService>();
+            Assert.Equal(RewardType.Energy, cafe.GetDrinkRewardTemplate().Type);
+            Assert.Equal(1, cafe.GetDrinkRewardTemplate().Amount);
+            Assert.Empty(cafe.TipShopItems);
+
             // The new player's state that the config holds.
             var defaultState = Get<IConfigService>().GetConfig().CreateDefaultGameState();
             Assert.Equal(500, defaultState.UserState.Currency.Coins);

@@ -114,6 +114,19 @@ namespace Adv5.Tests
         }
 
         [Fact]
+        public void TheCafeAndEventServicesGetTheirState()
+        {
+            var user = StartGame().UserState;
+
+            // A new player's energy per drink is seeded from the bundled cafe config.
+            Assert.Same(user.TipShopState, Get<TipShopStateService>().State);
+            Assert.Equal(1, user.TipShopState.EnergyPerDrink);
+            Assert.Same(user.BarState, Get<BarStateService>().State);
+            Assert.Same(user.TimeLimitedEventState, Get<TimeLimitedEventStateService>().State);
+            Assert.False(Get<TimeLimitedEventStateService>().IsAvailable(), "no event is set up");
+        }
+
+        [Fact]
         public void SpendingMoreThanTheBalanceIsRefusedAndLeavesTheBalance()
         {
             StartGame();
@@ -251,6 +264,8 @@ namespace Adv5.Tests
                 }
             });
             Get<RegionConfigService>().Init(new List<RegionConfig>());
+            // The bundled cafe section: the tip shop seeds its energy per drink from it.
+            Get<CafeConfigService>().Init(Get<IConfigService>().GetConfig().Cafe);
 
             // One tier each: the balancing migrations add nothing to these small states.
             Get<ChallengesMigrationConfigService>().Init(new List<ChallengesMigrationConfig> { new ChallengesMigrationConfig() });

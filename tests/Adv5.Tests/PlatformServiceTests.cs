@@ -97,6 +97,28 @@ namespace Adv5.Tests
             Assert.Empty(Run(queue.ReadLatest<HeartMessageData>(MessageQueueConstants.HeartsQueue)));
         }
 
+        [Fact]
+        public void APeerGroupMemberIsFoundAsAFriendByItsSbsId()
+        {
+            SBS.Init("adv5-test");
+            Get<ConstantsConfigService>().Init(new ConstantsConfig { AnonymousPeerGroup = new APGConstantsConfig() });
+            Get<FlowerStateService>().Init(new FlowerState());
+            var peer = SignInAsNewUser();
+            Get<PeerGroupService>().Init();
+            UnityEngine.Engine.RunUntil(() => Get<PeerGroupService>().GroupId != string.Empty, 300);
+
+            // Another player of the same language joins and loads their friends.
+            var me = SignInAsNewUser();
+            var friends = Get<SocialFriendsService>();
+            Run(friends.LoadFriendsListAsync());
+
+            var friend = friends.GetUserBySbsUserId(peer.user_id);
+            Assert.IsType<PeerGroupUser>(friend);
+            Assert.Null(friends.GetUserBySbsUserId(me.user_id));
+            Assert.Equal(1, friends.PeerGroupFriendsAmount());
+            Assert.Equal(peer.user_id, friends.GetRandomPeerGroupFriendUserId());
+        }
+
         private UserContext SignInAsNewUser()
         {
             SBS.Authentication.Logout();

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Alsanor.MessageQueue;
+using Alsanor.Adv5.Services;
 
 namespace Alsanor.Adv5.Core {
     public static class MessageExtension {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Alsanor.Adv5.Core;
 using Alsanor.Coroutines;
-using Alsanor.SocialClub.Domain;
 
 namespace Alsanor.Adv5.Services
 {

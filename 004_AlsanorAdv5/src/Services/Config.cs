@@ -121,6 +121,9 @@ namespace Alsanor.Adv5.Services
         [JsonProperty("visit_friends")]
         VisitFriendsConfig[] visitFriendsConfig;
 
+        [JsonProperty("cafe")]
+        public CafeConfig Cafe;
+
         /// <summary>
         /// Kept as raw JSON so every call to CreateDefaultGameState parses a fresh GameState
         /// instead of sharing one mutable instance.

@@ -52,6 +52,7 @@ namespace Alsanor.Adv5.Services
         [Inject] public LocalNotificationsConfigService LocalNotificationsConfigService { private get; set; }
         [Inject] public PersonalisationConfigService PersonalisationConfigService { private get; set; }
         [Inject] public SupportedVersionConfigService SupportedVersionConfigService { private get; set; }
+        [Inject] public CafeConfigService CafeConfigService { private get; set; }
 
         public InitConfigServicesCommand(PersonalisationConfig personalisationConfig)
         {
@@ -96,6 +97,7 @@ namespace Alsanor.Adv5.Services
             Init("lifecycle_offers", () => config.LifeCycleOffers, LifeCycleOffersConfigService.Init);
             Init("lifecycle_packages", () => config.LifeCyclePackages, LifeCyclePackagesConfigService.Init);
             Init("local_notifications", () => config.LocalNotifications, LocalNotificationsConfigService.Init);
+            Init("cafe", () => config.Cafe, CafeConfigService.Init);
             Init("supported_versions", () => ConfigService.GetVersionConfig(), SupportedVersionConfigService.Init);
 
             PersonalisationConfigService.Init(personalisationConfig);

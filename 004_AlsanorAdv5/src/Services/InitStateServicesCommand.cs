@@ -4,9 +4,8 @@ namespace Alsanor.Adv5.Services
 {
     /// <summary>
     /// Hands each part of the loaded (and migrated) game state to the service that owns it. From
-    /// then on the services read and change the state, and GameStateService saves it. (The bar,
-    /// mailbox, tip shop and time-limited event state services join
-    /// here once their files build.)
+    /// then on the services read and change the state, and GameStateService saves it. (The
+    /// mailbox state service joins here once its file builds.)
     /// </summary>
     public class InitStateServicesCommand : ICommand
     {
@@ -39,6 +38,9 @@ namespace Alsanor.Adv5.Services
         [Inject] public VisitFriendsStateService VisitFriendsStateService { private get; set; }
         [Inject] public MessageQueueService MessageQueueService { private get; set; }
         [Inject] public ChallengesStateService ChallengesStateService { private get; set; }
+        [Inject] public TipShopStateService TipShopStateService { private get; set; }
+        [Inject] public BarStateService BarStateService { private get; set; }
+        [Inject] public TimeLimitedEventStateService TimeLimitedEventStateService { private get; set; }
 
         private readonly GameState gameState;
 
@@ -82,6 +84,11 @@ namespace Alsanor.Adv5.Services
             VisitFriendsStateService.Init(user.VisitFriendsState);
             MessageQueueService.Init(user.MessageQueueState);
             ChallengesStateService.Init(user.ChallengesState);
+            // The tip shop seeds its energy per drink from the cafe config, so the config services
+            // must have run before.
+            TipShopStateService.Init(user.TipShopState);
+            BarStateService.Init(user.BarState);
+            TimeLimitedEventStateService.Init(user.TimeLimitedEventState);
         }
     }
 }

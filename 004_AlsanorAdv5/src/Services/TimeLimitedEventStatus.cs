@@ -13,6 +13,11 @@ namespace Alsanor.Adv5.Services
         None,
 
         /// <summary>
+        /// Same value as None: no event the player can see or join.
+        /// </summary>
+        Unavailable = None,
+
+        /// <summary>
         /// Showing off the event to the player and letting him know how to unlock it. The Event is not available to the player, yet.
         /// </summary>
         Preview,

@@ -96,6 +96,9 @@ namespace Alsanor.Adv5.Start
 			binder.Bind<ChallengesStateService>().ToSingleton();
 			binder.Bind<ChallengesTaskFactory>().ToSingleton();
 			binder.Bind<TipShopStateService>().ToSingleton();
+			binder.Bind<BarStateService>().ToSingleton();
+			binder.Bind<ActivityLogService>().ToSingleton();
+			binder.Bind<TimeLimitedEventStateService>().ToSingleton();
 
 			// Platform services
 			binder.Bind<IBackButtonService>().To<NullBackButtonService>().ToSingleton();
@@ -118,6 +121,13 @@ namespace Alsanor.Adv5.Start
 			binder.Bind<Alsanor.Notifications.INotificationService>().To<DesktopNotificationService>().ToSingleton();
 			binder.Bind<LocalNotificationService>().ToSingleton();
 			binder.Bind<IIdentityService>().To<MobileIdentityService>().ToSingleton();
+			binder.Bind<IFacebookService>().To<FacebookService>().ToSingleton();
+			binder.Bind<PeerGroupService>().ToSingleton();
+			binder.Bind<SocialFriendsService>().ToSingleton();
+			binder.Bind<SocialImageService>().ToSingleton();
+			binder.Bind<SocialUserFactory>().ToSingleton();
+			binder.Bind<ClubsService>().ToSingleton();
+			binder.Bind<CafeUserService>().ToSingleton();
 
 			// Config services
 			binder.Bind<IConfigService>().To<LocalConfigService>().ToSingleton();
