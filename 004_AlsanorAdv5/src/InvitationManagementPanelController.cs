@@ -118,7 +118,7 @@ public class InvitationManagementPanelController
     /// </summary>
     private void HandleInviteResponse(InvitationResponse inviteResponse)
     {
-        if (inviteResponse.Result == RequestResult.Success)
+        if (inviteResponse.Result == ClubResponseResult.Success)
         {
             UpdateInviteResponse(inviteResponse);
         }

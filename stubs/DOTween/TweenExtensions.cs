@@ -1,5 +1,5 @@
 // Stand-in for DOTween (DG.Tweening): TweenExtensions, the control of a created tween. Calls on a
-// killed tween do nothing; a tween nested in a sequence is controlled through its sequence.
+// killed or null tween do nothing; a tween nested in a sequence is controlled through its sequence.
 using System.Collections;
 using UnityEngine;
 
@@ -10,7 +10,8 @@ namespace DG.Tweening
         /// <summary>Kills the tween; with complete it first jumps to its end (firing OnComplete).</summary>
         public static void Kill(this Tween t, bool complete = false)
         {
-            DOTween.KillTween(t, complete);
+            if (t != null)
+                DOTween.KillTween(t, complete);
         }
 
         public static void Complete(this Tween t)

@@ -1,4 +1,3 @@
-using Alsanor.Adv5.Chapter;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
 using UnityEngine;
@@ -8,7 +7,7 @@ namespace Alsanor.Adv5.Adventure
     /// <summary>
     /// Scene item type for adventure scenes; adds no members to SceneItem.
     /// </summary>
-    public class AdventureSceneItem : SceneItem
+    public class AdventureSceneItem : SceneItem, IInteractableView
     {
     }
 }

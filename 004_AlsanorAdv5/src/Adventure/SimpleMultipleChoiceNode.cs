@@ -1,4 +1,3 @@
-using Alsanor.Adv5.Chapter;
 using Alsanor.Adv5.Core;
 using UnityEngine;
 

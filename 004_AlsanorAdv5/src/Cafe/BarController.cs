@@ -251,7 +251,7 @@ namespace Alsanor.Adv5.Cafe
 				return;
 			}
 
-			var giftedDrinks = BarStateService.GetGiftedDrinks();
+			var giftedDrinks = BarStateService.GetGiftedDrinks(false);
 			foreach (DrinkState drink in giftedDrinks)
 			{
 				CreateGiftedDrink(drink);

@@ -11,6 +11,7 @@ namespace Alsanor.Adv5.Cafe {
 		Served = 1,
 		Consuming = 2,
 		Expired = 3,
+		ShownOnce = 4,
 	}
 
 	/// <summary>

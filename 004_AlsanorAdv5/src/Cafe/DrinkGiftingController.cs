@@ -61,7 +61,7 @@ namespace Alsanor.Adv5.Cafe
             // cooldown starts.
             view.SkipCooldownText.text = $"Skip {TextMeshProConstants.Diamonds.ToFormattedString()}{cost.Amount}";
             view.MoreDrinksTimerText.gameObject.SetActive(!showCooldown);
-            view.MoreDrinksTimerText.text = $"More drinks in {LocalisationService.GetShortLocalizedTimeSpan(BarStateService.GetNextDrinkIn())}";
+            view.MoreDrinksTimerText.text = $"More drinks in {LocalisationService.GetShortLocalizedTimeSpan(BarStateService.GetNextRefillTime())}";
         }
 
         private void AddListeners()

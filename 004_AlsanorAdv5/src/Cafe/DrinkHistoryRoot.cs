@@ -4,12 +4,10 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.CustomCoroutine;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
 using Object = UnityEngine.Object;
 using DG.Tweening;
-using Alsanor.Adv5.UI;
 
 namespace Alsanor.Adv5.Cafe {
     /// <summary>

@@ -1,3 +1,4 @@
+using UnityEngine;
 using System.Linq;
 using Alsanor.Adv5.Core;
 

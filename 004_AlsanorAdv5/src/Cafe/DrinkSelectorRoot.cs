@@ -25,6 +25,11 @@ namespace Alsanor.Adv5.Cafe
 		/// </summary>
 		public DrinkSlotView DrinkSlotView;
 		public DrinkLibrary DrinkLibrary;
+
+		[Header("Dragging")]
+		public Canvas Canvas;
+		public DrinkDraggingView DrinkDraggingView;
+		public RectTransform DropArea;
 		
 		[Header("Bottom Panel")]
 		public TextMeshProUGUI CostText;

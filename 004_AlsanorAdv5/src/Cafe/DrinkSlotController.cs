@@ -26,6 +26,8 @@ namespace Alsanor.Adv5.Cafe
 		public BarStateService BarStateService { get; set; }
 		
 		public Image DrinkImage => View.Image;
+
+		public DrinkSlotState DrinkSlotState => drinkSlotState;
 		
 		public override void Update(DrinkSlotState state, int index)
 		{

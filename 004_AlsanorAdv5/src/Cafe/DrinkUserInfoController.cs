@@ -2,7 +2,6 @@ using System.Collections;
 using NLog;
 using UnityEngine;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.Localisation;
 using Alsanor.Adv5.PlayerProfiles;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;

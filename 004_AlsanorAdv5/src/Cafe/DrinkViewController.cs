@@ -4,7 +4,6 @@ using DG.Tweening;
 using PathologicalGames;
 using UnityEngine;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.Localisation;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
 

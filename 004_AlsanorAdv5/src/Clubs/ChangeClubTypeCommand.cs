@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Alsanor.Adv5.Core;
 using UnityEngine;
-using Alsanor.Adv5.Facebook;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
 using Alsanor.Utils;

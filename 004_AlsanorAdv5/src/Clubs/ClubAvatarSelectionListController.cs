@@ -11,6 +11,9 @@ namespace Alsanor.Adv5.Clubs
     /// </summary>
     public class ClubAvatarSelectionListController : ScrollRectController<ClubAvatarSelectionData, ClubAvatarSelectionViewController, ClubAvatarSelectionView>
     {
+        [Inject]
+        public InjectionService InjectionService { private get; set; }
+
         private Action<int> selectionChanging;
         private ScrollRectSnappingController snappingController;
         private List<ClubAvatarSelectionData> currentData;

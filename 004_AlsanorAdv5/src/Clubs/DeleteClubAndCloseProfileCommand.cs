@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.Facebook;
 using Alsanor.Adv5.Services;
 using Alsanor.Clubs;
+using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.Clubs
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.Facebook;
 using Alsanor.Adv5.Services;
 using Alsanor.Clubs;
 

@@ -9,7 +9,7 @@ namespace Alsanor.Adv5.Clubs
     /// <summary>
     /// Prefab view for one invitation row; the list controller uses it as the prototype cell.
     /// </summary>
-    public class InvitationCardView : MonoBehaviour, IListCard
+    public class InvitationCardView : MonoBehaviour, IListCard, ICellView
     {
         [Header("Base Components")]
         [SerializeField] protected CanvasGroup canvasGroup;

@@ -39,8 +39,8 @@ namespace Alsanor.Adv5.Clubs
                 LoadInvitations(club.Id)
                     .ContinueWith<IEnumerable<ISocialUser>>(() => LoadInvitedUsersAndFriends())
                     .ContinueWith<IEnumerable<ISocialUser>>(allUsers => FilterUsersAlreadyInClubs(allUsers))
-                    .ContinueWith<List<InvitationViewData>>(allUsers => AssignInvitations(allUsers, club.Id))
-                    .ContinueWith<List<InvitationViewData>>(inviteViewDatas => SortInvites(inviteViewDatas))
+                    .ContinueWith(allUsers => AssignInvitations(allUsers, club.Id))
+                    .ContinueWith(inviteViewDatas => SortInvites(inviteViewDatas))
                     .ContinueWith(inviteViewDatas => { UpdateData(inviteViewDatas); });
         }
         

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.Facebook;
 using Alsanor.Adv5.Services;
 using Alsanor.Clubs;
+using Alsanor.Coroutines;
 
 
 
@@ -36,14 +36,14 @@ namespace Alsanor.Adv5.Clubs
 
         private IEnumerator<InvitationResponse> SendNotificationIfNeeded(InvitationResponse inviteResponse)
         {
-            if (inviteResponse.Result == InvitationResponseResult.Success)
+            if (inviteResponse.Result == ClubResponseResult.Success)
             {
                 return InjectionService.Inject(new SendClubInvitationCreatedNotificationCommand(member)).Execute()
                     .ContinueWith(() => inviteResponse);
             }
             else
             {
-                return inviteResponse.Yield();
+                return Alsanor.Coroutines.Coroutines.Yield(inviteResponse);
             }
         }
     }

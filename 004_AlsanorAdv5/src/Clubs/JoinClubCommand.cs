@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
 using Alsanor.Clubs;
+using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.Clubs {
 	/// <summary>
@@ -22,7 +23,7 @@ namespace Alsanor.Adv5.Clubs {
 		}
 
 		public IEnumerator< ClubResponseResult > Execute() {
-			return ClubsService.JoinClub(club.Id);
+			return ClubsService.JoinClub(club.Id).ContinueWith(joined => joined.Result);
 		}
 
 	}

@@ -10,7 +10,7 @@ namespace Alsanor.Adv5.Clubs
     /// <summary>
     /// Prefab view for one member row; used as the list's prototype cell.
     /// </summary>
-    public class MemberCardView : MonoBehaviour, IListCard
+    public class MemberCardView : MonoBehaviour, IListCard, ICellView
     {
         [Header("Base Components")]
         [SerializeField] protected CanvasGroup canvasGroup;

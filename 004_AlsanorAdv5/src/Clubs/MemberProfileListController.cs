@@ -15,6 +15,7 @@ namespace Alsanor.Adv5.Clubs
     public class MemberProfileListController : ClubProfileListController<ClubMember, MemberCardController, MemberCardView>
     {
         [Inject] public MemberDetailService MemberDetailService { private get; set; }
+        [Inject] public Core.InjectionService InjectionService { private get; set; }
         
         private MemberListView view;
 

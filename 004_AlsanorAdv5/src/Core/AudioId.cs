@@ -78,5 +78,11 @@ namespace Alsanor.Adv5.Core {
 		iso_storage_cargo_ship_horn = 67,
 		mailbox_open_envelope = 68,
 		mailbox_new_letter_squeak_02 = 69,
+		SFX_MasteryReward_Popup = 70,
+		SFX_StarboxReward_Popup = 71,
+		/// <summary>
+		/// The first of the twelve tap cues, which spot-the-difference plays in turn for each find.
+		/// </summary>
+		SpotTheDifferenceItemCollectedSfxStart = ho_object_tap_01,
 	}
 }

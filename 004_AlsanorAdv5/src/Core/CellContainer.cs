@@ -69,6 +69,7 @@ namespace Alsanor.Adv5.Core
             viewTransform.SetParent(RectTransform, false);
             viewTransform.localPosition = Vector3.zero;
             controller.View.gameObject.SetActive(true);
+            controller.OnEnable();
             controller.Update(cellData, Index);
         }
 
@@ -81,6 +82,7 @@ namespace Alsanor.Adv5.Core
             cellViewController = null;
             if (controller != null && controller.View != null)
             {
+                controller.OnDisable();
                 controller.View.gameObject.SetActive(false);
             }
             return controller;

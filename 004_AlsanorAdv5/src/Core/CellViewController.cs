@@ -29,6 +29,20 @@ namespace Alsanor.Adv5.Core
 
         public abstract void Update(TCellData data, int index);
 
+        /// <summary>
+        /// The cell came into sight (its view is shown in a container).
+        /// </summary>
+        public virtual void OnEnable()
+        {
+        }
+
+        /// <summary>
+        /// The cell left sight; its view is hidden until the list shows it again.
+        /// </summary>
+        public virtual void OnDisable()
+        {
+        }
+
         public virtual void Dispose()
         {
         }

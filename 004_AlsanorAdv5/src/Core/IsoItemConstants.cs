@@ -1,4 +1,3 @@
-using Alsanor.Adv5.Core.IsoRendering.Regions;
 
 namespace Alsanor.Adv5.Core
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Alsanor.Adv5.Island;
 using Alsanor.Adv5.Services;
 using DownloadMonitor = Alsanor.Services.AssetBundleManager.DownloadMonitor;
 

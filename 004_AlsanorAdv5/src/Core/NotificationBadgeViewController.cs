@@ -10,8 +10,9 @@ namespace Alsanor.Adv5.Core
 	public class NotificationBadgeViewController
 	{
 	    protected NotificationBadgeView badgeView;
+	    protected NotificationBadgeView view => badgeView;
 
-	    private int cachedNumber;
+	    protected int cachedNumber;
 
 		public void Init(NotificationBadgeView view)
 		{

@@ -81,7 +81,7 @@ namespace Alsanor.Adv5.DailyLoginBonus
             GameStateService.Save(() =>
             {
                 var currentRewardConfig = DailyLoginBonusStateService.State.GetCurrentRewardConfig();
-                if (currentRewardConfig.HasValue)
+                if (currentRewardConfig.HasValue && DailyLoginBonusStateService.IsTruckAvailable())
                 {
                     DailyLoginBonusStateService.ClaimReward();
                     rewardController = RewardControllerFactory.Create(currentRewardConfig.Value);

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Alsanor.Adv5.Services;
-using UnityLogging;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.FullscreenReward;
 using Alsanor.Adv5.Hud;

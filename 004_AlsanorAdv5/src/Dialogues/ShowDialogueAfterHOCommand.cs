@@ -4,10 +4,8 @@ using UnityEngine;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.HiddenObject;
 using Alsanor.Adv5.Services;
-using Alsanor.Adv5.Spectate;
 using Alsanor.Adv5.Tutorial;
 using NLog;
-using UnityLogging;
 
 namespace Alsanor.Adv5.Dialogues {
   public class ShowDialogueAfterHOCommand : ShowDialogueAfterSceneCommand {

@@ -5,7 +5,6 @@ using UnityEngine;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.HiddenObject;
 using Alsanor.Adv5.Services;
-using Alsanor.Adv5.Spectate;
 using Alsanor.Adv5.Tutorial;
 using Alsanor.Coroutines;
 

@@ -9,8 +9,6 @@ using Alsanor.Logging;
 using static Alsanor.Coroutines.Coroutines;
 using static Alsanor.Adv5.Core.AwaitConstants;
 using Alsanor.Adv5.Services;
-using Alsanor.MelodySync;
-using Alsanor.Adv5.Bootstrap;
 
 namespace Alsanor.Adv5.EnergyFullScreenReward {
     /// <summary>

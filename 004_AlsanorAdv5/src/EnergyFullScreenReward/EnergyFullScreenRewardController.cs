@@ -37,7 +37,7 @@ namespace Alsanor.Adv5.EnergyFullScreenReward {
         private IEnumerator ResetSceneAnimator() {
             SceneRoot.EnergyRefillAnimator.SetAnimationState(InitStateName);
             
-            return Yield(WaitForEndOfFrame);
+            return Yield(AwaitConstants.WaitForEndOfFrame);
         }
 
         private void ShowRewardScreen() =>
@@ -47,7 +47,7 @@ namespace Alsanor.Adv5.EnergyFullScreenReward {
             // The animator state names have to match the EnergyRewardType enum names.
             SceneRoot.EnergyRefillAnimator.SetAnimationState(rewardType.ToString());
             
-            return Yield(WaitForEndOfFrame);
+            return Yield(AwaitConstants.WaitForEndOfFrame);
         }
 
         private IEnumerator WaitForEffectFinished(Action<DooberPosition> externalFeedbackAction, EnergyRewardType rewardType) {

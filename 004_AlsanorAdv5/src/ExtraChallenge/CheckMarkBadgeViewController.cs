@@ -1,11 +1,12 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Alsanor.Adv5.Core;
 
 namespace Alsanor.Adv5.ExtraChallenge
 {
 	public class CheckMarkBadgeViewController : NotificationBadgeViewController
 	{
-		private CheckMarkBadgeView view => View as CheckMarkBadgeView;
+		private CheckMarkBadgeView view => badgeView as CheckMarkBadgeView;
 
 		/// <summary>
 		/// The text is hidden and the check mark shown, so only one of the two is ever visible.

@@ -1,12 +1,7 @@
-using Stores;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.Core.Localization;
-using Alsanor.Adv5.Core.UI;
-using Alsanor.Adv5.Core.UI.Layouts;
-using Alsanor.Lambda;
 using Button = UnityEngine.UI.Button;
 
 namespace Alsanor.Adv5.FacebookConnect

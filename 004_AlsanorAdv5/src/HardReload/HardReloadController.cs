@@ -5,6 +5,7 @@ using Alsanor.Adv5.Loading;
 using Alsanor.Adv5.Services;
 using Alsanor.Services.ErrorAnalytics;
 using Alsanor.Coroutines;
+using Alsanor.Core.Utilities;
 
 #pragma warning disable 0649
 

@@ -2,16 +2,7 @@ using DG.Tweening;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Alsanor.Adv5.Commons;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.Core.PlatformAPI.ServiceAPI;
-using Alsanor.Adv5.HiddenObjects.Scripts.UI.Level;
-using Alsanor.Adv5.MasteryStars;
-using Alsanor.Adv5.Placements;
-using Alsanor.Adv5.Player;
-using Alsanor.Adv5.UACKeys;
-using Alsanor.Adv5.UI;
-using Alsanor.Adv5.UI.Welcome;
 using Alsanor.UserAccount;
 
 namespace Alsanor.Adv5.HiddenObject

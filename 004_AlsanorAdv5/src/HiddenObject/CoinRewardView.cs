@@ -1,10 +1,7 @@
 using DG.Tweening;
 using TMPro;
 using UnityEngine;
-using Alsanor.Adv5.Commons;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.Core.PlatformAPI.ServiceAPI;
-using Alsanor.Adv5.UACKeys;
 using Alsanor.UserAccount;
 
 namespace Alsanor.Adv5.HiddenObject

@@ -1,5 +1,7 @@
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.IslandUI;
+using Alsanor.Adv5.Island;
+using Alsanor.Adv5.PennyHunt;
 using UnityEngine;
 using UnityEngine.UI;
 

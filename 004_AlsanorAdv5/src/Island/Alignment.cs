@@ -12,6 +12,7 @@ namespace Alsanor.Adv5.Island
         /// </summary>
         Top,
         Center,
-        Bottom
+        Bottom,
+        XCenterYMax
     }
 }

@@ -1,10 +1,8 @@
-using Alsanor.Adv5.Models;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
 using Alsanor.Utils;
 using NLog;
 using Alsanor.Adv5.Core;
-using Alsanor.Utility;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.Features.Island.Commands;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
 using Alsanor.UnityFramework;
@@ -23,7 +22,7 @@ namespace Alsanor.Adv5.Island
 
 		private IDisposable awaitingTasksUpdateSchedule;
 		private ChallengesNotificationBadgeViewController challengesNotificationBadgeViewController;
-		private Future<bool> openPopupFuture;
+		private Future<object> openPopupFuture;
 		/// <summary>
 		/// Starts true so clicks work before Init runs; Init overwrites it.
 		/// </summary>

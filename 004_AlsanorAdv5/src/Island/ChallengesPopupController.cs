@@ -147,10 +147,11 @@ namespace Alsanor.Adv5.Island
 
         public void UpdateSlotView(ChallengeTaskDifficulty difficulty)
         {
-            slotControllers.ForValue(difficulty, controller =>
+            ChallengeTaskSlotController controller;
+            if (slotControllers.TryGetValue(difficulty, out controller))
             {
                 controller.UpdateView();
-            });
+            }
         }
 
         public void UpdateAllViews()

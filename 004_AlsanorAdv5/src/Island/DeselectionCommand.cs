@@ -1,5 +1,4 @@
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.Island.Storage;
 using Alsanor.Adv5.IslandUI;
 using Alsanor.Adv5.Services;
 using Alsanor.Core.Extensions;

@@ -36,7 +36,7 @@ namespace Alsanor.Adv5.Island
         {
             var type = isFromStorageInbox
                 ? StorageStateService.BucketType.InboxSeasonal
-                : StorageStateService.BucketType.Storage;
+                : StorageStateService.BucketType.Default;
             
             if (StorageStateService.GetBucketAmount(type) <= 0)
             {

@@ -2,7 +2,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Serialization;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.Resources;
 
 namespace Alsanor.Adv5.Island
 {

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Alsanor.Adv5.Core;
+using Alsanor.Coroutines;
 using static Alsanor.Adv5.Core.AwaitConstants;
 
 namespace Alsanor.Adv5.Island

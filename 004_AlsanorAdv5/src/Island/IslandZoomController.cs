@@ -4,7 +4,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.DataModels.Isometry;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
 using Future = Alsanor.Coroutines.Future;

@@ -8,6 +8,9 @@ namespace Alsanor.Adv5.Island {
     {
         [Inject]
         public MailboxStateService MailboxStateService { private get; set; }
+
+        [Inject]
+        public IScheduler Scheduler { private get; set; }
         
         private IsometryMailboxView view;
         

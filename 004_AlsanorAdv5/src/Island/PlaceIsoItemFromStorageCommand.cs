@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.Core.Logging;
 using Alsanor.Adv5.Hud;
 using Alsanor.Adv5.Services;
 

@@ -2,7 +2,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.Core.BSTween;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
 

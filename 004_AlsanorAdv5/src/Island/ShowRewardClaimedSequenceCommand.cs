@@ -90,7 +90,7 @@ namespace Alsanor.Adv5.Island
                 SortingOrder = sortingOrder,
                 ShowFlourish = true,
                 BlockInput = true,
-                IgnoresHud = resourceType != ResourceType.Coins && resourceType != ResourceType.Diamond &&
+                IgnoresHud = resourceType != ResourceType.Coin && resourceType != ResourceType.Diamond &&
                              resourceType != ResourceType.Energy,
                 UseDooberResourceAmount = useDooberResourceAmount
             };

@@ -32,6 +32,9 @@ namespace Alsanor.Adv5.Island
         [Inject] 
         public FriendsIslandUIController FriendsIslandUIController { private get; set; }
 
+        [Inject]
+        public EventSystemService EventSystemService { private get; set; }
+
         [Inject] 
         public IslandIsometryController IslandIsometryController { private get; set; }
 

@@ -48,6 +48,9 @@ namespace Alsanor.Adv5.Island
         public FriendsIslandUIController FriendsIslandUIController { private get; set; }
 
         [Inject]
+        public EventSystemService EventSystemService { private get; set; }
+
+        [Inject]
         public IslandIsometryController IslandIsometryController { private get; set; }
 
         [Inject]

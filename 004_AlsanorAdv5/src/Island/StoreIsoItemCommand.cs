@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Hud;
 using UnityEngine;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Hud;
 using Alsanor.Adv5.Services;
-using PlayerService = Alsanor.Adv5.Services.PlayerService;
 
 namespace Alsanor.Adv5.Island
 {

@@ -61,7 +61,7 @@ namespace Alsanor.Adv5.IslandMap
 		/// </summary>
 		public Vector3 GetDefaultIslandCameraPosition(IslandId island)
 		{
-			return GetViewController(island).GetDefaultCameraPosition() - IslandViewConfigService.GetIslandMapOffset(island);
+			return GetViewController(island).GetDefaultCameraPosition() - (Vector3) IslandViewConfigService.GetIslandMapOffset(island);
 		}
 	}
 }

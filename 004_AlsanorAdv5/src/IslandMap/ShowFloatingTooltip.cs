@@ -5,7 +5,7 @@ using Alsanor.Adv5.Services;
 
 namespace Alsanor.Adv5.IslandMap
 {
-	using Coroutines = Alsanor.Coroutines.Coroutines;
+	using Coroutines = Alsanor.Coroutines;
 	/// <summary>
 	/// Shows the unlock hint when a tap touches a tooltip hit area while at least one island is
 	/// still locked.

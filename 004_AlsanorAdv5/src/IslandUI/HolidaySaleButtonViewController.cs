@@ -6,6 +6,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Events;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.LifeCycleSales;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
 using Alsanor.Coroutines.CoroutineActions;

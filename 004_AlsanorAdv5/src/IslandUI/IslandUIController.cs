@@ -4,6 +4,7 @@ using System.Collections;
 using UnityEngine;
 using Alsanor.Adv5.Island;
 using System.Collections.Generic;
+using Alsanor.Adv5.Cafe;
 
 namespace Alsanor.Adv5.IslandUI
 {

@@ -21,16 +21,16 @@ namespace Alsanor.Adv5.IslandUI
         /// Used for the PhotoBook button controller.
         /// </summary>
         public NotificationIslandButtonView JournalButton;
-        public NotificationIslandButtonView ChallengesButton;
+        public Island.NotificationButtonView ChallengesButton;
         /// <summary>
         /// Used for the Cafe button controller.
         /// </summary>
-        public NotificationIslandButtonView SocialButton;
+        public Island.NotificationButtonView SocialButton;
         public NotificationIslandButtonView IslandMapButton;
         public Island.FloatingTextView FloatingTextView;
         public RectTransform FloatingAvatarContainer;
         public PlayerProfiles.PlayerProfileAvatarView FloatingAvatarView;
-        public FullscreenButtonView FullscreenButton;
+        public Island.FullscreenButtonView FullscreenButton;
         public StorageHoldIndicatorView StorageHoldIndicatorView;
         public TimeLimitedEventButtonView TimeLimitedEventButtonView;
     }

@@ -11,6 +11,8 @@ namespace Alsanor.Adv5.IslandUI
     {
         protected NotificationIslandButtonView NotificationIslandButtonView;
         protected NotificationBadgeViewController NotificationBadgeController;
+        protected NotificationIslandButtonView view { get { return NotificationIslandButtonView; } }
+        protected NotificationBadgeViewController notificationController { get { return NotificationBadgeController; } }
 
         [Inject]
         public InjectionService InjectionService

@@ -1,6 +1,7 @@
 using System.CodeDom;
 using Alsanor.Adv5.Settings;
 using Alsanor.Adv5.Shared;
+using Alsanor.Adv5.Core;
 
 namespace Alsanor.Adv5.IslandUI
 {

@@ -5,6 +5,7 @@ using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
 using UnityEngine.UI;
 using Alsanor.Adv5.TimeLimitedEvent;
+using Alsanor.Adv5.ExtraChallenge;
 
 namespace Alsanor.Adv5.IslandUI
 {

@@ -57,7 +57,7 @@ namespace Alsanor.Adv5.LifeCycleSales
             var rewards = RewardControllerFactory.Create(offerConfig.Rewards);
             // Only the first reward is shown and granted; any extra rewards are only logged. An
             // empty reward list makes rewards[0] throw.
-            if (rewards.Length > 1)
+            if (rewards.Count > 1)
             {
                 Log.Warn("offer: {0} has more than 1 reward configured. This is currently not supported.", offerConfig.OfferId);
             }
@@ -264,7 +264,7 @@ namespace Alsanor.Adv5.LifeCycleSales
             }
 
             // Any currency other than coins gets the diamonds sprite.
-            return offerConfig.Cost.CurrencyType != CoreCurrencyTypes.Coins ? view.DiamondsButtonSprite : view.CoinsButtonSprite;
+            return offerConfig.Cost.CurrencyType != CurrencyType.Coins ? view.DiamondsButtonSprite : view.CoinsButtonSprite;
         }
     }
 }

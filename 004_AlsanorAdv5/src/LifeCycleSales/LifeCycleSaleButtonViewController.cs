@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.IslandUI;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
 

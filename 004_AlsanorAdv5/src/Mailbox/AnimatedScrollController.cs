@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Alsanor.Adv5.Core;
 
 namespace Alsanor.Adv5.Mailbox
 {

@@ -1,14 +1,10 @@
 namespace Alsanor.Adv5.Mailbox
 {
-	using Alsanor.Adv5.Mailbox.ClubInfo;
-	using Alsanor.Adv5.Mailbox.Message;
 	using Alsanor.Foundation.Json;
 	using Alsanor.Coroutines;
 	using UnityEngine;
 	using UnityEngine.Purchasing;
-	using Alsanor.Adv5.Common;
 	using Alsanor.AssetBundles;
-	using Alsanor.Services.Accounts;
 	using Newtonsoft.Json;
 
 	/// <summary>

@@ -1,6 +1,7 @@
 using System;
 using Helpshift;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Services;
 
 namespace Alsanor.Adv5.Mailbox
 {

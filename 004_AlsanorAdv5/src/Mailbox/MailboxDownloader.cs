@@ -51,7 +51,7 @@ namespace Alsanor.Adv5.Mailbox {
         /// Leaves the image unchanged until a load for this name has been attempted; after that a
         /// failed load shows the fallback.
         /// </summary>
-        public void SwapImage(Image image, string spriteName, Sprite fallback) {
+        public void SwapImage(Image image, string spriteName, Sprite fallback = null) {
             if(!HasAttemptedDownloadForSprite(spriteName)) {
                 return;
             }

@@ -93,7 +93,7 @@ namespace Alsanor.Adv5.Mailbox
 
             // Runs in the background; dismissing only reads and closes, with no camera move or
             // popup.
-            InjectionService.Inject(new AttemptCloseMailboxCommand(isFromNotificationBadge: false))
+            InjectionService.Inject(new AttemptCloseMailboxCommand(false))
                 .Execute()
                 .ContinueWith(() => InjectionService.Inject(new MailboxResolveEnvelopeCommand(this)).Execute())
                 .StartAndCatch();

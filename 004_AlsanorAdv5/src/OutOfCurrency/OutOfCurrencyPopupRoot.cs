@@ -8,7 +8,6 @@ using Alsanor.Adv5.Clubs;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Island;
 using Alsanor.Adv5.LifeCycleSales;
-using Alsanor.Adv5.OnSale;
 using Alsanor.Adv5.OutOfEnergy;
 using Alsanor.Adv5.PlayerProfiles;
 using Alsanor.Adv5.Store;

@@ -67,7 +67,7 @@ namespace Alsanor.Adv5.PlayerProfiles
 
 			if (profileController != null)
 			{
-				profileController.Hide();
+				profileController.Hide(true);
 			}
 
 			InjectionService.Inject(new UnblockTouchCommand()).Execute();

@@ -235,7 +235,7 @@ namespace Alsanor.Adv5.PlayerProfiles
 
         private void TryToStartTutorial()
         {
-            if (TutorialStateService.GetPlayerProfileTutorialState() == PlayerProfileTutorialViewState.NotStarted && user is LocalSocialUser)
+            if (TutorialStateService.GetPlayerProfileTutorialState() == PlayerProfileTutorialState.NotSeen && user is LocalSocialUser)
             {
                 InjectionService.Inject<StartPlayerProfileTutorialCommand>(new StartPlayerProfileTutorialCommand()).Execute();
             }

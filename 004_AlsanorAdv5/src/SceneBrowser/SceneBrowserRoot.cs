@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Hud;
 using Alsanor.Coroutines;
-using Alsanor.Unity;
 
 namespace Alsanor.Adv5.SceneBrowser
 {

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Alsanor.Adv5.BlockProgress.Estimate;
+using Alsanor.UnityFramework.AdminTool;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.HardReload;
 using Alsanor.Coroutines;

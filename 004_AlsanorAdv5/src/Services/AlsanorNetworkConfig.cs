@@ -6,6 +6,7 @@ using Alsanor.Coroutines;
 using Alsanor.Services.AssetBundleManager;
 using Alsanor.Foundation.Json;
 using Alsanor.Adv5.Core;
+using JsonIgnore = Newtonsoft.Json.JsonIgnoreAttribute;
 using Alsanor.Services.Tracking.Parameters;
 
 namespace Alsanor.Adv5.Services
@@ -55,7 +56,7 @@ namespace Alsanor.Adv5.Services
                 return Alsanor.Coroutines.Coroutines.Yield(Config);
             }
 
-            var jsonUrl = $"{AppEnvironment.GetCurrent().CdnUrl}/cdn-adv5/external/alsanor_network/configs/{PlatformUtil.CurrentPlatform()}.json";
+            var jsonUrl = $"{AppEnvironment.GetCurrent().CdnUrl}/cdn-adv5/external/alsanor_network/configs/{Platform.GetPlatformName()}.json";
 
             return DownloadHelper.DownloadText(jsonUrl, null, 0)
                 .ContinueWith(

@@ -56,6 +56,11 @@ namespace Alsanor.Adv5.Services
             return config.DrinksFeatureConfig.ExtraDrinkCost;
         }
 
+        public CostConfig GetDrinkCooldownSkipCost()
+        {
+            return config.DrinksFeatureConfig.CooldownSkipCost;
+        }
+
         public RewardConfig GetDrinkRewardTemplate()
         {
             return config.DrinksFeatureConfig.BaseRecipientReward;

@@ -31,6 +31,23 @@ namespace Alsanor.Adv5.Services
         [Inject] public ChallengesConfigService ChallengesConfigService { private get; set; }
         [Inject] public ChallengesTaskFactory ChallengesTaskFactory { private get; set; }
         [Inject] public RewardControllerFactory RewardControllerFactory { private get; set; }
+        [Inject] public SceneStateService SceneStateService { private get; set; }
+
+        /// <summary>
+        /// Set once a video ad was preloaded for the challenges (ShouldPreloadVideoAdsForChallengesCommand),
+        /// so only one is asked for per session.
+        /// </summary>
+        public bool HasPreloadedVideoAd { get; set; }
+
+        /// <summary>
+        /// Challenges open from the configured chapter on (the same rule as the tutorial's trigger)
+        /// once a challenge is running.
+        /// </summary>
+        public bool IsFeatureEnabled()
+        {
+            return State != null && State.Tasks != null && State.Tasks.Count > 0 &&
+                SceneStateService.GetLatestChapterNumber() >= ConstantsConfigService.ChallengesConstantsConfig.ChapterUnlock;
+        }
 
         #region initialization
 

@@ -31,5 +31,8 @@ namespace Alsanor.Adv5.Services
 
         [JsonProperty("max_per_refill")]
         public int MaxDrinksPerRefill;
+
+        [JsonProperty("cooldown_skip_cost")]
+        public CostConfig CooldownSkipCost;
     }
 }

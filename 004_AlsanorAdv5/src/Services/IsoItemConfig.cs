@@ -27,6 +27,9 @@ namespace Alsanor.Adv5.Services
         [JsonProperty("size")]
         public int Size = 1;
 
+        [JsonProperty("sorting_order")]
+        public int SortingOrderOverride;
+
         [JsonProperty("cost")]
         public CostConfig Cost = CostConfig.Empty;
 
@@ -208,6 +211,9 @@ namespace Alsanor.Adv5.Services
         {
             [JsonProperty("fps")]
             public int Fps = 12;
+
+            [JsonProperty("type")]
+            public IsoItemAnimationType Type;
 
             /// <summary>
             /// Pause between two runs of the animation.

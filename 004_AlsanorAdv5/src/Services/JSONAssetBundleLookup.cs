@@ -11,7 +11,6 @@ using Alsanor.AssetBundles.Loading;
 using Alsanor.AssetBundles.Management;
 using Alsanor.AssetBundles.Management.Storage;
 using Alsanor.AssetBundles.Monitoring;
-using Alsanor.CommandLine;
 using Alsanor.Coroutines;
 using Alsanor.Services.AssetBundleManager;
 using Log = NLog.Logger;

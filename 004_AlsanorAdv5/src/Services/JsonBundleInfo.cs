@@ -9,7 +9,7 @@ namespace Alsanor.Adv5.Services
         /// <summary>
         /// Short JSON keys: u, c, s and h map to url, crc, size and hash.
         /// </summary>
-        [JsonProperty("u")] public string Url;
+        [JsonProperty("u")] public string Url { get; set; }
         [JsonProperty("c")] uint crc;
         [JsonProperty("s")] uint size;
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using Newtonsoft.Json;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.Core.Hashing;
 
 namespace Alsanor.Adv5.Services
 {

@@ -1,6 +1,5 @@
 namespace Alsanor.Adv5.Services
 {
-    using Analytics;
     using System;
     using System.Collections.Generic;
     using NLog;

@@ -4,7 +4,7 @@ using UnityEngine;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Tutorial;
 using Alsanor.Coroutines;
-using Message = Alsanor.MessageQueue.Message;
+using Alsanor.MessageQueue;
 
 namespace Alsanor.Adv5.Services
 {
@@ -13,6 +13,11 @@ namespace Alsanor.Adv5.Services
         public TryToPlaceFreeShrubCommand()
         {
         }
+
+        [Inject] public TutorialStateService TutorialStateService { private get; set; }
+        [Inject] public SocialFriendsService SocialFriendsService { private get; set; }
+        [Inject] public ConstantsConfigService ConstantsConfigService { private get; set; }
+        [Inject] public ITrackingService TrackingService { private get; set; }
 
         /// <summary>
         /// Runs at once; the empty coroutine only satisfies the command interface.

@@ -57,6 +57,10 @@ namespace Alsanor.Adv5.Services
 
         public void SetEnergyDiscountState(FunnelEnergyDiscountState discountState) => state.EnergyDiscountState = discountState;
 
+        public PlayerProfileTutorialState GetPlayerProfileTutorialState() => (PlayerProfileTutorialState) state.PlayerProfileTutorial;
+
+        public void SetPlayerProfileTutorialState(PlayerProfileTutorialState tutorialState) => state.PlayerProfileTutorial = (int) tutorialState;
+
         public int GetSeenVolumeTransitions() => state.SeenVolumeTransitions;
 
         /// <summary>

@@ -6,12 +6,8 @@ namespace Alsanor.Adv5.Services
 
 	using Alsanor.Foundation.Json;
 	using Alsanor.Coroutines;
-	using Alsanor.Adv5.Common;
 	using Alsanor.Adv5.Core;
 	using Alsanor.AssetBundles;
-	using Alsanor.Adv5.Core.Navigation;
-	using Alsanor.Core.PushNotification;
-	using Alsanor.Services.Accounts;
 	using Alsanor.Adv5.Mailbox;
 
 }

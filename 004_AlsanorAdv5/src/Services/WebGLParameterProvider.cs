@@ -4,6 +4,7 @@ using Alsanor.Services.Tracking.Parameters;
 using Alsanor.Foundation.Json;
 using System;
 using NLog;
+using JsonIgnore = Newtonsoft.Json.JsonIgnoreAttribute;
 
 namespace Alsanor.Adv5.Services
 {

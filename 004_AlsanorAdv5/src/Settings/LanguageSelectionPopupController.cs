@@ -1,4 +1,5 @@
 using System.Collections;
+using Alsanor.Adv5.Clubs;
 using Alsanor.Adv5.Core;
 using Alsanor.Coroutines;
 using Alsanor.Signals;

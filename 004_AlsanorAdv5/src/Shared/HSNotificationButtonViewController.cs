@@ -37,7 +37,7 @@ namespace Alsanor.Adv5.Shared
 
 		private void UpdateNotificationBadge(int count)
 		{
-			this.View.Display(count, true);
+			notificationController.Display(count, true);
 		}
 
 		public override void Dispose()

@@ -101,6 +101,16 @@ namespace Alsanor.Adv5.Shared
             }
         }
 
+        /// <summary>
+        /// Ends a running cooldown at once, so the button is ready now.
+        /// </summary>
+        public void ResetCooldown()
+        {
+            if (cooldownAnimation != null && !cooldownAnimation.IsComplete()) {
+                cooldownAnimation.Complete();
+            }
+        }
+
         public void HideHints()
         {
             hintViewController.HideHints();

@@ -4,6 +4,7 @@ using Alsanor.Adv5.Hud;
 using UnityEngine;
 using Alsanor.Adv5.Island;
 using Alsanor.Adv5.Services;
+using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.ShrubLoyalty
 {

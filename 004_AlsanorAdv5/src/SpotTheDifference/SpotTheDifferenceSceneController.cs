@@ -29,6 +29,9 @@ namespace Alsanor.Adv5.SpotTheDifference
         public LoadingController LoadingController { get; set; }
 
         [Inject]
+        public EventSystemService EventSystemService { get; set; }
+
+        [Inject]
         public AssetBundleService AssetBundleService { get; set; }
 
         [Inject]

@@ -22,7 +22,7 @@ namespace Alsanor.Adv5.SpotTheDifference
         /// </summary>
         public void AcceptTouches()
         {
-            BackButtonService.Disable(allowReactionBeforeDisabled: false);
+            BackButtonService.Disable(false);
             SceneRoot.gameObject.SetActive(true);
             SceneRoot.StartButton.onClick.AddListener(OnStartButton);
         }
@@ -39,7 +39,7 @@ namespace Alsanor.Adv5.SpotTheDifference
         {
             SceneRoot.StartButton.onClick.RemoveListener(OnStartButton);
             InjectionService.Inject<StartSceneCommand>(new StartSceneCommand()).Execute();
-            BackButtonService.Enable(force: false);
+            BackButtonService.Enable(false);
         }
     }
 }

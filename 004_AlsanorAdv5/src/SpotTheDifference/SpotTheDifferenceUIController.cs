@@ -114,6 +114,25 @@ namespace Alsanor.Adv5.SpotTheDifference
             }
         }
 
+        /// <summary>
+        /// Fills one progress bar for each difference found since the last update.
+        /// </summary>
+        public void UpdateDifferenceCounter(int differencesFound, int differencesCount)
+        {
+            for (; differencesShown < Mathf.Min(differencesFound, differencesCount); differencesShown++)
+            {
+                ProgressViewController.CollectItem();
+            }
+        }
+
+        public void UpdateTimeRemaining(System.TimeSpan timeRemaining)
+        {
+            var seconds = Mathf.Max(0, (int)System.Math.Ceiling(timeRemaining.TotalSeconds));
+            SceneRoot.Timer.TimerLabel.text = string.Format("{0}:{1:00}", seconds / 60, seconds % 60);
+        }
+
+        private int differencesShown;
+
         public void ShowMissedTouchIcon(Vector2 clickPosition)
         {
             var normalisedPosition = ScreenToUIPosition(clickPosition);

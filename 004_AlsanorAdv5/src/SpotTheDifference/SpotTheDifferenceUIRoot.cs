@@ -2,6 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.IslandUI;
+using Alsanor.Adv5.Island;
+using Alsanor.Adv5.PennyHunt;
 using Alsanor.Adv5.Shared;
 
 namespace Alsanor.Adv5.SpotTheDifference

@@ -4,6 +4,7 @@ using UnityEngine;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
+using Alsanor.UnityFramework.AdminTool;
 
 namespace Alsanor.Adv5.Start
 {

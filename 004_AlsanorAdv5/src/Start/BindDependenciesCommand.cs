@@ -172,7 +172,40 @@ namespace Alsanor.Adv5.Start
 			binder.Bind<TimeAttackConfigService>().ToSingleton();
 
 			// Island
-			binder.Bind<StorageInteractionService>().ToSingleton();
+			IslandContext.BindServices(binder);
+
+			// Island UI, map and popups
+
+			// Start and loading
+			binder.Bind<IAuthenticator>().To<SBSAuthenticator>().ToSingleton();
+			binder.Bind<PubSubService>().ToSingleton();
+			binder.Bind<CrashReportService>().ToSingleton();
+			binder.Bind<Alsanor.Adv5.Services.ISoomlaService>().To<MobileSoomlaService>().ToSingleton();
+			binder.Bind<IAchievementService>().To<NullAchievementService>().ToSingleton();
+
+			// Scene browser, hidden-object scenes, dialogues, journal
+			binder.Bind<Alsanor.Adv5.Dialogues.DialogueSession>().ToSingleton();
+			binder.Bind<DialogueConfigService>().ToSingleton();
+			binder.Bind<ClueImageService>().ToSingleton();
+
+			// Adventure, spot-the-difference, time attack
+			binder.Bind<Alsanor.Adv5.Adventure.SlotsController>().ToSingleton();
+			binder.Bind<Alsanor.Adv5.Adventure.AdventureSceneController>().ToSingleton();
+
+			// Cafe, clubs, profiles, Facebook
+			binder.Bind<AlsanorNetworkConfigService>().ToSingleton();
+			binder.Bind<ClubConfigService>().ToSingleton();
+			binder.Bind<ClubDetailsService>().ToSingleton();
+			binder.Bind<MemberDetailService>().ToSingleton();
+			binder.Bind<Alsanor.Adv5.PlayerProfiles.PlayerProfileAvatarImageCacheService>().ToSingleton();
+
+			// Mailbox and visiting friends
+			binder.Bind<FloatingFriendController>().ToSingleton();
+
+			// Store, rewards, sales, events, settings
+
+			// Tools
+			binder.Bind<Alsanor.Adv5.Tools.StarboxRateSimulatorController>().ToSingleton();
 		}
 	}
 }

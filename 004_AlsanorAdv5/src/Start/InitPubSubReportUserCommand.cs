@@ -10,6 +10,7 @@ namespace Alsanor.Adv5.Start
 	using PubSub;
 	using PubSub.Core;
 	using Services;
+	using PubSubService = Alsanor.Adv5.Services.PubSubService;
 	using UnityEngine;
 
 	public class InitPubSubReportUserCommand : ICommand

@@ -9,7 +9,7 @@ namespace Alsanor.Adv5.Start
 	public class InitSoomlaServiceCommand : ICommand
 	{
 		[Inject]
-		public ISoomlaService SoomlaService { private get; set; }
+		public Alsanor.Adv5.Services.ISoomlaService SoomlaService { private get; set; }
 
 		public void Execute()
 		{

@@ -1,7 +1,6 @@
 namespace Alsanor.Adv5.Store
 {
     using System.Collections;
-    using Coins;
     using Core;
     using DG.Tweening;
     using Island;

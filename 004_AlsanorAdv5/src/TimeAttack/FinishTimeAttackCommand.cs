@@ -31,7 +31,7 @@ namespace Alsanor.Adv5.TimeAttack
             var settings = CreatePopupSettings();
             // ForceLoad is used so the result popup shows at the end of the round; the island load
             // waits for the popup's click result.
-            PopupLoader.ForceLoad<GenericPopupRoot, GenericPopupController>().ContinueWith(controller => controller.Display(settings: settings))
+            PopupLoader.ForceLoad<GenericPopupRoot, GenericPopupController>().ContinueWith(controller => controller.Display(null, settings))
                 .ContinueWith(clickResult =>
                 {
                     ReturnToIsland();
@@ -45,7 +45,7 @@ namespace Alsanor.Adv5.TimeAttack
             AudioService.StopMusic();
             // The loading screen is displayed first and the island scene loads in Single mode,
             // replacing the time attack scene.
-            LoadingController.Display()
+            LoadingController.Display(false)
                 .ContinueWith(() => SceneLoader.Load<IslandController>(typeof(IslandRoot), LoadSceneMode.Single, false))
                 .StartAndCatch();
         }

@@ -4,6 +4,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Core.UI;
 using Alsanor.Adv5.HiddenObject;
 using Alsanor.Adv5.Shared;
 using Alsanor.Coroutines;

@@ -27,7 +27,7 @@ namespace Alsanor.Adv5.TimeAttack
         [Inject]
         public BonusBarViewController BonusBarViewController { private get; set; }
 
-        public void Init(TimeAttackBonusConfig bonusConfig, TimeSpan roundDuration, int sceneIndex)
+        public void Init(TimeAttackBonusConfig bonusConfig, TimeSpan roundDuration, int sceneIndex = 0)
         {
             this.bonusConfig = bonusConfig;
             this.sceneIndex = sceneIndex;

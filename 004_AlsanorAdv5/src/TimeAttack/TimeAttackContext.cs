@@ -2,7 +2,6 @@ using strange.extensions.injector.api;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.HiddenObject;
 using Alsanor.Adv5.Shared;
-using Alsanor.Adv5.ToolBox;
 
 namespace Alsanor.Adv5.TimeAttack
 {

@@ -22,7 +22,7 @@ namespace Alsanor.Adv5.TimeAttack
         {
             // Back is disabled while waiting and re-enabled only after start, so the player cannot
             // leave during this step.
-            BackButtonService.Disable(unregisterCamera:false);
+            BackButtonService.Disable(false);
             SceneRoot.gameObject.SetActive(true);
             SceneRoot.StartButton.onClick.AddListener(OnStartButton);
         }
@@ -37,7 +37,7 @@ namespace Alsanor.Adv5.TimeAttack
             // Removed before starting so a second tap cannot start the scene twice.
             SceneRoot.StartButton.onClick.RemoveListener(OnStartButton);
             InjectionService.Inject(new StartSceneCommand()).Execute();
-            BackButtonService.Enable(unregisterCamera:false);
+            BackButtonService.Enable(false);
         }
     }
 }

@@ -1,4 +1,6 @@
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.ExtraChallenge;
+using Alsanor.Adv5.Island;
 using Alsanor.Adv5.Services;
 
 namespace Alsanor.Adv5.TimeLimitedEvent
@@ -19,7 +21,7 @@ namespace Alsanor.Adv5.TimeLimitedEvent
         /// Null if Init was given a view of another type; every member below assumes it is a
         /// TimeLimitedEventButtonView.
         /// </summary>
-        private TimeLimitedEventButtonView view => bor as TimeLimitedEventButtonView;
+        private TimeLimitedEventButtonView view => base.view as TimeLimitedEventButtonView;
 
         public void Init(TimeLimitedEventButtonView view)
         {

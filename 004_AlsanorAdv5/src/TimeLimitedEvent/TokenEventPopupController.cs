@@ -1,7 +1,6 @@
 namespace Alsanor.Adv5.TimeLimitedEvent
 {
     using Coroutines = Alsanor.Coroutines.Coroutines;
-    using Tween;
     using System;
     using DG.Tweening;
     using System.Linq;
@@ -122,7 +121,7 @@ namespace Alsanor.Adv5.TimeLimitedEvent
         {
             this.SetupPlayButtons();
             this.AddListeners(this.SceneRoot.CloseButton);
-            this.SceneRoot.TouchBlocker.onClick.AddListener(_ => this.AttemptClosePopup());
+            this.SceneRoot.TouchBlocker.onClick.AddListener(_ => this.OnBackButton());
 
             this.PopupLoader.RegisterStackListener(this);
         }
@@ -335,7 +334,7 @@ namespace Alsanor.Adv5.TimeLimitedEvent
         private IEnumerator TryUpdateNewProgress()
         {
             this.SetCanClosePopup(false);
-            var coroutine = Coroutines.Yield(AwaitConstants.WaitTenthSecond);
+            IEnumerator coroutine = Coroutines.Yield(AwaitConstants.WaitTenthSecond);
             if (this.TimeLimitedEventStateService.State.ClaimedProgress != this.TimeLimitedEventStateService.State.Progress)
             {
                 for (var i = this.TimeLimitedEventStateService.State.ClaimedRewards.Count; i < this.mileStoneCardControllers.Count; i++)

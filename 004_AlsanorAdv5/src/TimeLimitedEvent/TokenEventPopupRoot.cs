@@ -1,7 +1,6 @@
 namespace Alsanor.Adv5.TimeLimitedEvent
 {
     using System;
-    using Central;
     using Core;
     using FullscreenReward;
     using UnityEngine;

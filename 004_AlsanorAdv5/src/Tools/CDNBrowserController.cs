@@ -36,7 +36,7 @@ namespace Alsanor.Adv5.Tools
 
         [Inject] public BlurController BlurController { private get; set; }
 
-        private readonly string platform = AssetBundleManager.Platform.GetPlatformName();
+        private readonly string platform = Alsanor.Services.AssetBundleManager.Platform.GetPlatformName();
 
         private AssetBundleViewerFactory assetBundleViewerFactory;
 

@@ -1,4 +1,3 @@
-using Alsanor.Adv5.Common;
 using Alsanor.Adv5.Core;
 using Newtonsoft.Json;
 

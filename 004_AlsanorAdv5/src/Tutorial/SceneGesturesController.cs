@@ -137,7 +137,7 @@ namespace Alsanor.Adv5.Tutorial
                 SceneRoot.TapRectTransform.position =
                     TransformFromRenderWorldspaceToCanvasWorldspace(targetWorldPosition, renderCamera);
                 // Keeps the hint on the canvas plane after the world-point conversion.
-                SetLocalZValueToZero(SceneRoot.TapRectTransform);
+                SceneRoot.TapRectTransform.SetLocalZValueToZero();
                 yield return null;
             }
         }

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Cliffhanger;
 using DG.Tweening;
 using NLog;
 using UnityEngine;
@@ -43,7 +42,7 @@ namespace Alsanor.Adv5.VideoAds
                     {
                         // After the player finishes initialising, the root is deactivated again
                         // until Play is called.
-                        return VideoPlayer.Init(SceneRoot.VideoPlayer,optional.Value, ()=>{})
+                        return VideoPlayer.Init(optional.Value, ()=>{}, false)
                             .ContinueWith(()=> { SceneRoot.gameObject.SetActive(false); })
                             .ContinueWith(() => VideoAdResult.Success);
                     }

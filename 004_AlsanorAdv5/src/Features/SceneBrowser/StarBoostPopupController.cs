@@ -7,7 +7,6 @@ using Alsanor.Adv5.SceneBrowser;
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Shared;
 using Alsanor.Coroutines;
-using Alsanor.Unity;
 using Assert = UnityEngine.Assertions.Assert;
 using ResourceType = Alsanor.Adv5.Core.ResourceType;
 

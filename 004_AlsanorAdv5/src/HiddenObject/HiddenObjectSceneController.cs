@@ -1,0 +1,409 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Services;
+using Alsanor.Coroutines;
+using Alsanor.Foundation.Json;
+using Newtonsoft.Json;
+
+namespace Alsanor.Adv5.HiddenObject
+{
+	/// <summary>
+	/// The play area of a hidden-object scene. Init loads the scene's content from its asset bundle
+	/// (SceneConfig.SceneAssetBundleName: the scene of the scene's id and its layout asset
+	/// "&lt;scene id&gt;.json", which lists the scene's items with their difficulty, its clues and its
+	/// blockers; an item's picture is the bundle's image of its name, a blank object without one)
+	/// and the items' names in the player's language from the chapter's locale bundle. PrepareScene
+	/// picks the items the round asks for, and a tap on the scene then finds the item under it or
+	/// counts as a miss.
+	/// </summary>
+	public class HiddenObjectSceneController : SceneController<HiddenObjectSceneController, HiddenObjectSceneRoot>
+	{
+		private const float ItemSize = 120f;
+		private readonly NLog.Log Log = NLog.Log.Logger<HiddenObjectSceneController>();
+
+		private SceneLayout layout;
+
+		[Inject]
+		public AssetBundleService AssetBundleService { private get; set; }
+
+		[Inject]
+		public IConfigService ConfigService { private get; set; }
+
+		[Inject]
+		public RandomService RandomService { private get; set; }
+
+		[Inject]
+		public HiddenObjectSession Session { private get; set; }
+
+		[Inject]
+		public SceneScoring SceneScoring { private get; set; }
+
+		[Inject]
+		public BonusBarViewController BonusBarViewController { private get; set; }
+
+		[Inject]
+		public HintButtonViewController HintButtonViewController { private get; set; }
+
+		[Inject]
+		public SceneChestPicker SceneChestPicker { private get; set; }
+
+		[Inject]
+		public HiddenObjectSceneGestureController SceneGestureController { private get; set; }
+
+		[Inject]
+		public EventSystemService EventSystemService { private get; set; }
+
+		public bool IsBlurred { get; private set; }
+
+		/// <summary>
+		/// The round's interface, loaded beside this scene.
+		/// </summary>
+		private HiddenObjectUIController UIController
+		{
+			get { return SceneLoader.GetLoadedController<HiddenObjectUIController>(); }
+		}
+
+		public override IEnumerator Init()
+		{
+			var config = Session.Scene.Config;
+			var bundleName = config.SceneAssetBundleName();
+			return AssetBundleService.LoadScene(bundleName, config.SceneId, true)
+				.ContinueWith(() => AssetBundleService.LoadAssetAsync<TextAsset>(bundleName, config.SceneId + ".json"))
+				.ContinueWith((TextAsset asset) => layout = JsonConvert.DeserializeObject<SceneLayout>(asset.text))
+				.ContinueWith(() => LoadItemNames(config))
+				.ContinueWith(() => base.Init());
+		}
+
+		public override void Dispose()
+		{
+			RemoveTouchInteraction();
+			base.Dispose();
+		}
+
+		/// <summary>
+		/// Builds the scene from its layout under the scene parent, points the camera at it, and
+		/// hands the round's items to the session, the hints and the chest picker.
+		/// </summary>
+		public void PrepareScene()
+		{
+			var scene = BuildScene();
+			scene.transform.SetParent(SceneRoot.SceneParent, true);
+			// The receiver takes the taps on everything in the scene.
+			SceneRoot.SceneParent.SetParent(SceneRoot.TouchInteractionReceiver.transform, true);
+			SetupCamera(scene);
+
+			var items = scene.GetComponentsInChildren<HiddenObjectSceneItem>(true);
+			var clue = PickClue(scene);
+			Session.SetItems(PickItems(items), clue);
+			foreach (var item in items.Where(item => !Session.IsItemToFind(item)))
+			{
+				item.DisableCollider();
+			}
+
+			foreach (var item in Session.AllItems)
+			{
+				item.EnableCollider();
+				HintButtonViewController.AddHint(item);
+			}
+
+			foreach (var chest in SceneChestPicker.PickChests(Session.AllItems))
+			{
+				Session.AddChest(chest.Key, chest.Value);
+			}
+
+			SceneGestureController.Init(SceneRoot.Camera, new List<Camera>(), EventSystemService);
+			SetupTouchInteraction();
+		}
+
+		/// <summary>
+		/// A tap at a screen position: finds the round's item under it, or misses. Taps count only
+		/// while the round runs.
+		/// </summary>
+		public void OnPointerClick(PointerEventData eventData)
+		{
+			if (!SceneScoring.IsActive)
+			{
+				return;
+			}
+
+			var worldPosition = SceneRoot.Camera.ScreenToWorldPoint(new Vector3(eventData.position.x, eventData.position.y, 0f));
+			var item = Physics2D.OverlapPointAll(worldPosition)
+				.Select(hit => hit.GetComponentInParent<SceneItem>())
+				.FirstOrDefault(sceneItem => sceneItem != null);
+			if (item != null && Session.IsItemToFind(item))
+			{
+				Collect(item);
+			}
+			else
+			{
+				Miss(eventData.position);
+			}
+		}
+
+		public IEnumerator Blur()
+		{
+			IsBlurred = true;
+			SetBlurEffect(true);
+			return Coroutines.Coroutines.Empty();
+		}
+
+		/// <summary>
+		/// Blurs the scene over the blur's fade time.
+		/// </summary>
+		public IEnumerator BlurAnimated()
+		{
+			IsBlurred = true;
+			SetBlurEffect(true);
+			return Coroutines.Coroutines.Yield(new WaitForSeconds(BlurController.FadeDuration));
+		}
+
+		public IEnumerator Unblur()
+		{
+			IsBlurred = false;
+			SetBlurEffect(false);
+			return Coroutines.Coroutines.Empty();
+		}
+
+		private void Collect(SceneItem item)
+		{
+			Session.Collect(item);
+			var score = SceneScoring.ApplyScore(item);
+			BonusBarViewController.IncreaseBonus();
+			item.DisableCollider();
+			item.Hide();
+			UIController.CollectItem(item, score);
+			UpdateHints(item);
+			Log.Info("found {0} for {1}", item.name, score);
+
+			if (Session.FoundAllItems())
+			{
+				FinishRound();
+			}
+		}
+
+		/// <summary>
+		/// The last item is found: the round's score is final, and the end of the round shows.
+		/// </summary>
+		private void FinishRound()
+		{
+			Session.FinishScene();
+			SceneScoring.Finish();
+			InjectionService.Inject(new ShowSceneFinishedCommand()).Execute();
+		}
+
+		private void Miss(Vector2 position)
+		{
+			Session.MissedTouch();
+			BonusBarViewController.ResetBonus();
+			UIController.ShowMissedTouchIcon(position);
+		}
+
+		/// <summary>
+		/// A found item that a hint pointed at takes the hints away and starts the cooldown.
+		/// </summary>
+		private void UpdateHints(SceneItem item)
+		{
+			HintButtonViewController.RemoveHint(item);
+			if (HintButtonViewController.ItemToHint == item)
+			{
+				if (HintButtonViewController.CanCoolDown())
+				{
+					HintButtonViewController.Cooldown();
+				}
+
+				HintButtonViewController.HideHints();
+			}
+		}
+
+		private IEnumerator LoadItemNames(SceneConfig config)
+		{
+			var assetName = config.LocalesHiddenObjectSceneItemsAssetName(LocalisationService.CurrentBundleLocale);
+			return AssetBundleService.LoadLocalisation(config.ChapterLocalesAssetBundleName(), assetName)
+				.ContinueWith((JSONNode json) => LocalisationService.ReplaceSceneLocales(json))
+				.Catch(e => Log.Warn("no item names for {0}: {1}", config.SceneId, e.Message));
+		}
+
+		/// <summary>
+		/// The scene's root with a background filling the screen and the layout's items laid out
+		/// in rows over it.
+		/// </summary>
+		private GameObject BuildScene()
+		{
+			var bundleName = Session.Scene.Config.SceneAssetBundleName();
+			var scene = new GameObject(AssetBundleConstants.SceneRootName);
+			var background = new GameObject("background");
+			background.transform.SetParent(scene.transform, false);
+			background.AddComponent<SpriteRenderer>();
+
+			var entries = new List<KeyValuePair<string, System.Func<GameObject, SceneItem>>>();
+			foreach (var item in layout.Items)
+			{
+				var difficulty = item.Difficulty;
+				entries.Add(new KeyValuePair<string, System.Func<GameObject, SceneItem>>(item.Name,
+					go => { var sceneItem = go.AddComponent<HiddenObjectSceneItem>(); sceneItem.Difficulty = difficulty; return sceneItem; }));
+			}
+
+			foreach (var clue in layout.Clues)
+			{
+				entries.Add(new KeyValuePair<string, System.Func<GameObject, SceneItem>>(clue, go => go.AddComponent<HiddenObjectClueItem>()));
+			}
+
+			foreach (var blocker in layout.Blockers)
+			{
+				entries.Add(new KeyValuePair<string, System.Func<GameObject, SceneItem>>(blocker, go => go.AddComponent<HiddenObjectBlockerItem>()));
+			}
+
+			var columns = Mathf.Max(1, (int)(Screen.width / (ItemSize * 1.5f)));
+			for (var i = 0; i < entries.Count; i++)
+			{
+				var position = new Vector3((i % columns + 0.75f) * ItemSize * 1.5f, Screen.height - (i / columns + 1) * ItemSize * 1.5f, 0f);
+				CreateItem(scene.transform, bundleName, entries[i].Key, position, entries[i].Value);
+			}
+
+			return scene;
+		}
+
+		private void CreateItem(Transform parent, string bundleName, string itemName, Vector3 position,
+			System.Func<GameObject, SceneItem> addItem)
+		{
+			var root = new GameObject(itemName);
+			root.transform.SetParent(parent, false);
+			root.transform.position = position;
+			var picture = new GameObject("item");
+			picture.transform.SetParent(root.transform, false);
+			var renderer = picture.AddComponent<SpriteRenderer>();
+			Coroutines.Coroutines.Start(AssetBundleService.LoadAssetAsyncIfAvailable<Sprite>(bundleName, itemName + ".png",
+				sprite => renderer.sprite = sprite));
+			var colliderObject = new GameObject("collider");
+			colliderObject.transform.SetParent(root.transform, false);
+			var collider = colliderObject.AddComponent<BoxCollider2D>();
+			collider.size = new Vector2(ItemSize, ItemSize);
+
+			var sceneItem = addItem(root);
+			sceneItem.Root = root;
+			sceneItem.Item = picture;
+			sceneItem.Collider = collider;
+		}
+
+		/// <summary>
+		/// The round asks, for each difficulty of the scene's star level, for that many items of
+		/// the difficulty, picked at random; without a difficulty config it asks for every item.
+		/// </summary>
+		private List<SceneItem> PickItems(HiddenObjectSceneItem[] items)
+		{
+			var difficulty = ConfigService.GetConfig().SceneDifficulties
+				.Where(config => config.Stars <= Session.Scene.Stars)
+				.OrderBy(config => config.Stars)
+				.LastOrDefault();
+			if (difficulty == null)
+			{
+				return items.Cast<SceneItem>().ToList();
+			}
+
+			var picked = new List<SceneItem>();
+			foreach (var pair in difficulty.Difficulty.ItemAmountAtDifficulty.OrderBy(pair => pair.Key))
+			{
+				var candidates = items.Where(item => item.Difficulty == pair.Key).ToList();
+				for (var i = 0; i < pair.Value && candidates.Count > 0; i++)
+				{
+					var index = RandomService.Next(candidates.Count);
+					picked.Add(candidates[index]);
+					candidates.RemoveAt(index);
+				}
+			}
+
+			return picked;
+		}
+
+		/// <summary>
+		/// The clue the round can find, shown; the scene's other clues are hidden.
+		/// </summary>
+		private SceneItem PickClue(GameObject scene)
+		{
+			SceneItem found = null;
+			foreach (var clue in scene.GetComponentsInChildren<HiddenObjectClueItem>(true))
+			{
+				if (clue.name == Session.CurrentClueName)
+				{
+					found = clue;
+				}
+				else
+				{
+					clue.Hide();
+				}
+			}
+
+			return found;
+		}
+
+		/// <summary>
+		/// A camera that shows the screen's pixels one to one, the scene laid out in them.
+		/// </summary>
+		private void SetupCamera(GameObject scene)
+		{
+			var camera = SceneRoot.Camera;
+			camera.orthographic = true;
+			camera.orthographicSize = Screen.height / 2f;
+			camera.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, -10f);
+			var background = scene.transform.Find("background");
+			background.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 1f);
+			SceneRoot.Collider.size = new Vector2(Screen.width, Screen.height);
+		}
+
+		private void SetupTouchInteraction()
+		{
+			RemoveTouchInteraction();
+			SceneRoot.TouchInteractionReceiver.OnPointerClickAction.AddListener(OnPointerClick);
+			SceneRoot.TouchInteractionReceiver.OnScrollAction.AddListener(SceneGestureController.OnScroll);
+			SceneRoot.TouchInteractionReceiver.OnPinchAction.AddListener(SceneGestureController.OnPinch);
+			SceneRoot.TouchInteractionReceiver.OnDragAction.AddListener(SceneGestureController.OnDrag);
+		}
+
+		private void RemoveTouchInteraction()
+		{
+			if (SceneRoot != null && SceneRoot.TouchInteractionReceiver != null)
+			{
+				SceneRoot.TouchInteractionReceiver.OnPointerClickAction.RemoveListener(OnPointerClick);
+				SceneRoot.TouchInteractionReceiver.OnScrollAction.RemoveListener(SceneGestureController.OnScroll);
+				SceneRoot.TouchInteractionReceiver.OnPinchAction.RemoveListener(SceneGestureController.OnPinch);
+				SceneRoot.TouchInteractionReceiver.OnDragAction.RemoveListener(SceneGestureController.OnDrag);
+			}
+		}
+
+		private void SetBlurEffect(bool blurred)
+		{
+			if (SceneRoot.BlurEffect != null)
+			{
+				SceneRoot.BlurEffect.enabled = blurred;
+			}
+		}
+
+		/// <summary>
+		/// The layout asset of a scene bundle.
+		/// </summary>
+		private class SceneLayout
+		{
+			[JsonProperty("items")]
+			public List<LayoutItem> Items = new List<LayoutItem>();
+
+			[JsonProperty("clues")]
+			public List<string> Clues = new List<string>();
+
+			[JsonProperty("blockers")]
+			public List<string> Blockers = new List<string>();
+		}
+
+		private class LayoutItem
+		{
+			[JsonProperty("name")]
+			public string Name;
+
+			[JsonProperty("difficulty")]
+			public int Difficulty = 1;
+		}
+	}
+}

@@ -1,0 +1,90 @@
+using System.Collections;
+using UnityEngine.EventSystems;
+using Alsanor.Adv5.Core;
+
+namespace Alsanor.Adv5.HiddenObject
+{
+	/// <summary>
+	/// Shows the round's result: the base score and the accuracy, time and hint bonuses with the
+	/// total, the coins (a coin per hundred points, the streak bonus of a perfect round), and
+	/// whether the round set a new highscore. ShowHighscore ends when the player leaves the screen
+	/// with the island button; a tap elsewhere (or Skip) shows the whole tally at once.
+	/// </summary>
+	public class SceneHighscoreController : SceneController<SceneHighscoreController, SceneHighscoreRoot>
+	{
+		private bool left;
+
+		[Inject]
+		public HiddenObjectSession Session { private get; set; }
+
+		[Inject]
+		public SceneScoring SceneScoring { private get; set; }
+
+		public bool IsTallyComplete { get; private set; }
+
+		public override IEnumerator Init()
+		{
+			SceneRoot.gameObject.SetActive(false);
+			SceneRoot.IslandButton.onClick.AddListener(OnIslandButton);
+			SceneRoot.TouchBlocker.onClick.AddListener(OnTap);
+			return base.Init();
+		}
+
+		public override void Dispose()
+		{
+			SceneRoot.IslandButton.onClick.RemoveListener(OnIslandButton);
+			SceneRoot.TouchBlocker.onClick.RemoveListener(OnTap);
+			base.Dispose();
+		}
+
+		public IEnumerator ShowHighscore()
+		{
+			left = false;
+			IsTallyComplete = false;
+			SceneRoot.gameObject.SetActive(true);
+			var tally = SceneRoot.HighscoreView.ScoreTally;
+			tally.BaseScoreTitle.text = LocalisationService.GetText("ho.highscore.base_score");
+			tally.AccuracyBonusTitle.text = LocalisationService.GetText("ho.highscore.accuracy_bonus");
+			tally.TimeBonusTitle.text = LocalisationService.GetText("ho.highscore.time_bonus");
+			tally.HintBonusTitle.text = LocalisationService.GetText("ho.highscore.hint_bonus");
+			tally.BaseScoreSubtitle.text = SceneScoring.GetBaseScore().ToString();
+			tally.AccuracyBonusSubtitle.text = SceneScoring.GetAccuracyBonus().ToString();
+			tally.TimeBonusSubtitle.text = SceneScoring.GetTimeBonus().ToString();
+			tally.HintBonusSubtitle.text = SceneScoring.GetHintBonus().ToString();
+			tally.ScoreText.text = SceneScoring.GetTotalScore().ToString();
+
+			var coins = SceneRoot.HighscoreView.CoinReward;
+			coins.BaseCoinsText.text = SceneScoring.GetBaseCoins().ToString();
+			coins.StreakBonusText.text = LocalisationService.GetText("ho.endround.streak_earned");
+			coins.StreakBonusCoinsText.text = SceneScoring.GetStreakBonusCoins().ToString();
+			coins.TotalCoinsText.text = SceneScoring.TotalCoins().Amount.ToString();
+
+			SceneRoot.HighscoreView.HighscoreLabel.gameObject.SetActive(Session.HasNewHighscore());
+			SceneRoot.HighscoreView.HighscoreLabel.text = LocalisationService.GetText("ho.highscore.new_highscore");
+
+			while (!left)
+			{
+				yield return null;
+			}
+		}
+
+		/// <summary>
+		/// Shows the whole tally at once.
+		/// </summary>
+		public void Skip()
+		{
+			IsTallyComplete = true;
+		}
+
+		private void OnTap(PointerEventData eventData)
+		{
+			Skip();
+		}
+
+		private void OnIslandButton()
+		{
+			Skip();
+			left = true;
+		}
+	}
+}

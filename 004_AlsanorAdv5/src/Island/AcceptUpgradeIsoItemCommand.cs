@@ -1,0 +1,65 @@
+using System.Collections.Generic;
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Services;
+
+namespace Alsanor.Adv5.Island
+{
+    /// <summary>
+    /// Finishes an upgrade whose time has run out: the item goes up a level and the player gets
+    /// the flowers the new level adds, in one save; the construction site goes and the view shows
+    /// the new level. An upgrade still running is left alone (Accepted stays false).
+    /// </summary>
+    public class AcceptUpgradeIsoItemCommand : ICommand
+    {
+        private readonly IsoItemState isoItem;
+
+        [Inject] public IGameStateService GameStateService { private get; set; }
+        [Inject] public FlowerStateService FlowerStateService { private get; set; }
+        [Inject] public IScheduler Scheduler { private get; set; }
+        [Inject] public SceneLoader SceneLoader { private get; set; }
+        [Inject] public InjectionService InjectionService { private get; set; }
+        [Inject] public IsoItemViewControllerService IsoItemViewControllerService { private get; set; }
+
+        public AcceptUpgradeIsoItemCommand(IsoItemState isoItem)
+        {
+            this.isoItem = isoItem;
+        }
+
+        public bool Accepted { get; private set; }
+
+        public void Execute()
+        {
+            var now = Scheduler.UtcNow;
+            if (!isoItem.IsUpgradeReadyToBeFinished(now))
+            {
+                return;
+            }
+
+            var flowers = 0;
+            GameStateService.Save(() =>
+            {
+                var flowersBefore = isoItem.GetFlowers();
+                isoItem.FinishUpgrade(now);
+                flowers = isoItem.GetFlowers() - flowersBefore;
+                FlowerStateService.AddFlowers(flowers);
+            });
+            Accepted = true;
+
+            var construction = SceneLoader.GetLoadedController<IslandConstructionController>();
+            if (construction != null)
+            {
+                construction.RemoveConstruction(isoItem, true);
+            }
+            var viewController = IsoItemViewControllerService.GetViewController(isoItem);
+            if (viewController != null)
+            {
+                viewController.UpdateSprite();
+            }
+
+            InjectionService.Inject(new ShowFloatingNumberCommand(new List<DooberResource>
+            {
+                new DooberResource { Type = ResourceType.Flower, Amount = flowers }
+            }, isoItem)).Execute();
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+using Alsanor.Adv5.Core;
+
+namespace Alsanor.Adv5.Island
+{
+    /// <summary>
+    /// The isometric island: its camera, the area the camera may pan over, the container of the
+    /// island's background, the selection grid and the root the iso item views are made under.
+    /// </summary>
+    public class IslandIsometryRoot : SceneRoot<IslandIsometryRoot, IslandIsometryController>
+    {
+        public Camera IsoCamera;
+        public BoxCollider2D InteractionBoundary;
+        public Transform BackgroundContainer;
+        public SelectionView SelectionView;
+        public IsoItemsRoot IsoItemsRoot;
+    }
+}

@@ -1,0 +1,24 @@
+using TMPro;
+using UnityEngine.UI;
+using Alsanor.Adv5.Core;
+
+namespace Alsanor.Adv5.Island
+{
+    /// <summary>
+    /// The shop popup: a tab per shop category above the list of the category's cards.
+    /// </summary>
+    public class ShopPopupRoot : PopupSceneRoot<ShopPopupRoot, ShopPopupController>
+    {
+        public TextMeshProUGUI TitleText;
+        public Button CloseButton;
+        public PointerListener BlockingBackground;
+
+        public ShopListView ShopList;
+
+        public ShopTabView BuildingTab;
+        public ShopTabView DecorationTab;
+        public ShopTabView InstantTab;
+        public ShopTabView SeasonalTab;
+        public ShopTabAnimationData TabAnimationData = new ShopTabAnimationData();
+    }
+}

@@ -1,0 +1,223 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Island;
+using Alsanor.Adv5.Services;
+using Alsanor.Adv5.Start;
+using UnityEngine;
+using Xunit;
+using Assert = Xunit.Assert;
+
+namespace Adv5.Tests
+{
+    /// <summary>
+    /// The island's popups through the game's own scenes and commands. The bundled config gives
+    /// the shop's items: decorations "1" (50 coins, no stars) and "485" (120 coins, 2 stars),
+    /// building "100" (300 coins, 1 star); a new player has no stars.
+    /// </summary>
+    public class IslandUITests : TestGame
+    {
+        private static readonly DateTime Start = new DateTime(2026, 3, 1, 9, 0, 0, DateTimeKind.Utc);
+
+        [Fact]
+        public void TheShopOpensListsTheConfigsItemsAndHandsABoughtItemToPlacement()
+        {
+            StartGame();
+            OpenIsland();
+            var shop = OpenShop(null);
+
+            Assert.Equal(typeof(ShopPopupController), Get<PopupLoader>().GetTopControllerType());
+            Assert.Equal(ShopCategory.Building, shop.CurrentCategory);
+            Assert.Equal(new[] { "100" }, shop.Items.Select(item => item.Id));
+            shop.SceneRoot.DecorationTab.Button.onClick.Invoke();
+            Assert.Equal(new[] { "1", "485" }, shop.Items.Select(item => item.Id));
+
+            // Bought from its card: the shop closes and the item waits to be placed, not paid yet.
+            var coins = Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Coins);
+            var card = (DefaultShopCard) shop.GetCard(Config("1")).View;
+            card.CoinsButton.onClick.Invoke();
+            Engine.RunFrames(10);
+            Assert.False(Get<PopupLoader>().HasEntries());
+            var interaction = Get<IsoItemInteractionService>();
+            Assert.Equal(IsoItemInteractionMode.PlacementMode, interaction.GetMode());
+            Assert.Equal("1", interaction.GetSelected().Config.Id);
+            Assert.Equal(coins, Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Coins));
+        }
+
+        [Fact]
+        public void ALockedItemShowsTheStarsItNeedsAndCannotBeBought()
+        {
+            StartGame();
+            OpenIsland();
+            var shop = OpenShop(Config("485"));
+
+            // Opened for the item: on its tab, its card focused, locked for want of 2 stars.
+            Assert.Equal(ShopCategory.Decoration, shop.CurrentCategory);
+            var card = (DefaultShopCardController) shop.GetCard(Config("485"));
+            Assert.Same(card.View, shop.GetCurrentFocusedShopCardView());
+            Assert.True(card.IsLocked);
+            var view = (DefaultShopCard) card.View;
+            Assert.True(view.StarsText.gameObject.activeSelf);
+            Assert.Equal(Get<LocalisationService>().GetText("popup.shop.stars_needed", "icon_stars",
+                TextMeshProConstants.Stars.ToFormattedString(), "amount", 2), view.StarsText.text);
+            Assert.False(view.CoinsButton.gameObject.activeSelf);
+            Assert.False(shop.Buy(Config("485")));
+            Assert.True(Get<PopupLoader>().HasEntries());
+            Assert.False(Get<IsoItemInteractionService>().HasSelection());
+            Assert.False(((DefaultShopCardController) shop.GetCard(Config("1"))).IsLocked);
+        }
+
+        [Fact]
+        public void TheIslandMapSwitchesIslandsAndBackWithTheirItems()
+        {
+            StartGame();
+            Get<FeatureSwitchesConfigService>().Init(new FeatureSwitchesConfig { IsIslandMapEnabled = true });
+            var isoItems = Get<IsoItemStateService>();
+            var islands = Get<IslandStateService>();
+            var decoration = IsoItemStateHelper.CreateIsoItemFromConfig(Config("1"), new IntVector(50, 50), Get<IsoItemConfigService>());
+            Get<IGameStateService>().Save(() => isoItems.Add(decoration));
+            Assert.False(Run(injectionService.Inject(new global::Alsanor.Adv5.IslandMap.SwitchIslandGameStateCommand(IslandId.Island_1)).Execute()));
+
+            // The first visit of the second island: its items are its starting regions.
+            Assert.True(Run(injectionService.Inject(new global::Alsanor.Adv5.IslandMap.SwitchIslandGameStateCommand(IslandId.Island_2)).Execute()));
+            Assert.Equal(IslandId.Island_2, islands.State.CurrentIsland);
+            Assert.DoesNotContain(isoItems.PlayerNonStaticIsoItems, item => item.Id == "1");
+
+            // Back home, the first island's items are there again.
+            Assert.False(Run(injectionService.Inject(new global::Alsanor.Adv5.IslandMap.SwitchIslandGameStateCommand(IslandId.Island_1)).Execute()));
+            Assert.Equal(IslandId.Island_1, islands.State.CurrentIsland);
+            Assert.Single(isoItems.PlayerNonStaticIsoItems, item => item.Id == "1" && item.Origin.Equals(new IntVector(50, 50)));
+        }
+
+        [Fact]
+        public void AStarBoxOpensFromItsPopupWithDistinctDroppableCardsGrantsThemAndIsUsedUp()
+        {
+            StartGame();
+            var reward = new Func<string, RewardType, string, int, StarBoxCardConfig>((card, type, id, amount) => new StarBoxCardConfig
+                { CardId = card, Rarity = Rarity.Common, RawFrequency = 10, Reward = new RewardConfig { Type = type, Id = id, Amount = amount } });
+            // No season runs and no photo wants cards: the iso and character cards cannot drop.
+            Get<StarBoxConfigService>().Init(new StarBoxConfig { StarStarBoxes = new[]
+            {
+                reward("a", RewardType.Currency, "coins", 100), reward("b", RewardType.Currency, "coins", 20),
+                reward("c", RewardType.Currency, "diamonds", 3), reward("d", RewardType.Iso, "1", 1),
+                reward("e", RewardType.Charactercard, null, 1)
+            } }, null);
+            var boxes = Get<StarBoxStateService>();
+            var currency = Get<CurrencyStateService>();
+            boxes.Add(BoxType.StarBox, 1);
+            var coins = currency.GetUsersAmountOfType(CurrencyType.Coins);
+            var diamonds = currency.GetUsersAmountOfType(CurrencyType.Diamonds);
+
+            // Opened from the island's button, the popup opens a box at the tap of its button.
+            injectionService.Inject(new OpenStarBoxPopupCommand(null, false)).Execute();
+            Engine.RunFrames(10);
+            Assert.Equal(typeof(StarboxPopupController), Get<PopupLoader>().GetTopControllerType());
+            var popup = Get<StarboxPopupController>();
+            Assert.Equal("1", popup.SceneRoot.StarBoxAmountText.text);
+            popup.SceneRoot.OpenStarboxButton.onClick.Invoke();
+            Engine.RunFrames(2);
+
+            Assert.Equal(new[] { "a", "b", "c" }, popup.Cards.Select(card => card.CardId).OrderBy(id => id));
+            Assert.Equal(0, boxes.GetAmount(BoxType.StarBox));
+            Assert.Equal(coins + 120, currency.GetUsersAmountOfType(CurrencyType.Coins));
+            Assert.Equal(diamonds + 3, currency.GetUsersAmountOfType(CurrencyType.Diamonds));
+            Assert.False(popup.SceneRoot.OpenStarboxButton.interactable);
+
+            // Without a box nothing opens.
+            Assert.Empty(Run(injectionService.Inject(new ConsumeStarBoxCommand(BoxType.StarBox)).Execute()));
+            Assert.Equal(coins + 120, currency.GetUsersAmountOfType(CurrencyType.Coins));
+        }
+
+        [Fact]
+        public void ARegionUnlocksOnlyWithItsCompassesAndTakesThem()
+        {
+            StartGame();
+            OpenIsland();
+            Get<RegionConfigService>().Init(Newtonsoft.Json.JsonConvert.DeserializeObject<List<RegionConfig>>(
+                "[{\"x\": 60, \"y\": 60, \"cost\": {\"compasses\": 4}, \"required_stars\": 0}]"));
+            var region = Get<StaticIsoItemFactory>().CreateUnlockedCloud();
+            region.Origin = new IntVector(60, 60);
+            var isoItems = Get<IsoItemStateService>();
+            Get<IGameStateService>().Save(() => isoItems.Add(region));
+            var currency = Get<CurrencyStateService>();
+            Get<IGameStateService>().Save(() =>
+            {
+                currency.RemoveCurrency(new CostConfig { CurrencyType = CurrencyType.Compasses, Amount = currency.GetUsersAmountOfType(CurrencyType.Compasses) });
+                currency.AddCurrency(new CostConfig { CurrencyType = CurrencyType.Compasses, Amount = 3 });
+            });
+
+            RegionUnlockPopupController popup = null;
+            Assert.True(Run(Get<PopupLoader>().Load<RegionUnlockPopupRoot, RegionUnlockPopupController>(true, controller =>
+            {
+                popup = controller;
+                return controller.Init(region);
+            })));
+
+            // One compass short: no unlock, the instant unlock offers the missing one in diamonds.
+            Assert.False(popup.SceneRoot.UnlockButton.gameObject.activeSelf);
+            Assert.True(popup.SceneRoot.InstantUnlockButton.gameObject.activeSelf);
+            Assert.False(popup.Unlock());
+            Assert.Equal(3, currency.GetUsersAmountOfType(CurrencyType.Compasses));
+            Assert.Contains(region, isoItems.PlayerNonStaticIsoItems);
+
+            Get<IGameStateService>().Save(() => currency.AddCurrency(new CostConfig { CurrencyType = CurrencyType.Compasses, Amount = 1 }));
+            Assert.True(popup.Unlock());
+            Engine.RunFrames(10);
+            Assert.Equal(0, currency.GetUsersAmountOfType(CurrencyType.Compasses));
+            Assert.DoesNotContain(region, isoItems.PlayerNonStaticIsoItems);
+            Assert.False(Get<PopupLoader>().HasEntries());
+        }
+
+        private ShopPopupController OpenShop(IsoItemConfig item)
+        {
+            ShopPopupController shop = null;
+            Assert.True(Run(Get<PopupLoader>().Load<ShopPopupRoot, ShopPopupController>(true, controller =>
+            {
+                shop = controller;
+                return controller.Init(null, item);
+            })));
+            return shop;
+        }
+
+        private IsoItemConfig Config(string id)
+        {
+            return Get<IsoItemConfigService>().GetConfig(id).Value;
+        }
+
+        /// <summary>
+        /// The island's scenes as the island loads them, its grid laid and its items shown.
+        /// </summary>
+        private void OpenIsland()
+        {
+            var loader = Get<SceneLoader>();
+            Run(loader.Load<IslandConstructionController>(typeof(IslandConstructionRoot)));
+            var isometry = Run(loader.Load<IslandIsometryController>(typeof(IslandIsometryRoot)));
+            Run(loader.Load<IslandContextMenuController>(typeof(IslandContextMenuRoot)));
+            injectionService.Inject(new InitGridmapCommand(IslandId.Island_1)).Execute();
+            Run(isometry.CreateIsoItemViews());
+        }
+
+        /// <summary>
+        /// A start of the program: the clock, the sign-in, the bundled config, then the state
+        /// loaded, migrated and handed to the state services.
+        /// </summary>
+        private void StartGame()
+        {
+            SignIn();
+            Get<IScheduler>().Init(Start);
+            PublishServerConfig();
+            injectionService.Inject(new InitClientConfigServiceCommand()).Execute();
+            Run(Get<IConfigService>().Init());
+            injectionService.Inject(new InitConfigServicesCommand(new PersonalisationConfig())).Execute();
+            Get<ChallengesMigrationConfigService>().Init(new List<ChallengesMigrationConfig> { new ChallengesMigrationConfig() });
+            Get<VolumesMigrationConfigService>().Init(new List<VolumesMigrationConfig> { new VolumesMigrationConfig() });
+            Get<LandmarkMigrationConfigService>().Init(new List<LandmarkMigrationConfig> { new LandmarkMigrationConfig() });
+
+            var gameState = Run(Get<IGameStateService>().Load());
+            injectionService.Inject(new MigrateGameStateCommand(gameState)).Execute();
+            injectionService.Inject(new TimeTravelCommand(gameState)).Execute();
+            injectionService.Inject(new InitStateServicesCommand(gameState)).Execute();
+        }
+    }
+}

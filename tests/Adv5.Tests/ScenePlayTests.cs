@@ -1,0 +1,243 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Dialogues;
+using Alsanor.Adv5.HiddenObject;
+using Alsanor.Adv5.Services;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+using Assert = Xunit.Assert;
+
+namespace Adv5.Tests
+{
+    /// <summary>
+    /// A hidden-object round of scene 001-01 through the game's own scenes and commands: the scene's
+    /// content comes from its asset bundle in a CDN folder of the test's own, the scoring,
+    /// difficulty and chest values from the bundled config. The round's sub-scenes are loaded as
+    /// HiddenObjectRoot lists them, with the bindings of HiddenObjectContext.
+    /// </summary>
+    public class ScenePlayTests : TestGame
+    {
+        private static readonly DateTime Start = new DateTime(2026, 3, 1, 9, 0, 0, DateTimeKind.Utc);
+        private readonly string previousCdn = Environment.GetEnvironmentVariable(AssetBundleService.CdnFolderVariable);
+
+        public ScenePlayTests() : base(bind: false)
+        {
+        }
+
+        public override void Dispose()
+        {
+            Environment.SetEnvironmentVariable(AssetBundleService.CdnFolderVariable, previousCdn);
+            base.Dispose();
+        }
+
+        [Fact]
+        public void FindingEveryItemOfAHiddenObjectSceneCompletesItWithTheConfiguredScore()
+        {
+            StartRound();
+            var session = Get<HiddenObjectSession>();
+            Assert.Equal(new[] { "cup", "lamp", "book", "vase", "clock", "clue_001_01_a" },
+                session.AllItems.Select(item => item.name).OrderBy(Order).ToArray());
+            Assert.False(FindInScene("hat").GetComponent<SceneItem>().Collider.enabled);
+
+            foreach (var name in new[] { "cup", "lamp", "book", "vase", "clock" })
+            {
+                Assert.True(EventSystem.Tap(FindInScene(name)));
+            }
+
+            // Item score by difficulty (100, 150) times the streak: 100 + 200 + 300 + 600 + 750.
+            Assert.Equal(1950, Get<SceneScoring>().GetBaseScore());
+            Assert.Equal(6, Get<BonusBarViewController>().CurrentBonus);
+            Assert.False(session.FinishedScene);
+
+            EventSystem.Tap(FindInScene("clue_001_01_a"));
+            Assert.True(session.FinishedScene);
+            Assert.True(session.HasFoundClue && session.EarnsPerfectBonus);
+            Assert.False(Get<SceneScoring>().IsActive);
+            // 1950 + the clue at x6 (600), then the time, hint and accuracy bonuses 1000 + 500 + 500.
+            Assert.Equal(4550, Get<SceneScoring>().GetTotalScore());
+            // A coin per 100 points and the streak bonus of a perfect round.
+            Assert.Equal(45 + 20, Get<SceneScoring>().TotalCoins().Amount);
+            Assert.Single(session.ItemsWithChests);
+        }
+
+        [Fact]
+        public void AWrongTapCostsTheAccuracyPenaltyAndTheStreak()
+        {
+            StartRound();
+            var session = Get<HiddenObjectSession>();
+            var scoring = Get<SceneScoring>();
+            var bonusBar = Get<BonusBarViewController>();
+            EventSystem.Tap(FindInScene("cup"));
+            EventSystem.Tap(FindInScene("lamp"));
+            Assert.Equal(3, bonusBar.CurrentBonus);
+
+            // The hat is in the scene but not asked for.
+            EventSystem.Tap(FindInScene("hat"));
+            Assert.Equal(1, session.MissedTouches);
+            Assert.Equal(1, bonusBar.CurrentBonus);
+            Assert.Equal(500 - 50, scoring.GetAccuracyBonus());
+            Assert.True(FindInScene("hat").activeSelf);
+            Assert.Equal(2, session.ItemsFound);
+            Assert.False(session.EarnsPerfectBonus);
+
+            EventSystem.Tap(FindInScene("book"));
+            Assert.Equal(100 + 200 + 100, scoring.GetBaseScore());
+        }
+
+        [Fact]
+        public void AHintShowsAnItemStillToFind()
+        {
+            StartRound();
+            var ui = Get<HiddenObjectUIController>();
+            var hints = Get<HintButtonViewController>();
+            EventSystem.Tap(FindInScene("cup"));
+
+            Assert.True(EventSystem.Tap(ui.SceneRoot.HintButton.HintButton.gameObject));
+            Assert.NotNull(hints.ItemToHint);
+            Assert.True(Get<HiddenObjectSession>().IsItemToFind(hints.ItemToHint));
+            Assert.False(hints.HintButtonIsActive);
+            Assert.Equal(1, Get<HiddenObjectSession>().HintsUsed);
+            Assert.Equal(500 - 250, Get<SceneScoring>().GetHintBonus());
+            Engine.RunFrames(15);
+            var marker = ui.SceneRoot.Hint.transform.parent.GetComponentsInChildren<global::Alsanor.Adv5.PennyHunt.HintView>()
+                .Single(view => view.gameObject.activeSelf);
+            Assert.Equal((Vector2)hints.ItemToHint.Item.transform.position, (Vector2)marker.transform.position);
+        }
+
+        [Fact]
+        public void TheDialogueAfterAHiddenObjectSceneWithAClueFoundPlaysItsLinesInOrder()
+        {
+            StartRound();
+            foreach (var name in new[] { "cup", "lamp", "book", "vase", "clock", "clue_001_01_a" })
+            {
+                EventSystem.Tap(FindInScene(name));
+            }
+
+            // The chapter's dialogue set as its bundle gives it, and the lines' texts.
+            var clues = Get<SceneStateService>().GetScene("001-01").Clues;
+            Get<DialogueConfigService>().SetDialogueSet("001", new[]
+            {
+                Line(1, clues, "After", "june", "dlg.001.a"),
+                Line(2, clues, "After", "june", "dlg.001.other_scene"),
+                Line(1, clues, "After", "talbot", "dlg.001.b"),
+                Line(1, clues, "Before", "june", "dlg.001.before"),
+                Line(1, clues, "After", "narrator", "dlg.001.c")
+            });
+            Get<LocalisationService>().ReplaceDialoguesLocales(global::Alsanor.Foundation.Json.JSON.Deserialize(
+                "{ \"dlg.001.a\": \"We found it!\", \"dlg.001.b\": \"A clue at last.\", \"dlg.001.c\": \"They went on.\" }"));
+
+            // The end of the round: the clue-found animation, skipped with a tap.
+            var complete = Get<SceneCompleteController>().SceneRoot;
+            Assert.True(Engine.RunUntil(() => complete.ClueFoundView.gameObject.activeInHierarchy, 200));
+            Assert.True(EventSystem.Tap(complete.TouchBlocker.gameObject));
+
+            var ui = Get<DialogueUIController>();
+            var sceneParent = Get<HiddenObjectSceneController>().SceneRoot.SceneParent.gameObject;
+            var shown = new List<string>();
+            for (var i = 0; i < 3; i++)
+            {
+                Assert.True(Engine.RunUntil(() => ui.SceneRoot.gameObject.activeInHierarchy, 30));
+                Assert.False(sceneParent.activeSelf);
+                shown.Add(ui.SceneRoot.SpeechBubbleText.text);
+                EventSystem.Tap(ui.SceneRoot.TouchBlocker.gameObject);
+                Engine.RunFrames(2);
+            }
+
+            Assert.Equal(new[] { "We found it!", "A clue at last.", "They went on." }, shown);
+            Assert.False(ui.SceneRoot.gameObject.activeSelf);
+            Assert.True(sceneParent.activeSelf);
+
+            // Then the round's result.
+            var highscore = Get<SceneHighscoreController>().SceneRoot;
+            Assert.True(Engine.RunUntil(() => highscore.gameObject.activeInHierarchy, 30));
+            Assert.Equal("4550", highscore.HighscoreView.ScoreTally.ScoreText.text);
+        }
+
+        private static DialogueLineConfig Line(int scene, int clue, string type, string speaker, string key)
+        {
+            return JsonUtility.FromJson<DialogueLineConfig>(string.Format(
+                "{{\"scene\": {0}, \"clue\": {1}, \"type\": \"{2}\", \"speaker\": \"{3}\", \"identifier\": \"{4}\"}}",
+                scene, clue, type, speaker, key));
+        }
+
+        /// <summary>
+        /// A new player's game with the bundled config, scene 001-01 in the CDN, and its round
+        /// loaded and started from the tap-to-start screen.
+        /// </summary>
+        private void StartRound()
+        {
+            Engine.Reset();
+            SignIn();
+            WriteSceneBundle();
+            SetupBinding();
+            Get<IScheduler>().Init(Start);
+            PublishServerConfig();
+            Run(Get<IConfigService>().Init());
+            injectionService.Inject(new InitConfigServicesCommand(null)).Execute();
+            var gameState = Run(Get<IGameStateService>().Load());
+            // The state the round reads and changes (the island's state needs the island's config).
+            var user = gameState.UserState;
+            Get<CurrencyStateService>().Init(user.Currency);
+            Get<EnergyStateService>().Init(user.EnergyState);
+            Get<TutorialStateService>().Init(user.Tutorial);
+            Get<CacheStateService>().Init(user.CacheState);
+            Get<SceneStateService>().Init(user);
+            Get<StarBoostStateService>().Init(user.StarBoostState);
+            Get<StarBoxStateService>().Init(user.StarBoxState);
+            Get<AccomplishmentsStateService>().Init(user.AccomplishmentsState);
+            Get<ChallengesStateService>().Init(user.ChallengesState);
+            Get<SeasonalStateService>().Init(user.SeasonalState);
+            Get<TimeLimitedEventStateService>().Init(user.TimeLimitedEventState);
+            Run(Get<AssetBundleService>().Init());
+
+            new HiddenObjectContext().Bind(binder);
+            Get<HiddenObjectSession>().Init(Get<SceneStateService>().GetScene("001-01"));
+            var loader = Get<SceneLoader>();
+            Run(loader.Load<HiddenObjectSceneController>(typeof(HiddenObjectSceneRoot)));
+            Run(loader.Load<HiddenObjectUIController>(typeof(HiddenObjectUIRoot)));
+            Run(loader.Load<HiddenObjectTapToStartController>(typeof(HiddenObjectTapToStartRoot)));
+            Run(loader.Load<DialogueSceneController>(typeof(DialogueSceneRoot)));
+            Run(loader.Load<DialogueUIController>(typeof(DialogueUIRoot)));
+            Run(loader.Load<SceneCompleteController>(typeof(SceneCompleteRoot)));
+            Run(loader.Load<SceneHighscoreController>(typeof(SceneHighscoreRoot)));
+            Get<HiddenObjectSceneController>().PrepareScene();
+
+            injectionService.Inject(new TapToStartSceneCommand()).Execute();
+            Assert.True(EventSystem.Tap(Get<HiddenObjectTapToStartController>().SceneRoot.StartButton.gameObject));
+            Assert.True(Engine.RunUntil(() => Get<SceneScoring>().IsActive, 100));
+        }
+
+        /// <summary>
+        /// The scene's bundle: the scene 001-01 and its layout, five items asked for at no stars
+        /// (three of difficulty 1, two of difficulty 2), one of difficulty 3 and the scene's clues.
+        /// </summary>
+        private void WriteSceneBundle()
+        {
+            var cdn = Path.Combine(Folder, "cdn");
+            var bundle = Path.Combine(cdn, "Linux", "chapters", "001", "scene-001-01");
+            Directory.CreateDirectory(Path.Combine(bundle, "assets"));
+            File.WriteAllText(Path.Combine(bundle, "scenes.txt"), "001-01\n");
+            File.WriteAllText(Path.Combine(bundle, "assets", "001-01.json"),
+                "{ \"items\": [ {\"name\": \"cup\", \"difficulty\": 1}, {\"name\": \"lamp\", \"difficulty\": 1}, " +
+                "{\"name\": \"book\", \"difficulty\": 1}, {\"name\": \"vase\", \"difficulty\": 2}, " +
+                "{\"name\": \"clock\", \"difficulty\": 2}, {\"name\": \"hat\", \"difficulty\": 3} ], " +
+                "\"clues\": [\"clue_001_01_a\", \"clue_001_01_b\"] }");
+            Environment.SetEnvironmentVariable(AssetBundleService.CdnFolderVariable, cdn);
+        }
+
+        private GameObject FindInScene(string name)
+        {
+            return Get<HiddenObjectSceneController>().SceneRoot.SceneParent
+                .GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;
+        }
+
+        private static int Order(string name)
+        {
+            return Array.IndexOf(new[] { "cup", "lamp", "book", "vase", "clock", "clue_001_01_a" }, name);
+        }
+    }
+}

@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Alsanor.Adv5.Clubs;
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.FacebookConnect;
+using Alsanor.Adv5.Services;
+using Alsanor.Adv5.Start;
+using Alsanor.Clubs;
+using Alsanor.Coroutines;
+using Alsanor.Services;
+using Facebook.Unity;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+using Assert = Xunit.Assert;
+
+namespace Adv5.Tests
+{
+    /// <summary>
+    /// The social jobs through the game's own commands and the program's binder, with players on
+    /// the stand-in game server who sign in one after the other on the same device (a player's
+    /// credentials are put back to switch to that player again): clubs and the Facebook login.
+    /// </summary>
+    public class SocialTests : TestGame
+    {
+        private static readonly DateTime Start = new DateTime(2026, 3, 1, 9, 0, 0, DateTimeKind.Utc);
+
+        [Fact]
+        public void AClubCreatedByOnePlayerIsJoinedByAnotherWhoIsPromotedAndKickedAsTheRulesAllow()
+        {
+            var leader = StartGame();
+            var leaderCredentials = File.ReadAllText(CredentialsFile);
+            var creation = new ClubCreationData { Name = "Tea Society", Description = "Afternoon tea", Status = "open" };
+            Assert.Equal(ClubResponseResult.Success, Run(injectionService.Inject(new CreateClubCommand(creation, CostConfig.Empty)).Execute()));
+            Assert.Equal("Tea Society", Get<PlayerProfileStateService>().State.ClubName);
+
+            // Another player finds the club in the browser's list and joins it.
+            SBS.Authentication.Logout();
+            var member = StartGame();
+            var found = Run(Get<ClubsService>().GetClubsWithUsers(new List<string>(), "en")).Single(c => c.Name == "Tea Society");
+            Assert.Equal(ClubResponseResult.Success, Run(injectionService.Inject(new JoinClubCommand(found)).Execute()));
+            var club = Run(Get<ClubsService>().GetPlayersClub()).Value;
+            Assert.Equal(new[] { leader, member }.OrderBy(id => id), club.MemberIds.OrderBy(id => id));
+
+            // A plain member may neither kick the leader nor promote itself.
+            Assert.NotEqual(ClubResponseResult.Success, Run(Get<ClubsService>().RemoveMember(club.Id, leader)));
+            Assert.NotEqual(ClubResponseResult.Success, Run(Get<ClubsService>().PromoteMemberToOfficer(club.Id, member)));
+            var memberCredentials = File.ReadAllText(CredentialsFile);
+
+            // The leader promotes the member to officer; an officer still can't kick the leader.
+            File.WriteAllText(CredentialsFile, leaderCredentials);
+            Assert.Equal(leader, StartGame());
+            Run(Get<ClubsService>().GetPlayersClub());
+            Assert.Equal(ClubResponseResult.Success, Run(Get<ClubsService>().PromoteMemberToOfficer(club.Id, member)));
+            File.WriteAllText(CredentialsFile, memberCredentials);
+            Assert.Equal(member, StartGame());
+            Assert.NotEqual(ClubResponseResult.Success, Run(Get<ClubsService>().RemoveMember(club.Id, leader)));
+
+            // The leader kicks the officer, who is then in no club.
+            File.WriteAllText(CredentialsFile, leaderCredentials);
+            Assert.Equal(leader, StartGame());
+            Assert.Equal(ClubResponseResult.Success, Run(Get<ClubsService>().RemoveMember(club.Id, member)));
+            Assert.Equal(new[] { leader }, Run(Get<ClubsService>().GetPlayersClub()).Value.MemberIds);
+        }
+
+        [Fact]
+        public void FacebookLoginWithoutALoggedInUserTakesTheErrorPopup()
+        {
+            FB.StandInReset();
+            StartGame();
+            var login = Coroutines.Start(injectionService.Inject(new LoginWithFacebookCommand("player_profile")).Execute());
+            FacebookConnectErrorPopupRoot popup = null;
+            Assert.True(Engine.RunUntil(() => (popup = UnityEngine.Object.FindObjectOfType<FacebookConnectErrorPopupRoot>()) != null && popup.gameObject.activeInHierarchy, 300));
+            Assert.False(login.IsCompleted, "the login waits for the player to close the popup");
+
+            Assert.True(EventSystem.Tap(popup.OkayButton.gameObject));
+            Assert.True(Engine.RunUntil(() => login.IsCompleted, 300));
+            Assert.False(login.Value);
+            Assert.False(Get<IFacebookService>().IsLoggedIn());
+            Assert.Null(login.Error);
+        }
+
+        private string CredentialsFile
+        {
+            get { return Path.Combine(DataFolder, "sbs", "adv5-test.user.json"); }
+        }
+
+        /// <summary>
+        /// A start of the program: the binder, the clock, the sign-in, the bundled config, then
+        /// the state loaded, migrated and handed to the state services. Gives the user's id.
+        /// </summary>
+        private string StartGame()
+        {
+            var userId = StartAndSignIn();
+            SetupBinding();
+            Get<IScheduler>().Init(Start);
+            PublishServerConfig();
+            injectionService.Inject(new InitClientConfigServiceCommand()).Execute();
+            Run(Get<IConfigService>().Init());
+            injectionService.Inject(new InitConfigServicesCommand(new PersonalisationConfig())).Execute();
+
+            var gameState = Run(Get<IGameStateService>().Load());
+            injectionService.Inject(new MigrateGameStateCommand(gameState)).Execute();
+            injectionService.Inject(new TimeTravelCommand(gameState)).Execute();
+            injectionService.Inject(new InitStateServicesCommand(gameState)).Execute();
+            Get<ClubsService>().Init();
+            return userId;
+        }
+    }
+}

@@ -1,0 +1,125 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.HardReload;
+using Alsanor.Adv5.Services;
+using Alsanor.Adv5.Start;
+using Alsanor.Coroutines;
+using Alsanor.Services;
+using Alsanor.UnityFramework.AdminTool;
+using strange.extensions.injector.impl;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Assert = Xunit.Assert;
+
+namespace Adv5.Tests
+{
+    /// <summary>
+    /// The game's start as the player runs it: the start scene "Start" with StartBehaviour and its
+    /// StartPrefabs, run on the frame loop to its end.
+    /// </summary>
+    public class StartTests : TestGame
+    {
+        public StartTests() : base(bind: false)
+        {
+            PublishServerConfig();
+        }
+
+        [Fact]
+        public void TheStartSetsANewPlayerGoingAndFindsThemAgain()
+        {
+            Boot();
+            var userId = SBS.Authentication.GetUserContext().user_id;
+            var currency = Get<CurrencyStateService>();
+            var coins = currency.GetUsersAmountOfType(CurrencyType.Coins);
+            Assert.Equal(500, coins);
+            Assert.True(Get<SceneStateService>().HasUnlocked("001-01"));
+            Get<IGameStateService>().Save(() => currency.AddCurrency(new CostConfig { CurrencyType = CurrencyType.Coins, Amount = 25 }));
+            Assert.True(Run(Get<IGameStateService>().ForceSaveGameState().Await()));
+            var created = ((GameStateService) Get<IGameStateService>()).GameState.MetaState.UserCreated;
+
+            // The app starts again: the same player with the same state.
+            CoroutineRunner.Shutdown();
+            Engine.Reset();
+            Boot();
+            Assert.Equal(userId, SBS.Authentication.GetUserContext().user_id);
+            Assert.Equal(coins + 25, Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Coins));
+            Assert.Equal(created, ((GameStateService) Get<IGameStateService>()).GameState.MetaState.UserCreated);
+        }
+
+        [Fact]
+        public void TheAdminToolsHardReloadStartsAgain()
+        {
+            Boot();
+            var userId = SBS.Authentication.GetUserContext().user_id;
+            var firstBinder = StartBehaviour.Binder;
+
+            // A command from the admin tool clears the asset cache, which needs a hard reload.
+            binder.Bind<IAdminToolService>().ToValue(new PendingCommands(new ClearAssetBundleCacheAdminCommand()));
+            var state = Run(injectionService.Inject(new ApplyAdminToolCommandsCommand()).Execute());
+            Assert.Equal(BootstrapState.PendingHardReload, state);
+            injectionService.Inject(new HardReloadCommand()).Execute().StartAndCatch();
+
+            Boot(load: false);
+            Assert.NotSame(firstBinder, StartBehaviour.Binder);
+            Assert.Equal(userId, SBS.Authentication.GetUserContext().user_id);
+            Assert.Equal(0, PlayerPrefs.GetInt(PlayerPrefsConstants.CleanAssetCache));
+        }
+
+        /// <summary>
+        /// Opens the start scene as the player does (or waits for a hard reload to open it) and runs
+        /// frames until that start has finished; the test then uses its binder.
+        /// </summary>
+        private void Boot(bool load = true)
+        {
+            SceneManager.StartSceneBuilder = scene =>
+            {
+                var start = new GameObject("Start");
+                var prefabs = start.AddComponent<StartPrefabs>();
+                var holder = new GameObject("Prefabs");
+                holder.SetActive(false);
+                foreach (var field in typeof(StartPrefabs).GetFields().Where(f => typeof(Component).IsAssignableFrom(f.FieldType)))
+                {
+                    var blank = new GameObject(field.Name);
+                    if (field.FieldType != typeof(Camera)) blank.transform.SetParent(holder.transform);
+                    field.SetValue(prefabs, blank.AddComponent(field.FieldType));
+                }
+                start.AddComponent<StartBehaviour>();
+            };
+            if (load)
+            {
+                SceneManager.LoadScene("Start");
+            }
+
+            var previous = StartBehaviour.Binder;
+            // Until the island's controller is written the start ends where it would open the
+            // island: the last service set going is the hard reload on the way back from the
+            // background.
+            Assert.True(Engine.RunUntil(() => StartBehaviour.Binder != previous && StartBehaviour.Binder.GetInstance<LifeCycleService>().IsHardReloadEnabled, 3000), "the start did not finish");
+            binder = (InjectionBinder) StartBehaviour.Binder;
+            injectionService = Get<InjectionService>();
+        }
+
+        private class PendingCommands : IAdminToolService
+        {
+            private readonly List<AdminToolCommand> commands;
+
+            public PendingCommands(params AdminToolCommand[] commands)
+            {
+                this.commands = commands.ToList();
+            }
+
+            public IEnumerator<List<AdminToolCommand>> LoadCommands()
+            {
+                return Coroutines.Yield(commands);
+            }
+
+            public IEnumerator CompleteCommands(List<AdminToolCommand> completed)
+            {
+                yield break;
+            }
+        }
+    }
+}
