@@ -38,7 +38,7 @@ namespace Alsanor.Adv5.Clubs
             return
                 LoadInvitations(club.Id)
                     .ContinueWith<IEnumerable<ISocialUser>>(() => LoadInvitedUsersAndFriends())
-                    .ContinueWith<IEnumerable<ISocialUser>>(allUsers => FilterUsersAlreadyInClubs(allUsers))
+                    .ContinueWith<IEnumerable<ISocialUser>, IEnumerable<ISocialUser>>(allUsers => FilterUsersAlreadyInClubs(allUsers))
                     .ContinueWith(allUsers => AssignInvitations(allUsers, club.Id))
                     .ContinueWith(inviteViewDatas => SortInvites(inviteViewDatas))
                     .ContinueWith(inviteViewDatas => { UpdateData(inviteViewDatas); });
