@@ -17,7 +17,7 @@ namespace Alsanor.Adv5.Services {
 			// picture.
 			return AssetBundleService.LoadAssetAsync<Sprite>(state.AssetBundleName (), state.AssetName ())
 				.ContinueWith <Sprite, SocialUserSprite>(sprite => {
-					socialUserSprite = new SocialUserSprite(sprite);
+					socialUserSprite = new SocialUserSprite(sprite, false);
 					return socialUserSprite;
 				}
 			);
