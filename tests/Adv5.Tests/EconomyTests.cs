@@ -58,14 +58,8 @@ namespace Adv5.Tests
 
             scheduler = Get<IScheduler>();
             scheduler.Init(Start);
-            PublishServerConfig();
-            injectionService.Inject(new InitClientConfigServiceCommand()).Execute();
-            Run(Get<IConfigService>().Init());
-            injectionService.Inject(new InitConfigServicesCommand(new PersonalisationConfig())).Execute();
-            var gameState = Run(Get<IGameStateService>().Load());
-            injectionService.Inject(new MigrateGameStateCommand(gameState)).Execute();
-            injectionService.Inject(new TimeTravelCommand(gameState)).Execute();
-            injectionService.Inject(new InitStateServicesCommand(gameState)).Execute();
+            LoadConfig();
+            LoadState();
         }
     }
 }

@@ -68,15 +68,9 @@ namespace Adv5.Tests
             SetupBinding();
             Get<IScheduler>().Init(Start);
             // The server's config gives what the bundled one lacks: the shrub gifting rules.
-            PublishServerConfig("{\"visit_friends\":[{\"shrubs\":[{}],\"loyalty\":[{}]}]}");
-            injectionService.Inject(new InitClientConfigServiceCommand()).Execute();
-            Run(Get<IConfigService>().Init());
-            injectionService.Inject(new InitConfigServicesCommand(new PersonalisationConfig())).Execute();
+            LoadConfig("{\"visit_friends\":[{\"shrubs\":[{}],\"loyalty\":[{}]}]}");
 
-            var gameState = Run(Get<IGameStateService>().Load());
-            injectionService.Inject(new MigrateGameStateCommand(gameState)).Execute();
-            injectionService.Inject(new TimeTravelCommand(gameState)).Execute();
-            injectionService.Inject(new InitStateServicesCommand(gameState)).Execute();
+            LoadState();
             return userId;
         }
     }

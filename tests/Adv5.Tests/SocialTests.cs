@@ -96,15 +96,9 @@ namespace Adv5.Tests
             var userId = StartAndSignIn();
             SetupBinding();
             Get<IScheduler>().Init(Start);
-            PublishServerConfig();
-            injectionService.Inject(new InitClientConfigServiceCommand()).Execute();
-            Run(Get<IConfigService>().Init());
-            injectionService.Inject(new InitConfigServicesCommand(new PersonalisationConfig())).Execute();
+            LoadConfig();
 
-            var gameState = Run(Get<IGameStateService>().Load());
-            injectionService.Inject(new MigrateGameStateCommand(gameState)).Execute();
-            injectionService.Inject(new TimeTravelCommand(gameState)).Execute();
-            injectionService.Inject(new InitStateServicesCommand(gameState)).Execute();
+            LoadState();
             Get<ClubsService>().Init();
             return userId;
         }

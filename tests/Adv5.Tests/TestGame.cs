@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Start;
 using Alsanor.Coroutines;
 using Alsanor.Services;
@@ -92,6 +93,31 @@ namespace Adv5.Tests
         {
             SbsServer.PublishConfig(AppEnvironment.GetCurrent().SBSGameId, json);
             Environment.SetEnvironmentVariable(AppEnvironment.SbsPublicKeyVariable, SbsServer.ConfigPublicKey());
+        }
+
+        /// <summary>
+        /// The boot's config steps, as StartBehaviour runs them: the server's config published
+        /// and loaded, the client and bundled config handed to the config services.
+        /// </summary>
+        protected void LoadConfig(string serverConfig = "{}")
+        {
+            PublishServerConfig(serverConfig);
+            injectionService.Inject(new InitClientConfigServiceCommand()).Execute();
+            Run(Get<IConfigService>().Init());
+            injectionService.Inject(new InitConfigServicesCommand(new PersonalisationConfig())).Execute();
+        }
+
+        /// <summary>
+        /// The boot's state steps: the saved state (a new player's when none) loaded, migrated,
+        /// time-travelled and handed to the state services.
+        /// </summary>
+        protected GameState LoadState()
+        {
+            var gameState = Run(Get<IGameStateService>().Load());
+            injectionService.Inject(new MigrateGameStateCommand(gameState)).Execute();
+            injectionService.Inject(new TimeTravelCommand(gameState)).Execute();
+            injectionService.Inject(new InitStateServicesCommand(gameState)).Execute();
+            return gameState;
         }
 
         /// <summary>A start of the app: the engine reset and the SDK signed in anew.</summary>

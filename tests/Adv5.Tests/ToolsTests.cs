@@ -109,18 +109,12 @@ namespace Adv5.Tests
         {
             SignIn();
             Get<IScheduler>().Init(Start);
-            PublishServerConfig();
-            injectionService.Inject(new InitClientConfigServiceCommand()).Execute();
-            Run(Get<IConfigService>().Init());
-            injectionService.Inject(new InitConfigServicesCommand(new PersonalisationConfig())).Execute();
+            LoadConfig();
             Get<ChallengesMigrationConfigService>().Init(new List<ChallengesMigrationConfig> { new ChallengesMigrationConfig() });
             Get<VolumesMigrationConfigService>().Init(new List<VolumesMigrationConfig> { new VolumesMigrationConfig() });
             Get<LandmarkMigrationConfigService>().Init(new List<LandmarkMigrationConfig> { new LandmarkMigrationConfig() });
 
-            var gameState = Run(Get<IGameStateService>().Load());
-            injectionService.Inject(new MigrateGameStateCommand(gameState)).Execute();
-            injectionService.Inject(new TimeTravelCommand(gameState)).Execute();
-            injectionService.Inject(new InitStateServicesCommand(gameState)).Execute();
+            LoadState();
         }
     }
 }
