@@ -169,6 +169,34 @@ namespace Adv5.Tests
             Assert.False(Get<PopupLoader>().HasEntries());
         }
 
+        [Fact]
+        public void TheIslandRunsItsFirstFeatureTriggerThatCanTriggerUnlessSkipped()
+        {
+            StartGame();
+            Run(Get<SceneLoader>().Load<global::Alsanor.Adv5.Hud.HudController>(typeof(global::Alsanor.Adv5.Hud.HudRoot)));
+            var triggers = Get<FeatureTriggerController>();
+            var tutorial = Get<TutorialStateService>();
+            tutorial.ContinueWithSeasonalTutorial = true;
+
+            // Skipped on the way to the island: nothing runs on its arrival.
+            triggers.SkipTriggers();
+            triggers.Trigger(global::Alsanor.Adv5.Shared.TriggerOrigin.IslandLoaded);
+            Assert.True(tutorial.ContinueWithSeasonalTutorial);
+
+            // The waiting seasonal tutorial comes first and runs alone: no popup opens after it.
+            triggers.Trigger(global::Alsanor.Adv5.Shared.TriggerOrigin.IslandLoaded);
+            Engine.RunFrames(10);
+            Assert.False(tutorial.ContinueWithSeasonalTutorial);
+            Assert.False(Get<PopupLoader>().HasEntries());
+
+            // Done once, it can no longer trigger, and neither can the popups behind it for this
+            // player: the next arrival runs nothing.
+            triggers.Trigger(global::Alsanor.Adv5.Shared.TriggerOrigin.IslandLoaded);
+            Engine.RunFrames(10);
+            Assert.False(tutorial.ContinueWithSeasonalTutorial);
+            Assert.False(Get<PopupLoader>().HasEntries());
+        }
+
         private ShopPopupController OpenShop(IsoItemConfig item)
         {
             ShopPopupController shop = null;

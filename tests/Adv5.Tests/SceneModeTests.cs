@@ -108,6 +108,29 @@ namespace Adv5.Tests
         }
 
         [Fact]
+        public void An_adventure_round_counts_its_misses_and_a_replay_of_a_finished_scene_earns_no_rewards()
+        {
+            SetupBinding();
+            var session = Get<AdventureSession>();
+            var scene = new global::Alsanor.Adv5.Services.SceneState { Id = "001-02", Config = new global::Alsanor.Adv5.Services.SceneConfig { SceneId = "001-02" } };
+
+            session.Start(scene);
+            session.CountMissTap();
+            session.AddReward(new global::Alsanor.Adv5.Services.RewardConfig());
+            session.Finish();
+            Assert.True(session.IsFinished);
+            Assert.Equal(1, session.MissTaps);
+            Assert.Single(session.Rewards());
+
+            scene.Clues = global::Alsanor.Adv5.Core.SceneConstants.AdventureSceneCompletedCluesValue;
+            session.Start(scene);
+            session.AddReward(new global::Alsanor.Adv5.Services.RewardConfig());
+            Assert.True(session.IsReplay);
+            Assert.Equal(0, session.MissTaps);
+            Assert.Empty(session.Rewards());
+        }
+
+        [Fact]
         public void A_time_attack_round_plays_its_items_three_at_a_time_until_all_are_found()
         {
             var items = Enumerable.Range(0, 6).Select(i => Item<HiddenObjectSceneItem>("item" + i)).ToList();

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
-using Alsanor.Level;
 
 namespace Alsanor.Adv5.Island
 {

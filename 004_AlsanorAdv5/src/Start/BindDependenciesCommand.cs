@@ -175,6 +175,7 @@ namespace Alsanor.Adv5.Start
 			IslandContext.BindServices(binder);
 
 			// Island UI, map and popups
+			binder.Bind<Alsanor.Adv5.Island.FeatureTriggerController>().ToSingleton();
 
 			// Start and loading
 			binder.Bind<IAuthenticator>().To<SBSAuthenticator>().ToSingleton();
@@ -189,6 +190,7 @@ namespace Alsanor.Adv5.Start
 			binder.Bind<ClueImageService>().ToSingleton();
 
 			// Adventure, spot-the-difference, time attack
+			binder.Bind<Alsanor.Adv5.Adventure.AdventureSession>().ToSingleton();
 			binder.Bind<Alsanor.Adv5.Adventure.SlotsController>().ToSingleton();
 			binder.Bind<Alsanor.Adv5.Adventure.AdventureSceneController>().ToSingleton();
 

@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Services;
+
+namespace Alsanor.Adv5.Adventure
+{
+    /// <summary>
+    /// One round of an adventure scene: the scene played, whether it replays a finished scene,
+    /// the taps that missed, the hints used and the time played (pauses not counted), sent to
+    /// tracking as the round starts and ends.
+    /// </summary>
+    public class AdventureSession
+    {
+        private readonly List<RewardConfig> rewards = new List<RewardConfig>();
+        private DateTime resumedAt;
+        private TimeSpan playedBefore;
+        private bool paused;
+
+        [Inject]
+        public ITrackingService TrackingService { private get; set; }
+
+        [Inject]
+        public IScheduler Scheduler { private get; set; }
+
+        public SceneState Scene { get; private set; }
+
+        /// <summary>
+        /// True when the scene was already mastered as the round started.
+        /// </summary>
+        public bool IsReplay { get; private set; }
+
+        public bool IsFinished { get; private set; }
+
+        public int MissTaps { get; private set; }
+
+        public int HintsUsed { get; private set; }
+
+        public void Start(SceneState scene)
+        {
+            Scene = scene;
+            IsReplay = scene.IsMastered();
+            IsFinished = false;
+            MissTaps = 0;
+            HintsUsed = 0;
+            rewards.Clear();
+            playedBefore = TimeSpan.Zero;
+            paused = false;
+            resumedAt = Scheduler.UtcNow;
+        }
+
+        public void Pause()
+        {
+            if (paused)
+                return;
+            playedBefore += Scheduler.UtcNow - resumedAt;
+            paused = true;
+        }
+
+        public void Resume()
+        {
+            if (!paused)
+                return;
+            resumedAt = Scheduler.UtcNow;
+            paused = false;
+        }
+
+        public void CountMissTap()
+        {
+            MissTaps++;
+        }
+
+        public void CountHintUsage()
+        {
+            HintsUsed++;
+        }
+
+        public void AddReward(RewardConfig reward)
+        {
+            rewards.Add(reward);
+        }
+
+        /// <summary>
+        /// The rewards the round has earned; a replay earns none.
+        /// </summary>
+        public IEnumerable<RewardConfig> Rewards()
+        {
+            return IsReplay ? new List<RewardConfig>() : rewards;
+        }
+
+        public void Finish()
+        {
+            Pause();
+            IsFinished = true;
+        }
+
+        /// <summary>
+        /// Seconds played this round, pauses not counted.
+        /// </summary>
+        public int PlayedSeconds
+        {
+            get { return (int)(paused ? playedBefore : playedBefore + (Scheduler.UtcNow - resumedAt)).TotalSeconds; }
+        }
+
+        public void SendRoundStartTracking()
+        {
+            TrackingService.Track("sor", new Dictionary<string, object>
+            {
+                {"lvl", Scene != null ? Scene.Id : null},
+                {"mode", "adv"}
+            });
+        }
+
+        public void SendRoundEndTracking(SceneOutcome outcome)
+        {
+            TrackingService.Track("eor", new Dictionary<string, object>
+            {
+                {"lvl", Scene.Id},
+                {"mode", "adv"},
+                {"outcome", (int)outcome},
+                {"miss", MissTaps},
+                {"hints", HintsUsed},
+                {"time", PlayedSeconds},
+                {"replay", IsReplay}
+            });
+        }
+
+        /// <summary>
+        /// The first play-through of a scene marks a step of the progress funnel; replays do not.
+        /// </summary>
+        public void SendFunnelTracking()
+        {
+            if (IsReplay)
+                return;
+            TrackingService.Track("funnel", new Dictionary<string, object>
+            {
+                {"lvl", Scene.Id},
+                {"step", Scene.Config.GetGlobalSceneNumber()}
+            });
+        }
+    }
+}
