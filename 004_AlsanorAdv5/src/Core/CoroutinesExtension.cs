@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using Alsanor.Coroutines;
 using Log = NLog.Log;
 
@@ -15,6 +16,14 @@ namespace Alsanor.Adv5.Core
         /// stop it; the token, when given, stops it as well.
         /// </summary>
         public static Future<object> StartAndCatch(this IEnumerator routine, ICancellationToken token = null)
+        {
+            return Coroutines.Coroutines.Start(routine.Catch(exception => Log.Error("Routine failed: {0}", exception)), token);
+        }
+
+        /// <summary>
+        /// The typed form: the returned future also gives the routine's last value.
+        /// </summary>
+        public static Future<T> StartAndCatch<T>(this IEnumerator<T> routine, ICancellationToken token = null)
         {
             return Coroutines.Coroutines.Start(routine.Catch(exception => Log.Error("Routine failed: {0}", exception)), token);
         }
