@@ -41,7 +41,17 @@ public static class Program
                 OpenStart(behaviour);
                 break;
             case "scene" when args.Length > 1:
-                SceneManager.LoadScene(args[1]);
+                // A scene with a controller (a tool's) opens as the game opens it: after the start, by the scene loader.
+                var root = typeof(StartBehaviour).Assembly.GetType("Alsanor.Adv5.Core.SceneRoot`2") is Type generic
+                    ? typeof(StartBehaviour).Assembly.GetTypes().FirstOrDefault(t => t.Name == args[1] + "Root" && IsA(t, generic)) : null;
+                if (root == null)
+                {
+                    SceneManager.LoadScene(args[1]);
+                    break;
+                }
+                OpenStart(typeof(StartBehaviour));
+                RunUntilIdle();
+                StartBehaviour.Binder.GetInstance<SceneLoader>().Load<ISceneController>(root).StartAndCatch();
                 break;
             default:
                 Console.WriteLine("usage: [adventure <sceneId> | scene <Name>]");
@@ -102,6 +112,12 @@ public static class Program
             behaviour.GetField("StartPrefabs")?.SetValue(start.AddComponent(behaviour), prefabs);
         };
         SceneManager.LoadScene("Start");
+    }
+
+    private static bool IsA(Type type, Type generic)
+    {
+        for (; type != null; type = type.BaseType) if (type.IsGenericType && type.GetGenericTypeDefinition() == generic) return true;
+        return false;
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Cutscene;
 using Alsanor.Adv5.Tutorial;
 
 public class FunnelIslandTransitionRoot : SceneRoot<FunnelIslandTransitionRoot, FunnelIslandTransitionController>

@@ -16,7 +16,7 @@ namespace Adv5.Tests
     /// 10 diamonds; diamonds_small: 20 diamonds for money) and the daily rewards (100 coins, then
     /// 200 coins, ...); the stand-in store refuses every payment.
     /// </summary>
-    public class EconomyTests : TestGame
+    public partial class EconomyTests : TestGame
     {
         private static readonly DateTime Start = new DateTime(2026, 3, 1, 9, 0, 0, DateTimeKind.Utc);
 

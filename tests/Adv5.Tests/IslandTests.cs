@@ -18,7 +18,7 @@ namespace Adv5.Tests
     /// coins, 2 flowers, no construction) and building "100" (300 coins, built in 60 s, upgraded
     /// for 500 coins in 600 s).
     /// </summary>
-    public class IslandTests : TestGame
+    public partial class IslandTests : TestGame
     {
         private static readonly DateTime Start = new DateTime(2026, 3, 1, 9, 0, 0, DateTimeKind.Utc);
 

@@ -16,7 +16,7 @@ namespace Adv5.Tests
     /// the shop's items: decorations "1" (50 coins, no stars) and "485" (120 coins, 2 stars),
     /// building "100" (300 coins, 1 star); a new player has no stars.
     /// </summary>
-    public class IslandUITests : TestGame
+    public partial class IslandUITests : TestGame
     {
         private static readonly DateTime Start = new DateTime(2026, 3, 1, 9, 0, 0, DateTimeKind.Utc);
 
@@ -195,6 +195,106 @@ namespace Adv5.Tests
             Engine.RunFrames(10);
             Assert.False(tutorial.ContinueWithSeasonalTutorial);
             Assert.False(Get<PopupLoader>().HasEntries());
+        }
+
+        [Fact]
+        public void AnUpgradeFromItsPopupStartsOnlyWithEveryMaterialAndTakesThemAndItsCost()
+        {
+            StartGame();
+            Config("100").LevelConfigs[0].RequiredMaterials = new List<RequiredMaterialConfig> { new RequiredMaterialConfig { Id = "wood", Amount = 2 } };
+            var building = Place("100", new IntVector(40, 40));
+            OpenIsland();
+            var currency = Get<CurrencyStateService>();
+            var materials = Get<MaterialStateService>();
+            Get<IGameStateService>().Save(() =>
+            {
+                currency.AddCurrency(new CostConfig { CurrencyType = CurrencyType.Coins, Amount = 1000 });
+                materials.Add(new RequiredMaterialConfig { Id = "wood", Amount = 1 });
+            });
+            var coins = currency.GetUsersAmountOfType(CurrencyType.Coins);
+
+            UpgradeBuildingPopupController popup = null;
+            Assert.True(Run(Get<PopupLoader>().Load<UpgradeBuildingPopupRoot, UpgradeBuildingPopupController>(true, controller =>
+            {
+                popup = controller;
+                return controller.Init(building);
+            })));
+
+            // One wood of two: the card shows it, the start button is off and nothing is taken.
+            Assert.Equal("1/2", popup.SceneRoot.MaterialsContainer.GetComponentInChildren<MaterialRequirementCard>().AmountText.text);
+            Assert.False(popup.SceneRoot.StartConstructionButton.interactable);
+            Assert.False(popup.StartConstruction());
+            Assert.Equal(1, materials.GetAmount("wood"));
+            Assert.False(building.IsUpgradeInProgress);
+
+            Get<IGameStateService>().Save(() => materials.Add(new RequiredMaterialConfig { Id = "wood", Amount = 1 }));
+            Assert.True(popup.StartConstruction());
+            Engine.RunFrames(10);
+            Assert.Equal(0, materials.GetAmount("wood"));
+            Assert.Equal(coins - 300, currency.GetUsersAmountOfType(CurrencyType.Coins));
+            Assert.True(building.IsUpgradeInProgress);
+            Assert.False(Get<PopupLoader>().HasEntries());
+        }
+
+        [Fact]
+        public void AnItemSellsForHalfItsCostOnlyWhenItsConfigLetsItBeSold()
+        {
+            StartGame();
+            var decoration = Place("1", new IntVector(50, 50));
+            var building = Place("100", new IntVector(40, 40));
+            OpenIsland();
+            var currency = Get<CurrencyStateService>();
+            var coins = currency.GetUsersAmountOfType(CurrencyType.Coins);
+            var isoItems = Get<IsoItemStateService>();
+
+            // The building's config says it can't be sold.
+            var popup = OpenSellPopup(building);
+            Assert.False(popup.Sell());
+            Assert.Contains(building, isoItems.PlayerNonStaticIsoItems);
+            popup.SceneRoot.CancelButton.onClick.Invoke();
+            Engine.RunFrames(10);
+
+            Assert.True(OpenSellPopup(decoration).Sell());
+            Engine.RunFrames(10);
+            Assert.Equal(coins + 25, currency.GetUsersAmountOfType(CurrencyType.Coins));
+            Assert.DoesNotContain(decoration, isoItems.PlayerNonStaticIsoItems);
+            Assert.Null(Get<GridMap>().IsoItemAt(new IntVector(50, 50)));
+            Assert.Null(Get<IsoItemViewControllerService>().GetViewController(decoration));
+        }
+
+        [Fact]
+        public void TappingTheCargoShipBeforeStorageUnlocksFloatsItsTooltip()
+        {
+            StartGame();
+            OpenIsland();
+            var tooltips = Run(Get<SceneLoader>().Load<IslandTooltipsController>(typeof(IslandTooltipsRoot)));
+            var ship = Get<IsoItemStateService>().CurrentIsoItems.First(item => item.Id == "storage");
+            tooltips.CreateTooltip(ship);
+            var view = tooltips.SceneRoot.TooltipsContainer.GetComponentInChildren<FloatingTooltipView>(true);
+            Assert.False(view.gameObject.activeSelf);
+
+            injectionService.Inject(new ExecuteTooltipActionCommand(ship)).Execute();
+            Assert.True(view.gameObject.activeSelf);
+            Assert.Equal(Get<LocalisationService>().GetText("tooltip.storage.unlock_info", "chapter_number",
+                Get<ConstantsConfigService>().StorageConstantsConfig.UnlockChapter), view.FloatingTooltipTextView.Text.text);
+        }
+
+        private SellIsoItemPopupController OpenSellPopup(IsoItemState isoItem)
+        {
+            SellIsoItemPopupController popup = null;
+            Assert.True(Run(Get<PopupLoader>().Load<SellIsoItemPopupRoot, SellIsoItemPopupController>(true, controller =>
+            {
+                popup = controller;
+                return controller.Init(isoItem);
+            })));
+            return popup;
+        }
+
+        private IsoItemState Place(string id, IntVector origin)
+        {
+            var isoItem = IsoItemStateHelper.CreateIsoItemFromConfig(Config(id), origin, Get<IsoItemConfigService>());
+            Get<IGameStateService>().Save(() => Get<IsoItemStateService>().Add(isoItem));
+            return isoItem;
         }
 
         private ShopPopupController OpenShop(IsoItemConfig item)

@@ -17,7 +17,7 @@ namespace Adv5.Tests
     /// with two players on the stand-in game server: the player and a friend, who signs in on the
     /// same device after the player (the player's credentials are put back to switch again).
     /// </summary>
-    public class MailboxTests : TestGame
+    public partial class MailboxTests : TestGame
     {
         private static readonly DateTime Start = new DateTime(2026, 3, 1, 9, 0, 0, DateTimeKind.Utc);
 
@@ -67,8 +67,10 @@ namespace Adv5.Tests
             var userId = StartAndSignIn();
             SetupBinding();
             Get<IScheduler>().Init(Start);
-            // The server's config gives what the bundled one lacks: the shrub gifting rules.
-            LoadConfig("{\"visit_friends\":[{\"shrubs\":[{}],\"loyalty\":[{}]}]}");
+            // The server's config gives what the bundled one lacks: the shrub gifting rules and
+            // the admin letters' config.
+            LoadConfig("{\"visit_friends\":[{\"shrubs\":[{}],\"loyalty\":[{}]}]," +
+                "\"mailbox\":[{\"messages\":[{\"type\":\"AdminTool\",\"sender\":\"june\"}]}]}");
 
             LoadState();
             return userId;

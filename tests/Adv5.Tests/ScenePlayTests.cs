@@ -5,6 +5,7 @@ using System.Linq;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Dialogues;
 using Alsanor.Adv5.HiddenObject;
+using Alsanor.Adv5.Puzzle;
 using Alsanor.Adv5.Services;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -19,7 +20,7 @@ namespace Adv5.Tests
     /// difficulty and chest values from the bundled config. The round's sub-scenes are loaded as
     /// HiddenObjectRoot lists them, with the bindings of HiddenObjectContext.
     /// </summary>
-    public class ScenePlayTests : TestGame
+    public partial class ScenePlayTests : TestGame
     {
         private static readonly DateTime Start = new DateTime(2026, 3, 1, 9, 0, 0, DateTimeKind.Utc);
         private readonly string previousCdn = Environment.GetEnvironmentVariable(AssetBundleService.CdnFolderVariable);
@@ -157,6 +158,66 @@ namespace Adv5.Tests
             Assert.Equal("4550", highscore.HighscoreView.ScoreTally.ScoreText.text);
         }
 
+        [Fact]
+        public void APhotobookPageOpensAndItsPuzzleCompletesWhenEveryPieceIsInPlace()
+        {
+            StartGame();
+            // A photo of two pieces whose card the player has collected: its puzzle is unlocked.
+            var photo = new PhotoConfig { PhotoId = "june_01", CharacterId = "june", ChapterNumber = 1, CardsRequired = 1, PuzzlePieces = 2 };
+            Get<PhotoConfigService>().Init(new List<PhotoConfig> { photo });
+            var photobook = Get<PhotobookStateService>();
+            photobook.IncreaseCards(photo);
+            Assert.Equal(1, photobook.UnfinishedPuzzles);
+
+            var loader = Get<SceneLoader>();
+            injectionService.Inject(new global::Alsanor.Adv5.Island.OpenPhotobookCommand(null)).Execute();
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<global::Alsanor.Adv5.Island.PhotobookController>() != null &&
+                loader.GetLoadedController<global::Alsanor.Adv5.Island.PhotobookController>().SceneRoot.gameObject.activeSelf, 60));
+            Assert.True(loader.GetLoadedController<global::Alsanor.Adv5.Island.PhotobookController>().SceneRoot.IndexPage.activeSelf);
+
+            // The photo's puzzle, with a template of two pieces side by side.
+            var puzzle = Run(loader.Load<PuzzleController>(typeof(PuzzleRoot), UnityEngine.SceneManagement.LoadSceneMode.Additive, true));
+            puzzle.SceneRoot.TemplateLibrary = ScriptableObject.CreateInstance<PuzzleTemplateLibrary>();
+            puzzle.SceneRoot.TemplateLibrary.Templates.Add(new PuzzleTemplate("two", new[] { Piece(1, 0f), Piece(2, 100f) }));
+            Run(puzzle.Init("june_01"));
+            Assert.True(EventSystem.Tap(puzzle.SceneRoot.StartPuzzleButton.gameObject));
+            Assert.Equal(2, puzzle.Pieces.Count());
+
+            // A piece dropped away from its place stays loose; dropped near it, it snaps there.
+            var first = puzzle.Pieces.First();
+            Drag(puzzle, first, puzzle.GetPlace(first) + new Vector3(PuzzleController.SnapDistance * 3, 0, 0));
+            Assert.False(puzzle.IsCompleted);
+            foreach (var piece in puzzle.Pieces.ToList())
+            {
+                Drag(puzzle, piece, puzzle.GetPlace(piece) + new Vector3(5, -5, 0));
+            }
+
+            Assert.True(puzzle.IsCompleted);
+            Assert.True(photobook.IsPhotoCompleted("june_01"));
+            Assert.Equal(0, photobook.UnfinishedPuzzles);
+            Assert.True(puzzle.SceneRoot.CompletedPhoto.gameObject.activeSelf);
+        }
+
+        private static PuzzlePiece Piece(int id, float x)
+        {
+            var vertices = new[] { Vector3.zero, new Vector3(100, 0, 0), new Vector3(0, 100, 0) };
+            return new PuzzlePiece(id, new Vector2(x, 0), vertices, new[] { 0, 1, 2 }, new Vector2[3], new int[0]);
+        }
+
+        /// <summary>
+        /// A drag over the puzzle from the piece to the point, as the touch receiver hands it on.
+        /// </summary>
+        private static void Drag(PuzzleController puzzle, PuzzlePiece piece, Vector3 to)
+        {
+            var receiver = puzzle.SceneRoot.TouchInteractionReceiver;
+            var view = puzzle.SceneRoot.PuzzleBoard.GetComponentsInChildren<PuzzlePieceView>(true)
+                .First(v => v.name == "PuzzlePiece_" + piece.Id);
+            var from = view.transform.position;
+            receiver.OnBeginDrag(new PointerEventData(null) { position = from });
+            receiver.OnDrag(new PointerEventData(null) { position = to, delta = to - from });
+            receiver.OnEndDrag(new PointerEventData(null) { position = to });
+        }
+
         private static DialogueLineConfig Line(int scene, int clue, string type, string speaker, string key)
         {
             return JsonUtility.FromJson<DialogueLineConfig>(string.Format(
@@ -165,10 +226,10 @@ namespace Adv5.Tests
         }
 
         /// <summary>
-        /// A new player's game with the bundled config, scene 001-01 in the CDN, and its round
-        /// loaded and started from the tap-to-start screen.
+        /// A new player's game with the bundled config and scene 001-01 in the CDN, with the state
+        /// that a round reads and changes (the island's state needs the island's config).
         /// </summary>
-        private void StartRound()
+        private void StartGame()
         {
             Engine.Reset();
             SignIn();
@@ -179,7 +240,6 @@ namespace Adv5.Tests
             Run(Get<IConfigService>().Init());
             injectionService.Inject(new InitConfigServicesCommand(null)).Execute();
             var gameState = Run(Get<IGameStateService>().Load());
-            // The state the round reads and changes (the island's state needs the island's config).
             var user = gameState.UserState;
             Get<CurrencyStateService>().Init(user.Currency);
             Get<EnergyStateService>().Init(user.EnergyState);
@@ -192,8 +252,16 @@ namespace Adv5.Tests
             Get<ChallengesStateService>().Init(user.ChallengesState);
             Get<SeasonalStateService>().Init(user.SeasonalState);
             Get<TimeLimitedEventStateService>().Init(user.TimeLimitedEventState);
+            Get<PhotobookStateService>().Init(user.PhotobookState);
             Run(Get<AssetBundleService>().Init());
+        }
 
+        /// <summary>
+        /// The game, and scene 001-01's round loaded and started from the tap-to-start screen.
+        /// </summary>
+        private void StartRound()
+        {
+            StartGame();
             new HiddenObjectContext().Bind(binder);
             Get<HiddenObjectSession>().Init(Get<SceneStateService>().GetScene("001-01"));
             var loader = Get<SceneLoader>();

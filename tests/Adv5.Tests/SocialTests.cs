@@ -5,6 +5,7 @@ using System.Linq;
 using Alsanor.Adv5.Clubs;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.FacebookConnect;
+using Alsanor.Adv5.Mailbox;
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Start;
 using Alsanor.Clubs;
@@ -21,9 +22,10 @@ namespace Adv5.Tests
     /// <summary>
     /// The social jobs through the game's own commands and the program's binder, with players on
     /// the stand-in game server who sign in one after the other on the same device (a player's
-    /// credentials are put back to switch to that player again): clubs and the Facebook login.
+    /// credentials are put back to switch to that player again): clubs, their invitations and the
+    /// Facebook login.
     /// </summary>
-    public class SocialTests : TestGame
+    public partial class SocialTests : TestGame
     {
         private static readonly DateTime Start = new DateTime(2026, 3, 1, 9, 0, 0, DateTimeKind.Utc);
 
@@ -63,6 +65,35 @@ namespace Adv5.Tests
             Assert.Equal(leader, StartGame());
             Assert.Equal(ClubResponseResult.Success, Run(Get<ClubsService>().RemoveMember(club.Id, member)));
             Assert.Equal(new[] { leader }, Run(Get<ClubsService>().GetPlayersClub()).Value.MemberIds);
+        }
+
+        [Fact]
+        public void AnInvitedPlayerIsToldOfTheInvitationWhichJoiningTheClubAccepts()
+        {
+            var guest = StartGame();
+            var guestCredentials = File.ReadAllText(CredentialsFile);
+
+            SBS.Authentication.Logout();
+            StartGame();
+            var leaderCredentials = File.ReadAllText(CredentialsFile);
+            Run(injectionService.Inject(new CreateClubCommand(new ClubCreationData { Name = "Book Club", Status = "open" }, CostConfig.Empty)).Execute());
+            var clubId = Run(Get<ClubsService>().GetPlayersClub()).Value.Id;
+            Assert.Equal(ClubResponseResult.Success, Run(injectionService.Inject(new InviteMemberToClubCommand(clubId, guest)).Execute()).Result);
+            Assert.NotEqual(ClubResponseResult.Success, Run(injectionService.Inject(new InviteMemberToClubCommand(clubId, guest)).Execute()).Result);
+            Assert.Equal(guest, Assert.Single(Run(Get<ClubsService>().GetInvitations(clubId))).SbsUserId);
+
+            // The guest's club notifications name the club; joining it accepts the invitation.
+            File.WriteAllText(CredentialsFile, guestCredentials);
+            StartGame();
+            var notification = Assert.Single(Run(Get<MessageQueueService>().ReadLatest<ClubNotificationMessageContent>("club_notifications"))).Content;
+            Assert.Equal("ClubInvitationCreated", notification.MessageType);
+            Assert.Equal(clubId, notification.ClubId);
+            Assert.Equal("Book Club", notification.ClubName);
+            Assert.Equal(ClubResponseResult.Success, Run(injectionService.Inject(new JoinClubCommand(Run(Get<ClubsService>().GetClub(clubId)))).Execute()));
+
+            File.WriteAllText(CredentialsFile, leaderCredentials);
+            StartGame();
+            Assert.Empty(Run(Get<ClubsService>().GetInvitations(clubId)));
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Island;
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Start;
 using Alsanor.Coroutines;
@@ -68,6 +69,16 @@ namespace Adv5.Tests
             Assert.True(Engine.RunUntil(() => future.IsCompleted, 600), "the routine did not finish");
             if (future.Error != null) throw new Exception("the routine failed", future.Error);
             return future.Value;
+        }
+
+        /// <summary>
+        /// The island as the start opens it: the blur scene loaded on its own first (boot scenes
+        /// are kept), then the island in place of every other scene.
+        /// </summary>
+        protected IslandController LoadIsland()
+        {
+            Run(injectionService.Inject(new InitBlurControllerCommand()).Execute());
+            return Run(Get<SceneLoader>().Load<IslandController>(typeof(IslandRoot), UnityEngine.SceneManagement.LoadSceneMode.Single, false));
         }
 
         public static void Run(System.Collections.IEnumerator routine)

@@ -4,8 +4,13 @@ using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Island;
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Start;
+using Alsanor.Adv5.Testing;
+using Alsanor.Adv5.Dialogues;
 using Alsanor.Adv5.Tools;
+using Alsanor.Adv5.Tools.Service;
 using Newtonsoft.Json;
+using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 using Assert = Xunit.Assert;
 
@@ -88,6 +93,154 @@ namespace Adv5.Tests
             Assert.True(validator.TryValidate(new ScenePSD(root)));
         }
 
+        [Fact]
+        public void TheItemImporterReadsTheLayeredFileAndPlacesItsItemWithTheLevelSprites()
+        {
+            // A file as the artists lay it out: groups "level_2" and "level_1" (each with its "item"
+            // layer, the second named in full only in its unicode record), above the "origin" marker.
+            var source = System.IO.Path.Combine(Folder, "psd", "nonconnectables");
+            System.IO.Directory.CreateDirectory(source);
+            var red = new Color32(200, 10, 10, 255);
+            var file = new PsdFile(8, 8)
+                .Pixels("origin", 3, 2, 2, 2, new Color32(0, 0, 0, 255), rle: false)
+                .Divider()
+                .Pixels("item", 2, 0, 4, 4, red, rle: true)
+                .Group("lvl", "level_1")
+                .Divider()
+                .Pixels("item_2", 1, 1, 6, 3, new Color32(0, 0, 255, 128), rle: false)
+                .Group("level_2", null);
+            System.IO.File.WriteAllBytes(System.IO.Path.Combine(source, "tree_01.psd"), file.Bytes());
+            var isoItems = new IsoItemConfigService();
+            isoItems.Init(new List<IsoItemConfig> { new IsoItemConfig { Id = "tree", Size = 2 } });
+            Get<ConfigService>().IsoItemConfigService = isoItems;
+            var importer = injectionService.Inject(new NonConnectablesImporter());
+
+            Assert.Equal(new[] { "tree_01" }, importer.Import(System.IO.Path.Combine(Folder, "psd"), System.IO.Path.Combine(Folder, "out")));
+
+            var item = Assert.Single(importer.Items);
+            Assert.Equal(("tree_01", 2, false), (item.view.gameObject.name, item.IsoSize, item.IsGroundTile));
+            // Registered bottom level first: level_1 is the item's first sprite, shown now.
+            Assert.Equal(new[] { "level_1", "level_2" }, item.Sprites.Select(sprite => sprite.texture.name));
+            Assert.Same(item.Sprites[0], item.view.Item.sprite);
+            var level1 = item.Sprites[0].texture;
+            Assert.Equal((4, 4), (level1.width, level1.height));
+            Assert.Equal(red, level1.GetPixels32()[0]);
+            Assert.Equal((6, 3, (byte)128), (item.Sprites[1].texture.width, item.Sprites[1].texture.height, item.Sprites[1].texture.GetPixels32()[5].a));
+            // The pivot is the origin's centre (4, 3) within the item layer's rect (2..6, 0..4), in pixels from the bottom left.
+            Assert.Equal(new Vector2(2, 1), item.Sprites[0].pivot);
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Folder, "out", "nonconnectables", "tree_01", "level_2.png")));
+            // The item stands on a grid cell.
+            Assert.Equal(Grid.GridToWorldPosition(item.IsoOrigin), item.view.transform.position);
+        }
+
+        [Fact]
+        public void TheDialogueTestSwapsBetweenTheCharactersInItsSlot()
+        {
+            var controller = Run(Get<SceneLoader>().Load<DialogueTestController>(typeof(DialogueTestRoot), render: true));
+            foreach (var name in new[] { "june", "penny" })
+            {
+                var character = new GameObject(name).AddComponent<Spine.Unity.SkeletonAnimation>();
+                character.skeleton.Data.Animations.Add(new Spine.Animation(name + "_idle", 1f));
+                character.transform.SetParent(controller.SceneRoot.CharacterContainer);
+            }
+            Run(controller.Init());
+            Engine.Frame();
+
+            Assert.Equal("june: june_idle", controller.SceneRoot.AnimationNameText.text);
+            Assert.Equal((true, false), (GameObject.Find("june") != null, GameObject.Find("penny") != null));
+
+            EventSystem.Tap(controller.SceneRoot.SwapCharacterButton.gameObject);
+            Assert.Equal("penny: penny_idle", controller.SceneRoot.AnimationNameText.text);
+            EventSystem.Tap(controller.SceneRoot.SwapCharacterButton.gameObject);
+            Assert.Equal("june: june_idle", controller.SceneRoot.AnimationNameText.text);
+        }
+
+        [Fact]
+        public void TheCDNBrowserListsTheBundlesOfTheFirstFolderOfTheChosenEnvironmentsManifest()
+        {
+            // The CDN folder: the environment's config names the host and its manifest; the main
+            // manifest lists the folders' manifests; the first folder's lists its bundles.
+            var cdn = System.IO.Path.Combine(Folder, "cdn");
+            var host = new System.Uri(System.IO.Path.Combine(cdn, "host")).AbsoluteUri;
+            var manifests = System.IO.Path.Combine(cdn, "host", global::Alsanor.Services.AssetBundleManager.Platform.GetPlatformName(), "manifests");
+            System.IO.Directory.CreateDirectory(manifests);
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(cdn, AppEnvironment.CI.EnvironmentID, "ab_config"));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(cdn, AppEnvironment.CI.EnvironmentID, "ab_config", AppEnvironment.CI.SBSGameId + ".json"),
+                "{\"config\": {\"cdn\": {\"host\": \"" + host + "\", \"platforms\": {\"" + global::Alsanor.Services.AssetBundleManager.Platform.GetPlatformName() +
+                "\": {\"versions\": {\"1\": {\"manifest\": {\"hd\": \"main.json\"}}}}}}}}");
+            System.IO.File.WriteAllText(System.IO.Path.Combine(manifests, "main.json"),
+                "{\"items\": [{\"f\": \"chapters.manifest\", \"u\": \"chapters.json\", \"s\": 10}, {\"f\": \"islands.manifest\", \"u\": \"islands.json\", \"s\": 10}]}");
+            System.IO.File.WriteAllText(System.IO.Path.Combine(manifests, "chapters.json"),
+                "{\"items\": [{\"f\": \"scene-001-01.bundle\", \"u\": \"a\", \"s\": 2500000}, {\"f\": \"scene-001-02.bundle\", \"u\": \"b\", \"s\": 120000}]}");
+            var previousCdn = System.Environment.GetEnvironmentVariable(AppEnvironment.CdnUrlVariable);
+            System.Environment.SetEnvironmentVariable(AppEnvironment.CdnUrlVariable, new System.Uri(cdn).AbsoluteUri);
+            try
+            {
+                // As the start does: the blur first, which the browser's screen blurs behind itself.
+                Run(injectionService.Inject(new InitBlurControllerCommand()).Execute());
+                var controller = Run(Get<SceneLoader>().Load<CDNBrowserController>(typeof(CDNBrowserRoot)));
+                var root = controller.SceneRoot;
+                root.ManifestItemViewPrefab.Text = root.ManifestItemViewPrefab.gameObject.AddComponent<UnityEngine.UI.Text>();
+                root.ManifestItemViewPrefab.Button = root.ManifestItemViewPrefab.gameObject.AddComponent<UnityEngine.UI.Button>();
+                Assert.Equal((true, false), (root.EnvironmentCanvas.gameObject.activeSelf, root.ManifestCanvas.gameObject.activeSelf));
+
+                EventSystem.Tap(root.EnvironmentCIButton.gameObject);
+                Assert.True(Engine.RunUntil(() => Texts(root.SubMainManifestScrollContainer).Any(), 300));
+
+                Assert.Equal((false, true), (root.EnvironmentCanvas.gameObject.activeSelf, root.ManifestCanvas.gameObject.activeSelf));
+                Assert.Equal(new[] { "chapters", "islands" }, Texts(root.MainManifestScrollContainer));
+                Assert.Equal(new[] { "scene-001-01 [2.500 MB]", "scene-001-02 [0.120 MB]" }, Texts(root.SubMainManifestScrollContainer));
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable(AppEnvironment.CdnUrlVariable, previousCdn);
+            }
+        }
+
+        [Fact]
+        public void TheAssetBundleViewerShowsTheDownloadedBundlesAssets()
+        {
+            // A bundle (zip) with a picture and a text.
+            var picture = new Texture2D(3, 600);
+            var bundle = System.IO.Path.Combine(Folder, "bundle.zip");
+            System.IO.Directory.CreateDirectory(Folder);
+            using (var zip = System.IO.Compression.ZipFile.Open(bundle, System.IO.Compression.ZipArchiveMode.Create))
+            {
+                using (var entry = zip.CreateEntry("assets/ui-icon.png").Open()) entry.Write(picture.EncodeToPNG());
+                using (var entry = new System.IO.StreamWriter(zip.CreateEntry("assets/notes.txt").Open())) entry.Write("hello");
+            }
+            // The screen as laid out in its scene: the fields are set before the object wakes.
+            var screen = new GameObject("AssetBundleViewer");
+            screen.SetActive(false);
+            var viewer = screen.AddComponent<AssetBundleViewer>();
+            viewer.Canvas = new GameObject("Canvas").transform;
+            viewer.DownloadButton = new GameObject("Download").AddComponent<UnityEngine.UI.Button>();
+            viewer.ButtonPrefab = new GameObject("ButtonPrefab").AddComponent<AssetBundleViewerButton>();
+            viewer.ButtonPrefab.Button = viewer.ButtonPrefab.gameObject.AddComponent<UnityEngine.UI.Button>();
+            viewer.ButtonPrefab.Text = viewer.ButtonPrefab.gameObject.AddComponent<UnityEngine.UI.Text>();
+            viewer.CardPrefab = new GameObject("CardPrefab").AddComponent<AssetBundleViewerCard>();
+            viewer.CardPrefab.Text = viewer.CardPrefab.gameObject.AddComponent<UnityEngine.UI.Text>();
+            viewer.CardPrefab.Image = viewer.CardPrefab.gameObject.AddComponent<UnityEngine.UI.Image>();
+            viewer.CardPrefab.LayoutElement = viewer.CardPrefab.gameObject.AddComponent<UnityEngine.UI.LayoutElement>();
+            viewer.CardPrefab.ImageLayoutElement = viewer.CardPrefab.gameObject.AddComponent<UnityEngine.UI.LayoutElement>();
+            viewer.DownloadUrls.Add(new System.Uri(bundle).AbsoluteUri);
+            screen.SetActive(true);
+
+            EventSystem.Tap(viewer.DownloadButton.gameObject);
+            Assert.True(Engine.RunUntil(() => viewer.DownloadButton.interactable && viewer.Canvas.childCount > 0, 300));
+
+            // The text is a button that opens it; the picture a card scaled to at most 512 high.
+            var button = viewer.Canvas.GetComponentsInChildren<AssetBundleViewerButton>().Single();
+            Assert.Equal("notes", button.Text.text);
+            var card = viewer.Canvas.GetComponentsInChildren<AssetBundleViewerCard>().Single();
+            Assert.Equal(("icon", 512f, 612f), (card.Text.text, card.ImageLayoutElement.preferredHeight, card.LayoutElement.minHeight));
+        }
+
+        private static IEnumerable<string> Texts(Transform container)
+        {
+            return container.GetComponentsInChildren<ManifestItemView>().Select(item => item.Text.text).ToList();
+        }
+
         private static PsdParser.PSDLayer Layer(string name, int width, int height)
         {
             return new PsdParser.PSDLayer { name = name, rect = new PsdParser.PSDRect { right = width, bottom = height } };
@@ -103,6 +256,119 @@ namespace Adv5.Tests
                 ValidateInteractablesInScene(psd.Graph.FindChild("main"));
                 return !AnyErrors();
             }
+        }
+
+        /// <summary>
+        /// Writes a layered image file (8BPS version 1, RGB, 8 bits): header, empty color mode data
+        /// and resources, the layer records (bottom first) and their channels, raw or PackBits.
+        /// </summary>
+        private class PsdFile
+        {
+            private readonly int width, height;
+            private readonly List<(string name, string unicode, int section, int left, int top, int w, int h, Color32 color, bool rle)> layers =
+                new List<(string, string, int, int, int, int, int, Color32, bool)>();
+
+            public PsdFile(int width, int height)
+            {
+                this.width = width;
+                this.height = height;
+            }
+
+            public PsdFile Pixels(string name, int left, int top, int w, int h, Color32 color, bool rle)
+            {
+                layers.Add((name, null, 0, left, top, w, h, color, rle));
+                return this;
+            }
+
+            public PsdFile Divider()
+            {
+                layers.Add(("</Layer group>", null, 3, 0, 0, 0, 0, default, false));
+                return this;
+            }
+
+            public PsdFile Group(string name, string unicode)
+            {
+                layers.Add((name, unicode, 1, 0, 0, 0, 0, default, false));
+                return this;
+            }
+
+            public byte[] Bytes()
+            {
+                var info = new System.IO.MemoryStream();
+                Short(info, (short)layers.Count);
+                var channelData = new System.IO.MemoryStream();
+                foreach (var layer in layers)
+                {
+                    Int(info, layer.top); Int(info, layer.left); Int(info, layer.top + layer.h); Int(info, layer.left + layer.w);
+                    Short(info, 4);
+                    var values = new[] { layer.color.r, layer.color.g, layer.color.b, layer.color.a };
+                    var ids = new short[] { 0, 1, 2, -1 };
+                    for (int c = 0; c < 4; c++)
+                    {
+                        var data = Channel(values[c], layer.w, layer.h, layer.rle);
+                        Short(info, ids[c]);
+                        Int(info, data.Length + 2);
+                        Short(channelData, (short)(layer.rle ? 1 : 0));
+                        channelData.Write(data);
+                    }
+                    var extra = new System.IO.MemoryStream();
+                    Int(extra, 0);
+                    Int(extra, 0);
+                    var name = System.Text.Encoding.ASCII.GetBytes(layer.name);
+                    extra.WriteByte((byte)name.Length);
+                    extra.Write(name);
+                    extra.Write(new byte[(4 - (name.Length + 1) % 4) % 4]);
+                    if (layer.unicode != null)
+                    {
+                        var text = System.Text.Encoding.BigEndianUnicode.GetBytes(layer.unicode);
+                        Ascii(extra, "8BIMluni");
+                        Int(extra, 4 + text.Length + (text.Length % 4 == 0 ? 0 : 2));
+                        Int(extra, layer.unicode.Length);
+                        extra.Write(text);
+                        extra.Write(new byte[text.Length % 4 == 0 ? 0 : 2]);
+                    }
+                    if (layer.section != 0)
+                    {
+                        Ascii(extra, "8BIMlsct");
+                        Int(extra, 4);
+                        Int(extra, layer.section);
+                    }
+                    Ascii(info, "8BIMnorm");
+                    info.Write(new byte[] { 255, 0, 0, 0 });
+                    Int(info, (int)extra.Length);
+                    info.Write(extra.ToArray());
+                }
+                info.Write(channelData.ToArray());
+
+                var file = new System.IO.MemoryStream();
+                Ascii(file, "8BPS");
+                Short(file, 1);
+                file.Write(new byte[6]);
+                Short(file, 3); Int(file, height); Int(file, width); Short(file, 8); Short(file, 3);
+                Int(file, 0);
+                Int(file, 0);
+                Int(file, (int)info.Length + 8);
+                Int(file, (int)info.Length);
+                file.Write(info.ToArray());
+                Int(file, 0);
+                return file.ToArray();
+            }
+
+            /// <summary>
+            /// One value over the layer: raw bytes, or per row a PackBits repeat (after the rows' byte counts).
+            /// </summary>
+            private static byte[] Channel(byte value, int w, int h, bool rle)
+            {
+                if (!rle) return Enumerable.Repeat(value, w * h).ToArray();
+                var data = new System.IO.MemoryStream();
+                for (int y = 0; y < h; y++) Short(data, 2);
+                for (int y = 0; y < h; y++) data.Write(new[] { (byte)(1 - w), value });
+                return data.ToArray();
+            }
+
+            private static void Ascii(System.IO.Stream stream, string text) => stream.Write(System.Text.Encoding.ASCII.GetBytes(text));
+            private static void Short(System.IO.Stream stream, short value) => stream.Write(new[] { (byte)(value >> 8), (byte)value });
+            private static void Int(System.IO.Stream stream, int value) => stream.Write(new[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value });
         }
 
         private void StartGame()

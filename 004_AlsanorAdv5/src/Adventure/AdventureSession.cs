@@ -16,12 +16,18 @@ namespace Alsanor.Adv5.Adventure
         private DateTime resumedAt;
         private TimeSpan playedBefore;
         private bool paused;
+        private Alsanor.Coroutines.Future hintTutorialTimer;
 
         [Inject]
         public ITrackingService TrackingService { private get; set; }
 
         [Inject]
         public IScheduler Scheduler { private get; set; }
+
+        /// <summary>
+        /// The scene the round is prepared for, known before it starts.
+        /// </summary>
+        public SceneConfig SceneConfig { get; private set; }
 
         public SceneState Scene { get; private set; }
 
@@ -36,8 +42,14 @@ namespace Alsanor.Adv5.Adventure
 
         public int HintsUsed { get; private set; }
 
+        public void Prepare(SceneConfig config)
+        {
+            SceneConfig = config;
+        }
+
         public void Start(SceneState scene)
         {
+            SceneConfig = scene.Config ?? SceneConfig;
             Scene = scene;
             IsReplay = scene.IsMastered();
             IsFinished = false;
@@ -73,6 +85,42 @@ namespace Alsanor.Adv5.Adventure
         public void CountHintUsage()
         {
             HintsUsed++;
+            StopHintTutorialTimer();
+        }
+
+        /// <summary>
+        /// The hint tutorial shows when the player has not used a hint for delay seconds of play;
+        /// using a hint or stopping the timer cancels it.
+        /// </summary>
+        public void StartHintTutorialTimer(float delay, Action onElapsed)
+        {
+            StopHintTutorialTimer();
+            hintTutorialTimer = Alsanor.Coroutines.Coroutines.Start(HintTutorialTimer(delay, onElapsed));
+        }
+
+        public void StopHintTutorialTimer()
+        {
+            if (hintTutorialTimer != null)
+            {
+                hintTutorialTimer.Dispose();
+                hintTutorialTimer = null;
+            }
+        }
+
+        private System.Collections.IEnumerator HintTutorialTimer(float delay, Action onElapsed)
+        {
+            var elapsed = 0f;
+            while (elapsed < delay)
+            {
+                yield return null;
+                if (!paused)
+                {
+                    elapsed += UnityEngine.Time.deltaTime;
+                }
+            }
+
+            hintTutorialTimer = null;
+            onElapsed();
         }
 
         public void AddReward(RewardConfig reward)

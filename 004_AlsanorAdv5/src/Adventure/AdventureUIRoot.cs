@@ -3,6 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.IslandUI;
+using Alsanor.Adv5.Island;
+using Alsanor.Adv5.PennyHunt;
 
 namespace Alsanor.Adv5.Adventure
 {

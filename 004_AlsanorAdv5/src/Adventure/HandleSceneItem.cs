@@ -30,7 +30,7 @@ namespace Alsanor.Adv5.Adventure
         public void Respond(Transform item)
         {
             SceneItem sceneItem = item.GetComponentInParent<SceneItem>();
-            PickupComponent pickup = AdventureSceneController.SceneLookup[sceneItem] as PickupComponent;
+            PickupComponent pickup = AdventureSceneController.SceneLookup[(IInteractableView)sceneItem] as PickupComponent;
             CollectPickupAnimationData collectPickupData = AdventureSceneController.SceneRoot.CollectPickupAnimationData;
             // Both cameras are passed because the animation moves from scene space to UI space.
             Camera uiCamera = AdventureUIController.SceneRoot.Canvas.worldCamera;

@@ -1,6 +1,7 @@
 namespace Alsanor.Adv5.Aviary {
 
     using Landmark;
+    using Services;
 
     public class HatchingDotSequenceController : DotSequenceController {
 

@@ -2,6 +2,7 @@ namespace Alsanor.Adv5.Aviary {
 
     using Core;
     using Landmark;
+    using Services;
     using Alsanor.Coroutines;
     using UnityEngine;
 

@@ -38,7 +38,7 @@ namespace Alsanor.Adv5.Aviary
         protected override void HandleResult(VideoAdResult result)
         {
             // A skipped or failed ad leaves the ad state as it was.
-            if (result == VideoAdResult.Watched)
+            if (result == VideoAdResult.Success)
             {
                 GameStateService.Save(() => { AviaryStateService.SetVideoAdState(LandmarkVideoAdState.Watched); });
             }

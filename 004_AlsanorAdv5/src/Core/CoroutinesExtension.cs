@@ -21,6 +21,14 @@ namespace Alsanor.Adv5.Core
         }
 
         /// <summary>
+        /// As above, and runs <paramref name="always"/> once the routine has ended, whether it finished or threw.
+        /// </summary>
+        public static Future<object> StartAndCatch(this IEnumerator routine, Action always)
+        {
+            return Coroutines.Coroutines.Start(routine.Catch(exception => Log.Error("Routine failed: {0}", exception)).ContinueWith(always));
+        }
+
+        /// <summary>
         /// The typed form: the returned future also gives the routine's last value.
         /// </summary>
         public static Future<T> StartAndCatch<T>(this IEnumerator<T> routine, ICancellationToken token = null)

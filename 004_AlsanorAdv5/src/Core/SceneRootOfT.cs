@@ -30,6 +30,9 @@ namespace Alsanor.Adv5.Core
         /// </summary>
         public Action LateUpdateAction { get; set; }
 
+        [Inject]
+        public SceneLoader SceneLoader { get; set; }
+
         public override ISceneController GetController()
         {
             return Controller;
@@ -61,6 +64,31 @@ namespace Alsanor.Adv5.Core
             if (LateUpdateAction != null)
             {
                 LateUpdateAction();
+            }
+        }
+
+        /// <summary>
+        /// When the engine destroys the root with its scene, the controller goes with it.
+        /// </summary>
+        protected virtual void OnDestroy()
+        {
+            DestroyController();
+        }
+
+        protected virtual void DestroyController()
+        {
+            DestroyController(typeof(TSceneRoot));
+        }
+
+        /// <summary>
+        /// Disposes the controller loaded for the root type; nothing happens when the loader has
+        /// already unloaded it.
+        /// </summary>
+        protected void DestroyController(Type sceneRootType)
+        {
+            if (SceneLoader != null)
+            {
+                SceneLoader.Unload(sceneRootType);
             }
         }
 

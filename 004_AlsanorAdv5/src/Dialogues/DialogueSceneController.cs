@@ -27,6 +27,11 @@ namespace Alsanor.Adv5.Dialogues
         {
             finished = false;
             CurrentLine = line;
+            var background = DialogueSession.GetCustomBackground(0);
+            if (background != null)
+            {
+                SceneRoot.BackgroundSpriteRenderer.sprite = background;
+            }
         }
 
         /// <summary>

@@ -61,11 +61,33 @@ namespace Alsanor.Adv5.HiddenObject
 
 			SceneRoot.HighscoreView.HighscoreLabel.gameObject.SetActive(Session.HasNewHighscore());
 			SceneRoot.HighscoreView.HighscoreLabel.text = LocalisationService.GetText("ho.highscore.new_highscore");
+			// The tally is shown whole at once, so the screen is in its final state.
+			IsTallyComplete = true;
 
 			while (!left)
 			{
 				yield return null;
 			}
+		}
+
+		/// <summary>
+		/// Ends once the screen shows its final state (the whole tally).
+		/// </summary>
+		public IEnumerator AwaitHighscoreSequence()
+		{
+			while (!IsTallyComplete)
+			{
+				yield return null;
+			}
+		}
+
+		/// <summary>
+		/// The guided first round leaves the screen by the tutorial's own steps: the island button
+		/// is hidden.
+		/// </summary>
+		public void PrepareForFunnel()
+		{
+			SceneRoot.IslandButton.gameObject.SetActive(false);
 		}
 
 		/// <summary>

@@ -5,9 +5,9 @@ namespace Alsanor.Adv5.Hud
 {
     /// <summary>
     /// The HUD counter of one currency (coins or diamonds). The view's add button shows only in
-    /// the groups that ask for it (ShowAddButton).
+    /// the groups that ask for it (ShowAddButton); it opens the store (CurrencyHudViewController.Store.cs).
     /// </summary>
-    public class CurrencyHudViewController : AmountHudViewController
+    public partial class CurrencyHudViewController : AmountHudViewController
     {
         private readonly CurrencyType currencyType;
 
@@ -27,12 +27,14 @@ namespace Alsanor.Adv5.Hud
             if (coinsView != null)
             {
                 ShowAddButton(coinsView.AddButton, coinsView.ShowAddButton);
+                ListenToAddButton(coinsView.AddButton);
             }
 
             var diamondsView = hudView as DiamondsHudView;
             if (diamondsView != null)
             {
                 ShowAddButton(diamondsView.AddButton, diamondsView.ShowAddButton);
+                ListenToAddButton(diamondsView.AddButton);
             }
         }
 
@@ -40,6 +42,11 @@ namespace Alsanor.Adv5.Hud
         {
             return CurrencyStateService.GetUsersAmountOfType(currencyType);
         }
+
+        /// <summary>
+        /// Implemented beside the store; without it the add buttons do nothing.
+        /// </summary>
+        partial void ListenToAddButton(Button addButton);
 
         private static void ShowAddButton(Button addButton, bool isShown)
         {

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
-using Alsanor.Adv5.Test;
+using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.Island {
     /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.Sound;
 
 namespace Alsanor.Adv5.Island
 {

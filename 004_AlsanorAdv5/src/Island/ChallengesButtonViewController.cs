@@ -22,7 +22,7 @@ namespace Alsanor.Adv5.Island
 
 		private IDisposable awaitingTasksUpdateSchedule;
 		private ChallengesNotificationBadgeViewController challengesNotificationBadgeViewController;
-		private Future<object> openPopupFuture;
+		private Future<bool> openPopupFuture;
 		/// <summary>
 		/// Starts true so clicks work before Init runs; Init overwrites it.
 		/// </summary>

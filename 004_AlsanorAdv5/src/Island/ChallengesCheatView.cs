@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,5 +13,18 @@ namespace Alsanor.Adv5.Island
         public Button EasyProgressButton;
         public Button MediumProgressButton;
         public Button HardProgressButton;
+
+        /// <summary>
+        /// Raised every frame, for the cheat controller to refresh its buttons.
+        /// </summary>
+        public event Action OnUpdate;
+
+        private void Update()
+        {
+            if (OnUpdate != null)
+            {
+                OnUpdate();
+            }
+        }
     }
 }

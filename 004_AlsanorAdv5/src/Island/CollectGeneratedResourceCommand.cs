@@ -61,7 +61,7 @@ namespace Alsanor.Adv5.Island
                              {
                                  Amount = coins.Amount,
                                  Id = isoItem.Config.Category == IsoItemCategory.Landmark ? RewardType.Energy.ToString().ToLower() : CurrencyType.Coins.ToString().ToLower(),
-                                 Type = isoItem.Config.Category == IsoItemCategory.Landmark ? RewardType.Energy : RewardType.Coins
+                                 Type = isoItem.Config.Category == IsoItemCategory.Landmark ? RewardType.Energy : RewardType.Currency
                              };
             var rewardController = RewardControllerFactory.Create(reward);
 

@@ -1,6 +1,5 @@
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
-using Alsanor.Adv5.Events;
 using System;
 
 namespace Alsanor.Adv5.Island

@@ -1,7 +1,6 @@
 using strange.extensions.injector.api;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Hud;
-using Alsanor.Adv5.Hud.SocialDashBoard;
 
 namespace Alsanor.Adv5.Island
 {

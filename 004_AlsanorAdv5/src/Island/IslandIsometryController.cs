@@ -61,9 +61,16 @@ namespace Alsanor.Adv5.Island
             return Alsanor.Coroutines.Coroutines.Empty();
         }
 
+        /// <summary>
+        /// The storage's receiver takes the touches on the island only while the storage is open.
+        /// </summary>
         public void ToggleTouchInteraction(TouchInteraction interaction)
         {
             CurrentTouchInteraction = interaction;
+            if (SceneRoot.StorageTouchInteractionReceiver != null)
+            {
+                SceneRoot.StorageTouchInteractionReceiver.gameObject.SetActive(interaction == TouchInteraction.Storage);
+            }
         }
 
         public void Zoom(float zoomNormalised, float speed = 0f)

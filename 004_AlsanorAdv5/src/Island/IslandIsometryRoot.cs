@@ -5,7 +5,8 @@ namespace Alsanor.Adv5.Island
 {
     /// <summary>
     /// The isometric island: its camera, the area the camera may pan over, the container of the
-    /// island's background, the selection grid and the root the iso item views are made under.
+    /// island's background, the selection grid, the root the iso item views are made under, and
+    /// the receiver of the touches on the island while the storage is open.
     /// </summary>
     public class IslandIsometryRoot : SceneRoot<IslandIsometryRoot, IslandIsometryController>
     {
@@ -14,5 +15,6 @@ namespace Alsanor.Adv5.Island
         public Transform BackgroundContainer;
         public SelectionView SelectionView;
         public IsoItemsRoot IsoItemsRoot;
+        public TouchInteractionReceiver StorageTouchInteractionReceiver;
     }
 }

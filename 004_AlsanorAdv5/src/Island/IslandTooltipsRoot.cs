@@ -10,6 +10,14 @@ namespace Alsanor.Adv5.Island
 	public class IslandTooltipsRoot : SceneRoot<IslandTooltipsRoot, IslandTooltipsController>
 	{
 		public FloatingTooltipView FloatingTooltipView;
+		public TimerTooltipView TimerTooltipView;
+		public CoinTooltipView CoinTooltipView;
+		public UpgradeAvailableTooltipView UpgradeAvailableTooltipView;
+		public StorageTooltipView StorageTooltipView;
+		public VisitFriendsBoatTooltipView VisitFriendsBoatTooltipView;
+		public DailyLoginBonusTooltipView DailyLoginBonusTooltipView;
+		public AviaryTooltipView AviaryTooltipView;
+		public LandmarkEnergyTooltipView LandmarkEnergyTooltipView;
 		public Transform TooltipsContainer;
 	}
 }

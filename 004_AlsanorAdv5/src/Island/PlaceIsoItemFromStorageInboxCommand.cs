@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Hud;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.IslandUI;
 using Alsanor.Adv5.Services;

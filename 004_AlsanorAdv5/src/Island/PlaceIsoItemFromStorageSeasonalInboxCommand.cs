@@ -1,3 +1,4 @@
+using Alsanor.Adv5.Core;
 using Alsanor.Adv5.IslandUI;
 using Alsanor.Adv5.Services;
 

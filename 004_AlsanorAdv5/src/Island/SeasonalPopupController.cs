@@ -2,6 +2,7 @@ using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Hud;
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Tutorial;
+using Alsanor.Adv5.Cutscene;
 using Alsanor.Adv5.Island;
 using Alsanor.Coroutines;
 using DG.Tweening;
@@ -145,12 +146,12 @@ namespace Alsanor.Adv5.Island
 			
 			// UNDEFINED means no group was requested through ShowHudWhenClosing, so the whole HUD
 			// comes back.
-			if (hudGroupTypeWhenClosing == HudGroupType.UNDEFINED)
+			if (hudGroupTypeWhenClosing == HudGroupType.Undefined)
 				HudController.Display();
 			else
 				HudController.Display(hudGroupTypeWhenClosing);
 			
-			Hide(false, onHidden).StartAndCatch();
+			HideAndAwait().ContinueWith(() => { if (onHidden != null) onHidden(); }).StartAndCatch();
 		}
 
 		private void UpdateTutorialState()
@@ -164,7 +165,7 @@ namespace Alsanor.Adv5.Island
 		{
 			showsNotification = true;
 			SeasonalStateService.TrackSeasonAction(
-				!IsComplete(seasonalState) ? 
+				!seasonalState.IsComplete() ? 
 					SeasonalStateService.ActionSource.PopupSeasonalSet : 
 					SeasonalStateService.ActionSource.PopupCollection,
 				string.Empty,
@@ -223,7 +224,7 @@ namespace Alsanor.Adv5.Island
 		{
 			// A complete season that still has a reward swaps the bar for the completion
 			// container.
-			bool seasonCompletedNotRewarded = IsComplete(seasonalState) && HasReward(seasonalState);
+			bool seasonCompletedNotRewarded = seasonalState.IsComplete() && seasonalState.HasReward();
 			SceneRoot.ProgressBarView.gameObject.SetActive(!seasonCompletedNotRewarded);
 			SceneRoot.SeasonCompleteContainer.SetActive(seasonCompletedNotRewarded);
 
@@ -270,7 +271,7 @@ namespace Alsanor.Adv5.Island
 		private void UpdateProgress()
 		{
 			// A complete season keeps the bar as InitProgressBar left it, with no particles.
-			if (IsComplete(seasonalState))
+			if (seasonalState.IsComplete())
 				return;
 
 			// The particles start where the bar stands now, before the fill tween moves it.
@@ -353,7 +354,7 @@ namespace Alsanor.Adv5.Island
 		{
 			// Placing is offered only for a complete season whose reward flag is not set. Any
 			// other press tracks the confirm and unfolds the set.
-			if (IsComplete(seasonalState) && !HasReward(seasonalState))
+			if (seasonalState.IsComplete() && !seasonalState.HasReward())
 			{
                 PlaceCenterpiece();
             }

@@ -1,7 +1,6 @@
 using Alsanor.Adv5.Core;
 using Alsanor.Coroutines;
 using DG.Tweening;
-using Game;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Assertions;

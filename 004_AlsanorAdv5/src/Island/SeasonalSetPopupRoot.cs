@@ -1,6 +1,5 @@
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
-using Adv5.Island.Sets;
 
 namespace Alsanor.Adv5.Island
 {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Alsanor.Adv5.IsometryEnvironment;
 
 namespace Alsanor.Adv5.Island
 {

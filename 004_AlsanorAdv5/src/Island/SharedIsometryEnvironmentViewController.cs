@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.IsometryEnvironment;
 using Alsanor.Adv5.Loading;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;

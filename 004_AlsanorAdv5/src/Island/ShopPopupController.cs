@@ -154,7 +154,10 @@ namespace Alsanor.Adv5.Island
             return true;
         }
 
-        public void Close()
+        /// <summary>
+        /// The tutorials close the shop after they have entered placement themselves; closing is the same either way.
+        /// </summary>
+        public void Close(bool enteringPlacement = false)
         {
             OnCloseAction();
         }

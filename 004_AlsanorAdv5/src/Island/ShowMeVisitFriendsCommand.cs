@@ -1,5 +1,4 @@
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.Features.Island.Commands;
 using Alsanor.Adv5.Services;
 
 namespace Alsanor.Adv5.Island

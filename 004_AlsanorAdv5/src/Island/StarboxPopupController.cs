@@ -34,7 +34,7 @@ namespace Alsanor.Adv5.Island
         /// <summary>
         /// Opens a box of the type and shows its cards; source names who asked, for the log.
         /// </summary>
-        public void OnBoxOpen(BoxType type, string source)
+        public void OnBoxOpen(BoxType type, string source = null)
         {
             InjectionService.Inject(new ConsumeStarBoxCommand(type)).Execute()
                 .ContinueWith(cards =>
@@ -43,6 +43,31 @@ namespace Alsanor.Adv5.Island
                     UpdateAmounts();
                 })
                 .StartAndCatch();
+        }
+
+        /// <summary>
+        /// While a tutorial points at a card, the popup can't be closed nor another box opened;
+        /// the first tap on a card gives both back.
+        /// </summary>
+        public void AddListenersForTutorial()
+        {
+            SetCanClosePopup(false);
+            SceneRoot.OpenStarboxButton.interactable = false;
+            SceneRoot.OpenMasteryboxButton.interactable = false;
+            foreach (var card in SceneRoot.Cards)
+            {
+                card.CardButton.onClick.AddListener(OnTutorialCardTapped);
+            }
+        }
+
+        private void OnTutorialCardTapped()
+        {
+            foreach (var card in SceneRoot.Cards)
+            {
+                card.CardButton.onClick.RemoveListener(OnTutorialCardTapped);
+            }
+            SetCanClosePopup(true);
+            UpdateAmounts();
         }
 
         protected override void RemoveListeners()

@@ -17,6 +17,8 @@ namespace Alsanor.Adv5.Island
         private StorageSlotController selectedSlot;
 
         private const float DelayBetweenSlotFading = 0.02f;
+
+        [Inject] public InjectionService InjectionService { private get; set; }
         
         public DraggableScrollRect DraggableScrollRect => (DraggableScrollRect) ScrollRect;
 

@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Shared;
-using Alsanor.Adv5.Tooltips;
 using Alsanor.Utils;
 using Debug = UnityEngine.Debug;
 using Object = UnityEngine.Object;

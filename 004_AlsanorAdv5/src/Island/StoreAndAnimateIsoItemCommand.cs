@@ -1,5 +1,3 @@
-using Hud;
-using Island.UI;
 using UnityEngine;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;

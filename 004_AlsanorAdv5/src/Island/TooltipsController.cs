@@ -98,11 +98,22 @@ namespace Alsanor.Adv5.Island
 		/// <summary>
 		/// The tooltips an item can show, highest priority first. The storage, visit-friends and
 		/// truck static items show their own; any other item its upgrade timer, then its coins
-		/// (landmarks: aviary, then energy). Those controllers wait on DeselectionCommand,
-		/// IslandUIController and the popup commands they open, so none joins the build yet.
+		/// (landmarks: aviary, then energy), then whether an upgrade is available.
 		/// </summary>
 		private IEnumerable<(TooltipViewController, IslandTooltipView)> DisplayTooltipsFor(IsoItemState isoItem) {
-			yield break;
+			switch (isoItem.Config.Id) {
+				case "storage": yield return (new StorageTooltipController(), root.StorageTooltipView); yield break;
+				case "visit_friends": yield return (new VisitFriendsBoatTooltipController(), root.VisitFriendsBoatTooltipView); yield break;
+				case "truck": yield return (new DailyLoginBonusTooltipController(), root.DailyLoginBonusTooltipView); yield break;
+			}
+			if (isoItem.Config.Category == IsoItemCategory.Landmark) {
+				yield return (new AviaryTooltipController(), root.AviaryTooltipView);
+				yield return (new LandmarkEnergyTooltipController(), root.LandmarkEnergyTooltipView);
+				yield break;
+			}
+			yield return (new TimerTooltipController(), root.TimerTooltipView);
+			yield return (new CoinTooltipController(), root.CoinTooltipView);
+			yield return (new UpgradeAvailableTooltipController(), root.UpgradeAvailableTooltipView);
 		}
 
 		/// <summary>

@@ -1,4 +1,5 @@
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.IslandUI;
 
 namespace Alsanor.Adv5.Island {
     public class UpdateIslandStarboxUICommand : ICommand {

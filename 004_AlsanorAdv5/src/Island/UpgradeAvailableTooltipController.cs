@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
-using Alsanor.Adv5.Test;
 using Alsanor.Adv5.Tutorial;
 
 namespace Alsanor.Adv5.Island

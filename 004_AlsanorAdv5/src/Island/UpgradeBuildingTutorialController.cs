@@ -16,6 +16,8 @@ namespace Alsanor.Adv5.Island
 	/// </summary>
 	public class UpgradeBuildingTutorialController : SceneController<UpgradeBuildingTutorialController, UpgradeBuildingTutorialRoot>
 	{
+		[Inject] public InjectionFactory InjectionFactory { private get; set; }
+
 		SpeechBubbleViewController controller;
 
 		/// <summary>

@@ -1,9 +1,7 @@
 using DG.Tweening;
 using UnityEngine;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.SharedComponents;
 using Alsanor.Adv5.Tutorial;
-using Alsanor.Bridge.Tracking;
 using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.Island

@@ -137,6 +137,11 @@ namespace Alsanor.Adv5.IslandUI
             islandButtonControllers[typeof(T)].Refresh();
         }
 
+        public void UpdateStarboxNotifications()
+        {
+            RefreshButton<StarBoxButtonViewController>();
+        }
+
         public void SetupFloatingText(Camera isoCamera)
         {
             FloatingTextController.Init(SceneRoot.FloatingTextView, isoCamera, SceneRoot.Canvas.worldCamera);

@@ -2,7 +2,6 @@ using System.Collections;
 using TMPro;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Hud;
-using Alsanor.Adv5.Scenes;
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Shared;
 using Alsanor.Coroutines;

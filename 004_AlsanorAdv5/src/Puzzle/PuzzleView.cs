@@ -1,7 +1,6 @@
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Alsanor.Adv5.AssetService.Theme;
 using Alsanor.Adv5.Core;
 
 namespace Alsanor.Adv5.Puzzle

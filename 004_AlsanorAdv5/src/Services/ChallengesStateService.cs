@@ -13,6 +13,22 @@ namespace Alsanor.Adv5.Services
     /// </summary>
     public partial class ChallengesStateService
     {
+        /// <summary>
+        /// The task ids that the island's commands progress by name.
+        /// </summary>
+        public static class TasksMeta
+        {
+            public const int PlaceIso = ChallengeTaskIds.PlaceIsoItems;
+        }
+
+        /// <summary>
+        /// The task ids that the landmarks progress by name: a bar of the aviary is a landmark renovation.
+        /// </summary>
+        public static class TaskTypes
+        {
+            public const int AviaryProgress = ChallengeTaskIds.LandmarkRenovations;
+        }
+
         public ChallengesState State { get; protected set; }
         public RewardController RewardController { get; private set; }
 

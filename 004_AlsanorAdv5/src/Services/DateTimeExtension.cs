@@ -29,6 +29,14 @@ namespace Alsanor.Adv5.Services
         }
 
         /// <summary>
+        /// A timestamp in seconds as ticks (tenths of microseconds).
+        /// </summary>
+        public static long ToTicks(this double timestamp)
+        {
+            return (long) (timestamp * TimeSpan.TicksPerSecond);
+        }
+
+        /// <summary>
         /// Microseconds since 1970-01-01 UTC.
         /// </summary>
         public static long ToUnixTimestampInMicroSeconds(this DateTime date)

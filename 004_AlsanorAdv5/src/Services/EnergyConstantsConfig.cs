@@ -15,6 +15,12 @@ namespace Alsanor.Adv5.Services
         public string FacebookRewardTierId;
 
         /// <summary>
+        /// The energy offer a player gets for unlocking a new volume.
+        /// </summary>
+        [JsonProperty("volume_unlock_reward_tier")]
+        public string VolumeUnlockRewardTierId;
+
+        /// <summary>
         /// Minutes a scene energy discount lasts.
         /// </summary>
         [JsonProperty("scene_discount_duration")]

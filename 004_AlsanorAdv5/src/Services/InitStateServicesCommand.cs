@@ -36,6 +36,7 @@ namespace Alsanor.Adv5.Services
         [Inject] public PaymentStateService PaymentStateService { private get; set; }
         [Inject] public DailyLoginBonusStateService DailyLoginBonusStateService { private get; set; }
         [Inject] public VisitFriendsStateService VisitFriendsStateService { private get; set; }
+        [Inject] public MailboxStateService MailboxStateService { private get; set; }
         [Inject] public MessageQueueService MessageQueueService { private get; set; }
         [Inject] public ChallengesStateService ChallengesStateService { private get; set; }
         [Inject] public TipShopStateService TipShopStateService { private get; set; }
@@ -82,6 +83,7 @@ namespace Alsanor.Adv5.Services
             PaymentStateService.Init(user.Payment);
             DailyLoginBonusStateService.Init(user.DailyLoginBonusState);
             VisitFriendsStateService.Init(user.VisitFriendsState);
+            MailboxStateService.Init(user.MailboxState);
             MessageQueueService.Init(user.MessageQueueState);
             ChallengesStateService.Init(user.ChallengesState);
             // The tip shop seeds its energy per drink from the cafe config, so the config services

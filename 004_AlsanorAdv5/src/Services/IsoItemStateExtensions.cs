@@ -186,6 +186,14 @@ namespace Alsanor.Adv5.Services
             return isoItems.Where(o => o.Config.Id == configId);
         }
 
+        /// <summary>
+        /// The first item of that config id, or null when there is none.
+        /// </summary>
+        public static IsoItemState FirstOrDefaultWithConfigId(this IEnumerable<IsoItemState> isoItems, string configId)
+        {
+            return isoItems.FirstOrDefault(o => o.Config != null && o.Config.Id == configId);
+        }
+
         public static OptionalResult<IsoItemState> FindUniqueItemWithConfigId(this IEnumerable<IsoItemState> isoItems, string configId)
         {
             var pick = isoItems.FirstOrDefault(o => o.Config.Id == configId);

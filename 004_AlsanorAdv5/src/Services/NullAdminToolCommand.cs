@@ -2,6 +2,7 @@ using NLog;
 using Newtonsoft.Json;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.HardReload;
+using Alsanor.UnityFramework.AdminTool;
 using Log = NLog.Logger;
 
 namespace Alsanor.Adv5.Services

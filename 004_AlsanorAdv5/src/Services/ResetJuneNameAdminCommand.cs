@@ -2,6 +2,7 @@ namespace Alsanor.Adv5.Services
 {
 	using Newtonsoft.Json;
 	using Alsanor.Adv5.Core;
+	using Alsanor.UnityFramework.AdminTool;
 
 	public class ResetJuneNameAdminCommand : AdminToolCommand
 	{

@@ -241,7 +241,7 @@ namespace Alsanor.Adv5.Services
                 "journal");
         }
 
-        public static string ToChapterId(int chapter)
+        public static string ToChapterId(this int chapter)
         {
             // Zero-pads to three digits so the result matches the chapter id prefix of SceneId,
             // e.g. 3 gives "003".

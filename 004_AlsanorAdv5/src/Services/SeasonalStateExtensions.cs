@@ -41,6 +41,23 @@ namespace Alsanor.Adv5.Services
             return Progress(Mathf.Max(state.ExpectedCurrency, state.CollectedCurrency), state.Config.CurrencyNeeded);
         }
 
+        /// <summary>
+        /// The text key of the season's centre piece name (plain static: callers import it with
+        /// using static).
+        /// </summary>
+        public static string MasterpieceLocaKey(SeasonalState state)
+        {
+            return string.Format("iso.{0}.name", state.Config.CenterPiece.Id);
+        }
+
+        /// <summary>
+        /// The text key of the season's name.
+        /// </summary>
+        public static string SeasonLocaKey(SeasonalState state)
+        {
+            return string.Format("seasonal.{0}", state.Id);
+        }
+
         private static float Progress(int amount, int needed)
         {
             // A season that needs nothing counts as full.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
@@ -93,13 +94,13 @@ namespace Alsanor.Adv5.Shared
 		}
 
 		/// <summary>
-		/// Slides the character in from the distance below its place.
+		/// Slides the character in from the distance below its place; the routine ends when it is there.
 		/// </summary>
-		public void TransitionIn(float distance, float duration, string animation = null)
+		public IEnumerator TransitionIn(float distance, float duration, string animation = null)
 		{
 			container.gameObject.SetActive(true);
 			container.localPosition = restPosition + Vector3.down * distance;
-			container.DOLocalMove(restPosition, duration);
+			return Coroutines.Coroutines.Yield(container.DOLocalMove(restPosition, duration).WaitForCompletion());
 		}
 
 		public void TransitionOut(float distance = 100f, float duration = 0.3f)

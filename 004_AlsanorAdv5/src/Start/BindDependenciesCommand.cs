@@ -172,9 +172,12 @@ namespace Alsanor.Adv5.Start
 			binder.Bind<TimeAttackConfigService>().ToSingleton();
 
 			// Island
+			binder.Bind<Alsanor.Adv5.Island.IslandPanningController>().ToSingleton();
 			IslandContext.BindServices(binder);
 
 			// Island UI, map and popups
+			binder.Bind<SeasonalSpriteRegistry>().ToSingleton();
+			binder.Bind<SeasonalDownloader>().ToSingleton();
 			binder.Bind<Alsanor.Adv5.Island.FeatureTriggerController>().ToSingleton();
 
 			// Start and loading
@@ -185,14 +188,14 @@ namespace Alsanor.Adv5.Start
 			binder.Bind<IAchievementService>().To<NullAchievementService>().ToSingleton();
 
 			// Scene browser, hidden-object scenes, dialogues, journal
+			binder.Bind<Alsanor.Adv5.Dialogues.VolumeDialogueResourceLoader>().ToSingleton();
+			binder.Bind<Alsanor.Adv5.Characters.CharacterDownloader>().ToSingleton();
 			binder.Bind<Alsanor.Adv5.Dialogues.DialogueSession>().ToSingleton();
 			binder.Bind<DialogueConfigService>().ToSingleton();
 			binder.Bind<ClueImageService>().ToSingleton();
 
 			// Adventure, spot-the-difference, time attack
 			binder.Bind<Alsanor.Adv5.Adventure.AdventureSession>().ToSingleton();
-			binder.Bind<Alsanor.Adv5.Adventure.SlotsController>().ToSingleton();
-			binder.Bind<Alsanor.Adv5.Adventure.AdventureSceneController>().ToSingleton();
 
 			// Cafe, clubs, profiles, Facebook
 			binder.Bind<AlsanorNetworkConfigService>().ToSingleton();
@@ -202,12 +205,20 @@ namespace Alsanor.Adv5.Start
 			binder.Bind<Alsanor.Adv5.PlayerProfiles.PlayerProfileAvatarImageCacheService>().ToSingleton();
 
 			// Mailbox and visiting friends
+			binder.Bind<MailboxStateService>().ToSingleton();
+			binder.Bind<Alsanor.Adv5.Mailbox.MailboxMessageFactory>().ToSingleton();
+			binder.Bind<Alsanor.Adv5.Mailbox.MailboxDownloader>().ToSingleton();
 			binder.Bind<FloatingFriendController>().ToSingleton();
 
 			// Store, rewards, sales, events, settings
 
 			// Tools
+			binder.Bind<Alsanor.Adv5.Tools.Service.ConfigService>().ToSingleton();
+			binder.Bind<Alsanor.Adv5.Tools.IsoItemFactory>().ToSingleton();
 			binder.Bind<Alsanor.Adv5.Tools.StarboxRateSimulatorController>().ToSingleton();
+
+			// Tutorials, aviary, landmarks
+			binder.Bind<Alsanor.Adv5.Aviary.AviaryIconDownloader>().ToSingleton();
 		}
 	}
 }

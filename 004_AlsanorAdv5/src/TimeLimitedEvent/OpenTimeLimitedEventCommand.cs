@@ -41,7 +41,7 @@ namespace Alsanor.Adv5.TimeLimitedEvent
             if (!TimeLimitedEventStateService.State.HasSeenNewEvent)
             {
                 GameStateService.Save(() => TimeLimitedEventStateService.SetHasSeenNewEvent());
-                IslandUIController.RefreshButton<TimeLimitedEventButtonViewController>();
+                IslandUIController.RefreshButton<IslandUI.TimeLimitedEventButtonViewController>();
             }
 
             // Every known status tracks an open before showing its popup. Any other status shows

@@ -17,6 +17,11 @@ namespace Alsanor.Adv5.Tools
 			Layer = layer;
 		}
 
+		public string Name
+		{
+			get { return Layer.name; }
+		}
+
 		public PSDGraphNode AddChild(PsdParser.PSDLayer layer)
 		{
 			var child = new PSDGraphNode(layer);
@@ -30,6 +35,32 @@ namespace Alsanor.Adv5.Tools
 		public PSDGraphNode FindChild(string name)
 		{
 			return Children.Find(child => child.Layer.name == name);
+		}
+
+		/// <summary>
+		/// The first node with exactly this name anywhere below this node, depth first, or null.
+		/// </summary>
+		public PSDGraphNode FindChildRecursive(string name)
+		{
+			foreach (var child in Children)
+			{
+				var found = child.Layer.name == name ? child : child.FindChildRecursive(name);
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
+		}
+
+		public PSDGraphNode FindChildStartsWith(string prefix)
+		{
+			return Children.Find(child => child.Layer.name.StartsWith(prefix));
+		}
+
+		public List<PSDGraphNode> FindChildrenStartsWith(string prefix)
+		{
+			return Children.FindAll(child => child.Layer.name.StartsWith(prefix));
 		}
 
 		/// <summary>

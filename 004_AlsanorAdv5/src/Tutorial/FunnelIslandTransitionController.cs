@@ -3,6 +3,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Cutscene;
 using Alsanor.Adv5.Hud;
 using Alsanor.Adv5.IslandUI;
 using Alsanor.Coroutines;

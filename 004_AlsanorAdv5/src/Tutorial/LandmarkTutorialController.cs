@@ -32,6 +32,7 @@ namespace Alsanor.Adv5.Tutorial
 		[Inject] public IGameStateService GameStateService { private get; set; }
 		[Inject] public IslandIsometryController IslandIsometryController { private get; set; }
 		[Inject] public IslandMovementController IslandMovementController { private get; set; }
+		[Inject] public InjectionFactory InjectionFactory { private get; set; }
 
 		private SpeechBubbleViewController speechBubbleController;
 		private IsoItemState isoItem;

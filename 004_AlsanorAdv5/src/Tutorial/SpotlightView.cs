@@ -1,5 +1,6 @@
 using UnityEngine;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Cutscene;
 
 namespace Alsanor.Adv5.Tutorial
 {

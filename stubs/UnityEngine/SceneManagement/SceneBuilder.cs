@@ -72,6 +72,8 @@ namespace UnityEngine.SceneManagement
                 var c = typeof(Transform).IsAssignableFrom(type) ? child.transform : child.AddComponent(type);
                 if (c is Canvas) Stretch((RectTransform)child.transform);
                 if (c is MonoBehaviour && Serialized.IsGameType(type) && depth < MaxDepth) Fill(c, child, depth + 1);
+                // A view's prefab carries its art's animator.
+                if (c is MonoBehaviour && Serialized.IsGameType(type) && type.Name.EndsWith("View") && child.GetComponent<Animator>() == null) child.AddComponent<Animator>();
                 return c;
             }
             if (typeof(ScriptableObject).IsAssignableFrom(type))

@@ -1,7 +1,7 @@
 using Newtonsoft.Json;
 using UnityEngine;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.Core.ServerLog;
+using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Start;
 using NLog.Unity;
 

@@ -1,0 +1,114 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Services;
+
+namespace Alsanor.Adv5.Island
+{
+    /// <summary>
+    /// A building at its top shown level (CanBeGoldified) upgrades once more into its gold
+    /// version: the popup lists the materials and the cost of that last level; the goldify button
+    /// takes the materials and starts the upgrade, which pays the cost and runs its timer.
+    /// </summary>
+    public class GoldifyBuildingPopupController : PopupSceneController<GoldifyBuildingPopupController, GoldifyBuildingPopupRoot>
+    {
+        [Inject] public MaterialStateService MaterialStateService { private get; set; }
+        [Inject] public CurrencyStateService CurrencyStateService { private get; set; }
+        [Inject] public IGameStateService GameStateService { private get; set; }
+
+        private readonly List<MaterialRequirementCard> cards = new List<MaterialRequirementCard>();
+        private IsoItemState isoItem;
+
+        public IEnumerator Init(IsoItemState isoItem, RectTransform origin = null)
+        {
+            this.isoItem = isoItem;
+            AddListeners(SceneRoot.CloseButton);
+            SceneRoot.BlockingBackground.onClick.AddListener(OnBackground);
+            SceneRoot.GoldifyButton.onClick.AddListener(OnGoldify);
+            UpdateView();
+            return Display(origin);
+        }
+
+        public bool CanGoldify
+        {
+            get
+            {
+                var level = isoItem.CurrentLevelConfig();
+                return isoItem.CanBeGoldified() && !isoItem.HasReachedMaxLevel() && !isoItem.IsUpgradeInProgress
+                    && MaterialStateService.HasEnough(level.RequiredMaterials) && CurrencyStateService.CanBuy(level.Upgrade.Cost);
+            }
+        }
+
+        /// <summary>
+        /// Takes the materials and starts the gold upgrade; false (nothing taken) when it can't.
+        /// </summary>
+        public bool Goldify()
+        {
+            if (!CanGoldify)
+            {
+                return false;
+            }
+
+            var required = isoItem.CurrentLevelConfig().RequiredMaterials;
+            var command = InjectionService.Inject(new StartUpgradeIsoItemCommand(isoItem));
+            command.Execute();
+            if (!command.Started)
+            {
+                return false;
+            }
+
+            GameStateService.Save(() => MaterialStateService.Remove(required));
+            OnCloseAction();
+            return true;
+        }
+
+        protected override void RemoveListeners()
+        {
+            SceneRoot.BlockingBackground.onClick.RemoveListener(OnBackground);
+            SceneRoot.GoldifyButton.onClick.RemoveListener(OnGoldify);
+            base.RemoveListeners();
+        }
+
+        private void UpdateView()
+        {
+            var level = isoItem.CurrentLevelConfig();
+            SceneRoot.TitleText.text = LocalisationService.GetText("popup.goldify_building.title");
+            SceneRoot.BuildingTitleText.text = LocalisationService.GetIsoItemName(isoItem.Config.Id);
+            SceneRoot.CostText.text = level.Upgrade.Cost.Amount.ToString();
+            var levels = isoItem.Config.LevelConfigs;
+            SceneRoot.RewardAmountText.text = (isoItem.Level + 1 < levels.Count ? levels[isoItem.Level + 1].Flowers - level.Flowers : 0).ToString();
+            SceneRoot.GoldifyButtonText.text = LocalisationService.GetText("popup.goldify_building.button");
+
+            foreach (var card in cards)
+            {
+                Object.Destroy(card.gameObject);
+            }
+            cards.Clear();
+            foreach (var material in level.RequiredMaterials)
+            {
+                var card = Object.Instantiate(SceneRoot.MaterialRequirementCardPrefab, SceneRoot.MaterialsContainer);
+                var amount = MaterialStateService.GetAmount(material.Id);
+                card.AmountText.text = Mathf.Min(amount, material.Amount) + "/" + material.Amount;
+                card.ProgressBarImage.fillAmount = material.Amount > 0 ? Mathf.Clamp01(amount / (float) material.Amount) : 1f;
+                card.CompleteCheckmarkImage.gameObject.SetActive(amount >= material.Amount);
+                cards.Add(card);
+            }
+            SceneRoot.GoldifyButton.interactable = CanGoldify;
+        }
+
+        private void OnGoldify()
+        {
+            Goldify();
+        }
+
+        private void OnBackground(PointerEventData eventData)
+        {
+            if (isCloseButtonActive)
+            {
+                OnCloseAction();
+            }
+        }
+    }
+}

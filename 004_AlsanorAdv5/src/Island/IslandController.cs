@@ -1,0 +1,101 @@
+using System;
+using System.Collections;
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.IslandUI;
+using Alsanor.Adv5.Loading;
+using Alsanor.Adv5.Services;
+using Alsanor.Adv5.Shared;
+using Alsanor.Coroutines;
+
+namespace Alsanor.Adv5.Island
+{
+    /// <summary>
+    /// The player's own island, the game's main screen, opened by the start and by every way back
+    /// from a scene (each shows the loading screen first and leaves it to the island to hide).
+    /// Before its sub-scenes load, the view config is set up, the grid of the current island laid
+    /// and the island's music started; once they are loaded, every item gets its view, the current
+    /// island's scenery and then the storage are loaded, the storage's touches are wired, the
+    /// floating texts follow the island's camera, the loading screen goes and the features due on
+    /// arrival are triggered.
+    /// </summary>
+    public class IslandController : SceneController<IslandController, IslandRoot, IslandContext>
+    {
+        private static readonly NLog.Log log = NLog.Log.Logger<IslandController>();
+
+        [Inject] public IslandViewConfigService IslandViewConfigService { private get; set; }
+        [Inject] public IslandStateService IslandStateService { private get; set; }
+        [Inject] public IsoItemViewControllerService IsoItemViewControllerService { private get; set; }
+        [Inject] public FeatureTriggerController FeatureTriggerController { private get; set; }
+
+        public override IEnumerator Init()
+        {
+            IslandViewConfigService.Init(SceneRoot.IslandViewConfig);
+            InjectionService.Inject(new InitGridmapCommand(IslandStateService.State.CurrentIsland)).Execute();
+            InjectionService.Inject(new DownloadAndPlayMusicCommand(AssetBundleConstants.IslandMusicName)).Execute();
+            return base.Init();
+        }
+
+        public override IEnumerator ChildrenInitialized()
+        {
+            var isometry = SceneLoader.GetLoadedController<IslandIsometryController>();
+            return isometry.CreateIsoItemViews()
+                .ContinueWith(() => LoadEnvironment())
+                .ContinueWith(() => SceneLoader.LoadSubScenes(this, SceneRoot.GetPostLoadSubScenes()))
+                .ContinueWith(() =>
+                {
+                    InitStorageInteraction(isometry);
+                    SceneLoader.GetLoadedController<IslandUIController>().SetupFloatingText(isometry.SceneRoot.IsoCamera);
+                })
+                .ContinueWith(() => HideLoadingScreen())
+                .ContinueWith(() => FeatureTriggerController.Trigger(TriggerOrigin.IslandLoaded));
+        }
+
+        /// <summary>
+        /// The views go with the island's scenes, so their controllers are let go too: the next
+        /// island load makes new ones.
+        /// </summary>
+        public override void Dispose()
+        {
+            IsoItemViewControllerService.Dispose();
+            base.Dispose();
+        }
+
+        /// <summary>
+        /// The current island's own scenery (IslandIsometryEnvironmentIsland{n}Root, which switching
+        /// islands unloads and loads in its turn) as one of the island's sub-scenes; nothing when
+        /// the build has no root for it. Scenery whose background can't be had leaves the island
+        /// without it rather than without the island.
+        /// </summary>
+        private IEnumerator LoadEnvironment()
+        {
+            var environment = IslandStateService.State.CurrentIsland.GetSceneRoot();
+            if (environment == null)
+            {
+                return Coroutines.Coroutines.Empty();
+            }
+            return SceneLoader.LoadSubScenes(this, new[] { environment })
+                .Catch((Exception e) => log.Warn("The scenery of {0} did not load: {1}", environment.Name, e.Message));
+        }
+
+        /// <summary>
+        /// The storage, loaded after the island, takes its drags from its list onto the island and
+        /// the touches on the island while it is open; until then the island's own touches rule.
+        /// </summary>
+        private void InitStorageInteraction(IslandIsometryController isometry)
+        {
+            var storage = SceneLoader.GetLoadedController<StorageController>();
+            storage.InitMovementController();
+            storage.InitIsometryInteraction(isometry.SceneRoot.StorageTouchInteractionReceiver);
+            isometry.ToggleTouchInteraction(IslandIsometryController.TouchInteraction.Default);
+        }
+
+        /// <summary>
+        /// The loading screen that the way here showed, when it is loaded at all.
+        /// </summary>
+        private IEnumerator HideLoadingScreen()
+        {
+            var loadingController = SceneLoader.GetLoadedController<LoadingController>();
+            return loadingController == null ? Coroutines.Coroutines.Empty() : loadingController.Hide();
+        }
+    }
+}

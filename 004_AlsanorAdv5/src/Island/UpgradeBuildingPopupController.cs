@@ -1,0 +1,143 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Services;
+
+namespace Alsanor.Adv5.Island
+{
+    /// <summary>
+    /// The blueprint of an item's next level: one card per material the current level requires
+    /// (what the player has of what is needed), the construction time and the reward in flowers.
+    /// With every material gathered the start button takes them and starts the upgrade, which pays
+    /// the level's cost and runs its timer; the instant upgrade has no price in the config, so it
+    /// shows its disabled variant.
+    /// </summary>
+    public class UpgradeBuildingPopupController : PopupSceneController<UpgradeBuildingPopupController, UpgradeBuildingPopupRoot>
+    {
+        [Inject] public MaterialStateService MaterialStateService { private get; set; }
+        [Inject] public IGameStateService GameStateService { private get; set; }
+
+        private readonly List<MaterialRequirementCard> cards = new List<MaterialRequirementCard>();
+        private IsoItemState isoItem;
+
+        public IEnumerator Init(IsoItemState isoItem, RectTransform origin = null)
+        {
+            this.isoItem = isoItem;
+            AddListeners(SceneRoot.CloseButton);
+            SceneRoot.BlockingBackground.onClick.AddListener(OnBackground);
+            SceneRoot.StartConstructionButton.onClick.AddListener(OnStartConstruction);
+            UpdateView();
+            return Display(origin);
+        }
+
+        public bool HasAllMaterials
+        {
+            get { return MaterialStateService.HasEnough(isoItem.CurrentLevelConfig().RequiredMaterials); }
+        }
+
+        /// <summary>
+        /// Takes the materials and starts the upgrade; false (and nothing taken) when a material
+        /// is missing or the upgrade can't start (top level, running, or its cost not affordable).
+        /// </summary>
+        public bool StartConstruction()
+        {
+            var required = isoItem.CurrentLevelConfig().RequiredMaterials;
+            if (!HasAllMaterials)
+            {
+                return false;
+            }
+
+            var command = InjectionService.Inject(new StartUpgradeIsoItemCommand(isoItem));
+            command.Execute();
+            if (!command.Started)
+            {
+                return false;
+            }
+
+            GameStateService.Save(() => MaterialStateService.Remove(required));
+            InjectionService.Inject(new TrackBuildingStepCommand(isoItem, 0, false)).Execute();
+            OnCloseAction();
+            return true;
+        }
+
+        protected override void RemoveListeners()
+        {
+            SceneRoot.BlockingBackground.onClick.RemoveListener(OnBackground);
+            SceneRoot.StartConstructionButton.onClick.RemoveListener(OnStartConstruction);
+            base.RemoveListeners();
+        }
+
+        private void UpdateView()
+        {
+            var level = isoItem.CurrentLevelConfig();
+            var name = LocalisationService.GetIsoItemName(isoItem.Config.Id);
+            SceneRoot.TitleText.text = LocalisationService.GetText(isoItem.NeedsInitialConstruction() ? "popup.upgrade_building.title_build" : "popup.upgrade_building.title");
+            SceneRoot.BuildingTitleText.text = name;
+            SceneRoot.RequirementsTitleText.text = LocalisationService.GetText("popup.upgrade_building.requirements");
+            SceneRoot.BlueprintTitleText.text = LocalisationService.GetText("popup.upgrade_building.blueprint");
+            SceneRoot.RewardText.text = LocalisationService.GetText("popup.upgrade_building.reward");
+            SceneRoot.RewardAmountText.text = NextLevelFlowers().ToString();
+            SceneRoot.Preloader.SetActive(false);
+
+            foreach (var card in cards)
+            {
+                Object.Destroy(card.gameObject);
+            }
+            cards.Clear();
+            foreach (var material in level.RequiredMaterials)
+            {
+                var card = Object.Instantiate(SceneRoot.MaterialRequirementCardPrefab, SceneRoot.MaterialsContainer);
+                var amount = MaterialStateService.GetAmount(material.Id);
+                card.AmountText.text = Mathf.Min(amount, material.Amount) + "/" + material.Amount;
+                card.AmountText.color = amount >= material.Amount ? card.FilledAmountTextColor : card.DefaultAmountTextColor;
+                card.ProgressBarImage.fillAmount = material.Amount > 0 ? Mathf.Clamp01(amount / (float) material.Amount) : 1f;
+                card.CompleteCheckmarkImage.gameObject.SetActive(amount >= material.Amount);
+                cards.Add(card);
+            }
+
+            var complete = HasAllMaterials;
+            SceneRoot.RequirementsSubtitleText.text = LocalisationService.GetText(complete ? "popup.upgrade_building.all_gathered" : "popup.upgrade_building.gather");
+            SceneRoot.StartConstructionEnabledContainer.gameObject.SetActive(complete);
+            SceneRoot.StartConstructionDisabledContainer.gameObject.SetActive(!complete);
+            SceneRoot.StartConstructionButton.interactable = complete;
+            var start = LocalisationService.GetText("popup.upgrade_building.start");
+            foreach (var text in SceneRoot.StartConstructionButtonTexts)
+            {
+                text.text = start;
+            }
+            var time = LocalisationService.GetShortLocalizedTimeSpan(isoItem.GetUpgradeDurationAsTimeSpan());
+            foreach (var text in SceneRoot.ConstructionTimeButtonTexts)
+            {
+                text.text = time;
+            }
+
+            SceneRoot.InstantUpgradeButton.gameObject.SetActive(false);
+            SceneRoot.InstantUpgradeButtonDisabled.gameObject.SetActive(true);
+            SceneRoot.InstantUpgradeButtonTextDisabled.text = LocalisationService.GetText("popup.upgrade_building.instant");
+        }
+
+        /// <summary>
+        /// The flowers the next level is worth more than the current one.
+        /// </summary>
+        private int NextLevelFlowers()
+        {
+            var levels = isoItem.Config.LevelConfigs;
+            return isoItem.Level + 1 < levels.Count ? levels[isoItem.Level + 1].Flowers - levels[isoItem.Level].Flowers : 0;
+        }
+
+        private void OnStartConstruction()
+        {
+            StartConstruction();
+        }
+
+        private void OnBackground(PointerEventData eventData)
+        {
+            if (isCloseButtonActive)
+            {
+                OnCloseAction();
+            }
+        }
+    }
+}

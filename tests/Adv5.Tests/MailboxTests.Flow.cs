@@ -1,0 +1,120 @@
+using System.Linq;
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Island;
+using Alsanor.Adv5.Mailbox;
+using Alsanor.Adv5.Services;
+using Alsanor.Services;
+using Alsanor.UnityFramework.AdminTool;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Assert = Xunit.Assert;
+
+namespace Adv5.Tests
+{
+    /// <summary>
+    /// The mailbox's letters and a visit to a friend's island, which need the island's and the
+    /// mailbox's scenes.
+    /// </summary>
+    public partial class MailboxTests
+    {
+        [Fact]
+        public void AFriendsIslandLoadsFromWhatTheFriendSaved()
+        {
+            // The friend builds a bench and the game saves the state on the game server.
+            var friend = StartGame();
+            var bench = IsoItemStateHelper.CreateIsoItemFromConfig(Get<IsoItemConfigService>().GetConfig("1").Value, new IntVector(50, 50), Get<IsoItemConfigService>());
+            bench.Level = 1;
+            Get<IGameStateService>().Save(() => Get<IsoItemStateService>().Add(bench));
+            Assert.True(Run(Get<IGameStateService>().ForceSaveGameState().Await()));
+
+            // The player, on another game, travels there from the island; the boot has loaded the
+            // loading screen and the blur.
+            SBS.Authentication.Logout();
+            StartGame();
+            var loader = Get<SceneLoader>();
+            Run(loader.Load<global::Alsanor.Adv5.Loading.LoadingController>(typeof(global::Alsanor.Adv5.Loading.LoadingRoot)));
+            Run(loader.Load<BlurController>(typeof(BlurRoot)));
+            Run(loader.Load<IslandController>(typeof(IslandRoot), LoadSceneMode.Single, false));
+            Run(injectionService.Inject(new LoadFriendIslandCommand(friend, "friends_list")).Execute());
+
+            var island = loader.GetLoadedController<FriendsIslandController>();
+            Assert.NotNull(island);
+            Assert.Null(loader.GetLoadedController<IslandController>());
+            Assert.Equal(friend, Get<VisitFriendsStateService>().FriendSbsId);
+            var shown = Assert.Single(island.IsoItems, item => item.Id == "1");
+            Assert.Equal(new IntVector(50, 50), shown.Origin);
+            Assert.Same(shown, Get<GridMap>().IsoItemAt(new IntVector(50, 50)));
+            Assert.NotNull(Get<IsoItemViewControllerService>().GetViewController(shown));
+            Assert.True(loader.GetLoadedController<FriendsIslandUIController>().SceneRoot.gameObject.activeSelf);
+            // The player's own island keeps its items.
+            Assert.DoesNotContain(Get<IsoItemStateService>().PlayerNonStaticIsoItems, item => item.Id == "1");
+
+            // Home again: the player's island, the visit over.
+            Run(island.GoHome());
+            Assert.NotNull(loader.GetLoadedController<IslandController>());
+            Assert.Null(loader.GetLoadedController<FriendsIslandController>());
+            Assert.False(Get<VisitFriendsStateService>().IsVisitingAFriend());
+        }
+
+        [Fact]
+        public void AnAdminLettersRewardReachesThePlayerOnce()
+        {
+            StartGame();
+            var currency = Get<CurrencyStateService>();
+            var coins = currency.GetUsersAmountOfType(CurrencyType.Coins);
+
+            // The admin tool's command, as the start applies it, leaves a letter in the mailbox.
+            var command = injectionService.Inject(new AddCurrencyMailboxAdminCommand
+            {
+                Name = "AddCurrencyMailbox", Uuid = "gift-1", Type = CurrencyType.Coins, Amount = 500
+            });
+            command.Execute();
+            Assert.True(command.Success);
+            var mailbox = Get<MailboxStateService>();
+            mailbox.FetchAdminMessages();
+            var letter = Assert.Single(mailbox.GetInboxMessages());
+            Assert.IsType<AddCurrencyMailboxAdminMessage>(letter);
+            Assert.True(mailbox.HasUnreadMessages());
+
+            // The mailbox opened from the island, the letter shown and its button pressed.
+            var loader = Get<SceneLoader>();
+            Run(loader.Load<IslandController>(typeof(IslandRoot), LoadSceneMode.Single, false));
+            injectionService.Inject(new OpenMailboxCommand()).Execute();
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<MailboxController>() != null
+                && loader.GetLoadedController<MailboxController>().IsInitialized, 600));
+            loader.GetLoadedController<MailboxController>().DisplayLetter(letter);
+            Run(letter.OnConfirmCallback(Vector3.zero));
+
+            // Paid once, and the letter is gone: from the inbox and from the saved state, so the
+            // next reading of the admin letters finds nothing to claim.
+            Assert.Equal(coins + 500, currency.GetUsersAmountOfType(CurrencyType.Coins));
+            Assert.False(mailbox.HasUnreadMessages());
+            Assert.DoesNotContain(mailbox.State.Messages, message => message.Id == "gift-1");
+            mailbox.FetchAdminMessages();
+            Assert.Empty(mailbox.GetInboxMessages());
+            Assert.Equal(coins + 500, currency.GetUsersAmountOfType(CurrencyType.Coins));
+        }
+
+        [Fact]
+        public void AnAdminCommandWithoutItsArgumentsLeavesNoLetter()
+        {
+            StartGame();
+            var mailbox = Get<MailboxStateService>();
+
+            // A command the server sent under an unknown name becomes an unsupported placeholder
+            // letter with no reward, and a command that failed to read leaves no letter at all.
+            var unknown = injectionService.Inject(new AddCurrencyMailboxAdminCommand { Name = "Unknown", Uuid = "u-1", Amount = 5 });
+            unknown.Execute();
+            var failed = new global::Alsanor.Adv5.Services.NullAdminToolCommand { Uuid = "n-1" };
+            failed.Execute();
+
+            Assert.True(unknown.Success);
+            Assert.False(failed.Success);
+            mailbox.FetchAdminMessages();
+            var letter = Assert.Single(mailbox.GetInboxMessages());
+            Assert.Empty(letter.Rewards);
+            Assert.DoesNotContain(mailbox.State.Messages, message => message.Id == "n-1");
+        }
+    }
+}

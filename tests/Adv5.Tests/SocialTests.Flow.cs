@@ -1,0 +1,275 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Alsanor.Adv5.Cafe;
+using Alsanor.Adv5.Clubs;
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.FacebookConnect;
+using Alsanor.Adv5.Hud;
+using Alsanor.Adv5.PlayerProfiles;
+using Alsanor.Adv5.Services;
+using Alsanor.Adv5.Shared;
+using Alsanor.Adv5.Start;
+using Alsanor.Coroutines;
+using Alsanor.Services;
+using Facebook.Unity;
+using SbsStandIn;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+using Assert = Xunit.Assert;
+using PubSubSettings = Alsanor.PubSub.PubSubSettings;
+
+namespace Adv5.Tests
+{
+    /// <summary>
+    /// The social jobs that wait on other areas' types (the out-of-currency popup, the cafe's
+    /// tutorial, the out-of-energy popup): the cafe's screen, drinks and hearts over the real-time
+    /// message service, the player's name and the Facebook connect reminder.
+    /// </summary>
+    public partial class SocialTests
+    {
+        [Fact]
+        public void TheCafeOpensOnTheBarItsTabsSwitchScreensAndItsCloseButtonLeaves()
+        {
+            StartCafe();
+            Run(Get<SceneLoader>().Load<HudController>(typeof(HudRoot)));
+            Get<IGameStateService>().Save(() =>
+            {
+                Get<TutorialStateService>().SetHasSeenCafeReceivedDrinksTutorial();
+                Get<TutorialStateService>().SetHasSeenCafeGiftDrinksTutorial();
+            });
+
+            // As the island's cafe button opens it.
+            var closed = false;
+            CafeController cafe = null;
+            Run(Get<PopupLoader>().Load<CafeRoot, CafeController>(true, controller =>
+            {
+                cafe = controller;
+                return controller.Init(CafeScreenType.Bar, () => closed = true);
+            }));
+            Engine.RunFrames(30);
+            var bar = UnityEngine.Object.FindObjectOfType<BarRoot>();
+            Assert.True(bar.gameObject.activeInHierarchy);
+
+            Assert.True(EventSystem.Tap(cafe.SceneRoot.LeaguesTab.Button.gameObject));
+            Engine.RunFrames(30);
+            Assert.True(UnityEngine.Object.FindObjectOfType<LeaguesRoot>().gameObject.activeInHierarchy);
+            Assert.False(bar.gameObject.activeInHierarchy);
+
+            Assert.True(EventSystem.Tap(cafe.SceneRoot.CloseButton.gameObject));
+            Engine.RunFrames(30);
+            Assert.True(closed);
+            Assert.False(cafe.SceneRoot != null && cafe.SceneRoot.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void TheConnectReminderStartsTheFacebookLoginFromItsConnectButton()
+        {
+            FB.StandInReset();
+            StartGame();
+            Run(Get<SceneLoader>().Load<HudController>(typeof(HudRoot)));
+            var facebook = Get<SocialStateService>().FacebookStateService;
+
+            injectionService.Inject(new FacebookConnectPopupTrigger()).Trigger();
+            var popup = Shown<FacebookConnectPopupRoot>();
+            Assert.Equal(1, facebook.State.FbConnectDisplayedCount);
+            Assert.False(facebook.ShouldRemindFacebookConnect(), "the next reminder waits");
+
+            // No Facebook user is logged in: the login ends on the error popup.
+            Assert.True(EventSystem.Tap(popup.ConnectButton.gameObject));
+            Assert.True(EventSystem.Tap(Shown<FacebookConnectErrorPopupRoot>().OkayButton.gameObject));
+            Engine.RunFrames(30);
+            Assert.False(popup.gameObject.activeInHierarchy);
+            Assert.False(Get<IFacebookService>().IsLoggedIn());
+            Assert.Equal(0, facebook.State.FbConnectClosedCount);
+        }
+
+        /// <summary>The popup of that root once it is on screen.</summary>
+        private static T Shown<T>() where T : UnityEngine.Component
+        {
+            T root = null;
+            Assert.True(Engine.RunUntil(() => (root = UnityEngine.Object.FindObjectOfType<T>()) != null && root.gameObject.activeInHierarchy, 300), typeof(T).Name + " is not shown");
+            Engine.RunFrames(15);
+            return root;
+        }
+
+        /// <summary>
+        /// The cafe's drink rules, as the game's operator deploys them: three drinks a refill, a
+        /// heart worth 10 coins. (The bundled Resources/config/cafe.json, which wins over the
+        /// server's config, has no drink rules.)
+        /// </summary>
+        private const string CafeRules = "{\"drinks_feature\":[{\"refill_time\":3600,\"active_time\":7200,"
+            + "\"max_per_refill\":3,\"drink_cost\":{\"diamonds\":5},\"recipient_reward\":{\"type\":\"energy\",\"amount\":1},"
+            + "\"sender_reward\":{\"type\":\"coins\",\"amount\":10}}],\"tip_shop\":[],\"drinks\":[{\"id\":\"coffee\"}]}";
+
+        [Fact]
+        public void ARoundOfDrinksArrivesInAClubMatesBarAndAHeartComesBack()
+        {
+            SbsPubSubServer.Start(0);
+            PubSubSettings.EndpointUrl = SbsPubSubServer.Url;
+            try
+            {
+                var sender = StartCafe();
+                var senderCredentials = File.ReadAllText(CredentialsFile);
+                Run(injectionService.Inject(new CreateClubCommand(new ClubCreationData { Name = "Cafe Regulars", Status = "open" }, CostConfig.Empty)).Execute());
+
+                SBS.Authentication.Logout();
+                var receiver = StartCafe();
+                var receiverCredentials = File.ReadAllText(CredentialsFile);
+                var club = Run(Get<ClubsService>().GetClubsWithUsers(new List<string>(), "en")).Single(c => c.Name == "Cafe Regulars");
+                Run(injectionService.Inject(new JoinClubCommand(club)).Execute());
+                PublishProfile();
+
+                // The sender's first round of the refill is free and goes to every club mate.
+                File.WriteAllText(CredentialsFile, senderCredentials);
+                StartCafe();
+                var bar = Get<BarStateService>();
+                Assert.Equal(0, bar.GetDrinkCost().Amount);
+                Run(injectionService.Inject(new SendRoundOfDrinksCommand("coffee", bar.GetDrinkCost())).Execute());
+                var gifted = bar.GetLastGiftedDrink();
+                Assert.Equal("coffee", gifted.Data.DrinkType);
+                Assert.Equal(5, bar.GetDrinkCost().Amount);
+
+                // The club mate's real-time subscription brings the drink to the bar; a heart goes back.
+                File.WriteAllText(CredentialsFile, receiverCredentials);
+                StartCafe();
+                Subscribe(new InitPubSubDrinksCommand());
+                Assert.True(Pump(() => Get<BarStateService>().GetDrinksCount() == 1));
+                var received = Get<BarStateService>().GetReceivedDrinks().Single();
+                Assert.Equal(sender, received.SenderId);
+                Assert.Equal(gifted.Data.Id, received.Data.Id);
+                Run(injectionService.Inject(new SendHeartForDrinkCommand(received)).Execute());
+                Get<PubSubService>().Dispose();
+
+                // The sender's bar takes the heart for the drink it gave.
+                File.WriteAllText(CredentialsFile, senderCredentials);
+                StartCafe();
+                Subscribe(new InitPubSubHeartsCommand());
+                Assert.True(Pump(() => Get<BarStateService>().GetTotalReceivedHeartsCount() == 10));
+                Assert.Equal(receiver, Get<BarStateService>().State.ReceivedHearts.Single().SenderId);
+                Get<PubSubService>().Dispose();
+            }
+            finally
+            {
+                SbsPubSubServer.Stop();
+                PubSubSettings.EndpointUrl = null;
+            }
+        }
+
+        private string StartCafe()
+        {
+            var userId = StartGame();
+            Get<CafeConfigService>().Init(Newtonsoft.Json.JsonConvert.DeserializeObject<CafeConfig>(CafeRules));
+            return userId;
+        }
+
+        /// <summary>
+        /// The player's public profile, which the game server makes from the saved state and
+        /// other players read (nothing in the game writes it).
+        /// </summary>
+        private void PublishProfile()
+        {
+            var state = Get<PlayerProfileStateService>().State;
+            var profile = "{\"player_profile\":{\"june_name\":" + Newtonsoft.Json.JsonConvert.ToString(state.JuneName)
+                + ",\"club_name\":" + Newtonsoft.Json.JsonConvert.ToString(state.ClubName) + "}}";
+            Run(SBS.KeyValueStore.WriteJsonToBucket(ProfileStateService.Bucket, profile, 1, (mine, server) => mine));
+        }
+
+        /// <summary>The real-time service started as InitPubSubCommand does, then the channel's command.</summary>
+        private void Subscribe(ICommand command)
+        {
+            Get<PubSubService>().Init();
+            injectionService.Inject(command).Execute();
+        }
+
+        /// <summary>Runs frames until done, giving the socket's threads real time between them.</summary>
+        private static bool Pump(Func<bool> done, double seconds = 10)
+        {
+            var clock = Stopwatch.StartNew();
+            while (clock.Elapsed.TotalSeconds < seconds && !done())
+            {
+                Engine.Frame();
+                Thread.Sleep(5);
+            }
+            return done();
+        }
+
+        [Fact]
+        public void ABannedNameIsRefusedAndOnlyTheFirstChangeIsFree()
+        {
+            StartGame();
+            ShowDiamondsOnHud();
+            var profile = Get<PlayerProfileStateService>();
+            Assert.True(profile.HasFreeNameChange());
+
+            var popup = OpenNamePopup(profile);
+            popup.SceneRoot.NameInputField.text = "Rotten Egg";
+            Assert.False(popup.SceneRoot.BuyNameChangeButton.interactable);
+            Assert.True(popup.SceneRoot.NameInvalidText.gameObject.activeSelf);
+            popup.SceneRoot.NameInputField.text = "Marigold";
+            Assert.True(popup.SceneRoot.BuyNameChangeButton.interactable);
+            var diamonds = Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Diamonds);
+            Assert.True(EventSystem.Tap(popup.SceneRoot.BuyNameChangeButton.gameObject));
+            Engine.RunFrames(30);
+            Assert.Equal("Marigold", profile.State.JuneName);
+            Assert.Equal(diamonds, Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Diamonds));
+
+            // The free change is used: the next one costs diamonds, and without them the name stays.
+            Assert.False(profile.HasFreeNameChange());
+            var price = Get<ConstantsConfigService>().PlayerProfileConstantsConfig.RenameCost;
+            Assert.True(price > diamonds);
+            popup = OpenNamePopup(profile);
+            popup.SceneRoot.NameInputField.text = "Poppy";
+            Assert.True(EventSystem.Tap(popup.SceneRoot.BuyNameChangeButton.gameObject));
+            Engine.RunFrames(30);
+            Assert.Equal("Marigold", profile.State.JuneName);
+
+            // With the diamonds bought, the same popup takes the change and charges the price.
+            Get<IGameStateService>().Save(() => Get<CurrencyStateService>().AddCurrency(new CostConfig { Amount = price, CurrencyType = CurrencyType.Diamonds }));
+            Assert.True(EventSystem.Tap(popup.SceneRoot.BuyNameChangeButton.gameObject));
+            Engine.RunFrames(30);
+            Assert.Equal("Poppy", profile.State.JuneName);
+            Assert.Equal(diamonds, Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Diamonds));
+        }
+
+        /// <summary>
+        /// The HUD with a diamond counter in its out-of-diamonds group, as the HUD's scene has it
+        /// (the stand-in scene leaves the HUD's groups empty).
+        /// </summary>
+        private void ShowDiamondsOnHud()
+        {
+            Run(Get<SceneLoader>().Load<HudController>(typeof(HudRoot)));
+            var counter = injectionService.Inject(new CurrencyHudViewController(CurrencyType.Diamonds));
+            counter.Init();
+            Get<HudViewControllerService>().RegisterController(ResourceType.Diamond, counter, new GameObject("DiamondsHud").AddComponent<DiamondsHudView>(), HudGroupType.OutOfDiamonds);
+        }
+
+        /// <summary>
+        /// The name popup as the profile opens it: free while a free change is left, else at the
+        /// configured price in diamonds. Its banned words and letters are the scene's data.
+        /// </summary>
+        private PlayerProfileNameSelectionPopupController OpenNamePopup(PlayerProfileStateService profile)
+        {
+            var cost = new CostConfig
+            {
+                Amount = profile.HasFreeNameChange() ? 0 : Get<ConstantsConfigService>().PlayerProfileConstantsConfig.RenameCost,
+                CurrencyType = CurrencyType.Diamonds
+            };
+            PlayerProfileNameSelectionPopupController popup = null;
+            Run(Get<PopupLoader>().Load<PlayerProfileNameSelectionPopupRoot, PlayerProfileNameSelectionPopupController>(false, controller =>
+            {
+                popup = controller;
+                controller.SceneRoot.BannedWords = new TextAsset("rotten;egg");
+                controller.SceneRoot.SupportedCharacters = new TextAsset("abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ ");
+                controller.Show(null, cost, profile.State.JuneName).StartAndCatch();
+                return global::Alsanor.Coroutines.Coroutines.Empty();
+            }));
+            Engine.RunFrames(30);
+            return popup;
+        }
+    }
+}
