@@ -159,8 +159,8 @@ namespace Adv5.Tests
         }
 
         /// <summary>
-        /// A start of the program: the binder, the clock, the sign-in, the bundled config, then
-        /// the state loaded, migrated and handed to the state services.
+        /// A start of the program: the binder, the clock, the UI camera, the sign-in, the bundled
+        /// config, then the state loaded, migrated and handed to the state services.
         /// </summary>
         private void StartGame(bool signIn = true)
         {
@@ -175,6 +175,8 @@ namespace Adv5.Tests
             }
             scheduler = Get<IScheduler>();
             scheduler.Init(Start);
+            // The start scene's UI camera, which the scenes' canvases render with.
+            injectionService.Inject(new InitUICameraCommand(new GameObject("UICamera").AddComponent<Camera>())).Execute();
             LoadConfig();
             // One tier each: the balancing migrations of a new state add nothing.
             Get<ChallengesMigrationConfigService>().Init(new List<ChallengesMigrationConfig> { new ChallengesMigrationConfig() });

@@ -17,7 +17,6 @@ namespace Adv5.Tests
         public void TheStarBoxButtonOpensTheStarBoxPopup()
         {
             StartGame();
-            OpenIsland();
             var ui = OpenIslandUI();
 
             EventSystem.Tap(ui.SceneRoot.StarBoxButton.Button.gameObject);
@@ -30,7 +29,6 @@ namespace Adv5.Tests
         public void TheIslandUIStaysHiddenWhileAHideWithATypeIsNotUndoneByTheSameType()
         {
             StartGame();
-            OpenIsland();
             var ui = OpenIslandUI();
             var starBox = ui.SceneRoot.StarBoxButton.gameObject;
             Assert.True(starBox.activeSelf);
@@ -49,9 +47,13 @@ namespace Adv5.Tests
             Assert.True(starBox.activeSelf);
         }
 
+        /// <summary>
+        /// The island as the start opens it, with its UI shown.
+        /// </summary>
         private IslandUIController OpenIslandUI()
         {
-            var ui = Run(Get<SceneLoader>().Load<IslandUIController>(typeof(IslandUIRoot)));
+            LoadIsland();
+            var ui = Get<SceneLoader>().GetLoadedController<IslandUIController>();
             ui.ShowUi();
             Engine.RunFrames(30);
             return ui;

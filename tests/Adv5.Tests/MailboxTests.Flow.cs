@@ -71,15 +71,16 @@ namespace Adv5.Tests
             });
             command.Execute();
             Assert.True(command.Success);
+
+            // The island's load fetches the mail: the letter is in the mailbox.
+            var loader = Get<SceneLoader>();
+            LoadIsland();
             var mailbox = Get<MailboxStateService>();
-            mailbox.FetchAdminMessages();
             var letter = Assert.Single(mailbox.GetInboxMessages());
             Assert.IsType<AddCurrencyMailboxAdminMessage>(letter);
             Assert.True(mailbox.HasUnreadMessages());
 
             // The mailbox opened from the island, the letter shown and its button pressed.
-            var loader = Get<SceneLoader>();
-            Run(loader.Load<IslandController>(typeof(IslandRoot), LoadSceneMode.Single, false));
             injectionService.Inject(new OpenMailboxCommand()).Execute();
             Assert.True(Engine.RunUntil(() => loader.GetLoadedController<MailboxController>() != null
                 && loader.GetLoadedController<MailboxController>().IsInitialized, 600));

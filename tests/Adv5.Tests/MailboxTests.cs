@@ -59,7 +59,7 @@ namespace Adv5.Tests
         }
 
         /// <summary>
-        /// A start of the program: the binder, the clock, the sign-in, the bundled config, then
+        /// A start of the program: the binder, the clock, the UI camera and the icons, the sign-in, the bundled config, then
         /// the state loaded, migrated and handed to the state services. Gives the user's id.
         /// </summary>
         private string StartGame()
@@ -67,6 +67,8 @@ namespace Adv5.Tests
             var userId = StartAndSignIn();
             SetupBinding();
             Get<IScheduler>().Init(Start);
+            injectionService.Inject(new InitUICameraCommand(new GameObject("UICamera").AddComponent<Camera>())).Execute();
+            injectionService.Inject(new InitSpriteLibraryCommand(new GameObject("IconsSpriteLibrary").AddComponent<SpriteLibrary>())).Execute();
             // The server's config gives what the bundled one lacks: the shrub gifting rules and
             // the admin letters' config.
             LoadConfig("{\"visit_friends\":[{\"shrubs\":[{}],\"loyalty\":[{}]}]," +

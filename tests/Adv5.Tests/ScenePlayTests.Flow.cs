@@ -28,7 +28,9 @@ namespace Adv5.Tests
             var before = energy.EnergyState.CurrentEnergy;
 
             injectionService.Inject(new global::Alsanor.Adv5.Island.OpenSceneBrowserFromIslandCommand(null)).Execute();
-            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SceneBrowserController>() != null, 100));
+            // The popup is listed as soon as its scene loads, and shown once its Init has set it up.
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SceneBrowserController>() != null &&
+                loader.GetLoadedController<SceneBrowserController>().SceneRoot.gameObject.activeSelf, 100));
             var browser = loader.GetLoadedController<SceneBrowserController>();
             Assert.Equal(1, browser.ChapterNumber);
             var card = browser.SceneRoot.Cards.GetComponentsInChildren<SceneCard>(true).First(c => c.gameObject.activeSelf);
@@ -39,6 +41,67 @@ namespace Adv5.Tests
                 loader.GetLoadedController<HiddenObjectController>().IsInitialized, 300));
             Assert.Equal("001-01", Get<HiddenObjectSession>().Scene.Id);
             Assert.True(Get<HiddenObjectTapToStartController>().SceneRoot.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void AFinishedRoundSavesItsRewardsAndTheHighscoreScreenLeadsBackToTheIsland()
+        {
+            var loader = OpenSceneFromItsCard();
+            var coins = Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Coins);
+            foreach (var name in new[] { "cup", "lamp", "book", "vase", "clock", "clue_001_01_a" })
+            {
+                Assert.True(EventSystem.Tap(FindInScene(name)));
+            }
+
+            // FinishSceneCommand has settled the round: the scene's highscore, and the coins of the
+            // score and of the chest found in it.
+            var scene = Get<SceneStateService>().GetScene("001-01");
+            Assert.Equal((long)Get<SceneScoring>().GetTotalScore(), scene.Highscore);
+            var chestCoins = Get<HiddenObjectSession>().ItemsWithChests.Values.Select(chest => chest.Reward.Config)
+                .Where(reward => reward.Type == RewardType.Currency && reward.Id == "coins").Sum(reward => reward.Amount);
+            Assert.Equal(coins + Get<SceneScoring>().TotalCoins().Amount + chestCoins,
+                Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Coins));
+
+            // The clue-found animation, skipped with a tap, then the dialogue after the round.
+            var complete = Get<SceneCompleteController>().SceneRoot;
+            Assert.True(Engine.RunUntil(() => complete.ClueFoundView.gameObject.activeInHierarchy, 200));
+            Assert.True(EventSystem.Tap(complete.TouchBlocker.gameObject));
+            var highscore = Get<SceneHighscoreController>();
+            var dialogue = Get<global::Alsanor.Adv5.Dialogues.DialogueUIController>().SceneRoot;
+            Assert.True(Engine.RunUntil(() =>
+            {
+                if (dialogue.gameObject.activeInHierarchy) EventSystem.Tap(dialogue.TouchBlocker.gameObject);
+                return highscore.IsTallyComplete;
+            }, 600));
+
+            Assert.True(EventSystem.Tap(highscore.SceneRoot.IslandButton.gameObject));
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<global::Alsanor.Adv5.Island.IslandController>() != null, 600));
+            Assert.Null(loader.GetLoadedController<HiddenObjectController>());
+        }
+
+        /// <summary>
+        /// The game with the boot's loading screen and the HUD, the browser opened from the island
+        /// and scene 001-01 started from its card, waiting for the tap to start.
+        /// </summary>
+        private SceneLoader OpenSceneFromItsCard()
+        {
+            StartGame();
+            var loader = Get<SceneLoader>();
+            Run(loader.Load<global::Alsanor.Adv5.Loading.LoadingController>(typeof(global::Alsanor.Adv5.Loading.LoadingRoot)));
+            Run(loader.Load<global::Alsanor.Adv5.Hud.HudController>(typeof(global::Alsanor.Adv5.Hud.HudRoot)));
+            injectionService.Inject(new global::Alsanor.Adv5.Island.OpenSceneBrowserFromIslandCommand(null)).Execute();
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SceneBrowserController>() != null &&
+                loader.GetLoadedController<SceneBrowserController>().SceneRoot.gameObject.activeSelf, 100));
+            var card = loader.GetLoadedController<SceneBrowserController>().SceneRoot.Cards
+                .GetComponentsInChildren<SceneCard>(true).First(c => c.gameObject.activeSelf);
+            Assert.True(EventSystem.Tap(card.Button.gameObject));
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<HiddenObjectController>() != null &&
+                loader.GetLoadedController<HiddenObjectController>().IsInitialized, 300));
+            Assert.True(EventSystem.Tap(Get<HiddenObjectTapToStartController>().SceneRoot.StartButton.gameObject));
+            Assert.True(Engine.RunUntil(() => Get<SceneScoring>().IsActive, 100));
+            // The end-of-round screens load behind the round while it is played.
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SceneHighscoreController>() != null, 100));
+            return loader;
         }
     }
 }

@@ -163,7 +163,8 @@ namespace Adv5.Tests
         {
             StartGame();
             // A photo of two pieces whose card the player has collected: its puzzle is unlocked.
-            var photo = new PhotoConfig { PhotoId = "june_01", CharacterId = "june", ChapterNumber = 1, CardsRequired = 1, PuzzlePieces = 2 };
+            // (virginia_1 is the photo a new player collects for first, as the state's migration sets it.)
+            var photo = new PhotoConfig { PhotoId = "virginia_1", CharacterId = "virginia", ChapterNumber = 1, CardsRequired = 1, PuzzlePieces = 2 };
             Get<PhotoConfigService>().Init(new List<PhotoConfig> { photo });
             var photobook = Get<PhotobookStateService>();
             photobook.IncreaseCards(photo);
@@ -179,7 +180,7 @@ namespace Adv5.Tests
             var puzzle = Run(loader.Load<PuzzleController>(typeof(PuzzleRoot), UnityEngine.SceneManagement.LoadSceneMode.Additive, true));
             puzzle.SceneRoot.TemplateLibrary = ScriptableObject.CreateInstance<PuzzleTemplateLibrary>();
             puzzle.SceneRoot.TemplateLibrary.Templates.Add(new PuzzleTemplate("two", new[] { Piece(1, 0f), Piece(2, 100f) }));
-            Run(puzzle.Init("june_01"));
+            Run(puzzle.Init("virginia_1"));
             Assert.True(EventSystem.Tap(puzzle.SceneRoot.StartPuzzleButton.gameObject));
             Assert.Equal(2, puzzle.Pieces.Count());
 
@@ -193,7 +194,7 @@ namespace Adv5.Tests
             }
 
             Assert.True(puzzle.IsCompleted);
-            Assert.True(photobook.IsPhotoCompleted("june_01"));
+            Assert.True(photobook.IsPhotoCompleted("virginia_1"));
             Assert.Equal(0, photobook.UnfinishedPuzzles);
             Assert.True(puzzle.SceneRoot.CompletedPhoto.gameObject.activeSelf);
         }
@@ -236,23 +237,8 @@ namespace Adv5.Tests
             WriteSceneBundle();
             SetupBinding();
             Get<IScheduler>().Init(Start);
-            PublishServerConfig();
-            Run(Get<IConfigService>().Init());
-            injectionService.Inject(new InitConfigServicesCommand(null)).Execute();
-            var gameState = Run(Get<IGameStateService>().Load());
-            var user = gameState.UserState;
-            Get<CurrencyStateService>().Init(user.Currency);
-            Get<EnergyStateService>().Init(user.EnergyState);
-            Get<TutorialStateService>().Init(user.Tutorial);
-            Get<CacheStateService>().Init(user.CacheState);
-            Get<SceneStateService>().Init(user);
-            Get<StarBoostStateService>().Init(user.StarBoostState);
-            Get<StarBoxStateService>().Init(user.StarBoxState);
-            Get<AccomplishmentsStateService>().Init(user.AccomplishmentsState);
-            Get<ChallengesStateService>().Init(user.ChallengesState);
-            Get<SeasonalStateService>().Init(user.SeasonalState);
-            Get<TimeLimitedEventStateService>().Init(user.TimeLimitedEventState);
-            Get<PhotobookStateService>().Init(user.PhotobookState);
+            LoadConfig();
+            LoadState();
             Run(Get<AssetBundleService>().Init());
         }
 
@@ -265,6 +251,8 @@ namespace Adv5.Tests
             new HiddenObjectContext().Bind(binder);
             Get<HiddenObjectSession>().Init(Get<SceneStateService>().GetScene("001-01"));
             var loader = Get<SceneLoader>();
+            // The boot's loading screen, which every scene of the game is loaded under.
+            Run(loader.Load<global::Alsanor.Adv5.Loading.LoadingController>(typeof(global::Alsanor.Adv5.Loading.LoadingRoot)));
             Run(loader.Load<HiddenObjectSceneController>(typeof(HiddenObjectSceneRoot)));
             Run(loader.Load<HiddenObjectUIController>(typeof(HiddenObjectUIRoot)));
             Run(loader.Load<HiddenObjectTapToStartController>(typeof(HiddenObjectTapToStartRoot)));

@@ -88,6 +88,42 @@ namespace Adv5.Tests
             Assert.Equal(0, facebook.State.FbConnectClosedCount);
         }
 
+        [Fact]
+        public void AReportConfirmedInThePopupBlocksThePlayerAndReachesTheirQueue()
+        {
+            var reported = StartGame();
+            var reportedCredentials = File.ReadAllText(CredentialsFile);
+            SBS.Authentication.Logout();
+            var reporter = StartGame();
+            // The generic popup's scene holds a button background per GenericPopupButtonColor.
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
+            {
+                foreach (var generic in scene.GetRootGameObjects().Select(go => go.GetComponent<GenericPopupRoot>()).Where(p => p != null))
+                    generic.ButtonBackgrounds = Enum.GetNames(typeof(GenericPopupButtonColor)).Select(n => new Sprite { name = n }).ToArray();
+            };
+            Run(injectionService.Inject(new InitBlurControllerCommand()).Execute());
+            // As the peer group service makes its members.
+            var user = Run(Get<SocialUserFactory>().CreatePeerGroupUser(reported, 1, 1));
+            user.SetSbsUserId(reported);
+
+            // Closing the confirmation reports no one.
+            var report = Coroutines.Start(injectionService.Inject(new TryReportUserCommand(user)).Execute());
+            Assert.True(EventSystem.Tap(Shown<GenericPopupRoot>().CloseButton.gameObject));
+            Assert.True(Engine.RunUntil(() => report.IsCompleted, 300));
+            Assert.False(Get<PlayerProfileStateService>().IsRemoteUserReported(reported));
+
+            report = Coroutines.Start(injectionService.Inject(new TryReportUserCommand(user)).Execute());
+            Assert.True(EventSystem.Tap(Shown<GenericPopupRoot>().ConfirmButton.gameObject));
+            Assert.True(Engine.RunUntil(() => report.IsCompleted, 300));
+            Assert.True(Get<PlayerProfileStateService>().IsRemoteUserReported(reported));
+            Engine.RunFrames(30);
+
+            File.WriteAllText(CredentialsFile, reportedCredentials);
+            StartGame();
+            var message = Assert.Single(Run(Get<MessageQueueService>().ReadLatest<ReportRemoteUserCommand.ReportData>("report_user")));
+            Assert.Equal(reporter, message.Content.UserId);
+        }
+
         /// <summary>The popup of that root once it is on screen.</summary>
         private static T Shown<T>() where T : UnityEngine.Component
         {
@@ -270,6 +306,44 @@ namespace Adv5.Tests
             }));
             Engine.RunFrames(30);
             return popup;
+        }
+
+        [Fact]
+        public void TheClubWizardCreatesTheClubFromItsRulesToItsConfirmation()
+        {
+            StartGame();
+            // The clubs' rules as the operator deploys them: creation from the first chapter on,
+            // free. (The game's Config has no clubs key yet: ClubConfigService keeps its defaults.)
+            Get<ClubConfigService>().Init(Newtonsoft.Json.JsonConvert.DeserializeObject<ClubConfig>("{\"creation\":{\"unlock\":{\"chapter\":1}}}"));
+            Run(Get<SceneLoader>().Load<HudController>(typeof(HudRoot)));
+            injectionService.Inject(new OpenClubBrowserCommand()).Execute();
+            var browser = Shown<ClubBrowserRoot>();
+            Assert.True(Engine.RunUntil(() => browser.CreateClubButton.gameObject.activeSelf, 300), "a player in no club may create one");
+
+            Assert.True(EventSystem.Tap(browser.CreateClubButton.gameObject));
+            // The rules, longer than their viewport (the scene's layout), are accepted once the
+            // player has scrolled to their end.
+            var info = Shown<ClubCreationInfoRoot>();
+            info.ScrollRect.content = info.ContentContainer;
+            info.ScrollRect.viewport = info.ContentParent;
+            info.ContentContainer.sizeDelta = new Vector2(0f, 2000f);
+            Engine.RunFrames(2);
+            Assert.False(info.AcceptButton.interactable);
+            info.ScrollRect.normalizedPosition = new Vector2(0.5f, 0f);
+            Engine.RunFrames(2);
+            Assert.True(info.AcceptButton.interactable);
+            Assert.True(EventSystem.Tap(info.AcceptButton.gameObject));
+            var essentials = Shown<ClubCreationEssentialsRoot>();
+            Assert.False(essentials.NextButton.interactable);
+            essentials.NameInputField.text = "Night Owls";
+            Assert.True(EventSystem.Tap(essentials.NextButton.gameObject));
+            Assert.True(EventSystem.Tap(Shown<ClubCreationAvatarRoot>().NextButton.gameObject));
+            Assert.True(EventSystem.Tap(Shown<ClubCreationDetailsRoot>().NextButton.gameObject));
+            Assert.True(EventSystem.Tap(Shown<ClubCreationConfirmationRoot>().CreateButton.gameObject));
+
+            Assert.True(Engine.RunUntil(() => Get<PlayerProfileStateService>().State.ClubName == "Night Owls", 600));
+            var club = Run(Get<ClubsService>().GetPlayersClub()).Value;
+            Assert.Equal("Night Owls", club.Name);
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.HardReload;
+using Alsanor.Adv5.Island;
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Start;
 using Alsanor.Coroutines;
@@ -28,7 +29,7 @@ namespace Adv5.Tests
         }
 
         [Fact]
-        public void TheStartSetsANewPlayerGoingAndFindsThemAgain()
+        public void TheStartOpensANewPlayersIslandAndFindsThemAgain()
         {
             Boot();
             var userId = SBS.Authentication.GetUserContext().user_id;
@@ -94,10 +95,10 @@ namespace Adv5.Tests
             }
 
             var previous = StartBehaviour.Binder;
-            // Until the island's controller is written the start ends where it would open the
-            // island: the last service set going is the hard reload on the way back from the
-            // background.
-            Assert.True(Engine.RunUntil(() => StartBehaviour.Binder != previous && StartBehaviour.Binder.GetInstance<LifeCycleService>().IsHardReloadEnabled, 3000), "the start did not finish");
+            // The start ends when it has opened the island: the scene "Island" is loaded and its
+            // controller has set up the island with its sub-scenes.
+            Assert.True(Engine.RunUntil(() => StartBehaviour.Binder != previous && SceneManager.GetSceneByName("Island").isLoaded
+                && StartBehaviour.Binder.GetInstance<SceneLoader>().GetLoadedController<IslandController>()?.IsInitialized == true, 3000), "the start did not open the island");
             binder = (InjectionBinder) StartBehaviour.Binder;
             injectionService = Get<InjectionService>();
         }

@@ -57,6 +57,8 @@ namespace Alsanor.Adv5.Core
         protected virtual IEnumerator HideAndAwait()
         {
             RemoveListeners();
+            // Off the stack as the fade starts, so the next popup may open on what is below.
+            Popups.RemovePopupEntry(this);
             return FadeOut(true, OnHidden);
         }
 

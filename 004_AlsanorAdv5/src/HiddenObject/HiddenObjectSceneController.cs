@@ -186,12 +186,12 @@ namespace Alsanor.Adv5.HiddenObject
 		}
 
 		/// <summary>
-		/// The last item is found: the round's score is final, and the end of the round shows.
+		/// The last item is found: the round is settled (FinishSceneCommand makes the score final,
+		/// then saves the stars, rewards and unlocks), and the end of the round shows.
 		/// </summary>
 		private void FinishRound()
 		{
-			Session.FinishScene();
-			SceneScoring.Finish();
+			InjectionService.Inject(new FinishSceneCommand()).Execute();
 			InjectionService.Inject(new ShowSceneFinishedCommand()).Execute();
 		}
 

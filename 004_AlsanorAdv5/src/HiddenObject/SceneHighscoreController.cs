@@ -1,6 +1,10 @@
 using System.Collections;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Island;
+using Alsanor.Adv5.Loading;
+using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.HiddenObject
 {
@@ -8,7 +12,8 @@ namespace Alsanor.Adv5.HiddenObject
 	/// Shows the round's result: the base score and the accuracy, time and hint bonuses with the
 	/// total, the coins (a coin per hundred points, the streak bonus of a perfect round), and
 	/// whether the round set a new highscore. ShowHighscore ends when the player leaves the screen
-	/// with the island button; a tap elsewhere (or Skip) shows the whole tally at once.
+	/// with the island button, which goes back to the island behind the loading screen; a tap
+	/// elsewhere (or Skip) shows the whole tally at once.
 	/// </summary>
 	public class SceneHighscoreController : SceneController<SceneHighscoreController, SceneHighscoreRoot>
 	{
@@ -19,6 +24,9 @@ namespace Alsanor.Adv5.HiddenObject
 
 		[Inject]
 		public SceneScoring SceneScoring { private get; set; }
+
+		[Inject]
+		public LoadingController LoadingController { private get; set; }
 
 		public bool IsTallyComplete { get; private set; }
 
@@ -107,6 +115,19 @@ namespace Alsanor.Adv5.HiddenObject
 		{
 			Skip();
 			left = true;
+			ReturnToIsland();
+		}
+
+		/// <summary>
+		/// The round's music stops, and the island replaces every open scene once the loading
+		/// screen shows.
+		/// </summary>
+		private void ReturnToIsland()
+		{
+			AudioService.StopMusic();
+			LoadingController.Display(false, 0.2f)
+				.ContinueWith(() => SceneLoader.Load<IslandController>(typeof(IslandRoot), LoadSceneMode.Single, false))
+				.StartAndCatch();
 		}
 	}
 }

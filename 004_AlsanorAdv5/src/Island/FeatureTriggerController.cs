@@ -25,14 +25,25 @@ namespace Alsanor.Adv5.Island
             {
                 TriggerOrigin.IslandLoaded, new Func<IFeatureTrigger>[]
                 {
+                    () => new EnergyRefillNotificationTrigger(),
                     () => new SeasonalTutorialContinueTrigger(),
+                    () => new IslandMapTutorialTrigger(),
+                    () => new LandmarkTutorialTrigger(),
+                    () => new VisitingFriendsTutorialTrigger(),
+                    () => new PlayerProfileFollowUpTutorialTrigger(),
+                    () => new UnlockLandmarkTrigger(),
                     () => new FacebookConnectEnergyRewardTrigger(),
+                    () => new FacebookConnectPopupTrigger(),
                     () => new AnniversaryPopupTrigger(),
+                    () => new SalePopupTrigger(),
+                    () => new SeasonalPlaceRewardReminderTrigger(),
+                    () => new MailboxNotificationTrigger(),
                 }
             },
             {
                 TriggerOrigin.SceneUnlockPopupClosed, new Func<IFeatureTrigger>[]
                 {
+                    () => new UpgradeBuildingTutorialTrigger(),
                 }
             },
             {

@@ -39,6 +39,8 @@ namespace Alsanor.Adv5.Island
             binder.Bind<IsoItemViewControllerService>().ToSingleton();
             binder.Bind<IsoItemViewFactory>().ToSingleton();
             binder.Bind<IsoItemSpriteRegistry>().ToSingleton();
+            binder.Bind<IslandIsoItemDownloader>().ToSingleton();
+            binder.Bind<IsometryRegionsController>().ToSingleton();
             binder.Bind<IslandSelectionProvider>().ToSingleton();
             binder.Bind<SelectionViewController>().ToSingleton();
             binder.Bind<IslandMovementController>().ToSingleton();
@@ -46,6 +48,8 @@ namespace Alsanor.Adv5.Island
             binder.Bind<IslandViewConfigService>().ToSingleton();
             binder.Bind<FloatingTextController>().ToSingleton();
             binder.Bind<StorageInteractionService>().ToSingleton();
+            binder.Bind<SeasonalSpriteRegistry>().ToSingleton();
+            binder.Bind<SeasonalDownloader>().ToSingleton();
         }
     }
 }

@@ -12,9 +12,10 @@ namespace Alsanor.Adv5.Island
     /// <summary>
     /// The player's own island, the game's main screen, opened by the start and by every way back
     /// from a scene (each shows the loading screen first and leaves it to the island to hide).
-    /// Before its sub-scenes load, the view config is set up, the grid of the current island laid
-    /// and the island's music started; once they are loaded, every item gets its view, the current
-    /// island's scenery and then the storage are loaded, the storage's touches are wired, the
+    /// Before its sub-scenes load, the view config is set up, the grid of the current island laid,
+    /// the mailbox fetches the letters due (so the mailbox shows them on arrival)
+    /// and the island's music started; once they are loaded, the current island's scenery is
+    /// loaded, every other item gets its view, the storage is loaded, its touches are wired, the
     /// floating texts follow the island's camera, the loading screen goes and the features due on
     /// arrival are triggered.
     /// </summary>
@@ -31,6 +32,7 @@ namespace Alsanor.Adv5.Island
         {
             IslandViewConfigService.Init(SceneRoot.IslandViewConfig);
             InjectionService.Inject(new InitGridmapCommand(IslandStateService.State.CurrentIsland)).Execute();
+            InjectionService.Inject(new Alsanor.Adv5.Mailbox.FetchMailCommand()).Execute();
             InjectionService.Inject(new DownloadAndPlayMusicCommand(AssetBundleConstants.IslandMusicName)).Execute();
             return base.Init();
         }
@@ -38,8 +40,10 @@ namespace Alsanor.Adv5.Island
         public override IEnumerator ChildrenInitialized()
         {
             var isometry = SceneLoader.GetLoadedController<IslandIsometryController>();
-            return isometry.CreateIsoItemViews()
-                .ContinueWith(() => LoadEnvironment())
+            // The scenery first: it carries the views of its static items (boat, plane, truck...),
+            // the other items get theirs after it.
+            return LoadEnvironment()
+                .ContinueWith(() => isometry.CreateIsoItemViews())
                 .ContinueWith(() => SceneLoader.LoadSubScenes(this, SceneRoot.GetPostLoadSubScenes()))
                 .ContinueWith(() =>
                 {

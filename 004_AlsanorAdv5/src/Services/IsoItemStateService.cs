@@ -47,8 +47,8 @@ namespace Alsanor.Adv5.Services
         }
 
         /// <summary>
-        /// Takes the saved list (it stays the one that is saved), looks up each item's config and
-        /// builds the static items of the island.
+        /// Takes the saved list (it stays the one that is saved), looks up each item's config, puts
+        /// each item's runtime position at its origin and builds the static items of the island.
         /// </summary>
         public void Init(List<IsoItemState> isoItems, IslandId island = IslandId.Island_1)
         {
@@ -56,6 +56,7 @@ namespace Alsanor.Adv5.Services
             foreach (var isoItem in savedItems)
             {
                 IsoItemStateHelper.AssignConfigs(isoItem, IsoItemConfigService);
+                isoItem.TempPosition = isoItem.Origin;
             }
             CreateStaticItems(island);
         }

@@ -3,6 +3,7 @@ using System.Collections;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.ForceUpdate;
 using Alsanor.Adv5.HardReload;
+using Alsanor.Adv5.Island;
 using Alsanor.Adv5.Loading;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
@@ -141,7 +142,8 @@ namespace Alsanor.Adv5.Start
                     Run(new InitSoomlaServiceCommand());
                     Run(new EnableHardReloadCommand());
                     LifeCycleService.OnHardReloadRequested += HardReload;
-                });
+                })
+                .ContinueWith(() => SceneLoader.Load<IslandController>(typeof(IslandRoot), LoadSceneMode.Single, false));
         }
 
         private void HardReload()

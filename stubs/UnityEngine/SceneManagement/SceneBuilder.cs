@@ -1,5 +1,6 @@
 // Stands in for the Unity engine's scene files, which are not written: builds the scene's GameObject named after it with the
-// game's SceneRoot subclass "<name>Root", its serialized fields filled with blank objects of their types, each named after its field.
+// game's SceneRoot subclass "<name>Root", its serialized fields filled with blank objects of their types, each named after its field;
+// a data asset (ScriptableObject) the game ships as Resources/<its CreateAssetMenu fileName>.json is read from there.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -8,7 +9,9 @@ namespace UnityEngine.SceneManagement
 {
     internal static class SceneBuilder
     {
-        const int MaxDepth = 3;
+        // How deep nested objects are filled: as deep as the game reaches into a scene (the HUD's groups' energy counter's
+        // ribbon, the storage list's cell prototype's item image and its parts).
+        const int MaxDepth = 6;
         static readonly Dictionary<string, Type> roots = new Dictionary<string, Type>();
 
         internal static void Build(SceneData scene)
@@ -19,8 +22,9 @@ namespace UnityEngine.SceneManagement
             if (rootType == null) return;
             var root = go.AddComponent(rootType);
             Fill(root, go, 1);
-            // The game's SceneRoot looks up its Canvas in its children: a scene without a Canvas field gets one on the root.
-            if (go.GetComponentInChildren<Canvas>(true) == null) go.AddComponent<Canvas>();
+            // A scene's UI lies under a canvas on its root (the game's SceneRoot takes the first Canvas from the root down;
+            // Canvas fields are canvases nested below it).
+            go.AddComponent<Canvas>();
         }
 
         // A non-abstract MonoBehaviour named typeName with a base class named SceneRoot.
@@ -47,30 +51,71 @@ namespace UnityEngine.SceneManagement
             return false;
         }
 
+        // The object whose fields are being filled (the owner of the parts filled inside it).
+        static object filling;
+
         // Fills the serialized fields of target; new GameObjects go under holder.
         static void Fill(object target, GameObject holder, int depth)
         {
-            foreach (var f in Serialized.Fields(target.GetType()))
+            var owner = filling;
+            filling = target;
+            try
             {
-                var current = f.GetValue(target);
-                var value = Blank(f.FieldType, f.Name, current, holder, depth);
-                if (!ReferenceEquals(value, current)) f.SetValue(target, value);
+                foreach (var f in Serialized.Fields(target.GetType()))
+                {
+                    var current = f.GetValue(target);
+                    var value = Shared(owner, f, current) ?? Blank(f.FieldType, f.Name, current, holder, depth);
+                    if (!ReferenceEquals(value, current)) f.SetValue(target, value);
+                }
             }
+            finally
+            {
+                filling = owner;
+            }
+        }
+
+        // A part of a prefab refers to the component its owner holds under the same name and type (the prefab's one particle system).
+        static object Shared(object owner, FieldInfo f, object current)
+        {
+            if (owner == null || !typeof(Component).IsAssignableFrom(f.FieldType) || current is Object c && c) return null;
+            var same = Array.Find(Serialized.Fields(owner.GetType()), o => o.Name == f.Name && o.FieldType == f.FieldType);
+            return same?.GetValue(owner) is Object o && o ? o : null;
         }
 
         static object Blank(Type type, string name, object current, GameObject holder, int depth)
         {
             if (type == typeof(string)) return current ?? "";
             if (Serialized.ListElement(type) != null)
-                return current ?? (type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : Activator.CreateInstance(type));
+                return current ?? OnePerKind(type, name, holder, depth) ?? Frames(type, name) ?? (type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : Activator.CreateInstance(type));
             if (current is Object o && o) return current;
-            if (type == typeof(GameObject)) return Child(holder, name);
+            if (type == typeof(GameObject))
+            {
+                // A prefab's art carries its animator, as a view's does.
+                var go = Child(holder, name);
+                if (name.EndsWith("Prefab")) go.AddComponent<Animator>();
+                return go;
+            }
             if (typeof(Component).IsAssignableFrom(type))
             {
+                // A text field of the game's canvases holds a UI text.
+                if (type == typeof(TMPro.TMP_Text)) type = typeof(TMPro.TextMeshProUGUI);
                 if (type.IsAbstract) return current;
                 var child = Child(holder, name);
                 var c = typeof(Transform).IsAssignableFrom(type) ? child.transform : child.AddComponent(type);
                 if (c is Canvas) Stretch((RectTransform)child.transform);
+                // A scroll view's prefab holds a viewport filling it, and in that the content it scrolls, its cells laid out by a
+                // layout group (a grid).
+                if (c is UnityEngine.UI.ScrollRect scroll && scroll.content == null)
+                {
+                    scroll.viewport = (RectTransform)Child(child, "Viewport").transform;
+                    Stretch(scroll.viewport);
+                    scroll.content = (RectTransform)Child(scroll.viewport.gameObject, "Content").transform;
+                    scroll.content.gameObject.AddComponent<UnityEngine.UI.GridLayoutGroup>();
+                }
+                // A renderer set up in the editor draws with a material.
+                if (c is Renderer renderer && renderer.sharedMaterial == null) renderer.sharedMaterial = new Material((Shader)null) { name = name };
+                // A button made in the editor draws with an Image on its object, its target graphic.
+                if (c is UnityEngine.UI.Button button && button.image == null) button.image = child.AddComponent<UnityEngine.UI.Image>();
                 if (c is MonoBehaviour && Serialized.IsGameType(type) && depth < MaxDepth) Fill(c, child, depth + 1);
                 // A view's prefab carries its art's animator.
                 if (c is MonoBehaviour && Serialized.IsGameType(type) && type.Name.EndsWith("View") && child.GetComponent<Animator>() == null) child.AddComponent<Animator>();
@@ -79,7 +124,7 @@ namespace UnityEngine.SceneManagement
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
                 if (type.IsAbstract) return current;
-                var so = ScriptableObject.CreateInstance(type);
+                var so = Asset(type) ?? ScriptableObject.CreateInstance(type);
                 so.name = name;
                 if (depth < MaxDepth) Fill(so, holder, depth + 1);
                 return so;
@@ -92,6 +137,54 @@ namespace UnityEngine.SceneManagement
                 return value;
             }
             return current;
+        }
+
+        // The asset's data from the Resources text named after its CreateAssetMenu fileName, where the game ships one.
+        static ScriptableObject Asset(Type type)
+        {
+            var menu = (CreateAssetMenuAttribute)Attribute.GetCustomAttribute(type, typeof(CreateAssetMenuAttribute));
+            var text = string.IsNullOrEmpty(menu?.fileName) ? null : Resources.Load<TextAsset>(menu.fileName);
+            return text == null ? null : (ScriptableObject)JsonUtility.FromJson(text.text, type);
+        }
+
+        // A scene's list of game components of several kinds holds one of each kind: one per value of the element's
+        // serialized enum field "Type" (as the HUD's groups; the "no kind" values None and Undefined aside), or one of
+        // each concrete type of an abstract element (as the doobers' prefabs). Null for other lists.
+        static object OnePerKind(Type type, string name, GameObject holder, int depth)
+        {
+            var element = Serialized.ListElement(type);
+            if (!typeof(Component).IsAssignableFrom(element) || !Serialized.IsGameType(element)) return null;
+            var kind = element.GetField("Type");
+            var items = new List<object>();
+            if (element.IsAbstract)
+            {
+                foreach (var t in element.Assembly.GetTypes())
+                    if (!t.IsAbstract && element.IsAssignableFrom(t)) items.Add(Blank(t, t.Name, null, holder, depth));
+            }
+            else if (kind != null && kind.FieldType.IsEnum)
+            {
+                foreach (var value in Enum.GetValues(kind.FieldType))
+                {
+                    if (value.ToString() == "None" || value.ToString() == "Undefined") continue;
+                    var item = Blank(element, name + value, null, holder, depth);
+                    kind.SetValue(item, value);
+                    items.Add(item);
+                }
+            }
+            else return null;
+            var list = type.IsArray ? Array.CreateInstance(element, items.Count) : (System.Collections.IList)Activator.CreateInstance(type);
+            for (var i = 0; i < items.Count; i++)
+                if (type.IsArray) list[i] = items[i]; else list.Add(items[i]);
+            return list;
+        }
+
+        // A list of textures is an animation's frames (as the island's water caustics): the scene holds at least one.
+        static object Frames(Type type, string name)
+        {
+            if (Serialized.ListElement(type) != typeof(Texture)) return null;
+            var frame = Placeholder(typeof(Texture2D), name);
+            if (!type.IsArray) return new List<Texture> { (Texture)frame };
+            return new Texture[] { (Texture)frame };
         }
 
         static GameObject Child(GameObject holder, string name)
