@@ -135,6 +135,13 @@ namespace Alsanor.Adv5.Start
                     Run(new InitPushNotificationServiceCommand());
                     Run(new InitSocialFriendsServiceCommand());
                     Run(new InitPeerGroupServiceCommand());
+                    Run(new InitPubSubCommand());
+                    // The subscriptions need the connection that InitPubSubCommand makes only here.
+                    if (FeatureSwitchesConfigService.IsPubSubEnabled() || AppEnvironment.GetCurrent() == AppEnvironment.CI)
+                    {
+                        Run(new InitPubSubDrinksCommand());
+                        Run(new InitPubSubHeartsCommand());
+                    }
                 })
                 .ContinueWith(() => InjectionService.Inject(new InitAchievementServiceCommand()).Execute())
                 .ContinueWith(() =>
