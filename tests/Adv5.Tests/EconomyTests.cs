@@ -1,10 +1,17 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.DailyLoginBonus;
+using Alsanor.Adv5.FullscreenReward;
+using Alsanor.Adv5.Island;
+using Alsanor.Adv5.IslandUI;
 using Alsanor.Adv5.Loading;
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Settings;
 using Alsanor.Adv5.Start;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 using Assert = Xunit.Assert;
 
@@ -39,6 +46,95 @@ namespace Adv5.Tests
             Run(injectionService.Inject(new InitBundledLocalesCommand()).Execute());
             Assert.Equal(AlsanorSystemLanguage.German, Get<LocalisationService>().CurrentLanguage);
             Assert.Equal("Musik", Get<LocalisationService>().GetText("popup.settings.music"));
+        }
+
+        [Fact]
+        public void TheSettingsButtonOpensTheSettingsWhoseSoundSliderChangesAndSavesTheVolume()
+        {
+            var ui = StartOnTheIsland();
+            Assert.True(EventSystem.Tap(ui.SceneRoot.SettingsButton.Button.gameObject));
+            var settings = AwaitPopup<SettingsController>();
+
+            // Dragged to a new value, then released: the settings state has it, saved.
+            var slider = settings.SceneRoot.BasicPanel.SFXSlider;
+            slider.value = 0.25f;
+            Assert.Equal(0.25f, Get<SettingsStateService>().SfxVolume);
+            EventSystem.Tap(slider.gameObject);
+
+            StartGame(false);
+            Assert.Equal(0.25f, Get<SettingsStateService>().SfxVolume);
+        }
+
+        [Fact]
+        public void TheTruckOpensTheDailyLoginBonusWhoseDayRewardIsClaimedOnce()
+        {
+            StartOnTheIsland();
+            var currency = Get<CurrencyStateService>();
+            var coins = currency.GetUsersAmountOfType(CurrencyType.Coins);
+            var dailyBonus = Get<DailyLoginBonusStateService>();
+            Assert.True(dailyBonus.IsTruckAvailable());
+
+            // The popup's scene holds a page of cards (copies of its final card); the full-screen
+            // reward's holds the normal and the special gift box.
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
+            {
+                foreach (var reward in scene.GetRootGameObjects().Select(go => go.GetComponent<FullscreenRewardRoot>()).Where(r => r != null))
+                {
+                    reward.GiftBoxAssets = new[] { new Sprite { name = "GiftBox" }, new Sprite { name = "GiftBoxSpecial" } };
+                }
+                foreach (var cards in scene.GetRootGameObjects().Select(go => go.GetComponentInChildren<DailyLoginBonusCardsView>(true)).Where(v => v != null))
+                {
+                    cards.Cards = Enumerable.Range(0, DailyLoginBonusState.DaysPerPage)
+                        .Select(i => UnityEngine.Object.Instantiate(cards.FinalCard, cards.transform)).ToList();
+                }
+            };
+            var truck = Get<IsoItemStateService>().CurrentIsoItems.First(isoItem => isoItem.Config != null && isoItem.Config.Id == "truck");
+            injectionService.Inject(new SelectStaticIsoItemCommand(truck)).Execute();
+            var popup = AwaitPopup<DailyLoginBonusController>();
+
+            // Only today's card offers its claim.
+            var claimable = popup.SceneRoot.CardsView.Cards.Where(card => card.ClaimButtonContainer.activeSelf).ToList();
+            Assert.Single(claimable);
+            Assert.True(EventSystem.Tap(claimable[0].ClaimButton.gameObject));
+            var shown = AwaitPopup<FullscreenRewardController>();
+            Assert.True(EventSystem.Tap(shown.SceneRoot.FullscreenRewardButton.gameObject));
+            // The end of its hide animation (the stand-in animator plays no clips or their events).
+            shown.SceneRoot.AnimationEventDispatcher.Action();
+            Assert.True(Engine.RunUntil(() => Get<PopupLoader>().GetTopControllerType() == typeof(DailyLoginBonusController), 300));
+
+            Assert.Equal(coins + 100, currency.GetUsersAmountOfType(CurrencyType.Coins));
+            Assert.Equal(1, dailyBonus.State.DayIndex);
+            Assert.False(dailyBonus.IsTruckAvailable());
+
+            // Claimed again the same day: nothing more.
+            injectionService.Inject(new ClaimDailyLoginRewardCommand(null)).Execute();
+            Engine.RunFrames(60);
+            Assert.Equal(coins + 100, currency.GetUsersAmountOfType(CurrencyType.Coins));
+            Assert.Equal(1, dailyBonus.State.DayIndex);
+        }
+
+        /// <summary>
+        /// A started game (with the UI camera, the icons and the balancing migrations as the start
+        /// has them) whose island is open with its UI shown.
+        /// </summary>
+        private IslandUIController StartOnTheIsland()
+        {
+            SignIn();
+            scheduler = Get<IScheduler>();
+            scheduler.Init(Start);
+            injectionService.Inject(new InitUICameraCommand(new GameObject("UICamera").AddComponent<Camera>())).Execute();
+            injectionService.Inject(new InitSpriteLibraryCommand(new GameObject("IconsSpriteLibrary").AddComponent<SpriteLibrary>())).Execute();
+            LoadConfig();
+            Get<ChallengesMigrationConfigService>().Init(new List<ChallengesMigrationConfig> { new ChallengesMigrationConfig() });
+            Get<VolumesMigrationConfigService>().Init(new List<VolumesMigrationConfig> { new VolumesMigrationConfig() });
+            Get<LandmarkMigrationConfigService>().Init(new List<LandmarkMigrationConfig> { new LandmarkMigrationConfig() });
+            LoadState();
+
+            LoadIsland();
+            var ui = Get<SceneLoader>().GetLoadedController<IslandUIController>();
+            ui.ShowUi();
+            Engine.RunFrames(30);
+            return ui;
         }
 
         /// <summary>

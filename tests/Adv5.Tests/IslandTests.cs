@@ -132,6 +132,45 @@ namespace Adv5.Tests
             Assert.Single(Get<IsoItemStateService>().PlayerNonStaticIsoItems, item => item.Id == "100" && item.Level == 2);
         }
 
+        [Fact]
+        public void ATapCollectsTheCoinsOfABuildingAndSelectsADecoration()
+        {
+            StartGame();
+            OpenIslandScene();
+            var currency = Get<CurrencyStateService>();
+            var interaction = Get<IsoItemInteractionService>();
+            var building = EnterPlacement("100", new IntVector(40, 40));
+            injectionService.Inject(new PlaceIsoItemCommand(building)).Execute();
+            scheduler.Update(60);
+            injectionService.Inject(new AcceptUpgradeIsoItemCommand(building)).Execute();
+            var decoration = EnterPlacement("1", new IntVector(50, 50));
+            injectionService.Inject(new PlaceIsoItemCommand(decoration)).Execute();
+            scheduler.Update(600);
+            var coins = currency.GetUsersAmountOfType(CurrencyType.Coins);
+
+            // The building's 30 coins are collected, nothing is selected.
+            TapOnIsland(building.Origin);
+            Assert.Equal(coins + 30, currency.GetUsersAmountOfType(CurrencyType.Coins));
+            Assert.False(interaction.HasSelection());
+
+            // The decoration is selected, and a second tap on it lets it go.
+            TapOnIsland(decoration.Origin);
+            Assert.True(interaction.IsSelected(decoration));
+            Assert.Equal(IsoItemInteractionMode.SelectionMode, interaction.GetMode());
+            TapOnIsland(decoration.Origin);
+            Assert.False(interaction.HasSelection());
+        }
+
+        /// <summary>
+        /// A tap on the island's own touch receiver at the screen point of a grid cell.
+        /// </summary>
+        private void TapOnIsland(IntVector cell)
+        {
+            var root = Get<SceneLoader>().GetLoadedController<IslandIsometryController>().SceneRoot;
+            root.TouchInteractionReceiver.transform.position = Grid.GridToScreenPosition(cell, root.IsoCamera);
+            Assert.True(UnityEngine.EventSystems.EventSystem.Tap(root.TouchInteractionReceiver.gameObject));
+        }
+
         private IsoItemState EnterPlacement(string id, IntVector position)
         {
             var command = injectionService.Inject(new EnterPlacementIsoItemCommand(Config(id), position));

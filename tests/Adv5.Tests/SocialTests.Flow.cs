@@ -95,12 +95,7 @@ namespace Adv5.Tests
             var reportedCredentials = File.ReadAllText(CredentialsFile);
             SBS.Authentication.Logout();
             var reporter = StartGame();
-            // The generic popup's scene holds a button background per GenericPopupButtonColor.
-            UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
-            {
-                foreach (var generic in scene.GetRootGameObjects().Select(go => go.GetComponent<GenericPopupRoot>()).Where(p => p != null))
-                    generic.ButtonBackgrounds = Enum.GetNames(typeof(GenericPopupButtonColor)).Select(n => new Sprite { name = n }).ToArray();
-            };
+            GiveGenericPopupsTheirBackgrounds();
             Run(injectionService.Inject(new InitBlurControllerCommand()).Execute());
             // As the peer group service makes its members.
             var user = Run(Get<SocialUserFactory>().CreatePeerGroupUser(reported, 1, 1));

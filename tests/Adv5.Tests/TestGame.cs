@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Island;
 using Alsanor.Adv5.Services;
@@ -79,6 +80,19 @@ namespace Adv5.Tests
         {
             Run(injectionService.Inject(new InitBlurControllerCommand()).Execute());
             return Run(Get<SceneLoader>().Load<IslandController>(typeof(IslandRoot), UnityEngine.SceneManagement.LoadSceneMode.Single, false));
+        }
+
+        /// <summary>
+        /// The generic popup's scene holds a button background per GenericPopupButtonColor: art
+        /// that the blank scene lacks, given to each such scene as it loads.
+        /// </summary>
+        protected static void GiveGenericPopupsTheirBackgrounds()
+        {
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
+            {
+                foreach (var generic in scene.GetRootGameObjects().Select(go => go.GetComponent<global::Alsanor.Adv5.Shared.GenericPopupRoot>()).Where(p => p != null))
+                    generic.ButtonBackgrounds = Enum.GetNames(typeof(global::Alsanor.Adv5.Shared.GenericPopupButtonColor)).Select(n => new Sprite { name = n }).ToArray();
+            };
         }
 
         public static void Run(System.Collections.IEnumerator routine)

@@ -7,7 +7,7 @@ namespace Alsanor.Adv5.Core
     /// <summary>
     /// Makes the RewardController for a reward config by its type, injected and initialised, so
     /// callers show and claim any reward alike. Types without a controller here (Invalid, Next,
-    /// and for now Iso and Drink, whose controllers are not in the build yet) get a
+    /// and for now Drink, whose controller is not in the build yet) get a
     /// NullRewardController, which changes nothing.
     /// </summary>
     public class RewardControllerFactory
@@ -71,6 +71,12 @@ namespace Alsanor.Adv5.Core
                 {
                     var controller = InjectionService.Inject(new StarboxRewardController());
                     controller.Init(config);
+                    return controller;
+                }
+                case RewardType.Iso:
+                {
+                    var controller = InjectionService.Inject(new IsoItemRewardController());
+                    controller.Init(config, config.Id);
                     return controller;
                 }
                 case RewardType.Drinkupgrade:

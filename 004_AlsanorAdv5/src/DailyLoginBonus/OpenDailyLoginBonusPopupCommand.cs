@@ -14,7 +14,7 @@ namespace Alsanor.Adv5.DailyLoginBonus
         {
             PopupLoader.Load<DailyLoginBonusRoot, DailyLoginBonusController>(
                     true,
-                    controller => controller.Init())
+                    controller => controller.Init(null))
                 .StartAndCatch();
         }
     }

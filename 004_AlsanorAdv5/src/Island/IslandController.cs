@@ -90,6 +90,9 @@ namespace Alsanor.Adv5.Island
             var storage = SceneLoader.GetLoadedController<StorageController>();
             storage.InitMovementController();
             storage.InitIsometryInteraction(isometry.SceneRoot.StorageTouchInteractionReceiver);
+            var touchController = InjectionService.Inject(new IslandTouchController());
+            touchController.Init();
+            isometry.SceneRoot.TouchInteractionReceiver.OnPointerClickAction.AddListener(touchController.OnPointerClick);
             isometry.ToggleTouchInteraction(IslandIsometryController.TouchInteraction.Default);
         }
 

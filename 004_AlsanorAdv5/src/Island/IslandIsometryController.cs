@@ -62,11 +62,16 @@ namespace Alsanor.Adv5.Island
         }
 
         /// <summary>
-        /// The storage's receiver takes the touches on the island only while the storage is open.
+        /// The storage's receiver takes the touches on the island only while the storage is open, the
+        /// island's own the rest of the time.
         /// </summary>
         public void ToggleTouchInteraction(TouchInteraction interaction)
         {
             CurrentTouchInteraction = interaction;
+            if (SceneRoot.TouchInteractionReceiver != null)
+            {
+                SceneRoot.TouchInteractionReceiver.gameObject.SetActive(interaction == TouchInteraction.Default);
+            }
             if (SceneRoot.StorageTouchInteractionReceiver != null)
             {
                 SceneRoot.StorageTouchInteractionReceiver.gameObject.SetActive(interaction == TouchInteraction.Storage);

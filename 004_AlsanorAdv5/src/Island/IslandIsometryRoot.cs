@@ -6,7 +6,8 @@ namespace Alsanor.Adv5.Island
     /// <summary>
     /// The isometric island: its camera, the area the camera may pan over, the container of the
     /// island's background, the selection grid, the root the iso item views are made under, and
-    /// the receiver of the touches on the island while the storage is open.
+    /// the receivers of the touches on the island, its own and the storage's while the storage is
+    /// open.
     /// </summary>
     public class IslandIsometryRoot : SceneRoot<IslandIsometryRoot, IslandIsometryController>
     {
@@ -15,6 +16,7 @@ namespace Alsanor.Adv5.Island
         public Transform BackgroundContainer;
         public SelectionView SelectionView;
         public IsoItemsRoot IsoItemsRoot;
+        public TouchInteractionReceiver TouchInteractionReceiver;
         public TouchInteractionReceiver StorageTouchInteractionReceiver;
     }
 }

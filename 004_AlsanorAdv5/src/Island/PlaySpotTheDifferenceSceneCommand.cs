@@ -45,7 +45,7 @@ namespace Alsanor.Adv5.Island
             // behind it.
             LoadingController.Display(false)
                 .ContinueWith(() => HudController.Hide())
-                .ContinueWith(() => SceneLoader.Load<SpotTheDifferenceController>(typeof(SpotTheDifferenceRoot)))
+                .ContinueWith(() => SceneLoader.Load<SpotTheDifferenceController>(typeof(SpotTheDifferenceRoot), UnityEngine.SceneManagement.LoadSceneMode.Single, true))
                 .ContinueWith(controller => controller == null ? Coroutines.Coroutines.Empty() : controller.Init(scene, SpotTheDifferenceConfigService.GetTierConfig(tier), sceneIndex))
                 .StartAndCatch();
         }

@@ -90,7 +90,7 @@ namespace Alsanor.Adv5.Shared
         {
             // Drops any earlier schedule so two tickers never run at once.
             timeoutSchedule.SafeDispose();
-            timeoutSchedule = Scheduler.Schedule(GetType().Name, Update, TimeSpan.FromSeconds(0.5));
+            timeoutSchedule = Scheduler.Schedule(GetType().Name, Update, TimeSpan.FromSeconds(0.5), true);
             IsActive = true;
             // Ticks at once so the label is right without waiting the first 0.5 s.
             Update();

@@ -9,6 +9,8 @@ using Alsanor.Adv5.Features.Shared;
 using Alsanor.Adv5.Loading;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
+using Alsanor.Adv5.HiddenObject;
+using Newtonsoft.Json;
 
 namespace Alsanor.Adv5.SpotTheDifference
 {
@@ -64,8 +66,51 @@ namespace Alsanor.Adv5.SpotTheDifference
             var monitor = AssetBundleService.CreateDownloadMonitor(downloadFunctions.Keys);
             LoadingController.RegisterLoadingProgressReporter(LoadingID.SpotTheDifference, monitor);
 
+            // The bundle's scene is built from its layout asset "<scene id>.json" (as the
+            // hidden-object scene builds it): the items of every star level under the scene root.
+            var bundleName = SceneConfigExtensions.SceneAssetBundleName(sceneConfig);
             return Coroutines.Coroutines.StartAllAndAwait(downloadFunctions,
-                                                          pair => pair.Value(monitor, pair.Key));
+                                                          pair => pair.Value(monitor, pair.Key))
+                .ContinueWith(() => AssetBundleService.LoadAssetAsync<TextAsset>(bundleName, sceneConfig.SceneId + ".json"))
+                .ContinueWith((TextAsset asset) => BuildScene(JsonConvert.DeserializeObject<SceneLayout>(asset.text)));
+        }
+
+        /// <summary>
+        /// The scene root with its background and the layout's items laid out in rows, each with its picture, its
+        /// shadow and a collider that takes taps.
+        /// </summary>
+        private void BuildScene(SceneLayout layout)
+        {
+            const float itemSize = 120f;
+            // Both cameras show the picture one to one, each in its half of the screen.
+            PointCamera(SceneRoot.LeftCamera, Screen.width / 2f);
+            PointCamera(SceneRoot.RightCamera, 0f);
+            var scene = new GameObject(AssetBundleConstants.SceneRootName);
+            var background = new GameObject("background");
+            background.transform.SetParent(scene.transform, false);
+            background.AddComponent<SpriteRenderer>();
+            var columns = Mathf.Max(1, (int)(Screen.width / 2 / (itemSize * 1.5f)));
+            for (var i = 0; i < layout.Items.Count; i++)
+            {
+                var root = new GameObject(layout.Items[i].Name);
+                root.transform.SetParent(scene.transform, false);
+                root.transform.position = new Vector3((i % columns + 0.75f) * itemSize * 1.5f, Screen.height - (i / columns + 1) * itemSize * 1.5f, 0f);
+                var picture = new GameObject("item");
+                picture.transform.SetParent(root.transform, false);
+                picture.AddComponent<SpriteRenderer>();
+                var cast = new GameObject("cast");
+                cast.transform.SetParent(root.transform, false);
+                var colliderObject = new GameObject("collider");
+                colliderObject.transform.SetParent(root.transform, false);
+                var collider = colliderObject.AddComponent<BoxCollider2D>();
+                collider.size = new Vector2(itemSize, itemSize);
+                var sceneItem = root.AddComponent<HiddenObjectSceneItem>();
+                sceneItem.Difficulty = layout.Items[i].Difficulty;
+                sceneItem.Root = root;
+                sceneItem.Item = picture;
+                sceneItem.Cast = cast;
+                sceneItem.Collider = collider;
+            }
         }
 
         /// <summary>
@@ -141,11 +186,36 @@ namespace Alsanor.Adv5.SpotTheDifference
             command.Execute();
         }
 
+        private static void PointCamera(Camera camera, float x)
+        {
+            camera.orthographic = true;
+            camera.orthographicSize = Screen.height / 2f;
+            camera.transform.position = new Vector3(x, Screen.height / 2f, -10f);
+        }
+
         private IEnumerator DownloadMusic(AccumulatedDownloadMonitor downloadMonitor, string musicName)
         {
             return InjectionService.Inject<DownloadAndPlayMusicCommand>(
                                             new DownloadAndPlayMusicCommand(musicName, downloadMonitor, true))
                                    .Execute().Await();
+        }
+
+        /// <summary>
+        /// The layout asset of a scene bundle.
+        /// </summary>
+        private class SceneLayout
+        {
+            [JsonProperty("items")]
+            public List<LayoutItem> Items = new List<LayoutItem>();
+        }
+
+        private class LayoutItem
+        {
+            [JsonProperty("name")]
+            public string Name;
+
+            [JsonProperty("difficulty")]
+            public int Difficulty;
         }
     }
 }

@@ -195,6 +195,7 @@ namespace Alsanor.Adv5.Start
 			binder.Bind<ClueImageService>().ToSingleton();
 
 			// Adventure, spot-the-difference, time attack
+			binder.Bind<Alsanor.Adv5.Services.SpotTheDifference.SpotTheDifferenceStateService>().ToSingleton();
 			binder.Bind<Alsanor.Adv5.Adventure.AdventureSession>().ToSingleton();
 
 			// Cafe, clubs, profiles, Facebook

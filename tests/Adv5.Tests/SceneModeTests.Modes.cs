@@ -1,0 +1,144 @@
+using System;
+using System.IO;
+using System.Linq;
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.HiddenObject;
+using Alsanor.Adv5.Services;
+using Alsanor.Adv5.Services.SpotTheDifference;
+using Alsanor.Adv5.SpotTheDifference;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+using Assert = Xunit.Assert;
+
+namespace Adv5.Tests
+{
+    /// <summary>
+    /// Spot-the-difference and time attack started by their own commands from the island (its
+    /// HUD and loading screen loaded as the start loads them), played to their end and back.
+    /// </summary>
+    public partial class SceneModeTests
+    {
+        [Fact]
+        public void A_spot_the_difference_round_started_by_its_command_ends_when_its_differences_are_found_and_returns_to_the_island()
+        {
+            // A scene of its own (the engine keeps the bundles it has loaded, and 001-01's is the
+            // hidden-object tests').
+            var loader = StartModeGame("001-04");
+            var state = Get<SpotTheDifferenceStateService>();
+            state.Init(new SpotTheDifferenceState());
+            // The tiers as the club events config sends them.
+            Get<SpotTheDifferenceConfigService>().Init(Newtonsoft.Json.JsonConvert.DeserializeObject<ClubEventsConfig>(
+                "{\"mode_std\": [{\"tier_number\": 0, \"differences\": 2, \"objects\": 5, \"star_0_diff\": 1, \"star_1_diff\": 1, " +
+                "\"sc_item_base\": 100, \"sc_mbonus_acc\": 500, \"sc_penalty_acc\": 50}]}"));
+
+            injectionService.Inject(new global::Alsanor.Adv5.Island.PlaySpotTheDifferenceSceneCommand("001-04", 0)).Execute();
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SpotTheDifferenceTapToStartController>() != null &&
+                loader.GetLoadedController<SpotTheDifferenceTapToStartController>().SceneRoot.gameObject.activeSelf, 300));
+            Assert.True(EventSystem.Tap(Get<SpotTheDifferenceTapToStartController>().SceneRoot.StartButton.gameObject));
+            var session = Get<SpotTheDifferenceSession>();
+            var scene = Get<SpotTheDifferenceSceneController>();
+            var items = scene.SceneRoot.SceneParent.GetComponentsInChildren<HiddenObjectSceneItem>(true);
+            // Five items of the scene are drawn, two of them (one of star 0, one of star 1) differ.
+            Assert.Equal(5, items.Count(item => item.IsVisible));
+            var differences = items.Where(item => item.IsVisible && item.Collider.enabled).ToList();
+            Assert.Equal(new[] { 0, 1 }, differences.Select(item => item.Difficulty).OrderBy(d => d));
+
+            var receiver = scene.SceneRoot.TouchInteractionReceiver;
+            receiver.OnPointerClick(new PointerEventData(null) { position = new Vector2(Screen.width / 4f, 5) });
+            foreach (var item in differences)
+            {
+                receiver.OnPointerClick(new PointerEventData(null) { position = item.transform.position });
+            }
+
+            Assert.Equal(2, session.DifferencesFound);
+            Assert.True(session.FoundAllItems());
+            // Scored by the tier: 100 a difference, the accuracy bonus less one miss; the try is used.
+            var scoring = Get<global::Alsanor.Adv5.SpotTheDifference.SceneScoring>();
+            Assert.Equal(200, scoring.BaseScore);
+            Assert.Equal(450, scoring.GetAccuracyBonus());
+            Assert.Equal(SpotTheDifferenceStateService.TriesPerScene - 1, state.GetRemainingTries());
+            // The round's popup, confirmed, leads back to the island.
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<global::Alsanor.Adv5.Shared.GenericPopupController>() != null &&
+                loader.GetLoadedController<global::Alsanor.Adv5.Shared.GenericPopupController>().SceneRoot.gameObject.activeSelf, 200));
+            var popup = loader.GetLoadedController<global::Alsanor.Adv5.Shared.GenericPopupController>();
+            Assert.True(EventSystem.Tap(popup.SceneRoot.ConfirmButton.gameObject));
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<global::Alsanor.Adv5.Island.IslandController>() != null, 600));
+            Assert.Null(loader.GetLoadedController<SpotTheDifferenceController>());
+        }
+
+        [Fact]
+        public void A_time_attack_round_started_by_its_command_ends_on_time_and_returns_to_the_island()
+        {
+            // The time attack config as the server sends it: a ten-second round, six items of
+            // star levels 0 to 2 to find.
+            var loader = StartModeGame("013-02", "{\"time_attack\": [{\"general\": {\"round_duration\": 10}, " +
+                "\"boni\": {\"item_scores\": [100, 200, 300]}, \"difficulties\": [{\"tier\": 0, \"items\": [0, 0, 1, 1, 2, 2]}]}]}");
+            // The round's scene, which the bundled config (chapter 1 only) does not list.
+            var scenes = Get<SceneConfigService>();
+            scenes.Init(scenes.Configs.Concat(new[] { new SceneConfig { SceneId = "013-02" } }).ToList());
+
+            injectionService.Inject(new global::Alsanor.Adv5.TimeAttack.PlayTimeAttackCommand()).Execute();
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<global::Alsanor.Adv5.TimeAttack.TimeAttackTapToStartController>() != null &&
+                loader.GetLoadedController<global::Alsanor.Adv5.TimeAttack.TimeAttackTapToStartController>().SceneRoot.gameObject.activeSelf, 300));
+            Assert.True(EventSystem.Tap(Get<global::Alsanor.Adv5.TimeAttack.TimeAttackTapToStartController>().SceneRoot.StartButton.gameObject));
+            var session = Get<global::Alsanor.Adv5.TimeAttack.TimeAttackSession>();
+            // Three items of the config's star levels are asked for at a time.
+            Assert.Equal(3, session.CurrentItems.Count);
+            Assert.All(session.CurrentItems, item => Assert.True(item.IsVisible && item.Collider.enabled));
+
+            // The round ends when its ten seconds are up: the popup, confirmed, leads back to the island.
+            var scheduler = Get<IScheduler>();
+            for (var second = 0; second < 9; second++) scheduler.Update(1);
+            Engine.RunFrames(2);
+            Assert.Null(loader.GetLoadedController<global::Alsanor.Adv5.Shared.GenericPopupController>());
+            scheduler.Update(1);
+            scheduler.Update(1);
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<global::Alsanor.Adv5.Shared.GenericPopupController>() != null &&
+                loader.GetLoadedController<global::Alsanor.Adv5.Shared.GenericPopupController>().SceneRoot.gameObject.activeSelf, 200));
+            Assert.False(session.FoundAllItems());
+            var popup = loader.GetLoadedController<global::Alsanor.Adv5.Shared.GenericPopupController>();
+            Assert.True(EventSystem.Tap(popup.SceneRoot.ConfirmButton.gameObject));
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<global::Alsanor.Adv5.Island.IslandController>() != null, 600));
+            Assert.Null(loader.GetLoadedController<global::Alsanor.Adv5.TimeAttack.TimeAttackController>());
+        }
+
+        /// <summary>
+        /// A new player's game as the start boots it (the server's config, the scene's bundle in
+        /// the CDN), with the loading screen, the HUD and the island loaded.
+        /// </summary>
+        private SceneLoader StartModeGame(string sceneId, string serverConfig = "{}")
+        {
+            Engine.Reset();
+            GiveGenericPopupsTheirBackgrounds();
+            SignIn();
+            WriteItemsBundle(sceneId);
+            SetupBinding();
+            Get<IScheduler>().Init(Start);
+            // The start scene's UI camera, which the scenes' canvases render with.
+            injectionService.Inject(new global::Alsanor.Adv5.Start.InitUICameraCommand(new GameObject("UICamera").AddComponent<Camera>())).Execute();
+            LoadConfig(serverConfig);
+            LoadState();
+            Run(Get<AssetBundleService>().Init());
+            var loader = Get<SceneLoader>();
+            Run(loader.Load<global::Alsanor.Adv5.Loading.LoadingController>(typeof(global::Alsanor.Adv5.Loading.LoadingRoot)));
+            Run(loader.Load<global::Alsanor.Adv5.Hud.HudController>(typeof(global::Alsanor.Adv5.Hud.HudRoot)));
+            LoadIsland();
+            return loader;
+        }
+
+        /// <summary>
+        /// A hidden-object scene's bundle: two items of each star level.
+        /// </summary>
+        private void WriteItemsBundle(string sceneId)
+        {
+            var cdn = Path.Combine(Folder, "cdn");
+            var bundle = Path.Combine(cdn, "Linux", "chapters", sceneId.Substring(0, 3), "scene-" + sceneId);
+            Directory.CreateDirectory(Path.Combine(bundle, "assets"));
+            File.WriteAllText(Path.Combine(bundle, "scenes.txt"), sceneId + "\n");
+            var items = Enumerable.Range(0, 10).Select(i => "{\"name\": \"item" + i + "\", \"difficulty\": " + i / 2 + "}");
+            File.WriteAllText(Path.Combine(bundle, "assets", sceneId + ".json"), "{ \"items\": [" + string.Join(", ", items) + "], \"clues\": [] }");
+            Environment.SetEnvironmentVariable(AssetBundleService.CdnFolderVariable, cdn);
+        }
+    }
+}
