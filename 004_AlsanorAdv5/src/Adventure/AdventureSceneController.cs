@@ -526,36 +526,18 @@ namespace Alsanor.Adv5.Adventure
             background.AddComponent<SpriteRenderer>();
             background.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 1f);
 
-            var columns = Mathf.Max(1, (int)(Screen.width / (ItemSize * 1.5f)));
             var items = layout.ItemNames();
             for (var i = 0; i < items.Count; i++)
             {
-                var position = new Vector3((i % columns + 0.75f) * ItemSize * 1.5f, Screen.height - (i / columns + 1) * ItemSize * 1.5f, -1f);
-                CreateItem(root.transform, bundleName, items[i], position);
+                var position = SceneItemRows.Place(i, Screen.width, ItemSize);
+                position.z = -1f;
+                var sceneItem = SceneItemRows.Create(root.transform, items[i], position, ItemSize, item => item.AddComponent<AdventureSceneItem>());
+                var renderer = sceneItem.Item.GetComponent<SpriteRenderer>();
+                Coroutines.Coroutines.Start(AssetBundleService.LoadAssetAsyncIfAvailable<Sprite>(bundleName, items[i] + ".png",
+                    sprite => renderer.sprite = sprite));
             }
 
             return root;
-        }
-
-        private void CreateItem(Transform parent, string bundleName, string itemName, Vector3 position)
-        {
-            var root = new GameObject(itemName);
-            root.transform.SetParent(parent, false);
-            root.transform.position = position;
-            var picture = new GameObject("item");
-            picture.transform.SetParent(root.transform, false);
-            var renderer = picture.AddComponent<SpriteRenderer>();
-            Coroutines.Coroutines.Start(AssetBundleService.LoadAssetAsyncIfAvailable<Sprite>(bundleName, itemName + ".png",
-                sprite => renderer.sprite = sprite));
-            var colliderObject = new GameObject("collider");
-            colliderObject.transform.SetParent(root.transform, false);
-            var collider = colliderObject.AddComponent<BoxCollider2D>();
-            collider.size = new Vector2(ItemSize, ItemSize);
-
-            var sceneItem = root.AddComponent<AdventureSceneItem>();
-            sceneItem.Root = root;
-            sceneItem.Item = picture;
-            sceneItem.Collider = collider;
         }
     }
 }

@@ -257,36 +257,15 @@ namespace Alsanor.Adv5.HiddenObject
 				entries.Add(new KeyValuePair<string, System.Func<GameObject, SceneItem>>(blocker, go => go.AddComponent<HiddenObjectBlockerItem>()));
 			}
 
-			var columns = Mathf.Max(1, (int)(Screen.width / (ItemSize * 1.5f)));
 			for (var i = 0; i < entries.Count; i++)
 			{
-				var position = new Vector3((i % columns + 0.75f) * ItemSize * 1.5f, Screen.height - (i / columns + 1) * ItemSize * 1.5f, 0f);
-				CreateItem(scene.transform, bundleName, entries[i].Key, position, entries[i].Value);
+				var sceneItem = SceneItemRows.Create(scene.transform, entries[i].Key, SceneItemRows.Place(i, Screen.width, ItemSize), ItemSize, entries[i].Value);
+				var renderer = sceneItem.Item.GetComponent<SpriteRenderer>();
+				Coroutines.Coroutines.Start(AssetBundleService.LoadAssetAsyncIfAvailable<Sprite>(bundleName, entries[i].Key + ".png",
+					sprite => renderer.sprite = sprite));
 			}
 
 			return scene;
-		}
-
-		private void CreateItem(Transform parent, string bundleName, string itemName, Vector3 position,
-			System.Func<GameObject, SceneItem> addItem)
-		{
-			var root = new GameObject(itemName);
-			root.transform.SetParent(parent, false);
-			root.transform.position = position;
-			var picture = new GameObject("item");
-			picture.transform.SetParent(root.transform, false);
-			var renderer = picture.AddComponent<SpriteRenderer>();
-			Coroutines.Coroutines.Start(AssetBundleService.LoadAssetAsyncIfAvailable<Sprite>(bundleName, itemName + ".png",
-				sprite => renderer.sprite = sprite));
-			var colliderObject = new GameObject("collider");
-			colliderObject.transform.SetParent(root.transform, false);
-			var collider = colliderObject.AddComponent<BoxCollider2D>();
-			collider.size = new Vector2(ItemSize, ItemSize);
-
-			var sceneItem = addItem(root);
-			sceneItem.Root = root;
-			sceneItem.Item = picture;
-			sceneItem.Collider = collider;
 		}
 
 		/// <summary>

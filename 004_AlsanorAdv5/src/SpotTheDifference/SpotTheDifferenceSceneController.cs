@@ -89,27 +89,13 @@ namespace Alsanor.Adv5.SpotTheDifference
             var background = new GameObject("background");
             background.transform.SetParent(scene.transform, false);
             background.AddComponent<SpriteRenderer>();
-            var columns = Mathf.Max(1, (int)(Screen.width / 2 / (itemSize * 1.5f)));
             for (var i = 0; i < layout.Items.Count; i++)
             {
-                var root = new GameObject(layout.Items[i].Name);
-                root.transform.SetParent(scene.transform, false);
-                root.transform.position = new Vector3((i % columns + 0.75f) * itemSize * 1.5f, Screen.height - (i / columns + 1) * itemSize * 1.5f, 0f);
-                var picture = new GameObject("item");
-                picture.transform.SetParent(root.transform, false);
-                picture.AddComponent<SpriteRenderer>();
-                var cast = new GameObject("cast");
-                cast.transform.SetParent(root.transform, false);
-                var colliderObject = new GameObject("collider");
-                colliderObject.transform.SetParent(root.transform, false);
-                var collider = colliderObject.AddComponent<BoxCollider2D>();
-                collider.size = new Vector2(itemSize, itemSize);
-                var sceneItem = root.AddComponent<HiddenObjectSceneItem>();
-                sceneItem.Difficulty = layout.Items[i].Difficulty;
-                sceneItem.Root = root;
-                sceneItem.Item = picture;
-                sceneItem.Cast = cast;
-                sceneItem.Collider = collider;
+                var difficulty = layout.Items[i].Difficulty;
+                var sceneItem = SceneItemRows.Create(scene.transform, layout.Items[i].Name, SceneItemRows.Place(i, Screen.width / 2, itemSize), itemSize,
+                    root => { var item = root.AddComponent<HiddenObjectSceneItem>(); item.Difficulty = difficulty; return item; });
+                sceneItem.Cast = new GameObject("cast");
+                sceneItem.Cast.transform.SetParent(sceneItem.Root.transform, false);
             }
         }
 

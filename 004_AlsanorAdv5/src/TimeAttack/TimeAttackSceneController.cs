@@ -127,24 +127,11 @@ namespace Alsanor.Adv5.TimeAttack
             background.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 1f);
             var texture = new Texture2D(Screen.width, Screen.height);
             background.AddComponent<SpriteRenderer>().sprite = Sprite.Create(texture, new Rect(0, 0, Screen.width, Screen.height), new Vector2(0.5f, 0.5f), 1f);
-            var columns = Mathf.Max(1, (int)(Screen.width / (itemSize * 1.5f)));
             for (var i = 0; i < layout.Items.Count; i++)
             {
-                var root = new GameObject(layout.Items[i].Name);
-                root.transform.SetParent(scene.transform, false);
-                root.transform.position = new Vector3((i % columns + 0.75f) * itemSize * 1.5f, Screen.height - (i / columns + 1) * itemSize * 1.5f, 0f);
-                var picture = new GameObject("item");
-                picture.transform.SetParent(root.transform, false);
-                picture.AddComponent<SpriteRenderer>();
-                var colliderObject = new GameObject("collider");
-                colliderObject.transform.SetParent(root.transform, false);
-                var collider = colliderObject.AddComponent<BoxCollider2D>();
-                collider.size = new Vector2(itemSize, itemSize);
-                var sceneItem = root.AddComponent<HiddenObjectSceneItem>();
-                sceneItem.Difficulty = layout.Items[i].Difficulty;
-                sceneItem.Root = root;
-                sceneItem.Item = picture;
-                sceneItem.Collider = collider;
+                var difficulty = layout.Items[i].Difficulty;
+                SceneItemRows.Create(scene.transform, layout.Items[i].Name, SceneItemRows.Place(i, Screen.width, itemSize), itemSize,
+                    root => { var item = root.AddComponent<HiddenObjectSceneItem>(); item.Difficulty = difficulty; return item; });
             }
         }
 
