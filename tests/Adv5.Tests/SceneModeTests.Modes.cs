@@ -24,13 +24,10 @@ namespace Adv5.Tests
         {
             // A scene of its own (the engine keeps the bundles it has loaded, and 001-01's is the
             // hidden-object tests').
-            var loader = StartModeGame("001-04");
+            // The tiers as the server's club events config sends them.
+            var loader = StartModeGame("001-04", "{\"club_events\": [{\"mode_std\": [{\"tier_number\": 0, \"differences\": 2, \"objects\": 5, " +
+                "\"star_0_diff\": 1, \"star_1_diff\": 1, \"sc_item_base\": 100, \"sc_mbonus_acc\": 500, \"sc_penalty_acc\": 50}]}]}");
             var state = Get<SpotTheDifferenceStateService>();
-            state.Init(new SpotTheDifferenceState());
-            // The tiers as the club events config sends them.
-            Get<SpotTheDifferenceConfigService>().Init(Newtonsoft.Json.JsonConvert.DeserializeObject<ClubEventsConfig>(
-                "{\"mode_std\": [{\"tier_number\": 0, \"differences\": 2, \"objects\": 5, \"star_0_diff\": 1, \"star_1_diff\": 1, " +
-                "\"sc_item_base\": 100, \"sc_mbonus_acc\": 500, \"sc_penalty_acc\": 50}]}"));
 
             injectionService.Inject(new global::Alsanor.Adv5.Island.PlaySpotTheDifferenceSceneCommand("001-04", 0)).Execute();
             Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SpotTheDifferenceTapToStartController>() != null &&
@@ -71,9 +68,22 @@ namespace Adv5.Tests
         public void A_time_attack_round_started_by_its_command_ends_on_time_and_returns_to_the_island()
         {
             // The time attack config as the server sends it: a ten-second round, six items of
-            // star levels 0 to 2 to find.
+            // star levels 0 to 2 to find, the streak draining after three seconds.
             var loader = StartModeGame("013-02", "{\"time_attack\": [{\"general\": {\"round_duration\": 10}, " +
-                "\"boni\": {\"item_scores\": [100, 200, 300]}, \"difficulties\": [{\"tier\": 0, \"items\": [0, 0, 1, 1, 2, 2]}]}]}");
+                "\"boni\": {\"item_scores\": [100, 200, 300], \"chain\": {\"times\": [3000, 3000, 3000, 3000, 3000, 3000]}}, " +
+                "\"difficulties\": [{\"tier\": 0, \"items\": [0, 0, 1, 1, 2, 2]}]}]}");
+            // The bonus bar's six segments, art that the blank scene lacks.
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += (loaded, mode) =>
+            {
+                foreach (var ui in loaded.GetRootGameObjects().Select(go => go.GetComponent<global::Alsanor.Adv5.TimeAttack.TimeAttackUIRoot>()).Where(root => root != null))
+                    ui.BonusBarView.Segments = Enumerable.Range(0, 6).Select(i =>
+                    {
+                        var segment = new GameObject("Segment" + i).AddComponent<global::Alsanor.Adv5.TimeAttack.BonusBarSegmentView>();
+                        segment.Animator = segment.gameObject.AddComponent<Animator>();
+                        segment.Fill = segment.gameObject.AddComponent<UnityEngine.UI.Image>();
+                        return segment;
+                    }).ToArray();
+            };
             // The round's scene, which the bundled config (chapter 1 only) does not list.
             var scenes = Get<SceneConfigService>();
             scenes.Init(scenes.Configs.Concat(new[] { new SceneConfig { SceneId = "013-02" } }).ToList());
@@ -86,6 +96,14 @@ namespace Adv5.Tests
             // Three items of the config's star levels are asked for at a time.
             Assert.Equal(3, session.CurrentItems.Count);
             Assert.All(session.CurrentItems, item => Assert.True(item.IsVisible && item.Collider.enabled));
+            // Each find scores its star level's points times the streak, which each find raises.
+            var receiver = Get<global::Alsanor.Adv5.TimeAttack.TimeAttackSceneController>().SceneRoot.TouchInteractionReceiver;
+            var found = session.CurrentItems.Cast<HiddenObjectSceneItem>().Take(2).ToList();
+            foreach (var item in found)
+                receiver.OnPointerClick(new PointerEventData(null) { position = item.transform.position });
+            var scoring = Get<global::Alsanor.Adv5.TimeAttack.SceneScoring>();
+            Assert.Equal(new[] { 100, 200, 300 }[found[0].Difficulty] + 2 * new[] { 100, 200, 300 }[found[1].Difficulty], scoring.GetBaseScore());
+            Assert.Equal(3, Get<global::Alsanor.Adv5.TimeAttack.BonusBarViewController>().CurrentBonus);
 
             // The round ends when its ten seconds are up: the popup, confirmed, leads back to the island.
             var scheduler = Get<IScheduler>();

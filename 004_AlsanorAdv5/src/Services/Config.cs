@@ -118,6 +118,9 @@ namespace Alsanor.Adv5.Services
         [JsonProperty("tle_events")]
         TimeLimitedEventConfig[] timeLimitedEventConfig;
 
+        [JsonProperty("club_events")]
+        ClubEventsConfig[] clubEvents;
+
         [JsonProperty("visit_friends")]
         VisitFriendsConfig[] visitFriendsConfig;
 
@@ -306,6 +309,8 @@ namespace Alsanor.Adv5.Services
         public List<LocalNotificationsConfig> LocalNotifications { get; set; }
 
         public TimeLimitedEventConfig TimeLimitedEventConfig { get { return timeLimitedEventConfig[0]; } }
+
+        public ClubEventsConfig ClubEvents { get { return clubEvents[0]; } }
 
         public VisitFriendsConfig VisitFriendsConfig { get { return visitFriendsConfig[0]; } }
 

@@ -44,6 +44,7 @@ namespace Alsanor.Adv5.Services
         [Inject] public ChallengesConfigService ChallengesConfigService { private get; set; }
         [Inject] public StoreProductConfigService StoreProductConfigService { private get; set; }
         [Inject] public TimeAttackConfigService TimeAttackConfigService { private get; set; }
+        [Inject] public SpotTheDifferenceConfigService SpotTheDifferenceConfigService { private get; set; }
         [Inject] public PlayerProfilesConfigService PlayerProfilesConfigService { private get; set; }
         [Inject] public TimeLimitedEventConfigService TimeLimitedEventConfigService { private get; set; }
         [Inject] public VisitFriendsConfigService VisitFriendsConfigService { private get; set; }
@@ -91,6 +92,7 @@ namespace Alsanor.Adv5.Services
             Init("challenges", () => config.Challenges, ChallengesConfigService.Init);
             Init("store_products", () => config.StoreProducts, StoreProductConfigService.Init);
             Init("time_attack", () => config.TimeAttack, TimeAttackConfigService.Init);
+            Init("club_events", () => config.ClubEvents, SpotTheDifferenceConfigService.Init);
             Init("player_profiles", () => config.PlayerProfiles, PlayerProfilesConfigService.Init);
             Init("tle_events", () => config.TimeLimitedEventConfig, TimeLimitedEventConfigService.Init);
             Init("visit_friends", () => config.VisitFriendsConfig, VisitFriendsConfigService.Init);

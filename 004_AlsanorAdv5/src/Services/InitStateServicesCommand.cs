@@ -42,6 +42,7 @@ namespace Alsanor.Adv5.Services
         [Inject] public TipShopStateService TipShopStateService { private get; set; }
         [Inject] public BarStateService BarStateService { private get; set; }
         [Inject] public TimeLimitedEventStateService TimeLimitedEventStateService { private get; set; }
+        [Inject] public SpotTheDifference.SpotTheDifferenceStateService SpotTheDifferenceStateService { private get; set; }
 
         private readonly GameState gameState;
 
@@ -91,6 +92,7 @@ namespace Alsanor.Adv5.Services
             TipShopStateService.Init(user.TipShopState);
             BarStateService.Init(user.BarState);
             TimeLimitedEventStateService.Init(user.TimeLimitedEventState);
+            SpotTheDifferenceStateService.Init(user.SpotTheDifferenceState);
         }
     }
 }

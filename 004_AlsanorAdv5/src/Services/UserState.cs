@@ -117,5 +117,8 @@ namespace Alsanor.Adv5.Services
 
         [JsonProperty("daily_login_bonus")]
         public DailyLoginBonusState DailyLoginBonusState { get; set; } = new DailyLoginBonusState();
+
+        [JsonProperty("spot_the_difference")]
+        public SpotTheDifferenceState SpotTheDifferenceState { get; set; } = new SpotTheDifferenceState();
     }
 }
