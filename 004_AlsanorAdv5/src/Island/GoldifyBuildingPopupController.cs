@@ -51,15 +51,11 @@ namespace Alsanor.Adv5.Island
                 return false;
             }
 
-            var required = isoItem.CurrentLevelConfig().RequiredMaterials;
-            var command = InjectionService.Inject(new StartUpgradeIsoItemCommand(isoItem));
-            command.Execute();
-            if (!command.Started)
+            if (!UpgradeMaterials.StartUpgrade(isoItem, InjectionService, GameStateService, MaterialStateService))
             {
                 return false;
             }
 
-            GameStateService.Save(() => MaterialStateService.Remove(required));
             OnCloseAction();
             return true;
         }
@@ -77,24 +73,10 @@ namespace Alsanor.Adv5.Island
             SceneRoot.TitleText.text = LocalisationService.GetText("popup.goldify_building.title");
             SceneRoot.BuildingTitleText.text = LocalisationService.GetIsoItemName(isoItem.Config.Id);
             SceneRoot.CostText.text = level.Upgrade.Cost.Amount.ToString();
-            var levels = isoItem.Config.LevelConfigs;
-            SceneRoot.RewardAmountText.text = (isoItem.Level + 1 < levels.Count ? levels[isoItem.Level + 1].Flowers - level.Flowers : 0).ToString();
+            SceneRoot.RewardAmountText.text = UpgradeMaterials.NextLevelFlowers(isoItem).ToString();
             SceneRoot.GoldifyButtonText.text = LocalisationService.GetText("popup.goldify_building.button");
 
-            foreach (var card in cards)
-            {
-                Object.Destroy(card.gameObject);
-            }
-            cards.Clear();
-            foreach (var material in level.RequiredMaterials)
-            {
-                var card = Object.Instantiate(SceneRoot.MaterialRequirementCardPrefab, SceneRoot.MaterialsContainer);
-                var amount = MaterialStateService.GetAmount(material.Id);
-                card.AmountText.text = Mathf.Min(amount, material.Amount) + "/" + material.Amount;
-                card.ProgressBarImage.fillAmount = material.Amount > 0 ? Mathf.Clamp01(amount / (float) material.Amount) : 1f;
-                card.CompleteCheckmarkImage.gameObject.SetActive(amount >= material.Amount);
-                cards.Add(card);
-            }
+            UpgradeMaterials.ShowCards(cards, isoItem, SceneRoot.MaterialRequirementCardPrefab, SceneRoot.MaterialsContainer, MaterialStateService);
             SceneRoot.GoldifyButton.interactable = CanGoldify;
         }
 

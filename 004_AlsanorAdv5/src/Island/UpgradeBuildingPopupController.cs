@@ -43,20 +43,11 @@ namespace Alsanor.Adv5.Island
         /// </summary>
         public bool StartConstruction()
         {
-            var required = isoItem.CurrentLevelConfig().RequiredMaterials;
-            if (!HasAllMaterials)
+            if (!HasAllMaterials || !UpgradeMaterials.StartUpgrade(isoItem, InjectionService, GameStateService, MaterialStateService))
             {
                 return false;
             }
 
-            var command = InjectionService.Inject(new StartUpgradeIsoItemCommand(isoItem));
-            command.Execute();
-            if (!command.Started)
-            {
-                return false;
-            }
-
-            GameStateService.Save(() => MaterialStateService.Remove(required));
             InjectionService.Inject(new TrackBuildingStepCommand(isoItem, 0, false)).Execute();
             OnCloseAction();
             return true;
@@ -71,31 +62,16 @@ namespace Alsanor.Adv5.Island
 
         private void UpdateView()
         {
-            var level = isoItem.CurrentLevelConfig();
             var name = LocalisationService.GetIsoItemName(isoItem.Config.Id);
             SceneRoot.TitleText.text = LocalisationService.GetText(isoItem.NeedsInitialConstruction() ? "popup.upgrade_building.title_build" : "popup.upgrade_building.title");
             SceneRoot.BuildingTitleText.text = name;
             SceneRoot.RequirementsTitleText.text = LocalisationService.GetText("popup.upgrade_building.requirements");
             SceneRoot.BlueprintTitleText.text = LocalisationService.GetText("popup.upgrade_building.blueprint");
             SceneRoot.RewardText.text = LocalisationService.GetText("popup.upgrade_building.reward");
-            SceneRoot.RewardAmountText.text = NextLevelFlowers().ToString();
+            SceneRoot.RewardAmountText.text = UpgradeMaterials.NextLevelFlowers(isoItem).ToString();
             SceneRoot.Preloader.SetActive(false);
 
-            foreach (var card in cards)
-            {
-                Object.Destroy(card.gameObject);
-            }
-            cards.Clear();
-            foreach (var material in level.RequiredMaterials)
-            {
-                var card = Object.Instantiate(SceneRoot.MaterialRequirementCardPrefab, SceneRoot.MaterialsContainer);
-                var amount = MaterialStateService.GetAmount(material.Id);
-                card.AmountText.text = Mathf.Min(amount, material.Amount) + "/" + material.Amount;
-                card.AmountText.color = amount >= material.Amount ? card.FilledAmountTextColor : card.DefaultAmountTextColor;
-                card.ProgressBarImage.fillAmount = material.Amount > 0 ? Mathf.Clamp01(amount / (float) material.Amount) : 1f;
-                card.CompleteCheckmarkImage.gameObject.SetActive(amount >= material.Amount);
-                cards.Add(card);
-            }
+            UpgradeMaterials.ShowCards(cards, isoItem, SceneRoot.MaterialRequirementCardPrefab, SceneRoot.MaterialsContainer, MaterialStateService);
 
             var complete = HasAllMaterials;
             SceneRoot.RequirementsSubtitleText.text = LocalisationService.GetText(complete ? "popup.upgrade_building.all_gathered" : "popup.upgrade_building.gather");
@@ -116,15 +92,6 @@ namespace Alsanor.Adv5.Island
             SceneRoot.InstantUpgradeButton.gameObject.SetActive(false);
             SceneRoot.InstantUpgradeButtonDisabled.gameObject.SetActive(true);
             SceneRoot.InstantUpgradeButtonTextDisabled.text = LocalisationService.GetText("popup.upgrade_building.instant");
-        }
-
-        /// <summary>
-        /// The flowers the next level is worth more than the current one.
-        /// </summary>
-        private int NextLevelFlowers()
-        {
-            var levels = isoItem.Config.LevelConfigs;
-            return isoItem.Level + 1 < levels.Count ? levels[isoItem.Level + 1].Flowers - levels[isoItem.Level].Flowers : 0;
         }
 
         private void OnStartConstruction()
