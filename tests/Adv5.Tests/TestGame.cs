@@ -134,7 +134,7 @@ namespace Adv5.Tests
 
         /// <summary>
         /// The boot's state steps: the saved state (a new player's when none) loaded, migrated,
-        /// time-travelled and handed to the state services.
+        /// time-travelled and handed to the state services; the time-limited event matched to its config.
         /// </summary>
         protected GameState LoadState()
         {
@@ -142,6 +142,7 @@ namespace Adv5.Tests
             injectionService.Inject(new MigrateGameStateCommand(gameState)).Execute();
             injectionService.Inject(new TimeTravelCommand(gameState)).Execute();
             injectionService.Inject(new InitStateServicesCommand(gameState)).Execute();
+            injectionService.Inject(new InitTimeLimitedEventCommand()).Execute();
             return gameState;
         }
 

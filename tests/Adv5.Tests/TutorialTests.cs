@@ -20,7 +20,7 @@ namespace Adv5.Tests
     /// step moving on and saved with the game, the taps a tutorial waits for over the touch
     /// overlay, the funnel's touch blocker, and a landmark's step completing as its bars fill.
     /// </summary>
-    public class TutorialTests : TestGame
+    public partial class TutorialTests : TestGame
     {
         private static readonly DateTime Start = new DateTime(2026, 3, 1, 9, 0, 0, DateTimeKind.Utc);
 

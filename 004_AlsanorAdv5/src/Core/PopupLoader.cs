@@ -175,10 +175,8 @@ namespace Alsanor.Adv5.Core
             }
 
             Push(typeof(TSceneRoot), controller);
-            if (initMethod != null)
-            {
-                yield return initMethod(controller);
-            }
+            // Without an init method the controller's own Init opens it (the aviary's popup).
+            yield return initMethod != null ? initMethod(controller) : controller.Init();
 
             yield return true;
         }

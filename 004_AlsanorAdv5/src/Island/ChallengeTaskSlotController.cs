@@ -94,7 +94,8 @@ namespace Alsanor.Adv5.Island
                 view.SkipButton.interactable = ChallengesStateService.CanSkip();
             }
 
-            if (task.UnseenProgress > 0)
+            // Shown, a new task starts taking progress.
+            if (task.UnseenProgress > 0 || !task.WasStateChangeSeen)
             {
                 GameStateService.Save(() => ChallengesStateService.SeeTaskProgress(Difficulty));
             }

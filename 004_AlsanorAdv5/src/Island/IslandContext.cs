@@ -22,6 +22,10 @@ namespace Alsanor.Adv5.Island
             {
                 BindServices(binder);
             }
+
+            // A hidden-object scene binds its own converter and unbinds it as it ends, so the
+            // island's (the challenges popup's drawer aims with it) is bound at every load.
+            binder.Bind<Alsanor.Adv5.Shared.ICoordinatesConverter>().To<IslandCoordinatesConverter>().ToSingleton();
         }
 
         /// <summary>

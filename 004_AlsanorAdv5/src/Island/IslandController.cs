@@ -6,6 +6,7 @@ using Alsanor.Adv5.Loading;
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Shared;
 using Alsanor.Coroutines;
+using Features.Island.Fauna;
 
 namespace Alsanor.Adv5.Island
 {
@@ -16,8 +17,8 @@ namespace Alsanor.Adv5.Island
     /// the mailbox fetches the letters due (so the mailbox shows them on arrival)
     /// and the island's music started; once they are loaded, the current island's scenery is
     /// loaded, every other item gets its view, the storage is loaded, its touches are wired, the
-    /// floating texts follow the island's camera, the loading screen goes and the features due on
-    /// arrival are triggered.
+    /// floating texts follow the island's camera, the loading screen goes, the holiday sale due is
+    /// started (its button shown) and the features due on arrival are triggered.
     /// </summary>
     public class IslandController : SceneController<IslandController, IslandRoot, IslandContext>
     {
@@ -45,12 +46,14 @@ namespace Alsanor.Adv5.Island
             return LoadEnvironment()
                 .ContinueWith(() => isometry.CreateIsoItemViews())
                 .ContinueWith(() => SceneLoader.LoadSubScenes(this, SceneRoot.GetPostLoadSubScenes()))
+                .ContinueWith(() => InjectionService.Inject(new TryLoadingBirdControllerCommand()).Execute())
                 .ContinueWith(() =>
                 {
                     InitStorageInteraction(isometry);
                     SceneLoader.GetLoadedController<IslandUIController>().SetupFloatingText(isometry.SceneRoot.IsoCamera);
                 })
                 .ContinueWith(() => HideLoadingScreen())
+                .ContinueWith(() => InjectionService.Inject(new Alsanor.Adv5.LifeCycleSales.ActivateHolidaySaleCommand()).Execute())
                 .ContinueWith(() => FeatureTriggerController.Trigger(TriggerOrigin.IslandLoaded));
         }
 

@@ -10,7 +10,8 @@ namespace Alsanor.Adv5.Services
     {
         [Inject] public IScheduler Scheduler { private get; set; }
         
-        TimeLimitedEventConfig config;
+        // No events until the operator's config gives its "tle_events".
+        TimeLimitedEventConfig config = new TimeLimitedEventConfig();
 
         readonly Log Log = Log.Logger<TimeLimitedEventConfigService>();
 

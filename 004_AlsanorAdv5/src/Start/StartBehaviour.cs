@@ -89,6 +89,7 @@ namespace Alsanor.Adv5.Start
                     Run(new MigrateGameStateCommand(gameState));
                     Run(new TimeTravelCommand(gameState));
                     Run(new InitStateServicesCommand(gameState));
+                    Run(new InitTimeLimitedEventCommand());
                 })
                 .ContinueWith(() => SupportedVersionConfigService.NeedsUpdate() ? ShowUpdatePopup() : ApplyAdminToolCommands())
                 .StartAndCatch();

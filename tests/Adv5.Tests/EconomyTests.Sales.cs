@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Island;
+using Alsanor.Adv5.IslandUI;
+using Alsanor.Adv5.PurchaseFailed;
+using Alsanor.Adv5.Services;
+using Alsanor.Adv5.Start;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+using Assert = Xunit.Assert;
+
+namespace Adv5.Tests
+{
+    /// <summary>
+    /// The holiday sale and the time-limited token event, each given by the operator's config
+    /// (the bundled config has neither): the sale's product is the bundled diamonds_small (20
+    /// diamonds for money), which the stand-in store refuses unpaid.
+    /// </summary>
+    public partial class EconomyTests
+    {
+        [Fact]
+        public void AHolidaySaleShowsItsOfferWhileActiveAndNotAfter()
+        {
+            // A day long, for any player; after its end a day of last chance.
+            var ui = StartOnTheIslandWith("{\"sales\": [{\"sales\": [{\"sale_id\": \"spring\", \"prod_id\": \"diamonds_small\", " +
+                "\"discount\": 50, \"duration\": 86400}]}]}");
+            var sales = Get<HolidaySalesStateService>();
+            var button = ui.SceneRoot.HolidaySaleButton;
+            Assert.True(Engine.RunUntil(() => button.gameObject.activeSelf, 300));
+            Assert.Equal("spring", sales.GetSaleId());
+
+            // The arrival's reminder opens the offer once; closed, the button opens it again.
+            var popup = AwaitPopup<HolidaySalePopupController>();
+            EventSystem.Tap(popup.SceneRoot.StoreView.CloseButton.gameObject);
+            Assert.True(Engine.RunUntil(() => popup.SceneRoot.NagView.gameObject.activeSelf, 300));
+            EventSystem.Tap(popup.SceneRoot.NagView.CloseButton.gameObject);
+            Assert.True(Engine.RunUntil(() => Get<PopupLoader>().GetTopControllerType() != typeof(HolidaySalePopupController), 300));
+            Assert.True(EventSystem.Tap(button.Button.gameObject));
+            popup = AwaitPopup<HolidaySalePopupController>();
+
+            // Paid with money: refused, nothing given, the sale goes on.
+            var diamonds = Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Diamonds);
+            Assert.True(EventSystem.Tap(popup.SceneRoot.StoreView.BuyButton.gameObject));
+            Assert.True(Engine.RunUntil(() => Get<PopupLoader>().GetTopControllerType() == typeof(PurchaseFailedPopupController), 300));
+            Assert.Equal(diamonds, Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Diamonds));
+            Assert.True(sales.IsSaleActive());
+
+            // Its day and the day of last chance over: the button goes at the next tick.
+            scheduler.Update(2 * 86400 + 1);
+            Engine.RunFrames(30);
+            Assert.False(sales.IsSaleActive());
+            Assert.False(button.gameObject.activeSelf);
+
+            // Back on the island, the ended sale is not offered again.
+            Run(Get<SceneLoader>().Load<IslandController>(typeof(IslandRoot), UnityEngine.SceneManagement.LoadSceneMode.Single, false));
+            Engine.RunFrames(30);
+            Assert.Contains("spring", sales.PreviousSales());
+            Assert.False(Get<SceneLoader>().GetLoadedController<IslandUIController>().SceneRoot.HolidaySaleButton.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TheTokenEventButtonOpensTheEventWhoseReachedMilestoneGivesItsReward()
+        {
+            // Running for three days from now; 10 tokens for 100 coins, 30 for 5 diamonds.
+            var start = new DateTimeOffset(Start).ToUnixTimeSeconds();
+            // The event button's badge is a check-mark badge, which the blank scene's is not.
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
+            {
+                foreach (var root in scene.GetRootGameObjects().Select(go => go.GetComponent<IslandUIRoot>()).Where(r => r != null))
+                {
+                    var badge = new GameObject("NotificationBadge").AddComponent<global::Alsanor.Adv5.ExtraChallenge.CheckMarkBadgeView>();
+                    badge.Text = new GameObject("Text").AddComponent<TMPro.TextMeshProUGUI>();
+                    badge.CheckMark = new GameObject("CheckMark").AddComponent<UnityEngine.UI.Image>();
+                    root.TimeLimitedEventButtonView.NotificationBadge = badge;
+                }
+            };
+            var ui = StartOnTheIslandWith("{\"tle_events\": [{\"events\": [{\"uid\": \"spring_tokens\", \"type\": \"token_event\", " +
+                "\"variant\": \"tokens\", \"start\": " + start + ", \"end\": " + (start + 3 * 86400) + ", \"cooldown\": 24}], " +
+                "\"token_event\": {\"tokens\": {\"ho\": true, \"rate\": 1, \"amount\": 5, \"milestones\": [10, 30], \"rewards\": {" +
+                "\"0\": {\"a\": {\"type\": \"currency\", \"id\": \"coins\", \"amount\": 100}}, " +
+                "\"1\": {\"a\": {\"type\": \"currency\", \"id\": \"diamonds\", \"amount\": 5}}}}}}]}");
+            var tokenEvent = Get<TimeLimitedEventStateService>();
+            Assert.Equal("spring_tokens", tokenEvent.State.Uid);
+            Assert.True(ui.SceneRoot.TimeLimitedEventButtonView.gameObject.activeSelf);
+
+            // Two rounds of playing, five tokens each.
+            Get<IGameStateService>().Save(() =>
+            {
+                tokenEvent.AddProgress(5, "ho");
+                tokenEvent.AddProgress(5, "ho");
+            });
+            Assert.True(tokenEvent.CanRewardsBeClaimed());
+            var coins = Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Coins);
+
+            // The popup's scene holds a card per milestone (the grand prize's last), art the blank
+            // scene lacks.
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
+            {
+                foreach (var root in scene.GetRootGameObjects().Select(go => go.GetComponent<global::Alsanor.Adv5.TimeLimitedEvent.TokenEventPopupRoot>()).Where(r => r != null))
+                    root.MilestoneRewardCardViews = new[] { MilestoneCard(root.transform, 0), MilestoneCard(root.transform, 1) };
+            };
+            Assert.True(EventSystem.Tap(ui.SceneRoot.TimeLimitedEventButtonView.Button.gameObject));
+            var popup = AwaitPopup<global::Alsanor.Adv5.TimeLimitedEvent.TokenEventPopupController>();
+
+            // The first milestone's reward is claimed as its card plays its claim.
+            Assert.True(Engine.RunUntil(() => tokenEvent.State.ClaimedRewards.Count == 1, 300));
+            popup.SceneRoot.MilestoneRewardCardViews[0].AnimationEventDispatcher.Action();
+            Assert.True(Engine.RunUntil(() => tokenEvent.State.ClaimedProgress == 10 && popup.SceneRoot.CloseButton.interactable, 300));
+            Assert.Equal(coins + 100, Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Coins));
+            Assert.False(tokenEvent.CanRewardsBeClaimed());
+        }
+
+        /// <summary>
+        /// A started game on the island as the start opens it, the operator's config given, the
+        /// store initialised first (the sale's product needs it).
+        /// </summary>
+        private IslandUIController StartOnTheIslandWith(string serverConfig)
+        {
+            GiveGenericPopupsTheirBackgrounds();
+            SignIn();
+            scheduler = Get<IScheduler>();
+            scheduler.Init(Start);
+            injectionService.Inject(new InitUICameraCommand(new GameObject("UICamera").AddComponent<Camera>())).Execute();
+            injectionService.Inject(new InitSpriteLibraryCommand(new GameObject("IconsSpriteLibrary").AddComponent<SpriteLibrary>())).Execute();
+            LoadConfig(serverConfig);
+            Get<ChallengesMigrationConfigService>().Init(new List<ChallengesMigrationConfig> { new ChallengesMigrationConfig() });
+            Get<VolumesMigrationConfigService>().Init(new List<VolumesMigrationConfig> { new VolumesMigrationConfig() });
+            Get<LandmarkMigrationConfigService>().Init(new List<LandmarkMigrationConfig> { new LandmarkMigrationConfig() });
+            LoadState();
+            StartStore();
+
+            LoadIsland();
+            var ui = Get<SceneLoader>().GetLoadedController<IslandUIController>();
+            ui.ShowUi();
+            Engine.RunFrames(30);
+            return ui;
+        }
+
+        private static global::Alsanor.Adv5.TimeLimitedEvent.TokenEventMilestoneRewardCardView MilestoneCard(Transform parent, int index)
+        {
+            var card = new GameObject("MilestoneCard" + index).AddComponent<global::Alsanor.Adv5.TimeLimitedEvent.TokenEventMilestoneRewardCardView>();
+            card.transform.SetParent(parent);
+            card.ProgressContainer = new GameObject("Progress");
+            card.ProgressFill = new GameObject("Fill").AddComponent<UnityEngine.UI.Image>();
+            card.ProgressText = new GameObject("ProgressText").AddComponent<TMPro.TextMeshProUGUI>();
+            card.Animator = card.gameObject.AddComponent<Animator>();
+            card.AnimationEventDispatcher = card.gameObject.AddComponent<AnimationEventDispatcher>();
+            var reward = new GameObject("Reward").AddComponent<global::Alsanor.Adv5.TimeLimitedEvent.TokenEventMilestoneRewardView>();
+            reward.RewardImages = new[] { new GameObject("RewardImage").AddComponent<UnityEngine.UI.Image>() };
+            reward.RewardTexts = new[] { new GameObject("RewardText").AddComponent<TMPro.TextMeshProUGUI>() };
+            reward.LoadingSpinners = new[] { new GameObject("Spinner") };
+            card.MilestoneRewardView = reward;
+            return card;
+        }
+    }
+}
