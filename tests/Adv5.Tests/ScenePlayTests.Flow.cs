@@ -46,21 +46,26 @@ namespace Adv5.Tests
         [Fact]
         public void AFinishedRoundSavesItsRewardsAndTheHighscoreScreenLeadsBackToTheIsland()
         {
-            var loader = OpenSceneFromItsCard();
+            // A token event running, whose tokens a round always drops (five).
+            var start = new System.DateTimeOffset(Start).ToUnixTimeSeconds();
+            var loader = OpenSceneFromItsCard("{\"tle_events\": [{\"events\": [{\"uid\": \"spring_tokens\", \"type\": \"token_event\", " +
+                "\"variant\": \"tokens\", \"start\": " + start + ", \"end\": " + (start + 86400) + "}], " +
+                "\"token_event\": {\"tokens\": {\"ho\": true, \"rate\": 1, \"amount\": 5, \"milestones\": [10]}}}]}");
             var coins = Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Coins);
             foreach (var name in new[] { "cup", "lamp", "book", "vase", "clock", "clue_001_01_a" })
             {
                 Assert.True(EventSystem.Tap(FindInScene(name)));
             }
 
-            // FinishSceneCommand has settled the round: the scene's highscore, and the coins of the
-            // score and of the chest found in it.
+            // FinishSceneCommand has settled the round: the scene's highscore, the coins of the
+            // score and of the chest found in it, and the event's tokens.
             var scene = Get<SceneStateService>().GetScene("001-01");
             Assert.Equal((long)Get<SceneScoring>().GetTotalScore(), scene.Highscore);
             var chestCoins = Get<HiddenObjectSession>().ItemsWithChests.Values.Select(chest => chest.Reward.Config)
                 .Where(reward => reward.Type == RewardType.Currency && reward.Id == "coins").Sum(reward => reward.Amount);
             Assert.Equal(coins + Get<SceneScoring>().TotalCoins().Amount + chestCoins,
                 Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Coins));
+            Assert.Equal(5, Get<TimeLimitedEventStateService>().State.Progress);
 
             // The clue-found animation, skipped with a tap, then the dialogue after the round.
             var complete = Get<SceneCompleteController>().SceneRoot;
@@ -83,9 +88,9 @@ namespace Adv5.Tests
         /// The game with the boot's loading screen and the HUD, the browser opened from the island
         /// and scene 001-01 started from its card, waiting for the tap to start.
         /// </summary>
-        private SceneLoader OpenSceneFromItsCard()
+        private SceneLoader OpenSceneFromItsCard(string serverConfig = "{}")
         {
-            StartGame();
+            StartGame(serverConfig);
             var loader = Get<SceneLoader>();
             Run(loader.Load<global::Alsanor.Adv5.Loading.LoadingController>(typeof(global::Alsanor.Adv5.Loading.LoadingRoot)));
             Run(loader.Load<global::Alsanor.Adv5.Hud.HudController>(typeof(global::Alsanor.Adv5.Hud.HudRoot)));

@@ -230,14 +230,14 @@ namespace Adv5.Tests
         /// A new player's game with the bundled config and scene 001-01 in the CDN, with the state
         /// that a round reads and changes (the island's state needs the island's config).
         /// </summary>
-        private void StartGame()
+        private void StartGame(string serverConfig = "{}")
         {
             Engine.Reset();
             SignIn();
             WriteSceneBundle();
             SetupBinding();
             Get<IScheduler>().Init(Start);
-            LoadConfig();
+            LoadConfig(serverConfig);
             LoadState();
             Run(Get<AssetBundleService>().Init());
         }

@@ -57,6 +57,9 @@ namespace Alsanor.Adv5.HiddenObject
 		[Inject]
 		public EventSystemService EventSystemService { private get; set; }
 
+		[Inject]
+		public TimeLimitedEventStateService TimeLimitedEventStateService { private get; set; }
+
 		public bool IsBlurred { get; private set; }
 
 		/// <summary>
@@ -113,6 +116,14 @@ namespace Alsanor.Adv5.HiddenObject
 			foreach (var chest in SceneChestPicker.PickChests(Session.AllItems))
 			{
 				Session.AddChest(chest.Key, chest.Value);
+			}
+
+			// A running token event may drop its tokens under one of the round's items.
+			var tokens = TimeLimitedEventStateService.GetTokenDropCountFromPlayingScene();
+			if (tokens > 0)
+			{
+				var tokenItem = Session.AllItems.ElementAt(RandomService.Next(Session.AllItems.Count()));
+				Session.ItemWithToken = new KeyValuePair<SceneItem, RewardConfig>(tokenItem, new RewardConfig { Amount = tokens });
 			}
 
 			SceneGestureController.Init(SceneRoot.Camera, new List<Camera>(), EventSystemService);
