@@ -62,6 +62,30 @@ namespace Adv5.Tests
         }
 
         [Fact]
+        public void ALifeCyclePackageStartsOnArrivalWhileNoHolidaySaleRunsAndIsNotOfferedAgainAfterItsEnd()
+        {
+            // An hour long, for every player (the fallback segment), one offer of the bundled diamonds_small.
+            var ui = StartOnTheIslandWith("{\"lifecycle_packages\": [{\"id\": \"welcome\", \"req\": {}, \"dur\": 3600, " +
+                "\"segments\": {\"fallback\": {\"offers\": [\"welcome_1\"]}}}], \"lifecycle_offers\": [{\"offer_id\": \"welcome_1\", " +
+                "\"prod_id\": \"diamonds_small\", \"rewards\": [{\"type\": \"currency\", \"id\": \"diamonds\", \"amount\": 20}]}]}");
+            var sale = Get<LifeCycleSaleStateService>();
+            var button = ui.SceneRoot.LifeCycleSaleButton;
+            Assert.True(Engine.RunUntil(() => button.gameObject.activeSelf, 300));
+            Assert.True(sale.IsSaleActive());
+            Assert.Equal("welcome", sale.CurrentSale.Value.PackageId);
+
+            // Its hour over (the scheduler runs the due ticks over two updates): the button goes.
+            scheduler.Update(3601);
+            scheduler.Update(1);
+            Engine.RunFrames(30);
+            Assert.False(button.gameObject.activeSelf);
+            Run(Get<SceneLoader>().Load<IslandController>(typeof(IslandRoot), UnityEngine.SceneManagement.LoadSceneMode.Single, false));
+            Engine.RunFrames(30);
+            Assert.Contains("welcome", sale.CurrentSale.Value.PreviousPackages);
+            Assert.False(sale.IsSaleActive());
+        }
+
+        [Fact]
         public void TheTokenEventButtonOpensTheEventWhoseReachedMilestoneGivesItsReward()
         {
             // Running for three days from now; 10 tokens for 100 coins, 30 for 5 diamonds.

@@ -17,7 +17,7 @@ namespace Alsanor.Adv5.Island
     /// the mailbox fetches the letters due (so the mailbox shows them on arrival)
     /// and the island's music started; once they are loaded, the current island's scenery is
     /// loaded, every other item gets its view, the storage is loaded, its touches are wired, the
-    /// floating texts follow the island's camera, the loading screen goes, the holiday sale due is
+    /// floating texts follow the island's camera, the loading screen goes, the sale due is
     /// started (its button shown) and the features due on arrival are triggered.
     /// </summary>
     public class IslandController : SceneController<IslandController, IslandRoot, IslandContext>
@@ -53,7 +53,7 @@ namespace Alsanor.Adv5.Island
                     SceneLoader.GetLoadedController<IslandUIController>().SetupFloatingText(isometry.SceneRoot.IsoCamera);
                 })
                 .ContinueWith(() => HideLoadingScreen())
-                .ContinueWith(() => InjectionService.Inject(new Alsanor.Adv5.LifeCycleSales.ActivateHolidaySaleCommand()).Execute())
+                .ContinueWith(() => InjectionService.Inject(new Alsanor.Adv5.LifeCycleSales.ActivateSaleCommand()).Execute())
                 .ContinueWith(() => FeatureTriggerController.Trigger(TriggerOrigin.IslandLoaded));
         }
 

@@ -102,7 +102,8 @@ namespace Alsanor.Adv5.Services
 
 		private readonly Log Log = Log.Logger<LifeCyclePackagesConfigService>();
 
-		private List<LifeCyclePackagesConfig> configs;
+		// No packages until the operator's config gives its "lifecycle_packages".
+		private List<LifeCyclePackagesConfig> configs = new List<LifeCyclePackagesConfig>();
 
 		public void Init(List<LifeCyclePackagesConfig> configs)
 		{

@@ -2,12 +2,12 @@ namespace Alsanor.Adv5.Services
 {
   public class SegmentationConfigService
   {
-    private SegmentationConfig config;
+    private SegmentationConfig config = new SegmentationConfig();
 
     public void Init(SegmentationConfig config) => this.config = config;
 
     /// <summary>
-    /// Throws NullReferenceException if called before Init has supplied a config.
+    /// Empty (no segment) until Init has supplied the operator's config.
     /// </summary>
     public string CurrentMatrixSpenderSegment() => config.CurrentSpenderMatrixSegment;
   }
