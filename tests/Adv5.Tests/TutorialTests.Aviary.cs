@@ -37,7 +37,7 @@ namespace Adv5.Tests
             // The first visit explains the eggs and goes on at a tap on the touch overlay.
             BlockTouch();
             injectionService.Inject(new UnblockTouchCommand()).Execute();
-            var tooltip = AviaryTooltip(aviary);
+            var tooltip = AviaryTooltip();
             Assert.True(EventSystem.Tap(tooltip.BackgroundButton.gameObject));
             Assert.True(Engine.RunUntil(() => Get<SceneLoader>().GetLoadedController<SpeechBubbleController>() is { IsInitialized: true }, 600));
             Engine.RunFrames(30);
@@ -121,14 +121,11 @@ namespace Adv5.Tests
         }
 
         /// <summary>
-        /// The aviary's tooltip over it (the island's first load gives its items none: they are
-        /// made here as switching islands makes them).
+        /// The aviary's tooltip over it, which the island's load has made (the only aviary tooltip shown).
         /// </summary>
-        private AviaryTooltipView AviaryTooltip(IsoItemState aviary)
+        private AviaryTooltipView AviaryTooltip()
         {
-            var tooltips = Get<SceneLoader>().GetLoadedController<IslandTooltipsController>();
-            tooltips.CreateTooltip(aviary);
-            return tooltips.SceneRoot.TooltipsContainer.GetComponentsInChildren<AviaryTooltipView>(true).Single();
+            return Get<SceneLoader>().GetLoadedController<IslandTooltipsController>().GetActiveTooltips<AviaryTooltipView>().Single();
         }
 
         /// <summary>

@@ -45,6 +45,7 @@ namespace Alsanor.Adv5.Island
             // the other items get theirs after it.
             return LoadEnvironment()
                 .ContinueWith(() => isometry.CreateIsoItemViews())
+                .ContinueWith(() => InjectionService.Inject(new Alsanor.Adv5.IslandMap.PrepareIslandCommand()).Execute())
                 .ContinueWith(() => SceneLoader.LoadSubScenes(this, SceneRoot.GetPostLoadSubScenes()))
                 .ContinueWith(() => InjectionService.Inject(new TryLoadingBirdControllerCommand()).Execute())
                 .ContinueWith(() =>
