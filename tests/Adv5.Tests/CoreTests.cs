@@ -104,5 +104,20 @@ namespace Adv5.Tests
             Run(Get<PopupLoader>().Load<LeaguesRoot, LeaguesController>(true, controller => controller.Display()));
             Assert.True(command.Execute());
         }
+
+        [Fact]
+        public void TheSchedulerRunsEveryActionDueInOneUpdateEvenAfterAOneShotLeavesIt()
+        {
+            var scheduler = new Scheduler();
+            var ran = new List<string>();
+            scheduler.Schedule("once", () => ran.Add("once"), TimeSpan.FromSeconds(1));
+            scheduler.Schedule("every two seconds", () => ran.Add("every two seconds"), TimeSpan.FromSeconds(2), recurring: true);
+            scheduler.Schedule("later", () => ran.Add("later"), TimeSpan.FromSeconds(10));
+
+            scheduler.Update(3);
+            Assert.Equal(new[] { "once", "every two seconds" }, ran);
+            scheduler.Update(1);
+            Assert.Equal(new[] { "once", "every two seconds", "every two seconds" }, ran);
+        }
     }
 }

@@ -74,9 +74,8 @@ namespace Adv5.Tests
             Assert.True(sale.IsSaleActive());
             Assert.Equal("welcome", sale.CurrentSale.Value.PackageId);
 
-            // Its hour over (the scheduler runs the due ticks over two updates): the button goes.
+            // Its hour over: the button goes.
             scheduler.Update(3601);
-            scheduler.Update(1);
             Engine.RunFrames(30);
             Assert.False(button.gameObject.activeSelf);
             Run(Get<SceneLoader>().Load<IslandController>(typeof(IslandRoot), UnityEngine.SceneManagement.LoadSceneMode.Single, false));

@@ -64,13 +64,16 @@ namespace Alsanor.Adv5.Core
 
                 // The list is kept in ascending NextExecutionEpoch, so the first action not yet
                 // due ends the scan.
-                for (var sca = _first; sca != null; sca = sca.NextAction)
+                ScheduledAction following;
+                for (var sca = _first; sca != null; sca = following)
                 {
                     if (_epochTime < sca.NextExecutionEpoch)
                     {
                         break;
                     }
 
+                    // Taken before it runs: a one-shot action leaves the list as it runs.
+                    following = sca.NextAction;
                     sca.Execute();
 
                     if (!sca.IsCanceled)
