@@ -84,25 +84,16 @@ namespace Adv5.Tests
         /// </summary>
         private IslandUIController StartOnTheIslandAfterTheChallengesTutorial()
         {
-            SignIn();
-            scheduler = Get<IScheduler>();
-            scheduler.Init(Start);
-            injectionService.Inject(new InitUICameraCommand(new GameObject("UICamera").AddComponent<Camera>())).Execute();
-            injectionService.Inject(new InitSpriteLibraryCommand(new GameObject("IconsSpriteLibrary").AddComponent<SpriteLibrary>())).Execute();
-            LoadConfig();
-            LoadState();
-            GiveChallengesPopupsTheirTaskSlots();
-            Get<IGameStateService>().Save(() =>
+            return StartOnTheIsland(beforeTheIsland: () =>
             {
-                Get<SceneStateService>().Unlock("002-01");
-                Get<ChallengesStateService>().AddTutorialChallenge();
-                Get<TutorialStateService>().SetHasSeenChallengesTutorial();
+                GiveChallengesPopupsTheirTaskSlots();
+                Get<IGameStateService>().Save(() =>
+                {
+                    Get<SceneStateService>().Unlock("002-01");
+                    Get<ChallengesStateService>().AddTutorialChallenge();
+                    Get<TutorialStateService>().SetHasSeenChallengesTutorial();
+                });
             });
-            LoadIsland();
-            var ui = Get<SceneLoader>().GetLoadedController<IslandUIController>();
-            ui.ShowUi();
-            Engine.RunFrames(30);
-            return ui;
         }
 
         /// <summary>

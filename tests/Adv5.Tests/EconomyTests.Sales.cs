@@ -142,24 +142,11 @@ namespace Adv5.Tests
         /// </summary>
         private IslandUIController StartOnTheIslandWith(string serverConfig)
         {
-            GiveGenericPopupsTheirBackgrounds();
-            SignIn();
-            scheduler = Get<IScheduler>();
-            scheduler.Init(Start);
-            injectionService.Inject(new InitUICameraCommand(new GameObject("UICamera").AddComponent<Camera>())).Execute();
-            injectionService.Inject(new InitSpriteLibraryCommand(new GameObject("IconsSpriteLibrary").AddComponent<SpriteLibrary>())).Execute();
-            LoadConfig(serverConfig);
-            Get<ChallengesMigrationConfigService>().Init(new List<ChallengesMigrationConfig> { new ChallengesMigrationConfig() });
-            Get<VolumesMigrationConfigService>().Init(new List<VolumesMigrationConfig> { new VolumesMigrationConfig() });
-            Get<LandmarkMigrationConfigService>().Init(new List<LandmarkMigrationConfig> { new LandmarkMigrationConfig() });
-            LoadState();
-            StartStore();
-
-            LoadIsland();
-            var ui = Get<SceneLoader>().GetLoadedController<IslandUIController>();
-            ui.ShowUi();
-            Engine.RunFrames(30);
-            return ui;
+            return StartOnTheIsland(serverConfig, () =>
+            {
+                GiveGenericPopupsTheirBackgrounds();
+                StartStore();
+            });
         }
 
         private static global::Alsanor.Adv5.TimeLimitedEvent.TokenEventMilestoneRewardCardView MilestoneCard(Transform parent, int index)

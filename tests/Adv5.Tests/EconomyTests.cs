@@ -115,20 +115,22 @@ namespace Adv5.Tests
 
         /// <summary>
         /// A started game (with the UI camera, the icons and the balancing migrations as the start
-        /// has them) whose island is open with its UI shown.
+        /// has them, the operator's config given) whose island is open with its UI shown; what a
+        /// test readies before the island opens runs after the state has loaded.
         /// </summary>
-        private IslandUIController StartOnTheIsland()
+        private IslandUIController StartOnTheIsland(string serverConfig = "{}", Action beforeTheIsland = null)
         {
             SignIn();
             scheduler = Get<IScheduler>();
             scheduler.Init(Start);
             injectionService.Inject(new InitUICameraCommand(new GameObject("UICamera").AddComponent<Camera>())).Execute();
             injectionService.Inject(new InitSpriteLibraryCommand(new GameObject("IconsSpriteLibrary").AddComponent<SpriteLibrary>())).Execute();
-            LoadConfig();
+            LoadConfig(serverConfig);
             Get<ChallengesMigrationConfigService>().Init(new List<ChallengesMigrationConfig> { new ChallengesMigrationConfig() });
             Get<VolumesMigrationConfigService>().Init(new List<VolumesMigrationConfig> { new VolumesMigrationConfig() });
             Get<LandmarkMigrationConfigService>().Init(new List<LandmarkMigrationConfig> { new LandmarkMigrationConfig() });
             LoadState();
+            beforeTheIsland?.Invoke();
 
             LoadIsland();
             var ui = Get<SceneLoader>().GetLoadedController<IslandUIController>();

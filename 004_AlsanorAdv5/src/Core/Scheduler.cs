@@ -63,17 +63,16 @@ namespace Alsanor.Adv5.Core
                 ScheduledAction lastActionExecuted = null;
 
                 // The list is kept in ascending NextExecutionEpoch, so the first action not yet
-                // due ends the scan.
-                ScheduledAction following;
-                for (var sca = _first; sca != null; sca = following)
+                // due ends the scan. The due ones are taken before any runs: a running action may
+                // take itself (a one-shot) or another out of the list.
+                var due = new System.Collections.Generic.List<ScheduledAction>();
+                for (var sca = _first; sca != null && _epochTime >= sca.NextExecutionEpoch; sca = sca.NextAction)
                 {
-                    if (_epochTime < sca.NextExecutionEpoch)
-                    {
-                        break;
-                    }
+                    due.Add(sca);
+                }
 
-                    // Taken before it runs: a one-shot action leaves the list as it runs.
-                    following = sca.NextAction;
+                foreach (var sca in due)
+                {
                     sca.Execute();
 
                     if (!sca.IsCanceled)
