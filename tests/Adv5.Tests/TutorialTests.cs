@@ -145,16 +145,13 @@ namespace Adv5.Tests
 
         /// <summary>
         /// The touch overlay as BlockTouchCommand loads it at a tutorial's start, with what its
-        /// prefab holds and the engine's blank scene does not: the "TouchOverlay" pool of buttons
-        /// and the button on the template.
+        /// prefab holds and the engine's blank scene does not: the "TouchOverlay" pool of buttons.
         /// </summary>
         private void BlockTouch()
         {
             var pool = new GameObject("TouchOverlay").AddComponent<SpawnPool>();
             UnityEngine.Object.DontDestroyOnLoad(pool.gameObject);
             Run(injectionService.Inject(new BlockTouchCommand()).Execute());
-            var overlay = Get<SceneLoader>().GetLoadedController<TouchOverlayController>();
-            overlay.SceneRoot.ButtonTemplate.gameObject.AddComponent<Button>();
         }
 
         private static GameObject SpawnedOverlayButton()

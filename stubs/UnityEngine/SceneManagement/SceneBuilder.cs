@@ -116,6 +116,9 @@ namespace UnityEngine.SceneManagement
                 if (c is Renderer renderer && renderer.sharedMaterial == null) renderer.sharedMaterial = new Material((Shader)null) { name = name };
                 // A button made in the editor draws with an Image on its object, its target graphic.
                 if (c is UnityEngine.UI.Button button && button.image == null) button.image = child.AddComponent<UnityEngine.UI.Image>();
+                // A button's template (a transform named "*ButtonTemplate") is a button made in the editor.
+                if (c is RectTransform && name.EndsWith("ButtonTemplate") && child.GetComponent<UnityEngine.UI.Button>() == null)
+                    child.AddComponent<UnityEngine.UI.Button>().image = child.AddComponent<UnityEngine.UI.Image>();
                 // A mask made in the editor clips to the Image on its object.
                 if (c is UnityEngine.UI.Mask && child.GetComponent<UnityEngine.UI.Image>() == null) child.AddComponent<UnityEngine.UI.Image>();
                 if (c is MonoBehaviour && Serialized.IsGameType(type) && depth < MaxDepth) Fill(c, child, depth + 1);
