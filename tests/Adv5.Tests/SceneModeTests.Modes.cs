@@ -22,17 +22,8 @@ namespace Adv5.Tests
         [Fact]
         public void A_spot_the_difference_round_started_by_its_command_ends_when_its_differences_are_found_and_returns_to_the_island()
         {
-            // A scene of its own (the engine keeps the bundles it has loaded, and 001-01's is the
-            // hidden-object tests').
-            // The tiers as the server's club events config sends them.
-            var loader = StartModeGame("001-04", "{\"club_events\": [{\"mode_std\": [{\"tier_number\": 0, \"differences\": 2, \"objects\": 5, " +
-                "\"star_0_diff\": 1, \"star_1_diff\": 1, \"sc_item_base\": 100, \"sc_mbonus_acc\": 500, \"sc_penalty_acc\": 50}]}]}");
+            var loader = StartSpotTheDifferenceRound();
             var state = Get<SpotTheDifferenceStateService>();
-
-            injectionService.Inject(new global::Alsanor.Adv5.Island.PlaySpotTheDifferenceSceneCommand("001-04", 0)).Execute();
-            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SpotTheDifferenceTapToStartController>() != null &&
-                loader.GetLoadedController<SpotTheDifferenceTapToStartController>().SceneRoot.gameObject.activeSelf, 300));
-            Assert.True(EventSystem.Tap(Get<SpotTheDifferenceTapToStartController>().SceneRoot.StartButton.gameObject));
             var session = Get<SpotTheDifferenceSession>();
             var scene = Get<SpotTheDifferenceSceneController>();
             var items = scene.SceneRoot.SceneParent.GetComponentsInChildren<HiddenObjectSceneItem>(true);
@@ -55,6 +46,7 @@ namespace Adv5.Tests
             Assert.Equal(200, scoring.BaseScore);
             Assert.Equal(450, scoring.GetAccuracyBonus());
             Assert.Equal(SpotTheDifferenceStateService.TriesPerScene - 1, state.GetRemainingTries());
+            Assert.Equal(1, state.GetCurrentTier());
             // The round's popup, confirmed, leads back to the island.
             Assert.True(Engine.RunUntil(() => loader.GetLoadedController<global::Alsanor.Adv5.Shared.GenericPopupController>() != null &&
                 loader.GetLoadedController<global::Alsanor.Adv5.Shared.GenericPopupController>().SceneRoot.gameObject.activeSelf, 200));
@@ -62,6 +54,42 @@ namespace Adv5.Tests
             Assert.True(EventSystem.Tap(popup.SceneRoot.ConfirmButton.gameObject));
             Assert.True(Engine.RunUntil(() => loader.GetLoadedController<global::Alsanor.Adv5.Island.IslandController>() != null, 600));
             Assert.Null(loader.GetLoadedController<SpotTheDifferenceController>());
+        }
+
+        [Fact]
+        public void A_spot_the_difference_round_whose_time_runs_out_ends_scored_for_what_was_found_without_a_new_tier()
+        {
+            var loader = StartSpotTheDifferenceRound();
+            var state = Get<SpotTheDifferenceStateService>();
+            var scene = Get<SpotTheDifferenceSceneController>();
+            var difference = scene.SceneRoot.SceneParent.GetComponentsInChildren<HiddenObjectSceneItem>(true)
+                .First(item => item.IsVisible && item.Collider.enabled);
+            scene.SceneRoot.TouchInteractionReceiver.OnPointerClick(new PointerEventData(null) { position = difference.transform.position });
+
+            // Its two minutes up, the round ends with one of its two differences found.
+            var scheduler = Get<IScheduler>();
+            for (var second = 0; second <= 120; second++) scheduler.Update(1);
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<global::Alsanor.Adv5.Shared.GenericPopupController>() != null, 200));
+            Assert.Equal(1, Get<SpotTheDifferenceSession>().DifferencesFound);
+            Assert.Equal(Get<global::Alsanor.Adv5.SpotTheDifference.SceneScoring>().GetTotalScore(), state.GetTotalScore());
+            Assert.Equal(SpotTheDifferenceStateService.TriesPerScene - 1, state.GetRemainingTries());
+            Assert.Equal(0, state.GetCurrentTier());
+        }
+
+        /// <summary>
+        /// Scene 001-04's round (a scene of its own: the engine keeps the bundles it has loaded,
+        /// and 001-01's is the hidden-object tests'), with the tiers as the server's club events
+        /// config sends them, started by its command and its tap to start.
+        /// </summary>
+        private SceneLoader StartSpotTheDifferenceRound()
+        {
+            var loader = StartModeGame("001-04", "{\"club_events\": [{\"mode_std\": [{\"tier_number\": 0, \"differences\": 2, \"objects\": 5, " +
+                "\"star_0_diff\": 1, \"star_1_diff\": 1, \"sc_item_base\": 100, \"sc_mbonus_acc\": 500, \"sc_penalty_acc\": 50}]}]}");
+            injectionService.Inject(new global::Alsanor.Adv5.Island.PlaySpotTheDifferenceSceneCommand("001-04", 0)).Execute();
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SpotTheDifferenceTapToStartController>() != null &&
+                loader.GetLoadedController<SpotTheDifferenceTapToStartController>().SceneRoot.gameObject.activeSelf, 300));
+            Assert.True(EventSystem.Tap(Get<SpotTheDifferenceTapToStartController>().SceneRoot.StartButton.gameObject));
+            return loader;
         }
 
         [Fact]
