@@ -85,6 +85,21 @@ namespace Adv5.Tests
             Assert.Equal("Polly", Get<AviaryStateService>().GetCurrentBirdName().Value);
         }
 
+        [Fact]
+        public void AnAviaryVideoAdWhereNoAdNetworkRunsShowsItUnavailableAndGivesNothing()
+        {
+            StartGame();
+            var future = global::Alsanor.Coroutines.Coroutines.Start(injectionService.Inject(new WatchAviaryVideoAdCommand("1")).Execute());
+            var ads = AwaitLoaded<global::Alsanor.Adv5.VideoAds.VideoAdsController>();
+            Assert.True(ads.SceneRoot.UnavailableContainer.activeSelf);
+            Assert.False(ads.SceneRoot.AcceptRewardButton.gameObject.activeSelf);
+
+            Assert.True(EventSystem.Tap(ads.SceneRoot.CancelButton.gameObject));
+            Assert.True(Engine.RunUntil(() => future.IsCompleted, 300));
+            Assert.Equal(LandmarkVideoAdState.None, Get<AviaryStateService>().GetVideoAdState());
+            Assert.Null(Get<SceneLoader>().GetLoadedController<global::Alsanor.Adv5.VideoAds.VideoAdsController>());
+        }
+
         /// <summary>
         /// Takes a phase's four steps in the popup's speech bubble: while a step's time runs the
         /// bubble's button is away and the egg stays as it is; once the time is over it is back.
