@@ -24,20 +24,37 @@ namespace Adv5.Tests
     public partial class EconomyTests
     {
         [Fact]
-        public void TheChallengesButtonShowsTheTasksAndAFinishedTaskPaysItsReward()
+        public void TheChallengesTutorialOpensTheTasksAndAFinishedTaskPaysItsReward()
         {
-            var ui = StartOnTheIslandAfterTheChallengesTutorial();
+            // Chapter 2 reached (and the landmark tutorial, which it starts first, seen): the
+            // island's arrival starts the challenges tutorial, each of whose steps waits for a tap
+            // on the touch overlay; it leaves the tutorial's challenge open.
+            var ui = StartOnTheIsland(beforeTheIsland: () =>
+            {
+                GiveChallengesPopupsTheirTaskSlots();
+                Get<IGameStateService>().Save(() =>
+                {
+                    Get<SceneStateService>().Unlock("002-01");
+                    Get<TutorialStateService>().SetHasSeenLandmarkTutorial();
+                });
+            });
             var challenges = Get<ChallengesStateService>();
             var currency = Get<CurrencyStateService>();
-
-            Assert.True(ui.SceneRoot.ChallengesButton.gameObject.activeSelf);
-            var easy = OpenTheChallenges(ui).SceneRoot.TaskSlotViews[(int) ChallengeTaskDifficulty.Easy];
-            Assert.True(easy.ActiveState.activeSelf);
-            Assert.Equal("0/1", easy.ProgressText.text);
+            Assert.True(Engine.RunUntil(() =>
+            {
+                var overlay = PathologicalGames.PoolManager.Pools["TouchOverlay"].transform;
+                for (var i = 0; i < overlay.childCount; i++)
+                    if (overlay.GetChild(i).gameObject.activeSelf) EventSystem.Tap(overlay.GetChild(i).gameObject);
+                return Get<TutorialStateService>().HasSeenChallengesTutorial();
+            }, 3000));
+            Assert.Equal(2, challenges.GetCollectedTokenCount());
+            var easy = AwaitPopup<ChallengesPopupController>().SceneRoot.TaskSlotViews[(int) ChallengeTaskDifficulty.Easy];
+            Assert.True(easy.ActiveTaskView.gameObject.activeSelf);
+            Assert.Equal("0/1", easy.ActiveTaskView.ProgressText.text);
 
             // A hidden-object round played (the popup closed): the easy task is done.
             PlayARoundFromTheChallenges();
-            easy = OpenTheChallenges(ui).SceneRoot.TaskSlotViews[(int) ChallengeTaskDifficulty.Easy];
+            easy = OpenTheChallenges().SceneRoot.TaskSlotViews[(int) ChallengeTaskDifficulty.Easy];
             Assert.True(easy.FinishedState.gameObject.activeSelf);
 
             // Claimed: its coins and its pip; the slot waits for its next task.
@@ -57,9 +74,9 @@ namespace Adv5.Tests
             var currency = Get<CurrencyStateService>();
             // One pip short of the challenge's 10.
             Get<IGameStateService>().Save(() => challenges.State.PipsCollected = 9);
-            OpenTheChallenges(ui);
+            OpenTheChallenges();
             PlayARoundFromTheChallenges();
-            var popup = OpenTheChallenges(ui);
+            var popup = OpenTheChallenges();
             var diamonds = currency.GetUsersAmountOfType(CurrencyType.Diamonds);
 
             var easy = popup.SceneRoot.TaskSlotViews[(int) ChallengeTaskDifficulty.Easy];
@@ -76,6 +93,25 @@ namespace Adv5.Tests
             Engine.RunFrames(60);
             Assert.True(EventSystem.Tap(popup.SceneRoot.CloseButton.gameObject));
             Assert.True(Engine.RunUntil(() => Get<PopupLoader>().GetTopControllerType() != typeof(ChallengesPopupController), 300));
+        }
+
+        [Fact]
+        public void ATasksActionButtonClosesThePopupAndShowsWhereTheTaskIsWorkedOn()
+        {
+            StartOnTheIslandAfterTheChallengesTutorial();
+            var challenges = Get<ChallengesStateService>();
+            // The medium task made "play discounted rounds", which the scene browser offers.
+            Get<IGameStateService>().Save(() =>
+                challenges.State.Tasks.First(task => task.Difficulty == ChallengeTaskDifficulty.Medium).TaskId = ChallengeTaskId.PlayDiscounted);
+            challenges.Init(challenges.State);
+
+            var popup = OpenTheChallenges();
+            // Playing a round leads nowhere in particular: its slot has no action.
+            Assert.False(popup.SceneRoot.TaskSlotViews[(int) ChallengeTaskDifficulty.Easy].ActiveTaskView.StateActionButton.gameObject.activeSelf);
+            var medium = popup.SceneRoot.TaskSlotViews[(int) ChallengeTaskDifficulty.Medium].ActiveTaskView;
+            Assert.True(EventSystem.Tap(medium.StateActionButton.gameObject));
+            Assert.True(Engine.RunUntil(() => Get<SceneLoader>().GetLoadedController<global::Alsanor.Adv5.SceneBrowser.SceneBrowserController>() != null, 600));
+            Assert.NotEqual(typeof(ChallengesPopupController), Get<PopupLoader>().GetTopControllerType());
         }
 
         /// <summary>
@@ -99,8 +135,9 @@ namespace Adv5.Tests
         /// <summary>
         /// The popup opened from the island's button, its task slots shown.
         /// </summary>
-        private ChallengesPopupController OpenTheChallenges(IslandUIController ui)
+        private ChallengesPopupController OpenTheChallenges()
         {
+            var ui = Get<SceneLoader>().GetLoadedController<IslandUIController>();
             Assert.True(EventSystem.Tap(ui.SceneRoot.ChallengesButton.Button.gameObject));
             var popup = AwaitPopup<ChallengesPopupController>();
             Assert.True(popup.SceneRoot.gameObject.activeSelf);
@@ -108,8 +145,8 @@ namespace Adv5.Tests
         }
 
         /// <summary>
-        /// The popup closed, and a hidden-object round of scene 001-01 ended as FinishSceneCommand
-        /// settles it.
+        /// The popup closed, a hidden-object round of scene 001-01 ended as FinishSceneCommand
+        /// settles it, and the island opened again with its UI, as the round's end opens it.
         /// </summary>
         private void PlayARoundFromTheChallenges()
         {
@@ -120,8 +157,9 @@ namespace Adv5.Tests
             Get<SceneScoring>().Start();
             injectionService.Inject(new FinishSceneCommand()).Execute();
             new HiddenObjectContext().Unbind(binder);
-            // Back on the island, its context is bound again.
-            new IslandContext().Bind(binder);
+            Run(Get<SceneLoader>().Load<IslandController>(typeof(IslandRoot), UnityEngine.SceneManagement.LoadSceneMode.Single, false));
+            Get<SceneLoader>().GetLoadedController<IslandUIController>().ShowUi();
+            Engine.RunFrames(30);
         }
 
         /// <summary>

@@ -10,8 +10,9 @@ namespace Alsanor.Adv5.Island
     /// <summary>
     /// Drives one task slot of the challenges popup from the task of its difficulty: a task in
     /// progress shows its title, progress and rewards and can be skipped (once per skip
-    /// cooldown); a finished task is claimed (ClaimTaskRewardAndTryToFinishChallengeCommand); a
-    /// waiting slot counts down to its next task. Progress shown is marked seen.
+    /// cooldown), and its action button shows where it is worked on (the task's show-me command);
+    /// a finished task is claimed (ClaimTaskRewardAndTryToFinishChallengeCommand); a waiting slot
+    /// counts down to its next task. Progress shown is marked seen.
     /// </summary>
     public class ChallengeTaskSlotController : IDisposable
     {
@@ -26,6 +27,7 @@ namespace Alsanor.Adv5.Island
         [Inject] public IGameStateService GameStateService { private get; set; }
         [Inject] public InjectionService InjectionService { private get; set; }
         [Inject] public IScheduler Scheduler { private get; set; }
+        [Inject] public SceneLoader SceneLoader { private get; set; }
 
         public ChallengeTaskSlotController(ChallengeTaskSlotView view)
         {
@@ -40,7 +42,8 @@ namespace Alsanor.Adv5.Island
         public void Init()
         {
             RemoveListeners();
-            view.SkipButton.onClick.AddListener(OnSkip);
+            view.ActiveTaskView.SkipButton.onClick.AddListener(OnSkip);
+            view.ActiveTaskView.StateActionButton.onClick.AddListener(OnShowMe);
             view.FinishedState.StateActionButton.onClick.AddListener(OnClaim);
             timerSchedule = Scheduler.ScheduleSecond(GetType().Name + Difficulty, UpdateTimer);
         }
@@ -55,7 +58,7 @@ namespace Alsanor.Adv5.Island
             var finished = !awaiting && task.IsTaskFinished();
             view.AwaitingState.SetActive(awaiting);
             view.FinishedState.gameObject.SetActive(finished);
-            view.ActiveState.SetActive(!awaiting && !finished);
+            view.ActiveTaskView.gameObject.SetActive(!awaiting && !finished);
 
             if (awaiting)
             {
@@ -86,12 +89,14 @@ namespace Alsanor.Adv5.Island
             }
             else
             {
-                view.TitleText.text = title;
-                view.ProgressText.text = task.Progress + "/" + task.Config.Requirement;
-                view.ProgressFill.fillAmount = task.Progress01();
-                view.RewardText.text = rewardText;
-                view.PipRewardText.text = pips;
-                view.SkipButton.interactable = ChallengesStateService.CanSkip();
+                var activeView = view.ActiveTaskView;
+                activeView.TitleText.text = title;
+                activeView.ProgressText.text = task.Progress + "/" + task.Config.Requirement;
+                activeView.ProgressFill.fillAmount = task.Progress01();
+                activeView.RewardText.text = rewardText;
+                activeView.PipRewardText.text = pips;
+                activeView.SkipButton.interactable = ChallengesStateService.CanSkip();
+                activeView.StateActionButton.gameObject.SetActive(task.IsActionAvailable());
             }
 
             // Shown, a new task starts taking progress.
@@ -171,6 +176,54 @@ namespace Alsanor.Adv5.Island
             UpdateView();
         }
 
+        /// <summary>
+        /// The popup closes and the task's show-me command takes the player where the task is
+        /// worked on.
+        /// </summary>
+        private void OnShowMe()
+        {
+            var task = ChallengesStateService.GetTaskByDifficulty(Difficulty);
+            if (task == null || !task.IsActionAvailable())
+            {
+                return;
+            }
+
+            var showMe = ShowMeCommand(task, (RectTransform) view.ActiveTaskView.StateActionButton.transform);
+            SceneLoader.GetLoadedController<ChallengesPopupController>().Close()
+                .ContinueWith(() => InjectionService.Inject(showMe).Execute())
+                .StartAndCatch();
+        }
+
+        private static ICommand ShowMeCommand(ChallengeTask task, RectTransform origin)
+        {
+            switch (task.Target)
+            {
+                case ChallengeTaskTarget.StarBox:
+                    return new ShowMeStarboxCommand(origin);
+                case ChallengeTaskTarget.SeasonalSet:
+                    return new ShowMeSeasonalShopCommand(origin);
+                case ChallengeTaskTarget.Island:
+                    return task is FinishIsoItemsTask
+                        ? new ShowMeFinishIsoItemCommand()
+                        : new ShowMeIsoItemCommand(Tutorial.FunnelConstants.EstateId);
+                case ChallengeTaskTarget.VisitFriends:
+                    return new ShowMeVisitFriendsCommand();
+                case ChallengeTaskTarget.Landmark:
+                    return new ShowMeLandmarkCommand();
+                default:
+                    // The scene browser: the discounted scenes, the chapters to travel to, or the
+                    // latest scene.
+                    if (task is PlayDiscountedTask)
+                    {
+                        return new ShowMeEnergyDiscountCommand(origin);
+                    }
+
+                    return task is TravelToNewChaterTask
+                        ? (ICommand) new ShowMeSceneBrowserTravelScreenCommand(origin)
+                        : new ShowMeSceneBrowserLatestSceneCommand(origin);
+            }
+        }
+
         private void OnClaim()
         {
             var task = ChallengesStateService.GetTaskByDifficulty(Difficulty);
@@ -224,7 +277,8 @@ namespace Alsanor.Adv5.Island
         {
             timerSchedule.SafeDispose();
             timerSchedule = null;
-            view.SkipButton.onClick.RemoveListener(OnSkip);
+            view.ActiveTaskView.SkipButton.onClick.RemoveListener(OnSkip);
+            view.ActiveTaskView.StateActionButton.onClick.RemoveListener(OnShowMe);
             view.FinishedState.StateActionButton.onClick.RemoveListener(OnClaim);
         }
     }

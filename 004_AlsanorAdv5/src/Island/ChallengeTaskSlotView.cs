@@ -15,13 +15,7 @@ namespace Alsanor.Adv5.Island
         public ChallengeTaskDifficulty Difficulty;
         public CanvasGroup CanvasGroup;
 
-        public GameObject ActiveState;
-        public TextMeshProUGUI TitleText;
-        public TextMeshProUGUI ProgressText;
-        public Image ProgressFill;
-        public TextMeshProUGUI RewardText;
-        public TextMeshProUGUI PipRewardText;
-        public Button SkipButton;
+        public ActiveChallengeTaskView ActiveTaskView;
 
         public FinishedChallengeTaskView FinishedState;
 

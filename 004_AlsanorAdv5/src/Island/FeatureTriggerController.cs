@@ -30,6 +30,7 @@ namespace Alsanor.Adv5.Island
                     () => new IslandMapTutorialTrigger(),
                     () => new LandmarkTutorialTrigger(),
                     () => new VisitingFriendsTutorialTrigger(),
+                    () => new ChallengesTutorialTrigger(),
                     () => new PlayerProfileFollowUpTutorialTrigger(),
                     () => new UnlockLandmarkTrigger(),
                     () => new FacebookConnectEnergyRewardTrigger(),
