@@ -111,6 +111,9 @@ namespace Adv5.Tests
             Assert.False(building.IsUpgradeInProgress);
             Assert.False(Get<IslandConstructionController>().HasConstruction(building));
             Assert.Equal(flowers + 10, flowerState.GetCurrentFlowers());
+            // Its flowers reach the 10 that unlock scene 001-02, which its popup announces.
+            Assert.True(Get<SceneStateService>().HasUnlocked("001-02"));
+            Assert.True(Engine.RunUntil(() => Get<PopupLoader>().GetTopControllerType() == typeof(SceneUnlockPopupController), 300));
 
             // The upgrade to level 2 costs 500 coins, refused without them.
             var refused = injectionService.Inject(new StartUpgradeIsoItemCommand(building));

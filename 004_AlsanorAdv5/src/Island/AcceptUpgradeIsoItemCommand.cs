@@ -1,13 +1,16 @@
 using System.Collections.Generic;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.SceneBrowser;
 using Alsanor.Adv5.Services;
+using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.Island
 {
     /// <summary>
     /// Finishes an upgrade whose time has run out: the item goes up a level and the player gets
     /// the flowers the new level adds, in one save; the construction site goes and the view shows
-    /// the new level. An upgrade still running is left alone (Accepted stays false).
+    /// the new level, and a scene those flowers unlock is unlocked and announced. An upgrade still
+    /// running is left alone (Accepted stays false).
     /// </summary>
     public class AcceptUpgradeIsoItemCommand : ICommand
     {
@@ -19,6 +22,7 @@ namespace Alsanor.Adv5.Island
         [Inject] public SceneLoader SceneLoader { private get; set; }
         [Inject] public InjectionService InjectionService { private get; set; }
         [Inject] public IsoItemViewControllerService IsoItemViewControllerService { private get; set; }
+        [Inject] public PopupLoader PopupLoader { private get; set; }
 
         public AcceptUpgradeIsoItemCommand(IsoItemState isoItem)
         {
@@ -60,6 +64,13 @@ namespace Alsanor.Adv5.Island
             {
                 new DooberResource { Type = ResourceType.Flower, Amount = flowers }
             }, isoItem)).Execute();
+
+            // The flowers may unlock the next scene, which its popup announces.
+            var unlocked = InjectionService.Inject(new UnlockAvailableSceneCommand()).Execute();
+            if (unlocked != null)
+            {
+                PopupLoader.Load<SceneUnlockPopupRoot, SceneUnlockPopupController>(controller => controller.Init(unlocked)).StartAndCatch();
+            }
         }
     }
 }

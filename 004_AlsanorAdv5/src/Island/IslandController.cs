@@ -17,8 +17,9 @@ namespace Alsanor.Adv5.Island
     /// the mailbox fetches the letters due (so the mailbox shows them on arrival)
     /// and the island's music started; once they are loaded, the current island's scenery is
     /// loaded, every other item gets its view, the storage is loaded, its touches are wired, the
-    /// floating texts follow the island's camera, the loading screen goes, the sale due is
-    /// started (its button shown) and the features due on arrival are triggered.
+    /// floating texts follow the island's camera, the loading screen goes, a scene the player's
+    /// stars or flowers unlock is unlocked and announced, the sale due is started (its button
+    /// shown) and the features due on arrival are triggered.
     /// </summary>
     public class IslandController : SceneController<IslandController, IslandRoot, IslandContext>
     {
@@ -54,6 +55,7 @@ namespace Alsanor.Adv5.Island
                     SceneLoader.GetLoadedController<IslandUIController>().SetupFloatingText(isometry.SceneRoot.IsoCamera);
                 })
                 .ContinueWith(() => HideLoadingScreen())
+                .ContinueWith(() => AnnounceUnlockedScene())
                 .ContinueWith(() => InjectionService.Inject(new Alsanor.Adv5.LifeCycleSales.ActivateSaleCommand()).Execute())
                 .ContinueWith(() => FeatureTriggerController.Trigger(TriggerOrigin.IslandLoaded));
         }
@@ -107,6 +109,15 @@ namespace Alsanor.Adv5.Island
         {
             var loadingController = SceneLoader.GetLoadedController<LoadingController>();
             return loadingController == null ? Coroutines.Coroutines.Empty() : loadingController.Hide();
+        }
+
+        private void AnnounceUnlockedScene()
+        {
+            var unlocked = InjectionService.Inject(new SceneBrowser.UnlockAvailableSceneCommand()).Execute();
+            if (unlocked != null)
+            {
+                PopupLoader.Load<SceneUnlockPopupRoot, SceneUnlockPopupController>(controller => controller.Init(unlocked)).StartAndCatch();
+            }
         }
     }
 }
