@@ -17,12 +17,6 @@ namespace Alsanor.Adv5.Services
     /// </summary>
     public class InAppPurchasingService : IDisposable
     {
-        /// <summary>
-        /// Completes a validated purchase. CompletePurchaseCommand needs the reward controllers,
-        /// so it is found by name: where it is not built yet the purchase stays pending.
-        /// </summary>
-        const string CompletePurchaseCommandType = "Alsanor.Adv5.Services.CompletePurchaseCommand";
-
         readonly NLog.Log Log = NLog.Log.Logger<InAppPurchasingService>();
 
         readonly Dictionary<string, Future<bool>> validations = new Dictionary<string, Future<bool>>();
@@ -149,15 +143,7 @@ namespace Alsanor.Adv5.Services
 
         bool Complete(StoreProduct storeProduct)
         {
-            Type commandType = typeof(InAppPurchasingService).Assembly.GetType(CompletePurchaseCommandType);
-            if (commandType == null)
-            {
-                Log.Error("Cannot complete the purchase of {0}: {1} is not built", storeProduct.Config.Id, CompletePurchaseCommandType);
-                return false;
-            }
-
-            ICommand command = InjectionService.CreateAndInject<ICommand>(commandType, storeProduct);
-            GameStateService.Save(command.Execute);
+            GameStateService.Save(InjectionService.Inject(new CompletePurchaseCommand(storeProduct)).Execute);
             return true;
         }
 
