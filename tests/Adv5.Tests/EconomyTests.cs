@@ -66,6 +66,15 @@ namespace Adv5.Tests
         }
 
         [Fact]
+        public void TheTruckStaysOffTheIslandWhileTheDailyLoginBonusIsOff()
+        {
+            StartOnTheIsland(beforeTheIsland: () => Get<IGameStateService>().Save(() =>
+                Get<DailyLoginBonusStateService>().State.AbState.FeatureState = DailyLoginBonusAbState.Feature.Disabled));
+            var truck = Get<IsoItemStateService>().CurrentIsoItems.First(isoItem => isoItem.Id == "truck");
+            Assert.False(Get<IsoItemViewControllerService>().GetViewController(truck).View.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void TheTruckOpensTheDailyLoginBonusWhoseDayRewardIsClaimedOnce()
         {
             StartOnTheIsland();

@@ -16,7 +16,8 @@ namespace Alsanor.Adv5.Island
     /// Before its sub-scenes load, the view config is set up, the grid of the current island laid,
     /// the mailbox fetches the letters due (so the mailbox shows them on arrival)
     /// and the island's music started; once they are loaded, the current island's scenery is
-    /// loaded, every other item gets its view, the storage is loaded, its touches are wired, the
+    /// loaded, every other item gets its view and its tooltips, the truck shows while the daily
+    /// login bonus is on, the storage is loaded, its touches are wired, the
     /// floating texts follow the island's camera, the loading screen goes, a scene the player's
     /// stars or flowers unlock is unlocked and announced, the sale due is started (its button
     /// shown) and the features due on arrival are triggered.
@@ -47,6 +48,7 @@ namespace Alsanor.Adv5.Island
             return LoadEnvironment()
                 .ContinueWith(() => isometry.CreateIsoItemViews())
                 .ContinueWith(() => InjectionService.Inject(new Alsanor.Adv5.IslandMap.PrepareIslandCommand()).Execute())
+                .ContinueWith(() => InjectionService.Inject(new UpdateDailyLoginBonusTruckCommand()).Execute())
                 .ContinueWith(() => SceneLoader.LoadSubScenes(this, SceneRoot.GetPostLoadSubScenes()))
                 .ContinueWith(() => InjectionService.Inject(new TryLoadingBirdControllerCommand()).Execute())
                 .ContinueWith(() =>
