@@ -86,7 +86,11 @@ public static class Program
         var published = SbsServer.Handle("GET", "/config/v2/" + gameId + "/configs", null, new Dictionary<string, string>());
         if (published.Status == 404) SbsServer.PublishConfig(gameId, "{}");
         Environment.SetEnvironmentVariable(AppEnvironment.SbsPublicKeyVariable, SbsServer.ConfigPublicKey());
-        SbsPubSubServer.Start();
+        // The real-time server listens where ADV5_PUBSUB_URL points, else on a free port that the client is handed
+        // through the same setting, so that players run side by side.
+        var pubSubUrl = Environment.GetEnvironmentVariable("ADV5_PUBSUB_URL");
+        SbsPubSubServer.Start(string.IsNullOrEmpty(pubSubUrl) ? 0 : new Uri(pubSubUrl).Port);
+        Environment.SetEnvironmentVariable("ADV5_PUBSUB_URL", SbsPubSubServer.Url);
     }
 
     /// <summary>
