@@ -37,7 +37,18 @@ namespace UnityEngine
 
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL " + url);
 
-        internal static void Reset() => isQuitting = false;
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        // Raised by Debug.LogError and Debug.LogException, as the engine raises it for the errors it logs or catches.
+        public static event LogCallback logMessageReceived;
+
+        internal static void Raise(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
+
+        internal static void Reset()
+        {
+            isQuitting = false;
+            logMessageReceived = null;
+        }
     }
 
     // Unity's SystemLanguage, numbered as in the engine.
