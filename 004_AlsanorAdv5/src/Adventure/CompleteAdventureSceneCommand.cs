@@ -44,7 +44,7 @@ namespace Alsanor.Adv5.Adventure
 
             // Rewards are built before saving so that the same controllers are both claimed and
             // counted for income tracking.
-            var rewards = RewardControllerFactory.Create(AdventureSession.Rewards()).ToArray();
+            var rewards = RewardControllerFactory.Create(AdventureSession.Rewards());
 
             GameStateService.Save(() =>
             {

@@ -43,7 +43,7 @@ namespace Alsanor.Adv5.Clubs
             }
             else
             {
-                return Alsanor.Coroutines.Coroutines.Yield(inviteResponse);
+                return inviteResponse.Yield();
             }
         }
     }

@@ -29,6 +29,18 @@ namespace Alsanor.Adv5.Core
         }
 
         /// <summary>
+        /// Runs the action on the key's value; does nothing when the key is missing.
+        /// </summary>
+        public static void ForValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, Action<TValue> action)
+        {
+            TValue value;
+            if (dictionary.TryGetValue(key, out value))
+            {
+                action(value);
+            }
+        }
+
+        /// <summary>
         /// Adds the element to the key's list, making the list on the key's first element.
         /// </summary>
         public static void AddElementToList<TKey, TValue>(this IDictionary<TKey, List<TValue>> dictionary, TKey key, TValue element)

@@ -56,10 +56,25 @@ namespace Alsanor.Adv5.Core
         /// </summary>
         protected virtual IEnumerator HideAndAwait()
         {
+            return Hide(true, null);
+        }
+
+        /// <summary>
+        /// As HideAndAwait, then calls onHidden; resetPivot is handed to FadeOut.
+        /// </summary>
+        protected IEnumerator Hide(bool resetPivot, Action onHidden)
+        {
             RemoveListeners();
             // Off the stack as the fade starts, so the next popup may open on what is below.
             Popups.RemovePopupEntry(this);
-            return FadeOut(true, OnHidden);
+            return FadeOut(resetPivot, () =>
+            {
+                OnHidden();
+                if (onHidden != null)
+                {
+                    onHidden();
+                }
+            });
         }
 
         protected virtual void OnCloseAction()

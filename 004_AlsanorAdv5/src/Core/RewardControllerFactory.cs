@@ -18,9 +18,9 @@ namespace Alsanor.Adv5.Core
         [Inject]
         public PhotobookStateService PhotobookStateService { private get; set; }
 
-        public List<RewardController> Create(IEnumerable<RewardConfig> configs)
+        public RewardController[] Create(IEnumerable<RewardConfig> configs)
         {
-            return configs == null ? new List<RewardController>() : configs.Select(Create).ToList();
+            return configs == null ? new RewardController[0] : configs.Select(Create).ToArray();
         }
 
         public RewardController Create(RewardConfig config)

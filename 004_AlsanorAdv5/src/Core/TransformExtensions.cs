@@ -17,6 +17,14 @@ namespace Alsanor.Adv5.Core
             transform.SetLocalZ(0);
         }
 
+        /// <summary>
+        /// The same, called by name where the class is imported with using static.
+        /// </summary>
+        public static void SetLocalZValueToZero(RectTransform transform)
+        {
+            transform.SetLocalZ(0);
+        }
+
         public static void SetLocalX(this Transform transform, float x)
         {
             // localPosition is a struct, so it is copied, edited and assigned back; the other

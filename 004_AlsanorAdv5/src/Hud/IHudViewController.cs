@@ -10,6 +10,7 @@ namespace Alsanor.Adv5.Hud
     public enum HudGroupType
     {
         Undefined,
+        UNDEFINED = Undefined,
         Island,
         Funnel,
         SceneBrowser,

@@ -147,11 +147,10 @@ namespace Alsanor.Adv5.Island
 
         public void UpdateSlotView(ChallengeTaskDifficulty difficulty)
         {
-            ChallengeTaskSlotController controller;
-            if (slotControllers.TryGetValue(difficulty, out controller))
+            slotControllers.ForValue(difficulty, controller =>
             {
                 controller.UpdateView();
-            }
+            });
         }
 
         public void UpdateAllViews()

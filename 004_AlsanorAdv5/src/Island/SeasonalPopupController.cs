@@ -146,12 +146,12 @@ namespace Alsanor.Adv5.Island
 			
 			// UNDEFINED means no group was requested through ShowHudWhenClosing, so the whole HUD
 			// comes back.
-			if (hudGroupTypeWhenClosing == HudGroupType.Undefined)
+			if (hudGroupTypeWhenClosing == HudGroupType.UNDEFINED)
 				HudController.Display();
 			else
 				HudController.Display(hudGroupTypeWhenClosing);
 			
-			HideAndAwait().ContinueWith(() => { if (onHidden != null) onHidden(); }).StartAndCatch();
+			Hide(false, onHidden).StartAndCatch();
 		}
 
 		private void UpdateTutorialState()
@@ -165,7 +165,7 @@ namespace Alsanor.Adv5.Island
 		{
 			showsNotification = true;
 			SeasonalStateService.TrackSeasonAction(
-				!seasonalState.IsComplete() ? 
+				!IsComplete(seasonalState) ? 
 					SeasonalStateService.ActionSource.PopupSeasonalSet : 
 					SeasonalStateService.ActionSource.PopupCollection,
 				string.Empty,
@@ -224,7 +224,7 @@ namespace Alsanor.Adv5.Island
 		{
 			// A complete season that still has a reward swaps the bar for the completion
 			// container.
-			bool seasonCompletedNotRewarded = seasonalState.IsComplete() && seasonalState.HasReward();
+			bool seasonCompletedNotRewarded = IsComplete(seasonalState) && HasReward(seasonalState);
 			SceneRoot.ProgressBarView.gameObject.SetActive(!seasonCompletedNotRewarded);
 			SceneRoot.SeasonCompleteContainer.SetActive(seasonCompletedNotRewarded);
 
@@ -271,7 +271,7 @@ namespace Alsanor.Adv5.Island
 		private void UpdateProgress()
 		{
 			// A complete season keeps the bar as InitProgressBar left it, with no particles.
-			if (seasonalState.IsComplete())
+			if (IsComplete(seasonalState))
 				return;
 
 			// The particles start where the bar stands now, before the fill tween moves it.
@@ -354,7 +354,7 @@ namespace Alsanor.Adv5.Island
 		{
 			// Placing is offered only for a complete season whose reward flag is not set. Any
 			// other press tracks the confirm and unfolds the set.
-			if (seasonalState.IsComplete() && !seasonalState.HasReward())
+			if (IsComplete(seasonalState) && !HasReward(seasonalState))
 			{
                 PlaceCenterpiece();
             }

@@ -57,7 +57,7 @@ namespace Alsanor.Adv5.LifeCycleSales
             var rewards = RewardControllerFactory.Create(offerConfig.Rewards);
             // Only the first reward is shown and granted; any extra rewards are only logged. An
             // empty reward list makes rewards[0] throw.
-            if (rewards.Count > 1)
+            if (rewards.Length > 1)
             {
                 Log.Warn("offer: {0} has more than 1 reward configured. This is currently not supported.", offerConfig.OfferId);
             }

@@ -59,7 +59,7 @@ namespace Alsanor.Adv5.LifeCycleSales
             // preloading and card setup entirely.
             return init.ContinueWith(() => AwaitConstants.WaitQuaterSecond)
                 .ContinueWith(() => InAppPurchasingService.AwaitServiceInitialized())
-                .ContinueWith(() => !InAppPurchasingService.IsInitialised() ? DisplayStoreUnavailable() : ContinueLoading());
+                .ContinueWith(isStoreAvailable => !isStoreAvailable ? DisplayStoreUnavailable() : ContinueLoading());
         }
 
         public override void Dispose()
@@ -205,7 +205,8 @@ namespace Alsanor.Adv5.LifeCycleSales
         private OptionalResult<StoreProduct> GetStoreProduct(LifeCycleOffersConfig offerConfig)
         {
             List<StoreProduct> activeSales = InAppPurchasingService.GetActiveProducts(StoreCategory.Sales);
-            return OptionalResult.Create(activeSales.FirstOrDefault(product => product.Config.Id == offerConfig.ProductId));
+            return activeSales.FirstOrDefault(product => product.Config.Id == offerConfig.ProductId)
+                .Create();
         }
 
         /// <summary>

@@ -43,13 +43,17 @@ namespace Alsanor.Adv5.Services
         }
 
         /// <summary>
-        /// Waits until the store has answered Init; ends at once if Init never ran. Gives up after
-        /// 300 frames (ten seconds) when the store does not answer.
+        /// Waits until the store has answered Init, then yields whether the store is available;
+        /// ends at once if Init never ran.
         /// </summary>
-        public IEnumerator AwaitServiceInitialized()
+        public IEnumerator<bool> AwaitServiceInitialized()
         {
-            int frames = 0;
-            while (initStarted && StoreListener.IsNotInitialised() && frames++ < 300)
+            return AwaitStoreAnswer().ContinueWith(() => IsInitialised());
+        }
+
+        IEnumerator AwaitStoreAnswer()
+        {
+            while (initStarted && StoreListener.IsNotInitialised())
             {
                 yield return null;
             }

@@ -190,7 +190,7 @@ namespace Alsanor.Adv5.Services
     {
         public static Type GetSceneRoot(this IslandId island)
         {
-            string ns = "Alsanor.Adv5.Island"; // the namespace of IslandIsometryEnvironmentIslandDefaultRoot
+            string ns = typeof(Island.IslandIsometryEnvironmentIslandDefaultRoot).Namespace;
             // The root type is found by name from the enum's numeric value in the namespace of the
             // default root; for a value of 3 this looks for IslandIsometryEnvironmentIsland3Root.
             // Type.GetType returns null when no such type exists.

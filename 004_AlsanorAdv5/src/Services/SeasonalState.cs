@@ -128,5 +128,23 @@ namespace Alsanor.Adv5.Services
                 notificationShown = value;
             }
         }
+
+        /// <summary>
+        /// Complete once the finished items give at least the points the season needs (Config set).
+        /// </summary>
+        public bool IsComplete()
+        {
+            return CollectedCurrency >= Config.CurrencyNeeded;
+        }
+
+        /// <summary>
+        /// True while the season has a centre piece that has not been handed out yet.
+        /// </summary>
+        public bool HasReward()
+        {
+            return Config != null && Config.CenterPiece != null &&
+                   !string.IsNullOrEmpty(Config.CenterPiece.Id) &&
+                   CollectionCompleted == default(DateTime);
+        }
     }
 }

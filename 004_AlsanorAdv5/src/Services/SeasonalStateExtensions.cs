@@ -8,21 +8,19 @@ namespace Alsanor.Adv5.Services
     public static class SeasonalStateExtensions
     {
         /// <summary>
-        /// Complete once the finished items give at least the points the season needs.
+        /// The state's IsComplete, as a plain static (callers import it with using static).
         /// </summary>
-        public static bool IsComplete(this SeasonalState state)
+        public static bool IsComplete(SeasonalState state)
         {
-            return state.CollectedCurrency >= state.Config.CurrencyNeeded;
+            return state.IsComplete();
         }
 
         /// <summary>
-        /// True while the season has a centre piece that has not been handed out yet.
+        /// The state's HasReward, as a plain static.
         /// </summary>
-        public static bool HasReward(this SeasonalState state)
+        public static bool HasReward(SeasonalState state)
         {
-            return state.Config != null && state.Config.CenterPiece != null &&
-                   !string.IsNullOrEmpty(state.Config.CenterPiece.Id) &&
-                   state.CollectionCompleted == default(System.DateTime);
+            return state.HasReward();
         }
 
         /// <summary>

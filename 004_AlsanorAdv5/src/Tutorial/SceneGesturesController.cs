@@ -137,7 +137,7 @@ namespace Alsanor.Adv5.Tutorial
                 SceneRoot.TapRectTransform.position =
                     TransformFromRenderWorldspaceToCanvasWorldspace(targetWorldPosition, renderCamera);
                 // Keeps the hint on the canvas plane after the world-point conversion.
-                SceneRoot.TapRectTransform.SetLocalZValueToZero();
+                SetLocalZValueToZero(SceneRoot.TapRectTransform);
                 yield return null;
             }
         }

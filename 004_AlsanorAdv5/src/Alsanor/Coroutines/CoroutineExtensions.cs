@@ -20,6 +20,14 @@ namespace Alsanor.Coroutines
 		}
 
 		/// <summary>
+		/// The value as an optional result (see <see cref="OptionalResult.Create{T}"/>); null gives an empty one.
+		/// </summary>
+		public static OptionalResult<T> Create<T> (this T value)
+		{
+			return OptionalResult.Create (value);
+		}
+
+		/// <summary>
 		/// Starts the routine on the <see cref="CoroutineRunner"/> (see <see cref="Coroutines.Start(IEnumerator)"/>).
 		/// </summary>
 		public static Future<object> Start (this IEnumerator routine)
