@@ -2,7 +2,6 @@ using DG.Tweening;
 using TMPro;
 using UnityEngine;
 using Alsanor.Adv5.Core;
-using Alsanor.UserAccount;
 
 namespace Alsanor.Adv5.HiddenObject
 {

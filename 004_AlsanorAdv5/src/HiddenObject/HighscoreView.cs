@@ -3,7 +3,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Alsanor.Adv5.Core;
-using Alsanor.UserAccount;
 
 namespace Alsanor.Adv5.HiddenObject
 {

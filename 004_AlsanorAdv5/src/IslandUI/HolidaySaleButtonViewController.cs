@@ -9,7 +9,6 @@ using Alsanor.Adv5.Core;
 using Alsanor.Adv5.LifeCycleSales;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
-using Alsanor.Coroutines.CoroutineActions;
 using static Alsanor.Adv5.Services.StoreProductConfigExtensions;
 
 namespace Alsanor.Adv5.IslandUI

@@ -2,7 +2,6 @@ using System.Collections;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
-using Alsanor.Signals;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using System.Collections;
 using Alsanor.Adv5.Core;
 using Alsanor.Coroutines;
-using Alsanor.Signals;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Alsanor.Foundation.Json;
 using Alsanor.Services.Payment;
 using static Alsanor.Services.SBS;
-using Alsanor.AbTesting.CustomAssignments.Common;
 using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.Services

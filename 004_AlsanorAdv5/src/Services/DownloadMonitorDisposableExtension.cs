@@ -4,7 +4,6 @@ using UnityEngine.Networking;
 using Alsanor;
 using Alsanor.Adv5.Core;
 using Alsanor.AssetBundles;
-using Alsanor.AssetBundles.Loading;
 using Alsanor.AssetBundles.Management.Storage;
 using Alsanor.AssetBundles.Monitoring;
 using Alsanor.Coroutines;

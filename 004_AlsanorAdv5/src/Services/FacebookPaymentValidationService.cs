@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Alsanor.Adv5.Core;
-using Alsanor.AbTesting.CustomAssignments.Common;
 using Alsanor.Foundation.Json;
 using Alsanor.Services.Payment;
 using static Alsanor.Services.SBS;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Alsanor.AbTesting.CustomAssignments.Common;
 using Alsanor.Foundation.Json;
 using Alsanor.Services.Payment;
 using static Alsanor.Services.SBS;

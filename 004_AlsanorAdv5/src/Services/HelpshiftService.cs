@@ -122,11 +122,6 @@ namespace Alsanor.Adv5.Services
             PlayerPrefs.Save();
         }
 
-        public List<HelpshiftInboxMessage> GetAllInboxMessages()
-        {
-            return inbox.ToList();
-        }
-
         public bool IsRead(HelpshiftInboxMessage message)
         {
             return message.GetReadStatus() || readMessages.Contains(message.GetIdentifier());

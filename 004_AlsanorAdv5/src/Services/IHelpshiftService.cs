@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using Helpshift;
 
 namespace Alsanor.Adv5.Services
 {
@@ -29,7 +27,5 @@ namespace Alsanor.Adv5.Services
         void RemoveMessage(string messageId);
 
         void DeleteCampaignMessagesOnInit();
-
-        List<HelpshiftInboxMessage> GetAllInboxMessages();
     }
 }

@@ -7,7 +7,6 @@ using Alsanor.Adv5;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
 using Alsanor.AssetBundles;
-using Alsanor.AssetBundles.Loading;
 using Alsanor.AssetBundles.Management;
 using Alsanor.AssetBundles.Management.Storage;
 using Alsanor.AssetBundles.Monitoring;

@@ -2,7 +2,6 @@ using System.Collections;
 using Alsanor.Adv5.Clubs;
 using Alsanor.Adv5.Core;
 using Alsanor.Coroutines;
-using Alsanor.Signals;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine;

@@ -4,7 +4,7 @@ namespace Alsanor.Logging
 {
 	/// <summary>
 	/// Short-hand log of the framework's services (<c>Log.Warn("...")</c>); it writes through the framework's
-	/// <see cref="Alsanor.Core.Utilities.Log"/>, so its level and handler apply.
+	/// <see cref="Alsanor.Core.Utilities.Log"/>, so its level applies.
 	/// </summary>
 	public static class Log
 	{
