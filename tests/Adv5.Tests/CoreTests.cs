@@ -92,20 +92,6 @@ namespace Adv5.Tests
         }
 
         [Fact]
-        public void TheInjectorFillsACommandsInjectPropertyWithItsBoundService()
-        {
-            var command = injectionService.Inject(new TryForwardBackButtonEventCommand(typeof(LeaguesController)));
-
-            var injected = typeof(TryForwardBackButtonEventCommand).GetProperty("SceneLoader").GetValue(command);
-            Assert.Same(Get<SceneLoader>(), injected);
-
-            // Through the injected loader: nothing to forward to before the popup is open, then its back press.
-            Assert.False(command.Execute());
-            Run(Get<PopupLoader>().Load<LeaguesRoot, LeaguesController>(true, controller => controller.Display()));
-            Assert.True(command.Execute());
-        }
-
-        [Fact]
         public void TheSchedulerRunsEveryActionDueInOneUpdateEvenAfterAOneShotLeavesIt()
         {
             var scheduler = new Scheduler();

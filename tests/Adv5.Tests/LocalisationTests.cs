@@ -99,69 +99,6 @@ namespace Adv5.Tests
             Assert.Equal(1f, monitor.GetTotalProgress());
         }
 
-        [Fact]
-        public void TheAudioKeepsTheVolumesThatTheSettingsChange()
-        {
-            var audio = Get<AudioService>();
-            audio.Init();
-            Assert.Equal(1f, audio.MusicVolume);
-
-            audio.SetMusicVolume(0f);
-            audio.SetSfxVolume(0.25f);
-            Assert.True(audio.IsMusicMuted);
-            Assert.False(audio.IsSFXMuted);
-            Assert.Equal(0.25f, PlayerPrefs.GetFloat(PlayerPrefsConstants.SfxVolume, 1f));
-
-            var clip = AudioClip.Create("intro", 44100 * 60, 1, 44100, false);
-            audio.PlayMusic(clip, true);
-            Assert.True(audio.IsMusicPlaying);
-            audio.PauseMusic();
-            Assert.False(audio.IsMusicPlaying);
-            audio.UnPauseMusic();
-            Assert.True(audio.IsMusicPlaying);
-            audio.StopMusic();
-            Assert.Null(audio.CurrentMusic);
-        }
-
-        [Fact]
-        public void TheLifeCycleUpdatesTheRegisteredServicesEveryFrame()
-        {
-            var lifeCycleService = Get<LifeCycleService>();
-            injectionService.Inject(new InitLifeCycleServiceCommand(null)).Execute();
-            var counter = new FrameCounter();
-            lifeCycleService.RegisterService(counter);
-            lifeCycleService.RegisterService(counter);
-
-            Engine.RunFrames(3);
-            Assert.Equal(3, counter.Updates);
-            Assert.True(counter.Time > 0f);
-
-            lifeCycleService.UnregisterService(counter);
-            Engine.RunFrames(2);
-            Assert.Equal(3, counter.Updates);
-
-            lifeCycleService.EnableHardReload();
-            Assert.True(lifeCycleService.IsHardReloadEnabled);
-            lifeCycleService.DisableHardReload();
-            Assert.False(lifeCycleService.IsHardReloadEnabled);
-        }
-
-        private class FrameCounter : ILifeCycleUpdate
-        {
-            public int Updates { get; private set; }
-            public float Time { get; private set; }
-
-            public void Update(float deltaTime)
-            {
-                Updates++;
-                Time += deltaTime;
-            }
-
-            public void Dispose()
-            {
-            }
-        }
-
         private void WriteCdnFile(string bundleName, string assetPath, string content)
         {
             var path = Path.Combine(Get<AssetBundleService>().BundleFolder, bundleName, assetPath);

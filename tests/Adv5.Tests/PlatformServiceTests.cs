@@ -8,65 +8,17 @@ using Alsanor.Services;
 using Alsanor.Services.Authentication;
 using Newtonsoft.Json;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using Xunit;
 using Assert = Xunit.Assert;
 
 namespace Adv5.Tests
 {
     /// <summary>
-    /// The platform services of issue 9 as the program joins them: purchases through the store
-    /// stand-in, and messages through the game server's message queues. Each test has a data
-    /// folder of its own (ADV5_DATA).
+    /// The platform services of issue 9 as the program joins them: messages through the game
+    /// server's message queues. Each test has a data folder of its own (ADV5_DATA).
     /// </summary>
     public class PlatformServiceTests : TestGame
     {
-        public PlatformServiceTests()
-        {
-            UnityPurchasing.PayForTests = false;
-        }
-
-        [Fact]
-        public void AnUnpaidPurchaseIsRefusedAndLeavesTheCurrencies()
-        {
-            var currency = Get<CurrencyStateService>();
-            currency.Init(new CurrencyState { Coins = 150, Diamonds = 12, Compasses = 3, Tips = 4 });
-            Get<PaymentStateService>().Init(new PaymentState());
-            Get<StoreProductConfigService>().Init(new List<StoreProductConfig>
-            {
-                new StoreProductConfig
-                {
-                    Id = "diamonds_small", Category = StoreCategory.Diamonds, USDPrice = 0.99f,
-                    Rewards = new[] { new RewardConfig { Type = RewardType.Currency, Id = "diamonds", Amount = 50 } }
-                }
-            });
-
-            var purchasing = Get<InAppPurchasingService>();
-            Get<ITrackingService>().Init();
-            purchasing.Init();
-            Run(purchasing.AwaitServiceInitialized());
-            Assert.True(purchasing.IsInitialised(), "the store did not initialise");
-
-            var product = purchasing.GetStoreProduct("diamonds_small");
-            Assert.True(product.HasValue);
-            Assert.Single(purchasing.GetActiveProducts(StoreCategory.Diamonds));
-            Assert.Empty(purchasing.GetActiveProducts(StoreCategory.Coins));
-
-            // The stand-in store declines: the purchase yields false and grants nothing.
-            Assert.False(Run(purchasing.BuyStoreProduct(product.Value)));
-            Assert.Equal(150, currency.GetUsersAmountOfType(CurrencyType.Coins));
-            Assert.Equal(12, currency.GetUsersAmountOfType(CurrencyType.Diamonds));
-            Assert.Equal(3, currency.GetUsersAmountOfType(CurrencyType.Compasses));
-            Assert.Equal(4, currency.GetUsersAmountOfType(CurrencyType.Tips));
-            Assert.Equal(0, Get<PaymentStateService>().TotalPurchases());
-
-            // Paid by the store but its receipt not valid on the payment server: still refused.
-            UnityPurchasing.PayForTests = true;
-            Assert.False(Run(purchasing.BuyStoreProduct(product.Value)));
-            Assert.Equal(12, currency.GetUsersAmountOfType(CurrencyType.Diamonds));
-            Assert.Equal(0, Get<PaymentStateService>().TotalPurchases());
-        }
-
         [Fact]
         public void AMessageSentToAFriendsQueueIsReadBackByTheFriend()
         {

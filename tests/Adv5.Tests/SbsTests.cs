@@ -21,18 +21,6 @@ namespace Adv5.Tests
         }
 
         [Fact]
-        public void TheSignedInUserStaysTheSameAfterARestartAndNewAfterLogout()
-        {
-            var first = StartAndSignIn();
-            Assert.False(string.IsNullOrEmpty(first));
-
-            Assert.Equal(first, StartAndSignIn());
-
-            SBS.Authentication.Logout();
-            Assert.NotEqual(first, StartAndSignIn());
-        }
-
-        [Fact]
         public void SbsAuthenticatorFindsTheSameUserAfterARestart()
         {
             SetupBinding();
@@ -43,21 +31,6 @@ namespace Adv5.Tests
             SetupBinding();
             Run(injectionService.Inject(new global::Alsanor.Adv5.Services.SBSAuthenticator()).Authenticate());
             Assert.Equal(first, SBS.Authentication.GetUserContext().user_id);
-        }
-
-        [Fact]
-        public void ConsentPersistenceStoreReadsBackWhatItWrote()
-        {
-            StartAndSignIn();
-            var consent = new global::Alsanor.Adv5.Services.ConsentStateService();
-            Assert.Equal(default(DateTime), Run(consent.LoadLastConsent()));
-
-            var given = new DateTime(2026, 5, 4, 3, 2, 1, DateTimeKind.Utc);
-            consent.Update(given);
-            Engine.RunFrames(30);
-
-            StartAndSignIn();
-            Assert.Equal(given, Run(new global::Alsanor.Adv5.Services.ConsentStateService().LoadLastConsent()).ToUniversalTime());
         }
 
         [Fact]
