@@ -12,29 +12,14 @@ namespace Alsanor.Adv5.Dialogues
     /// content (scene, the scene's root object) hidden behind it by SetSceneVisible; the dialogue
     /// is then hidden and the scene shows again. A scene without such lines plays none.
     /// </summary>
-    public abstract class ShowDialogueBeforeSceneCommand : ICommandAsync
+    public abstract class ShowDialogueBeforeSceneCommand : SceneDialogueCommand
     {
         /// <summary>
         /// The scene's content, found by its root's name when the dialogue starts.
         /// </summary>
         protected GameObject scene;
 
-        [Inject]
-        public DialogueSession DialogueSession { protected get; set; }
-
-        [Inject]
-        public DialogueConfigService DialogueConfigService { protected get; set; }
-
-        [Inject]
-        public InjectionService InjectionService { protected get; set; }
-
-        [Inject]
-        public SceneLoader SceneLoader { protected get; set; }
-
-        [Inject]
-        public IErrorAnalyticsService ErrorAnalyticsService { protected get; set; }
-
-        public virtual IEnumerator Execute()
+        public override IEnumerator Execute()
         {
             var lines = GetLines();
             if (lines.Count == 0)
@@ -43,28 +28,16 @@ namespace Alsanor.Adv5.Dialogues
             }
 
             scene = GameObject.Find(AssetBundleConstants.SceneRootName);
-            ErrorAnalyticsService.AddBreadcrumb(GetBreadcrumb());
-            DialogueSession.Setup(lines, GetVolume());
-            SetupFunnelTracking();
-            SceneLoader.GetLoadedController<DialogueSceneController>().SetBlurredBackground(false);
-            SceneLoader.GetLoadedController<DialogueUIController>().SetClue(GetClueSprite());
+            SetupDialogue(lines, false);
             return SetSceneVisible(false)
                 .ContinueWith(() => LoadingComplete())
-                .ContinueWith(() => InjectionService.Inject(new BeginDialogueSequenceCommand()).Execute())
-                .ContinueWith(() => InjectionService.Inject(new HideDialogueSceneCommand()).Execute())
+                .ContinueWith(() => base.Execute())
                 .ContinueWith(() => SetSceneVisible(true));
         }
 
         protected abstract List<DialogueLineConfig> GetLines();
 
-        protected abstract int GetVolume();
-
         protected abstract IEnumerator SetSceneVisible(bool visible);
-
-        protected virtual Sprite GetClueSprite()
-        {
-            return null;
-        }
 
         /// <summary>
         /// Runs once the scene is hidden behind the dialogue, as the loading ends.
@@ -73,13 +46,9 @@ namespace Alsanor.Adv5.Dialogues
         {
         }
 
-        protected virtual string GetBreadcrumb()
+        protected override string GetBreadcrumb()
         {
             return "start dialogue [before scene]";
-        }
-
-        protected virtual void SetupFunnelTracking()
-        {
         }
     }
 }

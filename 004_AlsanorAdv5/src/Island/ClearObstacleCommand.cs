@@ -20,12 +20,7 @@ namespace Alsanor.Adv5.Island
         [Inject] public CurrencyStateService CurrencyStateService { private get; set; }
         [Inject] public IsoItemStateService IsoItemStateService { private get; set; }
         [Inject] public RandomService RandomService { private get; set; }
-        [Inject] public GridMap GridMap { private get; set; }
         [Inject] public InjectionService InjectionService { private get; set; }
-        [Inject] public IsoItemInteractionService IsoItemInteractionService { private get; set; }
-        [Inject] public IsoItemViewControllerService IsoItemViewControllerService { private get; set; }
-        [Inject] public SelectionViewController SelectionViewController { private get; set; }
-        [Inject] public SceneLoader SceneLoader { private get; set; }
 
         public ClearObstacleCommand(IsoItemState isoItem, RectTransform source)
         {
@@ -65,21 +60,7 @@ namespace Alsanor.Adv5.Island
             });
             Cleared = true;
 
-            if (IsoItemInteractionService.IsSelected(isoItem))
-            {
-                IsoItemInteractionService.Deselect();
-                SelectionViewController.Deselect();
-                var contextMenu = SceneLoader.GetLoadedController<IslandContextMenuController>();
-                if (contextMenu != null)
-                {
-                    contextMenu.HideAll();
-                }
-            }
-            GridMap.Remove(isoItem);
-            if (IsoItemViewControllerService.GetViewController(isoItem) != null)
-            {
-                IsoItemViewControllerService.Remove(isoItem);
-            }
+            InjectionService.Inject(new RemoveIsoItemFromIslandCommand(isoItem)).Execute();
 
             if (Diamonds > 0)
             {

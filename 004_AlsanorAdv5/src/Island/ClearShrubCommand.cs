@@ -15,11 +15,7 @@ namespace Alsanor.Adv5.Island
         [Inject] public IGameStateService GameStateService { protected get; set; }
         [Inject] public IsoItemStateService IsoItemStateService { private get; set; }
         [Inject] public RewardControllerFactory RewardControllerFactory { private get; set; }
-        [Inject] public GridMap GridMap { private get; set; }
-        [Inject] public IsoItemInteractionService IsoItemInteractionService { private get; set; }
-        [Inject] public SelectionViewController SelectionViewController { private get; set; }
-        [Inject] public IsoItemViewControllerService IsoItemViewControllerService { private get; set; }
-        [Inject] public SceneLoader SceneLoader { private get; set; }
+        [Inject] public InjectionService InjectionService { private get; set; }
 
         public ClearShrubCommand(IsoItemState isoItem)
         {
@@ -31,21 +27,7 @@ namespace Alsanor.Adv5.Island
             var reward = RewardControllerFactory.Create(new RewardConfig { Type = RewardType.Iso, Id = isoItem.Id, Amount = 1 });
             GameStateService.Save(() => IsoItemStateService.Remove(isoItem));
 
-            if (IsoItemInteractionService.IsSelected(isoItem))
-            {
-                IsoItemInteractionService.Deselect();
-                SelectionViewController.Deselect();
-                var contextMenu = SceneLoader.GetLoadedController<IslandContextMenuController>();
-                if (contextMenu != null)
-                {
-                    contextMenu.HideAll();
-                }
-            }
-            GridMap.Remove(isoItem);
-            if (IsoItemViewControllerService.GetViewController(isoItem) != null)
-            {
-                IsoItemViewControllerService.Remove(isoItem);
-            }
+            InjectionService.Inject(new RemoveIsoItemFromIslandCommand(isoItem)).Execute();
 
             CollectShrub(reward);
         }

@@ -6,7 +6,6 @@ using Alsanor.Adv5.Core;
 using Alsanor.Adv5.PurchaseFailed;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
-using UnityEngine.Purchasing;
 
 namespace Alsanor.Adv5.Island
 {
@@ -29,7 +28,7 @@ namespace Alsanor.Adv5.Island
         [Inject] public InAppPurchasingService InAppPurchasingService { private get; set; }
         [Inject] public HolidaySalesStateService HolidaySalesStateService { private get; set; }
         [Inject] public IGameStateService GameStateService { private get; set; }
-        [Inject] public PopupLoader PopupLoader { private get; set; }
+        [Inject] public InjectionService InjectionService { private get; set; }
         [Inject] public IScheduler Scheduler { private get; set; }
 
         public HolidaySaleStoreController(HolidaySaleStoreView view)
@@ -131,9 +130,7 @@ namespace Alsanor.Adv5.Island
                         return Coroutines.Coroutines.Empty();
                     }
 
-                    return PopupLoader.Load<PurchaseFailedPopupRoot, PurchaseFailedPopupController>(controller =>
-                            controller.Init(PurchaseFailureReason.Unknown.FailureTitleKey(), PurchaseFailureReason.Unknown.FailureMessageKey()))
-                        .ContinueWith(opened => { });
+                    return InjectionService.Inject(new OpenPurchaseFailedPopupCommand()).Execute();
                 })
                 .StartAndCatch();
         }

@@ -8,7 +8,6 @@ using Alsanor.Adv5.PurchaseFailed;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
 using UnityEngine;
-using UnityEngine.Purchasing;
 
 namespace Alsanor.Adv5.OutOfCurrency
 {
@@ -196,16 +195,9 @@ namespace Alsanor.Adv5.OutOfCurrency
                 {
                     isBuying = false;
                     var paid = CurrencyStateService.GetUsersAmountOfType(missingCurrency.CurrencyType) > amountBefore;
-                    return paid ? HideAndAwait() : ShowPurchaseFailed();
+                    return paid ? HideAndAwait() : InjectionService.Inject(new OpenPurchaseFailedPopupCommand()).Execute();
                 })
                 .StartAndCatch();
-        }
-
-        private IEnumerator ShowPurchaseFailed()
-        {
-            return PopupLoader.Load<PurchaseFailedPopupRoot, PurchaseFailedPopupController>(controller =>
-                    controller.Init(PurchaseFailureReason.Unknown.FailureTitleKey(), PurchaseFailureReason.Unknown.FailureMessageKey()))
-                .ContinueWith(opened => { });
         }
 
         private void SetSpinnerVisible(bool visible)

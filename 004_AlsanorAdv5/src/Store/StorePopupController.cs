@@ -9,7 +9,6 @@ using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Shared;
 using Alsanor.Coroutines;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 
 namespace Alsanor.Adv5.Store
@@ -192,7 +191,7 @@ namespace Alsanor.Adv5.Store
                         blockingLayer.Close();
                     }
 
-                    return paid ? FlyRewards(product) : ShowPurchaseFailed();
+                    return paid ? FlyRewards(product) : InjectionService.Inject(new OpenPurchaseFailedPopupCommand()).Execute();
                 });
         }
 
@@ -225,13 +224,6 @@ namespace Alsanor.Adv5.Store
                 BlockInput = true,
             };
             return InjectionService.Inject(new ResourceDooberFlyCommand(resource.Type, config)).Execute();
-        }
-
-        private IEnumerator ShowPurchaseFailed()
-        {
-            return PopupLoader.Load<PurchaseFailedPopupRoot, PurchaseFailedPopupController>(controller =>
-                    controller.Init(PurchaseFailureReason.Unknown.FailureTitleKey(), PurchaseFailureReason.Unknown.FailureMessageKey()))
-                .ContinueWith(opened => { });
         }
 
         private void TrackOpen()
