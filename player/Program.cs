@@ -73,6 +73,7 @@ public static class Program
         PlayerPrefs.DeleteKey(TestContentUtils.TestSceneKey);
         PlayerPrefs.Save();
         SbsPubSubServer.Stop();
+        SbsHttpServer.Stop();
         return 0;
     }
 
@@ -91,6 +92,10 @@ public static class Program
         var pubSubUrl = Environment.GetEnvironmentVariable("ADV5_PUBSUB_URL");
         SbsPubSubServer.Start(string.IsNullOrEmpty(pubSubUrl) ? 0 : new Uri(pubSubUrl).Port);
         Environment.SetEnvironmentVariable("ADV5_PUBSUB_URL", SbsPubSubServer.Url);
+        // The game server's HTTP front likewise, where ADV5_SBS_URL points (Alsanor.Core.Network.SbsSettings).
+        var sbsUrl = Environment.GetEnvironmentVariable(Alsanor.Core.Network.SbsSettings.UrlVariable);
+        SbsHttpServer.Start(string.IsNullOrEmpty(sbsUrl) ? 0 : new Uri(sbsUrl).Port);
+        Environment.SetEnvironmentVariable(Alsanor.Core.Network.SbsSettings.UrlVariable, SbsHttpServer.Url);
     }
 
     /// <summary>

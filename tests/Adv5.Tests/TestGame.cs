@@ -32,6 +32,9 @@ namespace Adv5.Tests
         protected TestGame(bool bind = true)
         {
             Environment.SetEnvironmentVariable("ADV5_DATA", DataFolder);
+            // The game server's HTTP front, once a run, on a free port that the SDK is handed through its setting.
+            SbsHttpServer.Start(0);
+            Environment.SetEnvironmentVariable(global::Alsanor.Core.Network.SbsSettings.UrlVariable, SbsHttpServer.Url);
             Engine.Reset();
             if (bind)
             {

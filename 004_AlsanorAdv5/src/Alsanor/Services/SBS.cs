@@ -18,7 +18,7 @@ namespace Alsanor.Services
 		public static void Init( string gameId )
 		{
 			GameId = gameId;
-			Networking = new InProcessSbsNetworking( gameId );
+			Networking = new UnitySbsNetworking( gameId );
 			Authentication = new SbsAuthentication( Networking, gameId );
 			KeyValueStore = new SbsKeyValueStore( Networking, Authentication );
 		}

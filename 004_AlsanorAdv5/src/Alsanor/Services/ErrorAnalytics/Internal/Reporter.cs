@@ -24,7 +24,7 @@ namespace Alsanor.Services.ErrorAnalytics.Internal
         public Reporter(string gameId)
         {
             this.gameId = gameId;
-            networking = new InProcessSbsNetworking(gameId);
+            networking = new UnitySbsNetworking(gameId);
         }
 
         private string PendingFolder
