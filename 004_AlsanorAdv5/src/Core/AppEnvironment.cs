@@ -7,7 +7,8 @@ namespace Alsanor.Adv5.Core
     /// hosts it connects to. Every host is on this machine (127.0.0.1). The current environment is
     /// named by the environment variable ADV5_ENV ("ci", "staging" or "production", the default);
     /// ADV5_CDN_URL moves the content delivery folder's address; ADV5_SBS_PUBLIC_KEY is the game
-    /// server's public key.
+    /// server's public key; ADV5_SBS_URL and ADV5_PUBSUB_URL give the game server's and its message
+    /// service's addresses (Alsanor.Core.Network.SbsSettings, Alsanor.PubSub.PubSubSettings).
     /// </summary>
     public class AppEnvironment
     {
