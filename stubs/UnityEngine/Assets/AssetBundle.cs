@@ -3,7 +3,8 @@
 //   <bundle>/assets/...        every file is an asset, named by its lower-case path inside the bundle
 //                              (e.g. "assets/characters/june.prefab"); LoadAsset also finds it by its
 //                              file name with or without the extension, case-insensitively;
-//   <bundle>/scenes.txt        optional: the bundle's scene paths, one a line (a streamed-scene bundle).
+//   <bundle>/.../<name>.unity  a scene file (a streamed-scene bundle): the scene <name>, which SceneManager loads by
+//                              its name while the bundle is loaded (the file's form: SceneManagement/SceneFile.cs).
 // Text files (.txt .json .bytes .xml .csv .html .htm .yaml .fnt) come back as TextAsset, .asset files as the
 // ScriptableObject asked for (its fields read from the file's JSON, if any), images as Texture2D/Sprite
 // (PNG decoded), .prefab as a blank GameObject (kept inactive under a hidden holder, so that copies made
@@ -28,11 +29,11 @@ namespace UnityEngine
 
         readonly Dictionary<string, Func<byte[]>> entries = new Dictionary<string, Func<byte[]>>();
         readonly Dictionary<(string, Type), Object> made = new Dictionary<(string, Type), Object>();
-        string[] scenes = new string[0];
+        readonly Dictionary<string, Func<byte[]>> scenes = new Dictionary<string, Func<byte[]>>();
 
         AssetBundle() { }
 
-        public bool isStreamedSceneAssetBundle => scenes.Length > 0;
+        public bool isStreamedSceneAssetBundle => scenes.Count > 0;
 
         public static AssetBundle LoadFromFile(string path) => LoadFromFile(path, 0u, 0ul);
         public static AssetBundle LoadFromFile(string path, uint crc, ulong offset = 0)
@@ -67,8 +68,7 @@ namespace UnityEngine
             foreach (var file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
             {
                 string rel = Path.GetRelativePath(dir, file).Replace('\\', '/');
-                if (rel == "scenes.txt") bundle.scenes = Lines(File.ReadAllText(file));
-                else bundle.entries[rel.ToLowerInvariant()] = () => File.ReadAllBytes(file);
+                bundle.Add(rel, () => File.ReadAllBytes(file));
             }
             return bundle;
         }
@@ -85,18 +85,29 @@ namespace UnityEngine
                     using (var s = e.Open()) s.CopyTo(bytes);
                     byte[] content = bytes.ToArray();
                     string rel = e.FullName.Replace('\\', '/');
-                    if (rel == "scenes.txt") bundle.scenes = Lines(System.Text.Encoding.UTF8.GetString(content));
-                    else bundle.entries[rel.ToLowerInvariant()] = () => content;
+                    bundle.Add(rel, () => content);
                 }
                 return bundle;
             }
             catch (InvalidDataException) { return null; }
         }
 
-        static string[] Lines(string text) => text.Split('\n').Select(l => l.Trim()).Where(l => l != "").ToArray();
+        void Add(string rel, Func<byte[]> content)
+        {
+            if (rel.EndsWith(".unity", StringComparison.OrdinalIgnoreCase)) scenes[rel] = content;
+            else entries[rel.ToLowerInvariant()] = content;
+        }
 
         public string[] GetAllAssetNames() => entries.Keys.ToArray();
-        public string[] GetAllScenePaths() => (string[])scenes.Clone();
+        public string[] GetAllScenePaths() => scenes.Keys.ToArray();
+
+        // The scene file of the scene of that name (a path's file name without ".unity"); null where the bundle has none.
+        internal byte[] SceneFile(string sceneName)
+        {
+            foreach (var pair in scenes)
+                if (pair.Key == sceneName || Path.GetFileNameWithoutExtension(pair.Key) == sceneName) return pair.Value();
+            return null;
+        }
         public bool Contains(string name) => Find(name) != null;
 
         string Find(string name)

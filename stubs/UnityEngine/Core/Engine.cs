@@ -75,6 +75,7 @@ namespace UnityEngine
         // Destroys every object and scene and resets time, for tests and restarts.
         public static void Reset()
         {
+            AssetBundle.UnloadAllAssetBundles(true);
             foreach (var go in gameObjects.ToArray())
                 if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
             gameObjects.Clear();

@@ -1,6 +1,7 @@
-// Stands in for the Unity engine's UnityEngine.SceneManagement.SceneManager. Engine scenes are not written: a loaded scene
-// holds one GameObject named after it, carrying the game's SceneRoot subclass "<name>Root" with blank objects in its fields
-// (see SceneBuilder); the scene "Start" is built by StartSceneBuilder, which the player sets.
+// Stands in for the Unity engine's UnityEngine.SceneManagement.SceneManager. A scene of a loaded asset bundle is built from
+// its scene file (see SceneFile). The game's own engine scenes are not written: such a scene holds one GameObject named after
+// it, carrying the game's SceneRoot subclass "<name>Root" with blank objects in its fields (see SceneBuilder); the scene
+// "Start" is built by StartSceneBuilder, which the player sets.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -106,7 +107,7 @@ namespace UnityEngine.SceneManagement
             try
             {
                 if (scene.name == "Start" && StartSceneBuilder != null) StartSceneBuilder(new Scene(scene));
-                else SceneBuilder.Build(scene);
+                else if (!SceneFile.Load(scene)) SceneBuilder.Build(scene);
             }
             catch (Exception e)
             {
