@@ -19,14 +19,8 @@ namespace Adv5.Tests
         [Fact]
         public void An_adventure_scene_opened_as_the_adventure_start_opens_it_plays_to_its_end_and_is_saved_as_finished()
         {
-            Engine.Reset();
-            SignIn();
-            WriteAdventureBundle();
-            SetupBinding();
-            Get<IScheduler>().Init(Start);
-            LoadConfig();
-            LoadState();
-            Run(Get<AssetBundleService>().Init());
+            StartGame();
+            WriteAdventureScene(CombineItems, CombineGraph);
             PlayerPrefs.SetString(TestContentUtils.TestSceneKey, "001-06");
             var loader = Get<SceneLoader>();
             Run(loader.Load<LoadingController>(typeof(LoadingRoot), LoadSceneMode.Additive, false));

@@ -36,7 +36,7 @@ namespace Adv5.Tests
             receiver.OnPointerClick(new PointerEventData(null) { position = new Vector2(Screen.width / 4f, 5) });
             foreach (var item in differences)
             {
-                receiver.OnPointerClick(new PointerEventData(null) { position = item.transform.position });
+                receiver.OnPointerClick(new PointerEventData(null) { position = scene.SceneRoot.LeftCamera.WorldToScreenPoint(item.transform.position) });
             }
 
             Assert.Equal(2, session.DifferencesFound);
@@ -64,7 +64,7 @@ namespace Adv5.Tests
             var scene = Get<SpotTheDifferenceSceneController>();
             var difference = scene.SceneRoot.SceneParent.GetComponentsInChildren<HiddenObjectSceneItem>(true)
                 .First(item => item.IsVisible && item.Collider.enabled);
-            scene.SceneRoot.TouchInteractionReceiver.OnPointerClick(new PointerEventData(null) { position = difference.transform.position });
+            scene.SceneRoot.TouchInteractionReceiver.OnPointerClick(new PointerEventData(null) { position = scene.SceneRoot.LeftCamera.WorldToScreenPoint(difference.transform.position) });
 
             // Its two minutes up, the round ends with one of its two differences found.
             var scheduler = Get<IScheduler>();
@@ -77,13 +77,13 @@ namespace Adv5.Tests
         }
 
         /// <summary>
-        /// Scene 001-04's round (a scene of its own: the engine keeps the bundles it has loaded,
-        /// and 001-01's is the hidden-object tests'), with the tiers as the server's club events
-        /// config sends them, started by its command and its tap to start.
+        /// Scene 001-04's round, with the tiers as the server's club events config sends them,
+        /// started by its command and its tap to start. The picture lies where the cameras of the
+        /// round's scene root look (blank cameras: at the origin, five units up and down).
         /// </summary>
         private SceneLoader StartSpotTheDifferenceRound()
         {
-            var loader = StartModeGame("001-04", "{\"club_events\": [{\"mode_std\": [{\"tier_number\": 0, \"differences\": 2, \"objects\": 5, " +
+            var loader = StartModeGame("001-04", new Rect(-2.5f, -2f, 5f, 4f), "{\"club_events\": [{\"mode_std\": [{\"tier_number\": 0, \"differences\": 2, \"objects\": 5, " +
                 "\"star_0_diff\": 1, \"star_1_diff\": 1, \"sc_item_base\": 100, \"sc_mbonus_acc\": 500, \"sc_penalty_acc\": 50}]}]}");
             injectionService.Inject(new global::Alsanor.Adv5.Island.PlaySpotTheDifferenceSceneCommand("001-04", 0)).Execute();
             Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SpotTheDifferenceTapToStartController>() != null &&
@@ -97,7 +97,7 @@ namespace Adv5.Tests
         {
             // The time attack config as the server sends it: a ten-second round, six items of
             // star levels 0 to 2 to find, the streak draining after three seconds.
-            var loader = StartModeGame("013-02", "{\"time_attack\": [{\"general\": {\"round_duration\": 10}, " +
+            var loader = StartModeGame("013-02", ScreenPicture, "{\"time_attack\": [{\"general\": {\"round_duration\": 10}, " +
                 "\"boni\": {\"item_scores\": [100, 200, 300], \"chain\": {\"times\": [3000, 3000, 3000, 3000, 3000, 3000]}}, " +
                 "\"difficulties\": [{\"tier\": 0, \"items\": [0, 0, 1, 1, 2, 2]}]}]}");
             // The bonus bar's six segments, art that the blank scene lacks.
@@ -112,9 +112,13 @@ namespace Adv5.Tests
                         return segment;
                     }).ToArray();
             };
-            // The round's scene, which the bundled config (chapter 1 only) does not list.
+            // The round's scene, which the bundled config (chapter 1 only) does not list, and its
+            // items' names in the chapter's locale bundle.
             var scenes = Get<SceneConfigService>();
-            scenes.Init(scenes.Configs.Concat(new[] { new SceneConfig { SceneId = "013-02" } }).ToList());
+            var config = new SceneConfig { SceneId = "013-02", ChapterId = "013" };
+            scenes.Init(scenes.Configs.Concat(new[] { config }).ToList());
+            WriteBundleFile(config.ChapterLocalesAssetBundleName(),
+                config.LocalesHiddenObjectSceneItemsAssetName(Get<LocalisationService>().CurrentBundleLocale), "{\"item0\": \"Lantern\"}");
 
             injectionService.Inject(new global::Alsanor.Adv5.TimeAttack.PlayTimeAttackCommand()).Execute();
             Assert.True(Engine.RunUntil(() => loader.GetLoadedController<global::Alsanor.Adv5.TimeAttack.TimeAttackTapToStartController>() != null &&
@@ -151,40 +155,21 @@ namespace Adv5.Tests
 
         /// <summary>
         /// A new player's game as the start boots it (the server's config, the scene's bundle in
-        /// the CDN), with the loading screen, the HUD and the island loaded.
+        /// the CDN: two items of each star level over the picture), with the loading screen, the
+        /// HUD and the island loaded.
         /// </summary>
-        private SceneLoader StartModeGame(string sceneId, string serverConfig = "{}")
+        private SceneLoader StartModeGame(string sceneId, Rect picture, string serverConfig = "{}")
         {
-            Engine.Reset();
+            StartGame(serverConfig);
             GiveGenericPopupsTheirBackgrounds();
-            SignIn();
-            WriteItemsBundle(sceneId);
-            SetupBinding();
-            Get<IScheduler>().Init(Start);
+            WriteScene(sceneId, HiddenObjectScene(picture, Enumerable.Range(0, 10).ToDictionary(i => "item" + i, i => i / 2)));
             // The start scene's UI camera, which the scenes' canvases render with.
             injectionService.Inject(new global::Alsanor.Adv5.Start.InitUICameraCommand(new GameObject("UICamera").AddComponent<Camera>())).Execute();
-            LoadConfig(serverConfig);
-            LoadState();
-            Run(Get<AssetBundleService>().Init());
             var loader = Get<SceneLoader>();
             Run(loader.Load<global::Alsanor.Adv5.Loading.LoadingController>(typeof(global::Alsanor.Adv5.Loading.LoadingRoot)));
             Run(loader.Load<global::Alsanor.Adv5.Hud.HudController>(typeof(global::Alsanor.Adv5.Hud.HudRoot)));
             LoadIsland();
             return loader;
-        }
-
-        /// <summary>
-        /// A hidden-object scene's bundle: two items of each star level.
-        /// </summary>
-        private void WriteItemsBundle(string sceneId)
-        {
-            var cdn = Path.Combine(Folder, "cdn");
-            var bundle = Path.Combine(cdn, "Linux", "chapters", sceneId.Substring(0, 3), "scene-" + sceneId);
-            Directory.CreateDirectory(Path.Combine(bundle, "assets"));
-            File.WriteAllText(Path.Combine(bundle, "scenes.txt"), sceneId + "\n");
-            var items = Enumerable.Range(0, 10).Select(i => "{\"name\": \"item" + i + "\", \"difficulty\": " + i / 2 + "}");
-            File.WriteAllText(Path.Combine(bundle, "assets", sceneId + ".json"), "{ \"items\": [" + string.Join(", ", items) + "], \"clues\": [] }");
-            Environment.SetEnvironmentVariable(AssetBundleService.CdnFolderVariable, cdn);
         }
     }
 }

@@ -15,25 +15,13 @@ using Assert = Xunit.Assert;
 namespace Adv5.Tests
 {
     /// <summary>
-    /// The other scene modes: an adventure scene played through its graph (its content from the
-    /// scene's bundle in a CDN folder of the test's own, the sub-scenes loaded as AdventureRoot
-    /// lists them with the bindings of AdventureContext), the rules of its parts, and the
-    /// time-attack item queue.
+    /// The other scene modes: an adventure scene played through its graph (the scene and the graph
+    /// that its graph owner holds from the scene's file in its bundle in the CDN, the sub-scenes
+    /// loaded as AdventureRoot lists them with the bindings of AdventureContext), the rules of its
+    /// parts, and the time-attack item queue.
     /// </summary>
-    public partial class SceneModeTests : TestGame
+    public partial class SceneModeTests : SceneTestGame
     {
-        private static readonly DateTime Start = new DateTime(2026, 3, 1, 9, 0, 0, DateTimeKind.Utc);
-        private readonly string previousCdn = Environment.GetEnvironmentVariable(AssetBundleService.CdnFolderVariable);
-
-        public SceneModeTests() : base(bind: false)
-        {
-        }
-
-        public override void Dispose()
-        {
-            Environment.SetEnvironmentVariable(AssetBundleService.CdnFolderVariable, previousCdn);
-            base.Dispose();
-        }
 
         [Fact]
         public void An_adventure_scene_picks_up_two_items_combines_them_opens_the_blocker_and_completes()
@@ -103,8 +91,7 @@ namespace Adv5.Tests
         [Fact]
         public void An_adventure_gate_waits_for_all_its_steps_lines_follow_each_other_and_a_wrong_answer_costs_energy()
         {
-            // A scene of its own: the engine keeps the bundles it has loaded.
-            StartAdventure(GateGraph, "002");
+            StartAdventure(GateItems, GateGraph);
             var scene = Get<AdventureSceneController>();
             var ui = Get<AdventureUIController>();
             var choice = Get<AdventureUIMultipleChoiceController>();
@@ -135,28 +122,32 @@ namespace Adv5.Tests
             Assert.True(Engine.RunUntil(() => completed == 1, 100));
         }
 
+        private static readonly string[] CombineItems = { "rope", "hook", "grapple", "door" };
+
         /// <summary>
-        /// The room shows the rope, the hook and the locked door; the rope and the hook combine
-        /// into the grapple, which opens the door, and the open door finishes the room.
+        /// The room (the scene's root, reference 0) shows the rope, the hook and the locked door
+        /// (references 1 to 4 are the items); the rope and the hook combine into the grapple,
+        /// which opens the door, and the open door finishes the room. The door's feedback is what
+        /// it says while it is locked.
         /// </summary>
         private const string CombineGraph = @"{
             ""nodes"": [
-                {""id"": ""room"", ""type"": ""scene""},
-                {""id"": ""show"", ""type"": ""command"", ""command"": ""Display""},
-                {""id"": ""rope"", ""type"": ""pickup"", ""item"": ""rope"", ""hint"": true},
-                {""id"": ""hook"", ""type"": ""pickup"", ""item"": ""hook""},
-                {""id"": ""rope_line"", ""type"": ""line"", ""text"": ""adv.line.rope""},
-                {""id"": ""combine"", ""type"": ""combine""},
-                {""id"": ""grapple"", ""type"": ""pickup"", ""item"": ""grapple""},
-                {""id"": ""door"", ""type"": ""blocker"", ""item"": ""door"", ""text"": ""adv.door.locked"", ""checkpoint"": true},
-                {""id"": ""done"", ""type"": ""complete""}
+                {""$type"": ""SceneNode"", ""Scene"": 0},
+                {""$type"": ""CommandNode"", ""Type"": ""Display""},
+                {""$type"": ""PickupNode"", ""AdventureSceneItem"": 1, ""HasHint"": true},
+                {""$type"": ""PickupNode"", ""AdventureSceneItem"": 2},
+                {""$type"": ""LineNode"", ""LocalizationString"": ""adv.line.rope""},
+                {""$type"": ""CombinePickupsNode""},
+                {""$type"": ""PickupNode"", ""AdventureSceneItem"": 3},
+                {""$type"": ""BlockerNode"", ""AdventureSceneItem"": 4, ""IsTrackingCheckpoint"": true},
+                {""$type"": ""CompleteSceneNode""},
+                {""$type"": ""SimpleFeedbackNode"", ""FeedbackEntries"": [
+                    {""SceneItem"": 4, ""FeedbackSteps"": [{""Blocker"": 4, ""Lines"": [""adv.door.locked""]}]}]}
             ],
-            ""links"": [
-                [""room"", ""show""], [""show"", ""rope""], [""show"", ""hook""], [""show"", ""door""],
-                [""rope"", ""rope_line""], [""rope"", ""combine""], [""hook"", ""combine""], [""combine"", ""grapple""],
-                [""grapple"", ""door""], [""door"", ""done""], [""done"", ""room""]
-            ]
+            ""connections"": [[0, 1], [1, 2], [1, 3], [1, 7], [2, 4], [2, 5], [3, 5], [5, 6], [6, 7], [7, 8], [8, 0]]
         }";
+
+        private static readonly string[] GateItems = { "lever", "key", "chest" };
 
         /// <summary>
         /// The room shows the lever and the key; pulling the lever says two lines, and once the
@@ -165,51 +156,38 @@ namespace Adv5.Tests
         /// </summary>
         private const string GateGraph = @"{
             ""nodes"": [
-                {""id"": ""room"", ""type"": ""scene""},
-                {""id"": ""show"", ""type"": ""command"", ""command"": ""Display""},
-                {""id"": ""lever"", ""type"": ""blocker"", ""item"": ""lever""},
-                {""id"": ""key"", ""type"": ""pickup"", ""item"": ""key""},
-                {""id"": ""creak"", ""type"": ""line"", ""text"": ""adv.line.creak""},
-                {""id"": ""open"", ""type"": ""line"", ""text"": ""adv.line.open""},
-                {""id"": ""gate"", ""type"": ""gate""},
-                {""id"": ""ask"", ""type"": ""command"", ""command"": ""Display""},
-                {""id"": ""quiz"", ""type"": ""choice"", ""text"": ""adv.quiz"", ""answers"": [""adv.a"", ""adv.b"", ""adv.c""], ""correct"": ""B"", ""energy"": 2},
-                {""id"": ""reveal"", ""type"": ""command"", ""command"": ""Display""},
-                {""id"": ""chest"", ""type"": ""pickup"", ""item"": ""chest""},
-                {""id"": ""done"", ""type"": ""complete""}
+                {""$type"": ""SceneNode"", ""Scene"": 0},
+                {""$type"": ""CommandNode"", ""Type"": ""Display""},
+                {""$type"": ""BlockerNode"", ""AdventureSceneItem"": 1},
+                {""$type"": ""PickupNode"", ""AdventureSceneItem"": 2},
+                {""$type"": ""LineNode"", ""LocalizationString"": ""adv.line.creak""},
+                {""$type"": ""LineNode"", ""LocalizationString"": ""adv.line.open""},
+                {""$type"": ""GateNode""},
+                {""$type"": ""CommandNode"", ""Type"": ""Display""},
+                {""$type"": ""MultipleChoiceNode"", ""Question"": ""adv.quiz"", ""Answers"": [""adv.a"", ""adv.b"", ""adv.c""], ""CorrectAnswer"": ""B"", ""EnergyPerIncorrectAnswer"": 2},
+                {""$type"": ""CommandNode"", ""Type"": ""Display""},
+                {""$type"": ""PickupNode"", ""AdventureSceneItem"": 3},
+                {""$type"": ""CompleteSceneNode""}
             ],
-            ""links"": [
-                [""room"", ""show""], [""show"", ""lever""], [""show"", ""key""], [""lever"", ""creak""], [""creak"", ""open""],
-                [""lever"", ""gate""], [""key"", ""gate""], [""gate"", ""ask""], [""ask"", ""quiz""], [""quiz"", ""reveal""],
-                [""reveal"", ""chest""], [""chest"", ""done""], [""done"", ""room""]
-            ]
+            ""connections"": [[0, 1], [1, 2], [1, 3], [2, 4], [4, 5], [2, 6], [3, 6], [6, 7], [7, 8], [8, 9], [9, 10], [10, 11], [11, 0]]
         }";
 
         /// <summary>
-        /// A new player's game with the bundled config, the chapter's adventure scene in the CDN,
-        /// loaded as AdventureRoot loads it and started.
+        /// A new player's game with the bundled config, chapter 1's adventure scene in the CDN,
+        /// loaded under the loading screen as AdventureRoot loads it, and started.
         /// </summary>
-        private void StartAdventure(string graph = CombineGraph, string chapter = "001")
+        private void StartAdventure(string[] items = null, string graph = CombineGraph)
         {
-            Engine.Reset();
-            SignIn();
-            WriteAdventureBundle(graph, chapter);
-            SetupBinding();
-            Get<IScheduler>().Init(Start);
-            PublishServerConfig();
-            Run(Get<IConfigService>().Init());
-            injectionService.Inject(new InitConfigServicesCommand(null)).Execute();
-            var gameState = Run(Get<IGameStateService>().Load());
-            Get<SceneStateService>().Init(gameState.UserState);
-            Get<EnergyStateService>().Init(gameState.UserState.EnergyState);
-            Run(Get<AssetBundleService>().Init());
-
+            StartGame();
+            WriteAdventureScene(items ?? CombineItems, graph);
             new AdventureContext().Bind(binder);
             // The adventure scene of chapter 1 (the bundled config lists its hidden-object scenes).
-            var sceneState = new SceneState { Id = chapter + "-06", Config = new SceneConfig { SceneId = chapter + "-06", ChapterId = chapter, ChapterNumber = int.Parse(chapter) } };
+            var sceneState = new SceneState { Id = "001-06", Config = new SceneConfig { SceneId = "001-06", ChapterId = "001", ChapterNumber = 1 } };
             var session = Get<AdventureSession>();
             session.Prepare(sceneState.Config);
             var loader = Get<SceneLoader>();
+            // The boot's loading screen, which every scene of the game is loaded under.
+            Run(loader.Load<global::Alsanor.Adv5.Loading.LoadingController>(typeof(global::Alsanor.Adv5.Loading.LoadingRoot)));
             Run(loader.Load<AdventureSceneController>(typeof(AdventureSceneRoot)));
             Run(loader.Load<SceneEffectOverlayController>(typeof(SceneEffectOverlayRoot)));
             Run(loader.Load<AdventureUIController>(typeof(AdventureUIRoot)));
@@ -219,17 +197,14 @@ namespace Adv5.Tests
         }
 
         /// <summary>
-        /// The scene's bundle: the adventure scene of the chapter and its graph.
+        /// Chapter 1's adventure scene 001-06: the items, and on the scene's root the graph owner
+        /// that holds the graph, whose references are the root and the items.
         /// </summary>
-        private void WriteAdventureBundle(string graph = CombineGraph, string chapter = "001")
+        private void WriteAdventureScene(string[] items, string graph)
         {
-            var cdn = Path.Combine(Folder, "cdn");
-            var sceneId = chapter + "-06";
-            var bundle = Path.Combine(cdn, "Linux", "chapters", chapter, "scene-" + sceneId);
-            Directory.CreateDirectory(Path.Combine(bundle, "assets"));
-            File.WriteAllText(Path.Combine(bundle, "scenes.txt"), sceneId + "\n");
-            File.WriteAllText(Path.Combine(bundle, "assets", sceneId + ".json"), graph);
-            Environment.SetEnvironmentVariable(AssetBundleService.CdnFolderVariable, cdn);
+            var references = new[] { "{\"ref\": \"Scene_Root\"}" }.Concat(items.Select(item => "{\"ref\": \"Scene_Root/" + item + "\"}"));
+            var owner = "\"BehaviourTreeOwner\": {\"_serializedGraph\": " + graph + ", \"_objectReferences\": [" + string.Join(", ", references) + "]}";
+            WriteScene("001-06", SceneFile(ScreenPicture, items.Select(item => Item(item, "AdventureSceneItem")), owner));
         }
 
         private GameObject Find(string name)

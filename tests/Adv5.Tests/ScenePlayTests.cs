@@ -15,24 +15,23 @@ using Assert = Xunit.Assert;
 namespace Adv5.Tests
 {
     /// <summary>
-    /// A hidden-object round of scene 001-01 through the game's own scenes and commands: the scene's
-    /// content comes from its asset bundle in a CDN folder of the test's own, the scoring,
-    /// difficulty and chest values from the bundled config. The round's sub-scenes are loaded as
-    /// HiddenObjectRoot lists them, with the bindings of HiddenObjectContext.
+    /// A hidden-object round of scene 001-01 through the game's own scenes and commands: the scene
+    /// comes from its scene file in its asset bundle in the CDN, the scoring, difficulty and chest
+    /// values from the bundled config. The round's sub-scenes are loaded as HiddenObjectRoot lists
+    /// them, with the bindings of HiddenObjectContext.
     /// </summary>
-    public partial class ScenePlayTests : TestGame
+    public partial class ScenePlayTests : SceneTestGame
     {
-        private static readonly DateTime Start = new DateTime(2026, 3, 1, 9, 0, 0, DateTimeKind.Utc);
-        private readonly string previousCdn = Environment.GetEnvironmentVariable(AssetBundleService.CdnFolderVariable);
-
-        public ScenePlayTests() : base(bind: false)
+        /// <summary>
+        /// Scene 001-01: five items asked for at no stars (three of difficulty 1, two of
+        /// difficulty 2), one of difficulty 3 and the scene's clues.
+        /// </summary>
+        public ScenePlayTests()
         {
-        }
-
-        public override void Dispose()
-        {
-            Environment.SetEnvironmentVariable(AssetBundleService.CdnFolderVariable, previousCdn);
-            base.Dispose();
+            WriteScene("001-01", HiddenObjectScene(ScreenPicture, new Dictionary<string, int>
+            {
+                { "cup", 1 }, { "lamp", 1 }, { "book", 1 }, { "vase", 2 }, { "clock", 2 }, { "hat", 3 }
+            }, "clue_001_01_a", "clue_001_01_b"));
         }
 
         [Fact]
@@ -227,22 +226,6 @@ namespace Adv5.Tests
         }
 
         /// <summary>
-        /// A new player's game with the bundled config and scene 001-01 in the CDN, with the state
-        /// that a round reads and changes (the island's state needs the island's config).
-        /// </summary>
-        private void StartGame(string serverConfig = "{}")
-        {
-            Engine.Reset();
-            SignIn();
-            WriteSceneBundle();
-            SetupBinding();
-            Get<IScheduler>().Init(Start);
-            LoadConfig(serverConfig);
-            LoadState();
-            Run(Get<AssetBundleService>().Init());
-        }
-
-        /// <summary>
         /// The game, and scene 001-01's round loaded and started from the tap-to-start screen.
         /// </summary>
         private void StartRound()
@@ -265,24 +248,6 @@ namespace Adv5.Tests
             injectionService.Inject(new TapToStartSceneCommand()).Execute();
             Assert.True(EventSystem.Tap(Get<HiddenObjectTapToStartController>().SceneRoot.StartButton.gameObject));
             Assert.True(Engine.RunUntil(() => Get<SceneScoring>().IsActive, 100));
-        }
-
-        /// <summary>
-        /// The scene's bundle: the scene 001-01 and its layout, five items asked for at no stars
-        /// (three of difficulty 1, two of difficulty 2), one of difficulty 3 and the scene's clues.
-        /// </summary>
-        private void WriteSceneBundle()
-        {
-            var cdn = Path.Combine(Folder, "cdn");
-            var bundle = Path.Combine(cdn, "Linux", "chapters", "001", "scene-001-01");
-            Directory.CreateDirectory(Path.Combine(bundle, "assets"));
-            File.WriteAllText(Path.Combine(bundle, "scenes.txt"), "001-01\n");
-            File.WriteAllText(Path.Combine(bundle, "assets", "001-01.json"),
-                "{ \"items\": [ {\"name\": \"cup\", \"difficulty\": 1}, {\"name\": \"lamp\", \"difficulty\": 1}, " +
-                "{\"name\": \"book\", \"difficulty\": 1}, {\"name\": \"vase\", \"difficulty\": 2}, " +
-                "{\"name\": \"clock\", \"difficulty\": 2}, {\"name\": \"hat\", \"difficulty\": 3} ], " +
-                "\"clues\": [\"clue_001_01_a\", \"clue_001_01_b\"] }");
-            Environment.SetEnvironmentVariable(AssetBundleService.CdnFolderVariable, cdn);
         }
 
         private GameObject FindInScene(string name)

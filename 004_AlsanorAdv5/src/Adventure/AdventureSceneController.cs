@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Loading;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
 using NodeCanvas.Framework;
@@ -11,17 +12,17 @@ using NodeCanvas.Framework;
 namespace Alsanor.Adv5.Adventure
 {
     /// <summary>
-    /// The play area of an adventure scene. Init loads the scene's content from its asset bundle
-    /// (SceneConfig.SceneAssetBundleName: the scene of the scene's id and its graph asset
-    /// "&lt;scene id&gt;.json", AdventureSceneLayout). SetupAdventureScene builds the scene's items
-    /// and its node graph, then a component for every node, linked as the graph's connections say;
-    /// ExecuteStartCommands begins the graph's prime scene. A tap on the scene goes to the first
+    /// The play area of an adventure scene. Init loads the scene of the scene's id from its asset
+    /// bundle (SceneConfig.SceneAssetBundleName), reported to the loading screen.
+    /// SetupAdventureScene takes the loaded scene's root with its items and the node graph that its
+    /// graph owner holds, then makes a component for every node, linked as the graph's connections
+    /// say, and the feedback of the graph's feedback node; ExecuteStartCommands begins the graph's
+    /// prime scene. A tap on the scene goes to the first
     /// handler of the tap chain that takes the item under it; once the prime scene completes, the
     /// scene is complete (Completed). The scene played is the one the session was prepared for.
     /// </summary>
     public class AdventureSceneController : SceneController<AdventureSceneController, AdventureSceneRoot>
     {
-        private const float ItemSize = 120f;
         private readonly NLog.Log Log = NLog.Log.Logger<AdventureSceneController>();
 
         private readonly Dictionary<SceneItem, InteractableComponent> interactableObjects = new Dictionary<SceneItem, InteractableComponent>();
@@ -33,12 +34,14 @@ namespace Alsanor.Adv5.Adventure
         private readonly HandlePointerClickChain tapChain = new HandlePointerClickChain();
         private readonly BlurCameraSnapshotController blur = new BlurCameraSnapshotController();
 
-        private AdventureSceneLayout layout;
         private GameObject scene;
         private bool gesturesActive = true;
 
         [Inject]
         public AssetBundleService AssetBundleService { private get; set; }
+
+        [Inject]
+        public LoadingController LoadingController { private get; set; }
 
         [Inject]
         public AdventureSession AdventureSession { private get; set; }
@@ -57,7 +60,7 @@ namespace Alsanor.Adv5.Adventure
         public Dictionary<IInteractableView, AdventureComponent> SceneLookup { get; } = new Dictionary<IInteractableView, AdventureComponent>();
 
         /// <summary>
-        /// The graph of the scene as its layout describes it.
+        /// The graph of the scene, as the scene's graph owner holds it.
         /// </summary>
         public Graph Graph { get; private set; }
 
@@ -76,13 +79,17 @@ namespace Alsanor.Adv5.Adventure
             get { return blur.IsBlurred; }
         }
 
+        /// <summary>
+        /// The scene loads from its bundle, also in test mode (the adventure start's), where the
+        /// scene checked is the bundle's.
+        /// </summary>
         public override IEnumerator Init()
         {
             var config = AdventureSession.SceneConfig;
             var bundleName = config.SceneAssetBundleName();
-            return AssetBundleService.LoadScene(bundleName, config.SceneId, true)
-                .ContinueWith(() => AssetBundleService.LoadAssetAsync<TextAsset>(bundleName, config.SceneId + ".json"))
-                .ContinueWith((TextAsset asset) => layout = AdventureSceneLayout.Parse(asset.text))
+            var monitor = AssetBundleService.CreateDownloadMonitor(bundleName);
+            LoadingController.RegisterLoadingProgressReporter(LoadingID.Adventure, monitor);
+            return AssetBundleService.LoadScene(bundleName, config.SceneId, true, monitor)
                 .ContinueWith(() => base.Init());
         }
 
@@ -139,17 +146,16 @@ namespace Alsanor.Adv5.Adventure
         }
 
         /// <summary>
-        /// Builds the scene's items under the scene parent, the graph of its layout, and the
-        /// components of the graph's nodes with their links.
+        /// Puts the loaded scene under the scene parent, and makes the components of its graph's
+        /// nodes with their links.
         /// </summary>
         public void SetupAdventureScene()
         {
-            scene = BuildScene();
+            scene = GameObject.Find(AssetBundleConstants.SceneRootName);
             scene.transform.SetParent(SceneRoot.SceneParent, true);
             // The receiver takes the taps on everything in the scene.
             SceneRoot.SceneParent.SetParent(SceneRoot.TouchInteractionReceiver.transform, true);
-            Graph = layout.BuildGraph(scene);
-            Graph.Validate();
+            Graph = scene.GetComponentInChildren<GraphOwner>(true).graph;
             foreach (var node in Graph.allNodes.OfType<AdventureNode>().Where(node => !node.IsValid))
             {
                 Log.Warn("invalid node {0} in {1}", node.name, AdventureSession.SceneConfig.SceneId);
@@ -161,22 +167,18 @@ namespace Alsanor.Adv5.Adventure
         }
 
         /// <summary>
-        /// A camera that shows the screen's pixels one to one, the scene laid out in them, and the
-        /// blur of its picture.
+        /// A camera that shows the whole of the scene's background, and the blur of its picture.
         /// </summary>
         public void SetCameraSizeAndInitBlur()
         {
-            var camera = SceneRoot.Camera;
-            camera.orthographic = true;
-            camera.orthographicSize = Screen.height / 2f;
-            camera.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, -10f);
+            SceneRoot.Camera.ApplySceneCameraSettings(Background().size, Background().center);
             blur.Init(SceneRoot.BlurEffect);
             blur.CreateComponents();
         }
 
         /// <summary>
-        /// The root's own collider covers the screen behind every item, so a tap beside the items
-        /// hits the root alone.
+        /// The root's own collider covers the scene's background behind every item, so a tap
+        /// beside the items hits the root alone.
         /// </summary>
         public void SetupCollider()
         {
@@ -186,8 +188,8 @@ namespace Alsanor.Adv5.Adventure
                 collider = SceneRoot.gameObject.AddComponent<BoxCollider2D>();
             }
 
-            collider.size = new Vector2(Screen.width, Screen.height);
-            collider.offset = new Vector2(Screen.width / 2f, Screen.height / 2f) - (Vector2)SceneRoot.transform.position;
+            collider.size = Background().size;
+            collider.offset = Background().center - SceneRoot.transform.position;
             SceneRoot.Collider = collider;
         }
 
@@ -361,14 +363,7 @@ namespace Alsanor.Adv5.Adventure
 
             if (node is BlockerNode blockerNode)
             {
-                var blocker = InjectionService.Inject(new BlockerV2Component(blockerNode.AdventureSceneItem, blockerNode.NoteText, blockerNode.HasHint, blockerNode.IsTrackingCheckpoint));
-                var requirementLine = layout.RequirementLine(blockerNode);
-                if (!string.IsNullOrEmpty(requirementLine))
-                {
-                    blocker.RequirementLine = new LineComponent(requirementLine, blockerNode.AdventureSceneItem);
-                }
-
-                return blocker;
+                return InjectionService.Inject(new BlockerV2Component(blockerNode.AdventureSceneItem, blockerNode.NoteText, blockerNode.HasHint, blockerNode.IsTrackingCheckpoint));
             }
 
             if (node is SceneNode sceneNode)
@@ -505,39 +500,50 @@ namespace Alsanor.Adv5.Adventure
             }
         }
 
+        /// <summary>
+        /// The graph's feedback: an entry of a blocker's own item gives the blocker's lines for a
+        /// tap before its pickup is used on it (its step without a pickup) and for a tap while a
+        /// pickup is carried (the pickup's step); every other entry gives its item the lines that
+        /// the live blocker and the pickup used on it ask for.
+        /// </summary>
         private void CreateFeedback()
         {
-            foreach (var entry in layout.Feedback(scene))
+            foreach (var entry in Graph.GetAllNodesOfType<SimpleFeedbackNode>().SelectMany(node => node.FeedbackEntries))
             {
-                feedbackComponents[entry.Key] = InjectionService.Inject(new SimpleFeedbackComponent(entry.Key, entry.Value));
+                AdventureComponent component;
+                var blocker = SceneLookup.TryGetValue(entry.SceneItem, out component) ? component as BlockerComponent : null;
+                if (blocker == null)
+                {
+                    feedbackComponents[entry.SceneItem] = InjectionService.Inject(new SimpleFeedbackComponent(entry.SceneItem, entry.FeedbackSteps));
+                    continue;
+                }
+
+                foreach (var step in entry.FeedbackSteps.Where(step => step.Blocker == entry.SceneItem && step.Lines.Count > 0))
+                {
+                    var lines = step.Lines.Select(line => new LineComponent(line, entry.SceneItem)).ToList();
+                    for (var i = 1; i < lines.Count; i++)
+                    {
+                        lines[i - 1].next = lines[i];
+                    }
+
+                    if (step.Pickup == null)
+                    {
+                        blocker.RequirementLine = lines[0];
+                    }
+                    else
+                    {
+                        blocker.AddPickupLine((PickupComponent)SceneLookup[step.Pickup], lines[0]);
+                    }
+                }
             }
         }
 
         /// <summary>
-        /// The scene's root with a background filling the screen, a container for each scene of
-        /// the graph, and the layout's items laid out in rows over it.
+        /// The bounds of the scene's background picture.
         /// </summary>
-        private GameObject BuildScene()
+        private Bounds Background()
         {
-            var bundleName = AdventureSession.SceneConfig.SceneAssetBundleName();
-            var root = new GameObject(AssetBundleConstants.SceneRootName);
-            var background = new GameObject("background");
-            background.transform.SetParent(root.transform, false);
-            background.AddComponent<SpriteRenderer>();
-            background.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 1f);
-
-            var items = layout.ItemNames();
-            for (var i = 0; i < items.Count; i++)
-            {
-                var position = SceneItemRows.Place(i, Screen.width, ItemSize);
-                position.z = -1f;
-                var sceneItem = SceneItemRows.Create(root.transform, items[i], position, ItemSize, item => item.AddComponent<AdventureSceneItem>());
-                var renderer = sceneItem.Item.GetComponent<SpriteRenderer>();
-                Coroutines.Coroutines.Start(AssetBundleService.LoadAssetAsyncIfAvailable<Sprite>(bundleName, items[i] + ".png",
-                    sprite => renderer.sprite = sprite));
-            }
-
-            return root;
+            return scene.transform.Find("background").GetComponent<SpriteRenderer>().bounds;
         }
     }
 }

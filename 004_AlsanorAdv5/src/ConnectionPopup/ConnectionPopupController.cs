@@ -1,17 +1,22 @@
 using System.Collections;
 using System.Collections.Generic;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.ConnectionPopup
 {
     /// <summary>
     /// Tells the player that a download failed and asks whether to try again: the popup stays up
-    /// until the retry (true) or the cancel button (false) is tapped, then hides.
+    /// until the retry (true) or the cancel button (false) is tapped, then hides. The retry lets
+    /// the failed downloads be tried again.
     /// </summary>
     public class ConnectionPopupController : PopupSceneController<ConnectionPopupController, ConnectionPopupRoot>
     {
         private WaitForCompletion<bool> waitForChoice;
+
+        [Inject]
+        public AssetBundleService AssetBundleService { private get; set; }
 
         public IEnumerator<bool> InitAndAwaitRetry()
         {
@@ -41,6 +46,7 @@ namespace Alsanor.Adv5.ConnectionPopup
 
         private void OnRetry()
         {
+            AssetBundleService.PrepareToRetryFailedDownloads();
             waitForChoice.Complete(true);
         }
 

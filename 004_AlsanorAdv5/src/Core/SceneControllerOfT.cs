@@ -51,6 +51,9 @@ namespace Alsanor.Adv5.Core
         [Inject]
         public Alsanor.Adv5.Services.IErrorAnalyticsService ErrorAnalyticsService { protected get; set; }
 
+        [Inject]
+        public Alsanor.Adv5.Services.EventSystemService EventSystemService { protected get; set; }
+
         public TSceneRoot SceneRoot { get; private set; }
 
         public bool IsInitialized { get; private set; }

@@ -1,34 +1,35 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Features.Shared;
+using Alsanor.Adv5.Loading;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
 using Alsanor.Foundation.Json;
-using Newtonsoft.Json;
 
 namespace Alsanor.Adv5.HiddenObject
 {
 	/// <summary>
-	/// The play area of a hidden-object scene. Init loads the scene's content from its asset bundle
-	/// (SceneConfig.SceneAssetBundleName: the scene of the scene's id and its layout asset
-	/// "&lt;scene id&gt;.json", which lists the scene's items with their difficulty, its clues and its
-	/// blockers; an item's picture is the bundle's image of its name, a blank object without one)
-	/// and the items' names in the player's language from the chapter's locale bundle. PrepareScene
-	/// picks the items the round asks for, and a tap on the scene then finds the item under it or
-	/// counts as a miss.
+	/// The play area of a hidden-object scene. Init loads, as one download reported to the loading
+	/// screen, the scene of the scene's id from its asset bundle (SceneConfig.SceneAssetBundleName,
+	/// through SceneDownloader, which offers a retry when it fails) and the items' names in the
+	/// player's language from the chapter's locale bundle. PrepareScene takes the loaded scene's
+	/// root, picks the items the round asks for, and a tap on the scene then finds the item under
+	/// it or counts as a miss.
 	/// </summary>
 	public class HiddenObjectSceneController : SceneController<HiddenObjectSceneController, HiddenObjectSceneRoot>
 	{
-		private const float ItemSize = 120f;
 		private readonly NLog.Log Log = NLog.Log.Logger<HiddenObjectSceneController>();
-
-		private SceneLayout layout;
 
 		[Inject]
 		public AssetBundleService AssetBundleService { private get; set; }
+
+		[Inject]
+		public LoadingController LoadingController { private get; set; }
 
 		[Inject]
 		public IConfigService ConfigService { private get; set; }
@@ -55,9 +56,6 @@ namespace Alsanor.Adv5.HiddenObject
 		public HiddenObjectSceneGestureController SceneGestureController { private get; set; }
 
 		[Inject]
-		public EventSystemService EventSystemService { private get; set; }
-
-		[Inject]
 		public TimeLimitedEventStateService TimeLimitedEventStateService { private get; set; }
 
 		public bool IsBlurred { get; private set; }
@@ -73,11 +71,16 @@ namespace Alsanor.Adv5.HiddenObject
 		public override IEnumerator Init()
 		{
 			var config = Session.Scene.Config;
-			var bundleName = config.SceneAssetBundleName();
-			return AssetBundleService.LoadScene(bundleName, config.SceneId, true)
-				.ContinueWith(() => AssetBundleService.LoadAssetAsync<TextAsset>(bundleName, config.SceneId + ".json"))
-				.ContinueWith((TextAsset asset) => layout = JsonConvert.DeserializeObject<SceneLayout>(asset.text))
-				.ContinueWith(() => LoadItemNames(config))
+			var sceneDownloader = InjectionService.Inject(new SceneDownloader(config.SceneId));
+			var downloadTasks = new Dictionary<string, Func<AccumulatedDownloadMonitor, string, IEnumerator>>
+			{
+				{ config.ChapterLocalesAssetBundleName(), LoadItemNames },
+				{ config.SceneAssetBundleName(), sceneDownloader.DownloadScene }
+			};
+
+			var monitor = AssetBundleService.CreateDownloadMonitor(downloadTasks.Keys);
+			LoadingController.RegisterLoadingProgressReporter(LoadingID.HiddenObject, monitor);
+			return Coroutines.Coroutines.StartAllAndAwait(downloadTasks, pair => pair.Value(monitor, pair.Key))
 				.ContinueWith(() => base.Init());
 		}
 
@@ -88,12 +91,12 @@ namespace Alsanor.Adv5.HiddenObject
 		}
 
 		/// <summary>
-		/// Builds the scene from its layout under the scene parent, points the camera at it, and
+		/// Puts the loaded scene under the scene parent, fits the camera to its background, and
 		/// hands the round's items to the session, the hints and the chest picker.
 		/// </summary>
 		public void PrepareScene()
 		{
-			var scene = BuildScene();
+			var scene = GameObject.Find(AssetBundleConstants.SceneRootName);
 			scene.transform.SetParent(SceneRoot.SceneParent, true);
 			// The receiver takes the taps on everything in the scene.
 			SceneRoot.SceneParent.SetParent(SceneRoot.TouchInteractionReceiver.transform, true);
@@ -230,53 +233,13 @@ namespace Alsanor.Adv5.HiddenObject
 			}
 		}
 
-		private IEnumerator LoadItemNames(SceneConfig config)
+		private IEnumerator LoadItemNames(AccumulatedDownloadMonitor downloadMonitor, string bundleName)
 		{
+			var config = Session.Scene.Config;
 			var assetName = config.LocalesHiddenObjectSceneItemsAssetName(LocalisationService.CurrentBundleLocale);
-			return AssetBundleService.LoadLocalisation(config.ChapterLocalesAssetBundleName(), assetName)
+			return AssetBundleService.LoadLocalisation(bundleName, assetName, downloadMonitor)
 				.ContinueWith((JSONNode json) => LocalisationService.ReplaceSceneLocales(json))
 				.Catch(e => Log.Warn("no item names for {0}: {1}", config.SceneId, e.Message));
-		}
-
-		/// <summary>
-		/// The scene's root with a background filling the screen and the layout's items laid out
-		/// in rows over it.
-		/// </summary>
-		private GameObject BuildScene()
-		{
-			var bundleName = Session.Scene.Config.SceneAssetBundleName();
-			var scene = new GameObject(AssetBundleConstants.SceneRootName);
-			var background = new GameObject("background");
-			background.transform.SetParent(scene.transform, false);
-			background.AddComponent<SpriteRenderer>();
-
-			var entries = new List<KeyValuePair<string, System.Func<GameObject, SceneItem>>>();
-			foreach (var item in layout.Items)
-			{
-				var difficulty = item.Difficulty;
-				entries.Add(new KeyValuePair<string, System.Func<GameObject, SceneItem>>(item.Name,
-					go => { var sceneItem = go.AddComponent<HiddenObjectSceneItem>(); sceneItem.Difficulty = difficulty; return sceneItem; }));
-			}
-
-			foreach (var clue in layout.Clues)
-			{
-				entries.Add(new KeyValuePair<string, System.Func<GameObject, SceneItem>>(clue, go => go.AddComponent<HiddenObjectClueItem>()));
-			}
-
-			foreach (var blocker in layout.Blockers)
-			{
-				entries.Add(new KeyValuePair<string, System.Func<GameObject, SceneItem>>(blocker, go => go.AddComponent<HiddenObjectBlockerItem>()));
-			}
-
-			for (var i = 0; i < entries.Count; i++)
-			{
-				var sceneItem = SceneItemRows.Create(scene.transform, entries[i].Key, SceneItemRows.Place(i, Screen.width, ItemSize), ItemSize, entries[i].Value);
-				var renderer = sceneItem.Item.GetComponent<SpriteRenderer>();
-				Coroutines.Coroutines.Start(AssetBundleService.LoadAssetAsyncIfAvailable<Sprite>(bundleName, entries[i].Key + ".png",
-					sprite => renderer.sprite = sprite));
-			}
-
-			return scene;
 		}
 
 		/// <summary>
@@ -331,17 +294,15 @@ namespace Alsanor.Adv5.HiddenObject
 		}
 
 		/// <summary>
-		/// A camera that shows the screen's pixels one to one, the scene laid out in them.
+		/// The camera shows the whole of the scene's background, and the collider that takes the
+		/// taps beside the items covers it.
 		/// </summary>
 		private void SetupCamera(GameObject scene)
 		{
-			var camera = SceneRoot.Camera;
-			camera.orthographic = true;
-			camera.orthographicSize = Screen.height / 2f;
-			camera.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, -10f);
-			var background = scene.transform.Find("background");
-			background.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 1f);
-			SceneRoot.Collider.size = new Vector2(Screen.width, Screen.height);
+			var background = scene.transform.Find("background").GetComponent<SpriteRenderer>().bounds;
+			SceneRoot.Camera.ApplySceneCameraSettings(background.size, background.center);
+			SceneRoot.Collider.size = background.size;
+			SceneRoot.Collider.offset = background.center - SceneRoot.Collider.transform.position;
 		}
 
 		private void SetupTouchInteraction()
@@ -370,30 +331,6 @@ namespace Alsanor.Adv5.HiddenObject
 			{
 				SceneRoot.BlurEffect.enabled = blurred;
 			}
-		}
-
-		/// <summary>
-		/// The layout asset of a scene bundle.
-		/// </summary>
-		private class SceneLayout
-		{
-			[JsonProperty("items")]
-			public List<LayoutItem> Items = new List<LayoutItem>();
-
-			[JsonProperty("clues")]
-			public List<string> Clues = new List<string>();
-
-			[JsonProperty("blockers")]
-			public List<string> Blockers = new List<string>();
-		}
-
-		private class LayoutItem
-		{
-			[JsonProperty("name")]
-			public string Name;
-
-			[JsonProperty("difficulty")]
-			public int Difficulty = 1;
 		}
 	}
 }

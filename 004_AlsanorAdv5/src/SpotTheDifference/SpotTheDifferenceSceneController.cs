@@ -9,8 +9,6 @@ using Alsanor.Adv5.Features.Shared;
 using Alsanor.Adv5.Loading;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
-using Alsanor.Adv5.HiddenObject;
-using Newtonsoft.Json;
 
 namespace Alsanor.Adv5.SpotTheDifference
 {
@@ -29,9 +27,6 @@ namespace Alsanor.Adv5.SpotTheDifference
 
         [Inject]
         public LoadingController LoadingController { get; set; }
-
-        [Inject]
-        public EventSystemService EventSystemService { get; set; }
 
         [Inject]
         public AssetBundleService AssetBundleService { get; set; }
@@ -66,37 +61,8 @@ namespace Alsanor.Adv5.SpotTheDifference
             var monitor = AssetBundleService.CreateDownloadMonitor(downloadFunctions.Keys);
             LoadingController.RegisterLoadingProgressReporter(LoadingID.SpotTheDifference, monitor);
 
-            // The bundle's scene is built from its layout asset "<scene id>.json" (as the
-            // hidden-object scene builds it): the items of every star level under the scene root.
-            var bundleName = SceneConfigExtensions.SceneAssetBundleName(sceneConfig);
             return Coroutines.Coroutines.StartAllAndAwait(downloadFunctions,
-                                                          pair => pair.Value(monitor, pair.Key))
-                .ContinueWith(() => AssetBundleService.LoadAssetAsync<TextAsset>(bundleName, sceneConfig.SceneId + ".json"))
-                .ContinueWith((TextAsset asset) => BuildScene(JsonConvert.DeserializeObject<SceneLayout>(asset.text)));
-        }
-
-        /// <summary>
-        /// The scene root with its background and the layout's items laid out in rows, each with its picture, its
-        /// shadow and a collider that takes taps.
-        /// </summary>
-        private void BuildScene(SceneLayout layout)
-        {
-            const float itemSize = 120f;
-            // Both cameras show the picture one to one, each in its half of the screen.
-            PointCamera(SceneRoot.LeftCamera, Screen.width / 2f);
-            PointCamera(SceneRoot.RightCamera, 0f);
-            var scene = new GameObject(AssetBundleConstants.SceneRootName);
-            var background = new GameObject("background");
-            background.transform.SetParent(scene.transform, false);
-            background.AddComponent<SpriteRenderer>();
-            for (var i = 0; i < layout.Items.Count; i++)
-            {
-                var difficulty = layout.Items[i].Difficulty;
-                var sceneItem = SceneItemRows.Create(scene.transform, layout.Items[i].Name, SceneItemRows.Place(i, Screen.width / 2, itemSize), itemSize,
-                    root => { var item = root.AddComponent<HiddenObjectSceneItem>(); item.Difficulty = difficulty; return item; });
-                sceneItem.Cast = new GameObject("cast");
-                sceneItem.Cast.transform.SetParent(sceneItem.Root.transform, false);
-            }
+                                                          pair => pair.Value(monitor, pair.Key));
         }
 
         /// <summary>
@@ -172,36 +138,11 @@ namespace Alsanor.Adv5.SpotTheDifference
             command.Execute();
         }
 
-        private static void PointCamera(Camera camera, float x)
-        {
-            camera.orthographic = true;
-            camera.orthographicSize = Screen.height / 2f;
-            camera.transform.position = new Vector3(x, Screen.height / 2f, -10f);
-        }
-
         private IEnumerator DownloadMusic(AccumulatedDownloadMonitor downloadMonitor, string musicName)
         {
             return InjectionService.Inject<DownloadAndPlayMusicCommand>(
                                             new DownloadAndPlayMusicCommand(musicName, downloadMonitor, true))
                                    .Execute().Await();
-        }
-
-        /// <summary>
-        /// The layout asset of a scene bundle.
-        /// </summary>
-        private class SceneLayout
-        {
-            [JsonProperty("items")]
-            public List<LayoutItem> Items = new List<LayoutItem>();
-        }
-
-        private class LayoutItem
-        {
-            [JsonProperty("name")]
-            public string Name;
-
-            [JsonProperty("difficulty")]
-            public int Difficulty;
         }
     }
 }

@@ -107,32 +107,7 @@ namespace Alsanor.Adv5.TimeAttack
 
             var monitor = AssetBundleService.CreateDownloadMonitor(downloadTasks.Keys);
             LoadingController.RegisterLoadingProgressReporter(LoadingID.TimeAttack, monitor);
-            // The bundle's scene is built from its layout asset "<scene id>.json" (as the
-            // hidden-object scene builds it): the items of every star level under the scene root.
-            return Coroutines.Coroutines.StartAllAndAwait(downloadTasks, pair => pair.Value(monitor, pair.Key))
-                .ContinueWith(() => AssetBundleService.LoadAssetAsync<TextAsset>(config.SceneAssetBundleName(), config.SceneId + ".json"))
-                .ContinueWith((TextAsset asset) => BuildScene(Newtonsoft.Json.JsonConvert.DeserializeObject<SceneLayout>(asset.text)));
-        }
-
-        /// <summary>
-        /// The scene root with a background the size of the screen and the layout's items laid
-        /// out in rows over it, each with its picture and a collider that takes taps.
-        /// </summary>
-        private void BuildScene(SceneLayout layout)
-        {
-            const float itemSize = 120f;
-            var scene = new GameObject(AssetBundleConstants.SceneRootName);
-            var background = new GameObject("background");
-            background.transform.SetParent(scene.transform, false);
-            background.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 1f);
-            var texture = new Texture2D(Screen.width, Screen.height);
-            background.AddComponent<SpriteRenderer>().sprite = Sprite.Create(texture, new Rect(0, 0, Screen.width, Screen.height), new Vector2(0.5f, 0.5f), 1f);
-            for (var i = 0; i < layout.Items.Count; i++)
-            {
-                var difficulty = layout.Items[i].Difficulty;
-                SceneItemRows.Create(scene.transform, layout.Items[i].Name, SceneItemRows.Place(i, Screen.width, itemSize), itemSize,
-                    root => { var item = root.AddComponent<HiddenObjectSceneItem>(); item.Difficulty = difficulty; return item; });
-            }
+            return Coroutines.Coroutines.StartAllAndAwait(downloadTasks, pair => pair.Value(monitor, pair.Key));
         }
 
         private void CalculateCameraSize()
@@ -168,9 +143,7 @@ namespace Alsanor.Adv5.TimeAttack
                 .ContinueWith((JSONNode json) =>
                 {
                     LocalisationService.ReplaceSceneLocales(json);
-                })
-                // Without the chapter's item names the round is played with their keys.
-                .Catch(e => NLog.Log.Logger<TimeAttackSceneController>().Warn("no item names for {0}: {1}", Session.SceneConfig.SceneId, e.Message));
+                });
         }
 
         /// <summary>
@@ -191,24 +164,6 @@ namespace Alsanor.Adv5.TimeAttack
             var backgroundTransform = SceneRoot.SceneParent.GetChild(0).Find("background");
             var backSpriteRenderer = backgroundTransform.GetComponent<SpriteRenderer>();
             return backSpriteRenderer;
-        }
-
-        /// <summary>
-        /// The layout asset of a scene bundle.
-        /// </summary>
-        private class SceneLayout
-        {
-            [Newtonsoft.Json.JsonProperty("items")]
-            public List<LayoutItem> Items = new List<LayoutItem>();
-        }
-
-        private class LayoutItem
-        {
-            [Newtonsoft.Json.JsonProperty("name")]
-            public string Name;
-
-            [Newtonsoft.Json.JsonProperty("difficulty")]
-            public int Difficulty;
         }
     }
 }
