@@ -1,8 +1,11 @@
+using System.IO;
 using System.Linq;
+using Alsanor.Adv5.ConnectionPopup;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.HiddenObject;
 using Alsanor.Adv5.SceneBrowser;
 using Alsanor.Adv5.Services;
+using Alsanor.Services.AssetBundleManager;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -11,8 +14,9 @@ using Assert = Xunit.Assert;
 namespace Adv5.Tests
 {
     /// <summary>
-    /// The scene browser over the island, and the hidden-object scene it starts (these need the
-    /// island's scene loop: IslandController, the pause's way back).
+    /// The scene browser over the island, and the hidden-object scene it starts, also once its
+    /// missing bundle is there (these need the island's scene loop: IslandController, the pause's
+    /// way back).
     /// </summary>
     public partial class ScenePlayTests
     {
@@ -20,26 +24,32 @@ namespace Adv5.Tests
         public void ASceneStartedFromItsCardSpendsItsEnergyAndOpens()
         {
             StartGame();
-            var loader = Get<SceneLoader>();
-            // The loading screen of the boot and the island's HUD, which the browser opens over.
-            Run(loader.Load<global::Alsanor.Adv5.Loading.LoadingController>(typeof(global::Alsanor.Adv5.Loading.LoadingRoot)));
-            Run(loader.Load<global::Alsanor.Adv5.Hud.HudController>(typeof(global::Alsanor.Adv5.Hud.HudRoot)));
             var energy = Get<EnergyStateService>();
             var before = energy.EnergyState.CurrentEnergy;
 
-            injectionService.Inject(new global::Alsanor.Adv5.Island.OpenSceneBrowserFromIslandCommand(null)).Execute();
-            // The popup is listed as soon as its scene loads, and shown once its Init has set it up.
-            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SceneBrowserController>() != null &&
-                loader.GetLoadedController<SceneBrowserController>().SceneRoot.gameObject.activeSelf, 100));
-            var browser = loader.GetLoadedController<SceneBrowserController>();
-            Assert.Equal(1, browser.ChapterNumber);
-            var card = browser.SceneRoot.Cards.GetComponentsInChildren<SceneCard>(true).First(c => c.gameObject.activeSelf);
-            Assert.True(EventSystem.Tap(card.Button.gameObject));
-
+            var loader = TapSceneCard();
             Assert.Equal(before - energy.GetEnergyPerScene(), energy.EnergyState.CurrentEnergy);
             Assert.True(Engine.RunUntil(() => loader.GetLoadedController<HiddenObjectController>() != null &&
                 loader.GetLoadedController<HiddenObjectController>().IsInitialized, 300));
             Assert.Equal("001-01", Get<HiddenObjectSession>().Scene.Id);
+            Assert.True(Get<HiddenObjectTapToStartController>().SceneRoot.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void ASceneWhoseBundleIsMissingOffersARetryWhichOpensItOnceTheBundleIsThere()
+        {
+            var bundle = Path.Combine(Folder, "cdn", Platform.GetPlatformName(), "chapters", "001", "scene-001-01");
+            Directory.Move(bundle, bundle + ".aside");
+            StartGame();
+
+            var loader = TapSceneCard();
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<ConnectionPopupController>() != null &&
+                loader.GetLoadedController<ConnectionPopupController>().SceneRoot.gameObject.activeSelf, 300));
+            Assert.False(loader.GetLoadedController<HiddenObjectController>().IsInitialized);
+
+            Directory.Move(bundle + ".aside", bundle);
+            Assert.True(EventSystem.Tap(loader.GetLoadedController<ConnectionPopupController>().SceneRoot.ButtonRetry.gameObject));
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<HiddenObjectController>().IsInitialized, 300));
             Assert.True(Get<HiddenObjectTapToStartController>().SceneRoot.gameObject.activeInHierarchy);
         }
 
@@ -91,21 +101,33 @@ namespace Adv5.Tests
         private SceneLoader OpenSceneFromItsCard(string serverConfig = "{}")
         {
             StartGame(serverConfig);
-            var loader = Get<SceneLoader>();
-            Run(loader.Load<global::Alsanor.Adv5.Loading.LoadingController>(typeof(global::Alsanor.Adv5.Loading.LoadingRoot)));
-            Run(loader.Load<global::Alsanor.Adv5.Hud.HudController>(typeof(global::Alsanor.Adv5.Hud.HudRoot)));
-            injectionService.Inject(new global::Alsanor.Adv5.Island.OpenSceneBrowserFromIslandCommand(null)).Execute();
-            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SceneBrowserController>() != null &&
-                loader.GetLoadedController<SceneBrowserController>().SceneRoot.gameObject.activeSelf, 100));
-            var card = loader.GetLoadedController<SceneBrowserController>().SceneRoot.Cards
-                .GetComponentsInChildren<SceneCard>(true).First(c => c.gameObject.activeSelf);
-            Assert.True(EventSystem.Tap(card.Button.gameObject));
+            var loader = TapSceneCard();
             Assert.True(Engine.RunUntil(() => loader.GetLoadedController<HiddenObjectController>() != null &&
                 loader.GetLoadedController<HiddenObjectController>().IsInitialized, 300));
             Assert.True(EventSystem.Tap(Get<HiddenObjectTapToStartController>().SceneRoot.StartButton.gameObject));
             Assert.True(Engine.RunUntil(() => Get<SceneScoring>().IsActive, 100));
             // The end-of-round screens load behind the round while it is played.
             Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SceneHighscoreController>() != null, 100));
+            return loader;
+        }
+
+        /// <summary>
+        /// The boot's loading screen and the island's HUD loaded, the scene browser opened over
+        /// them from the island, and the card of chapter 1's first scene tapped.
+        /// </summary>
+        private SceneLoader TapSceneCard()
+        {
+            var loader = Get<SceneLoader>();
+            Run(loader.Load<global::Alsanor.Adv5.Loading.LoadingController>(typeof(global::Alsanor.Adv5.Loading.LoadingRoot)));
+            Run(loader.Load<global::Alsanor.Adv5.Hud.HudController>(typeof(global::Alsanor.Adv5.Hud.HudRoot)));
+            injectionService.Inject(new global::Alsanor.Adv5.Island.OpenSceneBrowserFromIslandCommand(null)).Execute();
+            // The popup is listed as soon as its scene loads, and shown once its Init has set it up.
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SceneBrowserController>() != null &&
+                loader.GetLoadedController<SceneBrowserController>().SceneRoot.gameObject.activeSelf, 100));
+            var browser = loader.GetLoadedController<SceneBrowserController>();
+            Assert.Equal(1, browser.ChapterNumber);
+            var card = browser.SceneRoot.Cards.GetComponentsInChildren<SceneCard>(true).First(c => c.gameObject.activeSelf);
+            Assert.True(EventSystem.Tap(card.Button.gameObject));
             return loader;
         }
     }
