@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.HiddenObject;
@@ -165,9 +164,7 @@ namespace Adv5.Tests
             WriteScene(sceneId, HiddenObjectScene(picture, Enumerable.Range(0, 10).ToDictionary(i => "item" + i, i => i / 2)));
             // The start scene's UI camera, which the scenes' canvases render with.
             injectionService.Inject(new global::Alsanor.Adv5.Start.InitUICameraCommand(new GameObject("UICamera").AddComponent<Camera>())).Execute();
-            var loader = Get<SceneLoader>();
-            Run(loader.Load<global::Alsanor.Adv5.Loading.LoadingController>(typeof(global::Alsanor.Adv5.Loading.LoadingRoot)));
-            Run(loader.Load<global::Alsanor.Adv5.Hud.HudController>(typeof(global::Alsanor.Adv5.Hud.HudRoot)));
+            var loader = LoadLoadingScreenAndHud();
             LoadIsland();
             return loader;
         }

@@ -112,14 +112,12 @@ namespace Adv5.Tests
         }
 
         /// <summary>
-        /// The boot's loading screen and the island's HUD loaded, the scene browser opened over
-        /// them from the island, and the card of chapter 1's first scene tapped.
+        /// The loading screen and the HUD loaded, the scene browser opened over them from the
+        /// island, and the card of chapter 1's first scene tapped.
         /// </summary>
         private SceneLoader TapSceneCard()
         {
-            var loader = Get<SceneLoader>();
-            Run(loader.Load<global::Alsanor.Adv5.Loading.LoadingController>(typeof(global::Alsanor.Adv5.Loading.LoadingRoot)));
-            Run(loader.Load<global::Alsanor.Adv5.Hud.HudController>(typeof(global::Alsanor.Adv5.Hud.HudRoot)));
+            var loader = LoadLoadingScreenAndHud();
             injectionService.Inject(new global::Alsanor.Adv5.Island.OpenSceneBrowserFromIslandCommand(null)).Execute();
             // The popup is listed as soon as its scene loads, and shown once its Init has set it up.
             Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SceneBrowserController>() != null &&

@@ -48,6 +48,18 @@ namespace Adv5.Tests
             Run(Get<AssetBundleService>().Init());
         }
 
+        /// <summary>
+        /// The boot's loading screen, which every scene of the game is loaded under, and the
+        /// island's HUD, as the start loads them.
+        /// </summary>
+        protected SceneLoader LoadLoadingScreenAndHud()
+        {
+            var loader = Get<SceneLoader>();
+            Run(loader.Load<global::Alsanor.Adv5.Loading.LoadingController>(typeof(global::Alsanor.Adv5.Loading.LoadingRoot)));
+            Run(loader.Load<global::Alsanor.Adv5.Hud.HudController>(typeof(global::Alsanor.Adv5.Hud.HudRoot)));
+            return loader;
+        }
+
         /// <summary>A file of the bundle in this platform's folder of the CDN.</summary>
         protected void WriteBundleFile(string bundleName, string file, string content)
         {

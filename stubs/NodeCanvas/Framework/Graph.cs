@@ -43,7 +43,7 @@ namespace NodeCanvas.Framework
         public List<T> GetAllNodesOfType<T>() where T : Node => allNodes.OfType<T>().ToList();
 
         /// <summary>
-        /// Restores the nodes and connections of the serialized graph: {"nodes": [{"$type": "&lt;node type's full name&gt;",
+        /// Restores the nodes and connections of the serialized graph: {"nodes": [{"$type": "&lt;node type's full or short name&gt;",
         /// "&lt;field&gt;": &lt;value&gt;, ...}, ...], "connections": [[&lt;source node's index&gt;, &lt;target node's index&gt;], ...]}.
         /// Values are read as a scene file's are; a field of an engine object holds the index of the object in objectReferences
         /// (a GameObject there stands for its component of the field's type). With validate, every node then checks itself.
