@@ -1,5 +1,6 @@
-// Stand-in for Prime31's Google Cloud Messaging plug-in: register is recorded in Calls; tests hand
-// a registration token or a notification to the subscribers with the StandIn methods.
+// Stand-in for Prime31's Google Cloud Messaging plug-in: register is recorded in Calls and succeeds with the
+// device's push token, as the plug-in reports it; tests hand another token or a notification to the subscribers
+// with the StandIn methods.
 using System;
 using System.Collections.Generic;
 
@@ -13,6 +14,7 @@ namespace Prime31
         {
             Calls.Add("register " + gcmSenderId);
             Console.WriteLine("[GoogleCloudMessaging] register " + gcmSenderId);
+            GoogleCloudMessagingManager.StandInRegistrationSucceeded(Firebase.Messaging.DevicePushToken.Get());
         }
     }
 

@@ -4,6 +4,7 @@ using System.Linq;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.HiddenObject;
 using Alsanor.Adv5.Services;
+using Alsanor.Services.AssetBundleManager;
 using Alsanor.Adv5.Services.SpotTheDifference;
 using Alsanor.Adv5.SpotTheDifference;
 using UnityEngine;
@@ -179,7 +180,7 @@ namespace Adv5.Tests
         private void WriteItemsBundle(string sceneId)
         {
             var cdn = Path.Combine(Folder, "cdn");
-            var bundle = Path.Combine(cdn, "Linux", "chapters", sceneId.Substring(0, 3), "scene-" + sceneId);
+            var bundle = Path.Combine(cdn, Platform.GetPlatformName(), "chapters", sceneId.Substring(0, 3), "scene-" + sceneId);
             Directory.CreateDirectory(Path.Combine(bundle, "assets"));
             File.WriteAllText(Path.Combine(bundle, "scenes.txt"), sceneId + "\n");
             var items = Enumerable.Range(0, 10).Select(i => "{\"name\": \"item" + i + "\", \"difficulty\": " + i / 2 + "}");

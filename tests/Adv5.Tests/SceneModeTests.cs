@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
+using Alsanor.Services.AssetBundleManager;
 using Alsanor.Adv5.Adventure;
 using Alsanor.Adv5.HiddenObject;
 using Alsanor.Adv5.TimeAttack;
@@ -225,7 +226,7 @@ namespace Adv5.Tests
         {
             var cdn = Path.Combine(Folder, "cdn");
             var sceneId = chapter + "-06";
-            var bundle = Path.Combine(cdn, "Linux", "chapters", chapter, "scene-" + sceneId);
+            var bundle = Path.Combine(cdn, Platform.GetPlatformName(), "chapters", chapter, "scene-" + sceneId);
             Directory.CreateDirectory(Path.Combine(bundle, "assets"));
             File.WriteAllText(Path.Combine(bundle, "scenes.txt"), sceneId + "\n");
             File.WriteAllText(Path.Combine(bundle, "assets", sceneId + ".json"), graph);

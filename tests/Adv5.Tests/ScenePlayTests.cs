@@ -7,6 +7,7 @@ using Alsanor.Adv5.Dialogues;
 using Alsanor.Adv5.HiddenObject;
 using Alsanor.Adv5.Puzzle;
 using Alsanor.Adv5.Services;
+using Alsanor.Services.AssetBundleManager;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -274,7 +275,7 @@ namespace Adv5.Tests
         private void WriteSceneBundle()
         {
             var cdn = Path.Combine(Folder, "cdn");
-            var bundle = Path.Combine(cdn, "Linux", "chapters", "001", "scene-001-01");
+            var bundle = Path.Combine(cdn, Platform.GetPlatformName(), "chapters", "001", "scene-001-01");
             Directory.CreateDirectory(Path.Combine(bundle, "assets"));
             File.WriteAllText(Path.Combine(bundle, "scenes.txt"), "001-01\n");
             File.WriteAllText(Path.Combine(bundle, "assets", "001-01.json"),

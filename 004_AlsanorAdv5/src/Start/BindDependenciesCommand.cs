@@ -101,10 +101,10 @@ namespace Alsanor.Adv5.Start
 			binder.Bind<TimeLimitedEventStateService>().ToSingleton();
 
 			// Platform services
-			binder.Bind<IBackButtonService>().To<NullBackButtonService>().ToSingleton();
-			binder.Bind<IFirebaseService>().To<NullFirebaseService>().ToSingleton();
+			binder.Bind<IBackButtonService>().To<AndroidBackButtonService>().ToSingleton();
+			binder.Bind<IFirebaseService>().To<AndroidFirebaseService>().ToSingleton();
 			binder.Bind<ISafeDKService>().To<SafeDKService>().ToSingleton();
-			binder.Bind<IVideoPlayer>().To<NullVideoPlayerService>().ToSingleton();
+			binder.Bind<IVideoPlayer>().ToValue(new VideoPlayerService(startPrefabs.VideoPlayerPrefab));
 			binder.Bind<StoreListener>().To<UnityStoreListener>().ToSingleton();
 			binder.Bind<IPaymentValidationService>().To<GooglePlayPaymentValidationService>().ToSingleton();
 			binder.Bind<InAppPurchasingService>().ToSingleton();
@@ -117,7 +117,7 @@ namespace Alsanor.Adv5.Start
 			binder.Bind<IVideoAdsService>().To<NullVideoAdsService>().ToSingleton();
 			binder.Bind<IAdminToolService>().To<NullAdminToolService>().ToSingleton();
 			binder.Bind<IPushyService>().To<PushyService>().ToSingleton();
-			binder.Bind<IPushNotificationService>().To<PushNotificationService>().ToSingleton();
+			binder.Bind<IPushNotificationService>().To<AndroidPushNotificationService>().ToSingleton();
 			binder.Bind<Alsanor.Notifications.INotificationService>().To<DesktopNotificationService>().ToSingleton();
 			binder.Bind<LocalNotificationService>().ToSingleton();
 			binder.Bind<IIdentityService>().To<MobileIdentityService>().ToSingleton();
@@ -185,7 +185,7 @@ namespace Alsanor.Adv5.Start
 			binder.Bind<PubSubService>().ToSingleton();
 			binder.Bind<CrashReportService>().ToSingleton();
 			binder.Bind<Alsanor.Adv5.Services.ISoomlaService>().To<MobileSoomlaService>().ToSingleton();
-			binder.Bind<IAchievementService>().To<NullAchievementService>().ToSingleton();
+			binder.Bind<IAchievementService>().To<GooglePlayGamesAchievementService>().ToSingleton();
 
 			// Scene browser, hidden-object scenes, dialogues, journal
 			binder.Bind<Alsanor.Adv5.Dialogues.VolumeDialogueResourceLoader>().ToSingleton();

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine's UnityEngine.Application: data folder from ADV5_DATA, platform, identifier, frame rate, Quit and OpenURL.
+// Stands in for the Unity engine's UnityEngine.Application: data folder from ADV5_DATA, platform (the game's Android build), identifier, frame rate, Quit and OpenURL.
 using System;
 using System.IO;
 
@@ -17,7 +17,7 @@ namespace UnityEngine
             }
         }
 
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static string identifier => "com.alsanor.adv5";
         public static bool isEditor => false;
         public static bool isPlaying => true;
