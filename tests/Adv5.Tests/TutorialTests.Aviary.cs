@@ -86,17 +86,23 @@ namespace Adv5.Tests
         }
 
         [Fact]
-        public void AnAviaryVideoAdWhereNoAdNetworkRunsShowsItUnavailableAndGivesNothing()
+        public void AnAviaryVideoAdPlayedToItsEndGivesItsRewardAtTheButton()
         {
             StartGame();
+            // The video ads as the start sets them going: the ad network started with the game's
+            // ad units, and their videos loaded.
+            Get<IVideoAdsService>().PreInit();
+            injectionService.Inject(new InitVideoAdsAndDependenciesCommnd()).Execute();
+            Engine.RunFrames(10);
+
             var future = global::Alsanor.Coroutines.Coroutines.Start(injectionService.Inject(new WatchAviaryVideoAdCommand("1")).Execute());
             var ads = AwaitLoaded<global::Alsanor.Adv5.VideoAds.VideoAdsController>();
-            Assert.True(ads.SceneRoot.UnavailableContainer.activeSelf);
-            Assert.False(ads.SceneRoot.AcceptRewardButton.gameObject.activeSelf);
-
-            Assert.True(EventSystem.Tap(ads.SceneRoot.CancelButton.gameObject));
-            Assert.True(Engine.RunUntil(() => future.IsCompleted, 300));
+            Assert.True(ads.SceneRoot.AcceptRewardButton.gameObject.activeSelf, "the ad did not play to its reward");
             Assert.Equal(LandmarkVideoAdState.None, Get<AviaryStateService>().GetVideoAdState());
+
+            Assert.True(EventSystem.Tap(ads.SceneRoot.AcceptRewardButton.gameObject));
+            Assert.True(Engine.RunUntil(() => future.IsCompleted, 300));
+            Assert.Equal(LandmarkVideoAdState.Watched, Get<AviaryStateService>().GetVideoAdState());
             Assert.Null(Get<SceneLoader>().GetLoadedController<global::Alsanor.Adv5.VideoAds.VideoAdsController>());
         }
 

@@ -114,7 +114,7 @@ namespace Alsanor.Adv5.Start
 			binder.Bind<TrackingSession>().ToSingleton();
 			binder.Bind<IErrorAnalyticsService>().To<SBSErrorAnalyticsService>().ToSingleton();
 			binder.Bind<IHelpshiftService>().To<HelpshiftService>().ToSingleton();
-			binder.Bind<IVideoAdsService>().To<NullVideoAdsService>().ToSingleton();
+			binder.Bind<IVideoAdsService>().To<AndroidVideoAdsService>().ToSingleton();
 			binder.Bind<IAdminToolService>().To<NullAdminToolService>().ToSingleton();
 			binder.Bind<IPushyService>().To<PushyService>().ToSingleton();
 			binder.Bind<IPushNotificationService>().To<AndroidPushNotificationService>().ToSingleton();

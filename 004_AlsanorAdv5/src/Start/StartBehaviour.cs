@@ -40,6 +40,7 @@ namespace Alsanor.Adv5.Start
         [Inject] public LifeCycleService LifeCycleService { private get; set; }
         [Inject] public SupportedVersionConfigService SupportedVersionConfigService { private get; set; }
         [Inject] public FeatureSwitchesConfigService FeatureSwitchesConfigService { private get; set; }
+        [Inject] public IVideoAdsService VideoAdsService { private get; set; }
 
         void Start()
         {
@@ -147,7 +148,9 @@ namespace Alsanor.Adv5.Start
                 .ContinueWith(() => InjectionService.Inject(new InitAchievementServiceCommand()).Execute())
                 .ContinueWith(() =>
                 {
-                    Run(new InitSoomlaServiceCommand());
+                    // The video ads' start runs the Soomla service's once the ads are ready.
+                    VideoAdsService.PreInit();
+                    Run(new InitVideoAdsAndDependenciesCommnd());
                     Run(new EnableHardReloadCommand());
                     LifeCycleService.OnHardReloadRequested += HardReload;
                 })
