@@ -93,6 +93,7 @@ namespace SbsStandIn
             if (call.Parts.Length >= 3 && call.Parts[0] == "social" && call.Parts[2] == "clubs") return SbsClubs.Route(call);
             if (call.Parts.Length >= 2 && call.Parts[0] == "user") return SbsWebStore.Route(call);
             if (call.Parts.Length >= 3 && call.Parts[0] == "peergroups") return SbsPeerGroups.Route(call);
+            if (call.Parts.Length >= 3 && call.Parts[0] == "admintool") return SbsAdminTool.Route(call);
             return null;
         }
 

@@ -4,11 +4,13 @@ using System.Linq;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.HardReload;
 using Alsanor.Adv5.Island;
+using Alsanor.Adv5.Mailbox;
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Start;
 using Alsanor.Coroutines;
 using Alsanor.Services;
 using Alsanor.UnityFramework.AdminTool;
+using SbsStandIn;
 using strange.extensions.injector.impl;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -67,6 +69,26 @@ namespace Adv5.Tests
             Assert.NotSame(firstBinder, StartBehaviour.Binder);
             Assert.Equal(userId, SBS.Authentication.GetUserContext().user_id);
             Assert.Equal(0, PlayerPrefs.GetInt(PlayerPrefsConstants.CleanAssetCache));
+        }
+
+        [Fact]
+        public void AnAdminCommandQueuedForThePlayerRunsAtTheNextStartAndLeavesItsLetter()
+        {
+            Boot();
+            var userId = SBS.Authentication.GetUserContext().user_id;
+
+            // The operator queues a gift of diamonds by mail, and publishes the admin letters' config.
+            var uuid = SbsAdminTool.Queue(userId, "AddCurrencyMailbox", "{\"type\": \"diamonds\", \"amount\": 25}");
+            PublishServerConfig("{\"mailbox\":[{\"messages\":[{\"type\":\"AdminTool\",\"sender\":\"june\"}]}]}");
+            CoroutineRunner.Shutdown();
+            Engine.Reset();
+            Boot();
+
+            var letter = Assert.IsType<AddCurrencyMailboxAdminMessage>(Assert.Single(Get<MailboxStateService>().GetInboxMessages()));
+            Assert.Equal(uuid, letter.State.Id);
+            Assert.Equal((CurrencyType.Diamonds, 25), (letter.State.CurrencyType, letter.State.Amount));
+            // Reported done, the command is not run again.
+            Assert.Empty(Run(Get<IAdminToolService>().LoadCommands()));
         }
 
         /// <summary>

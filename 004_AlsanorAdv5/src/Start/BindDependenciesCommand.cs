@@ -115,7 +115,7 @@ namespace Alsanor.Adv5.Start
 			binder.Bind<IErrorAnalyticsService>().To<SBSErrorAnalyticsService>().ToSingleton();
 			binder.Bind<IHelpshiftService>().To<HelpshiftService>().ToSingleton();
 			binder.Bind<IVideoAdsService>().To<AndroidVideoAdsService>().ToSingleton();
-			binder.Bind<IAdminToolService>().To<NullAdminToolService>().ToSingleton();
+			binder.Bind<IAdminToolService>().To<SBSAdminToolService>().ToSingleton();
 			binder.Bind<IPushyService>().To<PushyService>().ToSingleton();
 			binder.Bind<IPushNotificationService>().To<AndroidPushNotificationService>().ToSingleton();
 			binder.Bind<Alsanor.Notifications.INotificationService>().To<DesktopNotificationService>().ToSingleton();
