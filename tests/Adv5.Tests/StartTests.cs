@@ -1,6 +1,9 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.HardReload;
 using Alsanor.Adv5.Island;
@@ -89,6 +92,26 @@ namespace Adv5.Tests
             Assert.Equal((CurrencyType.Diamonds, 25), (letter.State.CurrencyType, letter.State.Amount));
             // Reported done, the command is not run again.
             Assert.Empty(Run(Get<IAdminToolService>().LoadCommands()));
+        }
+
+        [Fact]
+        public void TheStartAndAnExceptionTheEngineCaughtReachTheErrorReports()
+        {
+            // A new process: no error handler is left from an earlier start.
+            GlobalErrorHandler.Instance.Dispose();
+            Boot();
+
+            // A button whose handler fails: the engine catches and logs the exception.
+            var button = new GameObject("Failing").AddComponent<UnityEngine.UI.Button>();
+            button.onClick.AddListener(() => throw new InvalidOperationException("the tap failed"));
+            UnityEngine.EventSystems.EventSystem.Tap(button.gameObject);
+
+            var file = Path.Combine(DataFolder, "sbs-server", "errors", AppEnvironment.GetCurrent().ErrorAnalyticsGameId + ".json");
+            JsonArray Reports() => File.Exists(file) ? (JsonArray) JsonNode.Parse(File.ReadAllText(file)) : new JsonArray();
+            Assert.True(Engine.RunUntil(() => Reports().Any(r => (string) r["kind"] == "error"), 900), "no error report reached the server");
+            Assert.Contains(Reports(), r => (string) r["kind"] == "start" && (string) r["custom_user_id"] == SBS.Authentication.GetUserContext().user_id);
+            var error = Reports().Single(r => (string) r["kind"] == "error")["payload"];
+            Assert.Equal(("InvalidOperationException", "the tap failed"), ((string) error["error_class"], (string) error["error_message"]));
         }
 
         /// <summary>

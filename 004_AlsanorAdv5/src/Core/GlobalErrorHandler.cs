@@ -1,12 +1,14 @@
 using System;
 using System.Threading.Tasks;
 using Alsanor.Adv5.Services;
+using UnityEngine;
 using Log = NLog.Log;
 
 namespace Alsanor.Adv5.Core
 {
     /// <summary>
-    /// Catches the exceptions that nothing else handles, logs them and reports them to the error
+    /// Catches the exceptions that nothing else handles, and those that the engine caught and
+    /// logged (a failed routine or callback of a behaviour), logs them and reports them to the error
     /// analytics. One shared instance; Dispose (on a hard reload) stops it, and the next Instance
     /// is a fresh one that must be injected and initialised again.
     /// </summary>
@@ -43,6 +45,7 @@ namespace Alsanor.Adv5.Core
             initialized = true;
             AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
             TaskScheduler.UnobservedTaskException += OnUnobservedTaskException;
+            Application.logMessageReceived += OnLogMessageReceived;
         }
 
         /// <summary>
@@ -63,6 +66,7 @@ namespace Alsanor.Adv5.Core
             {
                 AppDomain.CurrentDomain.UnhandledException -= OnUnhandledException;
                 TaskScheduler.UnobservedTaskException -= OnUnobservedTaskException;
+                Application.logMessageReceived -= OnLogMessageReceived;
                 initialized = false;
             }
 
@@ -84,6 +88,36 @@ namespace Alsanor.Adv5.Core
         private void OnUnobservedTaskException(object sender, UnobservedTaskExceptionEventArgs args)
         {
             HandleException(args.Exception);
+        }
+
+        /// <summary>
+        /// The engine logs what it caught as an exception; the errors it logs (the report's own
+        /// among them) are not exceptions.
+        /// </summary>
+        private void OnLogMessageReceived(string condition, string stackTrace, LogType type)
+        {
+            if (type == LogType.Exception)
+            {
+                HandleException(new LoggedException(condition, stackTrace));
+            }
+        }
+
+        /// <summary>
+        /// An exception as the engine's log gives it: its text ("Type: message") and stack trace.
+        /// </summary>
+        private class LoggedException : Exception
+        {
+            private readonly string stackTrace;
+
+            public LoggedException(string condition, string stackTrace) : base(condition)
+            {
+                this.stackTrace = stackTrace;
+            }
+
+            public override string StackTrace
+            {
+                get { return stackTrace; }
+            }
         }
     }
 }

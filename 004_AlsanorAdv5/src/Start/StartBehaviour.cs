@@ -40,6 +40,8 @@ namespace Alsanor.Adv5.Start
         [Inject] public LifeCycleService LifeCycleService { private get; set; }
         [Inject] public SupportedVersionConfigService SupportedVersionConfigService { private get; set; }
         [Inject] public FeatureSwitchesConfigService FeatureSwitchesConfigService { private get; set; }
+        [Inject] public IErrorAnalyticsService ErrorAnalyticsService { private get; set; }
+        [Inject] public CrashReportService CrashReportService { private get; set; }
         [Inject] public IVideoAdsService VideoAdsService { private get; set; }
 
         void Start()
@@ -67,12 +69,15 @@ namespace Alsanor.Adv5.Start
                 {
                     Scheduler.Init(DateTime.Now);
                     LifeCycleService.RegisterService(Scheduler);
+                    CrashReportService.CheckOldAndSetNewSessionMarker(Scheduler.UtcNow);
                 })
                 .ContinueWith(() => Authenticator.Authenticate())
                 .ContinueWith(() =>
                 {
                     Run(new UpdateLoadingScreenSBSIdCommand());
                     Run(new InitIdentityServiceCommand());
+                    // The start report carries the signed-in player.
+                    ErrorAnalyticsService.NotifyStart();
                 })
                 .ContinueWith(() => ConfigService.Init())
                 .ContinueWith(() => InjectionService.Inject(new LoadPersonalisationConfigCommand()).Execute())
