@@ -264,7 +264,7 @@ namespace Alsanor.Adv5.LifeCycleSales
             }
 
             // Any currency other than coins gets the diamonds sprite.
-            return offerConfig.Cost.CurrencyType != CurrencyType.Coins ? view.DiamondsButtonSprite : view.CoinsButtonSprite;
+            return offerConfig.Cost.CurrencyType != CoreCurrencyTypes.Coins ? view.DiamondsButtonSprite : view.CoinsButtonSprite;
         }
     }
 }
