@@ -7,9 +7,11 @@
 // Lines: tap <name>, frames <n>, screen, quit.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.Json.Nodes;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Start;
 using SbsStandIn;
@@ -77,20 +79,31 @@ public static class Program
     }
 
     /// <summary>
-    /// What the game server's operator has running before any player comes: the published config (an empty one gives
-    /// the bundled values), its key in the app's setting, and the real-time message server.
+    /// What the game server's operator has running before any player comes: the published config (the game's defaults
+    /// when nothing is published), its key in the app's setting, and the real-time message server.
     /// </summary>
     private static void StartServers()
     {
         var gameId = AppEnvironment.GetCurrent().SBSGameId;
         var published = SbsServer.Handle("GET", "/config/v2/" + gameId + "/configs", null, new Dictionary<string, string>());
-        if (published.Status == 404) SbsServer.PublishConfig(gameId, "{}");
+        if (published.Status == 404) SbsServer.PublishConfig(gameId, DefaultConfig().ToJsonString());
         Environment.SetEnvironmentVariable(AppEnvironment.SbsPublicKeyVariable, SbsServer.ConfigPublicKey());
         // The real-time server listens where ADV5_PUBSUB_URL points, else on a free port that the client is handed
         // through the same setting, so that players run side by side.
         var pubSubUrl = Environment.GetEnvironmentVariable("ADV5_PUBSUB_URL");
         SbsPubSubServer.Start(string.IsNullOrEmpty(pubSubUrl) ? 0 : new Uri(pubSubUrl).Port);
         Environment.SetEnvironmentVariable("ADV5_PUBSUB_URL", SbsPubSubServer.Url);
+    }
+
+    /// <summary>
+    /// The game's default config, which ships with it: each file of Resources/config is the section of its name.
+    /// </summary>
+    private static JsonObject DefaultConfig()
+    {
+        var config = new JsonObject();
+        foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", "config"), "*.json"))
+            config[Path.GetFileNameWithoutExtension(file)] = JsonNode.Parse(File.ReadAllText(file));
+        return config;
     }
 
     /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Island;
 using Alsanor.Adv5.Services;
@@ -111,18 +112,23 @@ namespace Adv5.Tests
         }
 
         /// <summary>
-        /// The game server's operator deploys the game's config (by default empty: every value
-        /// comes from the bundled config), and the app gets the server's key to check it with.
+        /// The game server's operator deploys the game's config, as the player does: the game's
+        /// defaults (each file of Resources/config the section of its name), the given sections in
+        /// place of theirs; and the app gets the server's key to check it with.
         /// </summary>
         public static void PublishServerConfig(string json = "{}")
         {
-            SbsServer.PublishConfig(AppEnvironment.GetCurrent().SBSGameId, json);
+            var config = new JsonObject();
+            foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", "config"), "*.json"))
+                config[Path.GetFileNameWithoutExtension(file)] = JsonNode.Parse(File.ReadAllText(file));
+            foreach (var section in JsonNode.Parse(json).AsObject().ToList()) config[section.Key] = section.Value?.DeepClone();
+            SbsServer.PublishConfig(AppEnvironment.GetCurrent().SBSGameId, config.ToJsonString());
             Environment.SetEnvironmentVariable(AppEnvironment.SbsPublicKeyVariable, SbsServer.ConfigPublicKey());
         }
 
         /// <summary>
         /// The boot's config steps, as StartBehaviour runs them: the server's config published
-        /// and loaded, the client and bundled config handed to the config services.
+        /// and loaded, the client and server config handed to the config services.
         /// </summary>
         protected void LoadConfig(string serverConfig = "{}")
         {

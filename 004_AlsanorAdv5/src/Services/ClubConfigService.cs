@@ -44,7 +44,7 @@ namespace Alsanor.Adv5.Services {
   }
 
   public class ClubConfigService {
-    private ClubConfig config = new ClubConfig();
+    private ClubConfig config;
 
     public void Init(ClubConfig config) {
       this.config = config;

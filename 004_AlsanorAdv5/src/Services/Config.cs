@@ -127,6 +127,9 @@ namespace Alsanor.Adv5.Services
         [JsonProperty("cafe")]
         public CafeConfig Cafe;
 
+        [JsonProperty("clubs")]
+        public ClubConfig Clubs;
+
         /// <summary>
         /// Kept as raw JSON so every call to CreateDefaultGameState parses a fresh GameState
         /// instead of sharing one mutable instance.

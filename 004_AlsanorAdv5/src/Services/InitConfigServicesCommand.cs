@@ -54,6 +54,7 @@ namespace Alsanor.Adv5.Services
         [Inject] public PersonalisationConfigService PersonalisationConfigService { private get; set; }
         [Inject] public SupportedVersionConfigService SupportedVersionConfigService { private get; set; }
         [Inject] public CafeConfigService CafeConfigService { private get; set; }
+        [Inject] public ClubConfigService ClubConfigService { private get; set; }
 
         public InitConfigServicesCommand(PersonalisationConfig personalisationConfig)
         {
@@ -100,6 +101,7 @@ namespace Alsanor.Adv5.Services
             Init("lifecycle_packages", () => config.LifeCyclePackages, LifeCyclePackagesConfigService.Init);
             Init("local_notifications", () => config.LocalNotifications, LocalNotificationsConfigService.Init);
             Init("cafe", () => config.Cafe, CafeConfigService.Init);
+            Init("clubs", () => config.Clubs, ClubConfigService.Init);
             Init("supported_versions", () => ConfigService.GetVersionConfig(), SupportedVersionConfigService.Init);
 
             PersonalisationConfigService.Init(personalisationConfig);

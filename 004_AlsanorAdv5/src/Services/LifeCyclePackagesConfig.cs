@@ -102,8 +102,7 @@ namespace Alsanor.Adv5.Services
 
 		private readonly Log Log = Log.Logger<LifeCyclePackagesConfigService>();
 
-		// No packages until the operator's config gives its "lifecycle_packages".
-		private List<LifeCyclePackagesConfig> configs = new List<LifeCyclePackagesConfig>();
+		private List<LifeCyclePackagesConfig> configs;
 
 		public void Init(List<LifeCyclePackagesConfig> configs)
 		{

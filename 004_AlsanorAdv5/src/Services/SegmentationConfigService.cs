@@ -2,12 +2,12 @@ namespace Alsanor.Adv5.Services
 {
   public class SegmentationConfigService
   {
-    private SegmentationConfig config = new SegmentationConfig();
+    private SegmentationConfig config;
 
     public void Init(SegmentationConfig config) => this.config = config;
 
     /// <summary>
-    /// Empty (no segment) until Init has supplied the operator's config.
+    /// Throws NullReferenceException if called before Init has supplied a config.
     /// </summary>
     public string CurrentMatrixSpenderSegment() => config.CurrentSpenderMatrixSegment;
   }

@@ -10,8 +10,7 @@ namespace Alsanor.Adv5.Services
     {
         [Inject] public IScheduler Scheduler { private get; set; }
         
-        // No events until the operator's config gives its "tle_events".
-        TimeLimitedEventConfig config = new TimeLimitedEventConfig();
+        TimeLimitedEventConfig config;
 
         readonly Log Log = Log.Logger<TimeLimitedEventConfigService>();
 

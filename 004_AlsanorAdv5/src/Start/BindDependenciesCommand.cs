@@ -130,7 +130,7 @@ namespace Alsanor.Adv5.Start
 			binder.Bind<CafeUserService>().ToSingleton();
 
 			// Config services
-			binder.Bind<IConfigService>().To<LocalConfigService>().ToSingleton();
+			binder.Bind<IConfigService>().To<global::SbsConfigService>().ToSingleton();
 			binder.Bind<ClientConfigService>().ToSingleton();
 			binder.Bind<CDNConfigService>().ToSingleton();
 			binder.Bind<ConstantsConfigService>().ToSingleton();
