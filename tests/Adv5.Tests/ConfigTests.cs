@@ -11,8 +11,8 @@ namespace Adv5.Tests
 {
     /// <summary>
     /// The config that ships with the game (Resources/config, Resources/client_config) through the
-    /// program's own start steps: the client config, the config service (the game server serves an
-    /// empty signed config, so the bundled one gives every value) and InitConfigServicesCommand,
+    /// program's own start steps: the client config, the config service (the game server serves
+    /// the game's defaults, signed, as its operator publishes them) and InitConfigServicesCommand,
     /// which hands each section to its service.
     /// </summary>
     public class ConfigTests : TestGame
@@ -39,7 +39,7 @@ namespace Adv5.Tests
             Assert.False(Get<IsoItemConfigService>().GetConfig("no such item").HasValue);
 
             var scenes = Get<SceneConfigService>();
-            Assert.Equal(6, new List<SceneConfig>(scenes.Configs).Count);
+            Assert.Equal(7, new List<SceneConfig>(scenes.Configs).Count);
             var first = scenes.GetConfig("001-01");
             Assert.True(first.IsHiddenObjectScene);
             Assert.Equal("001", first.ChapterId);
@@ -50,8 +50,8 @@ namespace Adv5.Tests
 
             var chapters = Get<ChapterConfigService>();
             Assert.True(chapters.IsChapterAvailable(1));
-            Assert.Equal(1, chapters.GetAvailableChapterCount());
-            Assert.False(chapters.GetTimeLeftTillRelease(2).HasValue);
+            Assert.Equal(2, chapters.GetAvailableChapterCount());
+            Assert.False(chapters.GetTimeLeftTillRelease(3).HasValue);
 
             var constants = Get<ConstantsConfigService>();
             Assert.Equal(3, constants.EnergyConstantsConfig.MaxEnergyDiscountsPerDay);
@@ -62,7 +62,7 @@ namespace Adv5.Tests
 
             var switches = Get<FeatureSwitchesConfigService>();
             Assert.True(switches.AreIsoItemEffectsEnabled());
-            Assert.False(switches.IsPubSubEnabled());
+            Assert.True(switches.IsPubSubEnabled());
             Assert.Equal(30, switches.TargetFrameRateHd());
 
             Assert.Equal("bundled-1", Get<ConfigVersionService>().CurrentConfigVersion());
@@ -71,7 +71,7 @@ namespace Adv5.Tests
             var cafe = Get<CafeConfigService>();
             Assert.Equal(RewardType.Energy, cafe.GetDrinkRewardTemplate().Type);
             Assert.Equal(1, cafe.GetDrinkRewardTemplate().Amount);
-            Assert.Empty(cafe.TipShopItems);
+            Assert.Equal(2, cafe.TipShopItems.Count);
 
             // The new player's state that the config holds.
             var defaultState = Get<IConfigService>().GetConfig().CreateDefaultGameState();
@@ -84,7 +84,7 @@ namespace Adv5.Tests
         {
             StartConfig();
 
-            // The bundled config has no star boxes or seasons: their services answer empty.
+            // The published defaults have no star boxes or seasons: their services answer empty.
             Assert.Empty(Get<StarBoxConfigService>().GetStarBoxRewardItems());
             Assert.Equal(15, Get<StarBoxConfigService>().DropIsoItemThreshold);
             Assert.False(Get<SeasonalConfigService>().GetNextConfig(DateTime.UtcNow).HasValue);

@@ -69,11 +69,22 @@ namespace Adv5.Tests
             Assert.Equal(0, PlayerPrefs.GetInt(PlayerPrefsConstants.CleanAssetCache));
         }
 
+        [Fact]
+        public void AMinimumVersionTheOperatorRaisesAboveTheAppsEndsTheStartAtTheUpdatePopup()
+        {
+            // The app is 1.4.0 (client_config); the defaults ask for 1.0.0, the operator now 9.0.0.
+            PublishServerConfig("{\"supported_versions\": [{\"client\": {\"Android\": {\"min_version\": \"9.0.0\", \"store_version\": \"9.0.0\"}}}]}");
+            Boot(wait: false);
+            Assert.True(Engine.RunUntil(() => SceneManager.GetSceneByName("UpdatePopup").isLoaded, 3000), "the update popup did not open");
+            Engine.RunFrames(90);
+            Assert.False(SceneManager.GetSceneByName("Island").isLoaded);
+        }
+
         /// <summary>
         /// Opens the start scene as the player does (or waits for a hard reload to open it) and runs
         /// frames until that start has finished; the test then uses its binder.
         /// </summary>
-        private void Boot(bool load = true)
+        private void Boot(bool load = true, bool wait = true)
         {
             SceneManager.StartSceneBuilder = scene =>
             {
@@ -93,6 +104,7 @@ namespace Adv5.Tests
             {
                 SceneManager.LoadScene("Start");
             }
+            if (!wait) return;
 
             var previous = StartBehaviour.Binder;
             // The start ends when it has opened the island: the scene "Island" is loaded and its
