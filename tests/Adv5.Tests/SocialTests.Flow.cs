@@ -35,7 +35,7 @@ namespace Adv5.Tests
         [Fact]
         public void TheCafeOpensOnTheBarItsTabsSwitchScreensAndItsCloseButtonLeaves()
         {
-            StartCafe();
+            StartGame();
             Run(Get<SceneLoader>().Load<HudController>(typeof(HudRoot)));
             Get<IGameStateService>().Save(() =>
             {
@@ -128,15 +128,6 @@ namespace Adv5.Tests
             return root;
         }
 
-        /// <summary>
-        /// The cafe's drink rules, as the game's operator deploys them: three drinks a refill, a
-        /// heart worth 10 coins. (The bundled Resources/config/cafe.json, which wins over the
-        /// server's config, has no drink rules.)
-        /// </summary>
-        private const string CafeRules = "{\"drinks_feature\":[{\"refill_time\":3600,\"active_time\":7200,"
-            + "\"max_per_refill\":3,\"drink_cost\":{\"diamonds\":5},\"recipient_reward\":{\"type\":\"energy\",\"amount\":1},"
-            + "\"sender_reward\":{\"type\":\"coins\",\"amount\":10}}],\"tip_shop\":[],\"drinks\":[{\"id\":\"coffee\"}]}";
-
         [Fact]
         public void ARoundOfDrinksArrivesInAClubMatesBarAndAHeartComesBack()
         {
@@ -144,12 +135,12 @@ namespace Adv5.Tests
             PubSubSettings.EndpointUrl = SbsPubSubServer.Url;
             try
             {
-                var sender = StartCafe();
+                var sender = StartGame();
                 var senderCredentials = File.ReadAllText(CredentialsFile);
                 Run(injectionService.Inject(new CreateClubCommand(new ClubCreationData { Name = "Cafe Regulars", Status = "open" }, CostConfig.Empty)).Execute());
 
                 SBS.Authentication.Logout();
-                var receiver = StartCafe();
+                var receiver = StartGame();
                 var receiverCredentials = File.ReadAllText(CredentialsFile);
                 var club = Run(Get<ClubsService>().GetClubsWithUsers(new List<string>(), "en")).Single(c => c.Name == "Cafe Regulars");
                 Run(injectionService.Inject(new JoinClubCommand(club)).Execute());
@@ -157,17 +148,17 @@ namespace Adv5.Tests
 
                 // The sender's first round of the refill is free and goes to every club mate.
                 File.WriteAllText(CredentialsFile, senderCredentials);
-                StartCafe();
+                StartGame();
                 var bar = Get<BarStateService>();
                 Assert.Equal(0, bar.GetDrinkCost().Amount);
-                Run(injectionService.Inject(new SendRoundOfDrinksCommand("coffee", bar.GetDrinkCost())).Execute());
+                Run(injectionService.Inject(new SendRoundOfDrinksCommand("1", bar.GetDrinkCost())).Execute());
                 var gifted = bar.GetLastGiftedDrink();
-                Assert.Equal("coffee", gifted.Data.DrinkType);
+                Assert.Equal("1", gifted.Data.DrinkType);
                 Assert.Equal(5, bar.GetDrinkCost().Amount);
 
                 // The club mate's real-time subscription brings the drink to the bar; a heart goes back.
                 File.WriteAllText(CredentialsFile, receiverCredentials);
-                StartCafe();
+                StartGame();
                 Subscribe(new InitPubSubDrinksCommand());
                 Assert.True(Pump(() => Get<BarStateService>().GetDrinksCount() == 1));
                 var received = Get<BarStateService>().GetReceivedDrinks().Single();
@@ -178,9 +169,9 @@ namespace Adv5.Tests
 
                 // The sender's bar takes the heart for the drink it gave.
                 File.WriteAllText(CredentialsFile, senderCredentials);
-                StartCafe();
+                StartGame();
                 Subscribe(new InitPubSubHeartsCommand());
-                Assert.True(Pump(() => Get<BarStateService>().GetTotalReceivedHeartsCount() == 10));
+                Assert.True(Pump(() => Get<BarStateService>().GetTotalReceivedHeartsCount() == 1));
                 Assert.Equal(receiver, Get<BarStateService>().State.ReceivedHearts.Single().SenderId);
                 Get<PubSubService>().Dispose();
             }
@@ -189,13 +180,6 @@ namespace Adv5.Tests
                 SbsPubSubServer.Stop();
                 PubSubSettings.EndpointUrl = null;
             }
-        }
-
-        private string StartCafe()
-        {
-            var userId = StartGame();
-            Get<CafeConfigService>().Init(Newtonsoft.Json.JsonConvert.DeserializeObject<CafeConfig>(CafeRules));
-            return userId;
         }
 
         /// <summary>
@@ -306,10 +290,8 @@ namespace Adv5.Tests
         [Fact]
         public void TheClubWizardCreatesTheClubFromItsRulesToItsConfirmation()
         {
+            // The clubs' rules as published by default: creation from the first chapter on.
             StartGame();
-            // The clubs' rules as the operator deploys them: creation from the first chapter on,
-            // free. (The game's Config has no clubs key yet: ClubConfigService keeps its defaults.)
-            Get<ClubConfigService>().Init(Newtonsoft.Json.JsonConvert.DeserializeObject<ClubConfig>("{\"creation\":{\"unlock\":{\"chapter\":1}}}"));
             Run(Get<SceneLoader>().Load<HudController>(typeof(HudRoot)));
             injectionService.Inject(new OpenClubBrowserCommand()).Execute();
             var browser = Shown<ClubBrowserRoot>();
