@@ -11,8 +11,8 @@ namespace Adv5.Tests
 {
     /// <summary>
     /// The config that ships with the game (Resources/config, Resources/client_config) through the
-    /// program's own start steps: the client config, the config service (the game server serves an
-    /// empty signed config, so the bundled one gives every value) and InitConfigServicesCommand,
+    /// program's own start steps: the client config, the config service (the game server serves
+    /// the game's defaults, signed, as its operator publishes them) and InitConfigServicesCommand,
     /// which hands each section to its service.
     /// </summary>
     public class ConfigTests : TestGame
@@ -22,7 +22,7 @@ namespace Adv5.Tests
         {
             StartConfig();
 
-            // The bundled config has no star boxes or seasons: their services answer empty.
+            // The published defaults have no star boxes or seasons: their services answer empty.
             Assert.Empty(Get<StarBoxConfigService>().GetStarBoxRewardItems());
             Assert.Equal(15, Get<StarBoxConfigService>().DropIsoItemThreshold);
             Assert.False(Get<SeasonalConfigService>().GetNextConfig(DateTime.UtcNow).HasValue);
