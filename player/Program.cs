@@ -4,7 +4,8 @@
 //   dotnet run --project player                        the game's start (StartBehaviour)
 //   dotnet run --project player -- adventure <sceneId> the adventure test start (AdventureStartBehaviour)
 //   dotnet run --project player -- scene <Name>        opens the scene <Name> as the engine would
-// Lines: tap <name>, frames <n>, screen, quit.
+// Lines: tap <name>, type <name> <text>, drag <name> <dx> <dy>, back, frames <n>, screen, quit. A name is an active object's
+// name, or a path of names (Parent/Child), with #n for the n-th of those of that name (Card#2), in the order screen lists them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -64,9 +65,14 @@ public static class Program
             var words = line.Trim().Split(' ', 2);
             if (words[0] == "quit") break;
             if (words[0] == "tap" && words.Length == 2) Tap(words[1]);
+            else if (words[0] == "type" && words.Length == 2 && words[1].Split(' ', 2) is var typed && typed.Length == 2) Type(typed[0], typed[1]);
+            else if (words[0] == "drag" && words.Length == 2 && words[1].Split(' ') is var dragged && dragged.Length >= 3
+                     && float.TryParse(dragged[^2], out var dx) && float.TryParse(dragged[^1], out var dy))
+                Drag(string.Join(" ", dragged[..^2]), new Vector2(dx, dy));
+            else if (words[0] == "back") Back();
             else if (words[0] == "frames" && words.Length == 2 && int.TryParse(words[1], out var n)) Engine.RunFrames(n);
             else if (words[0] == "screen") Console.Write(Screen());
-            else if (words[0] != "") Console.WriteLine("lines: tap <name>, frames <n>, screen, quit");
+            else if (words[0] != "") Console.WriteLine("lines: tap <name>, type <name> <text>, drag <name> <dx> <dy>, back, frames <n>, screen, quit");
         }
 
         // The adventure start's test scene is for that run only.
@@ -140,13 +146,196 @@ public static class Program
         }, 18000);
     }
 
+    /// <summary>
+    /// A tap: one frame of the finger down (the touch and the mouse button), then it lifts; the pointer events go to the
+    /// object as the engine's input module sends them (see Press).
+    /// </summary>
     private static void Tap(string name)
     {
-        var target = GameObject.Find(name);
-        if (target == null) Console.WriteLine("no active object " + name);
-        else if (!EventSystem.Tap(target)) Console.WriteLine("nothing took the tap on " + name);
+        var press = Press(name, out var at);
+        if (press == null) return;
+        Engine.Frame();
+        Input.Release();
+        if (!EventSystem.Release(press)) Console.WriteLine("nothing took the tap on " + name);
         RunUntilIdle();
     }
+
+    /// <summary>
+    /// A drag by dx, dy screen pixels (y up) from the object, over ten frames.
+    /// </summary>
+    private static void Drag(string name, Vector2 by)
+    {
+        var press = Press(name, out var at);
+        if (press == null) return;
+        Engine.Frame();
+        for (var i = 1; i <= 10; i++)
+        {
+            Input.MoveTo(at + by * (i / 10f));
+            EventSystem.Move(press, at + by * (i / 10f));
+            Engine.Frame();
+        }
+        Input.Release();
+        EventSystem.Release(press);
+        RunUntilIdle();
+    }
+
+    /// <summary>
+    /// Typing into an input field: a tap selects it, each character changes its text, and the keyboard's closing deselects it.
+    /// </summary>
+    private static void Type(string name, string text)
+    {
+        var field = Find(name)?.GetComponent<TMP_InputField>();
+        if (field == null)
+        {
+            Console.WriteLine("no active input field " + name);
+            return;
+        }
+        Tap(name);
+        if (EventSystem.current == null || EventSystem.current.currentSelectedGameObject != field.gameObject)
+        {
+            Console.WriteLine(name + " takes no text");
+            return;
+        }
+        foreach (var c in text)
+        {
+            field.text += c;
+            Engine.Frame();
+        }
+        EventSystem.current.SetSelectedGameObject(null);
+        RunUntilIdle();
+    }
+
+    /// <summary>
+    /// The device's back key, down for one frame.
+    /// </summary>
+    private static void Back()
+    {
+        Input.PressKey(KeyCode.Escape);
+        Engine.Frame();
+        RunUntilIdle();
+    }
+
+    /// <summary>
+    /// The finger goes down on the named object. A UI object (one that, or whose parent, takes pointer events) is pressed
+    /// where it is. A world object is pressed where it shows on the screen, through the camera that draws it, on the
+    /// topmost UI raycast target there (a scene's touch receiver), whose code finds the object by its own raycast.
+    /// </summary>
+    private static PointerEventData Press(string name, out Vector2 at)
+    {
+        at = default;
+        var target = Find(name);
+        if (target == null)
+        {
+            Console.WriteLine("no active object " + name);
+            return null;
+        }
+        var over = target;
+        if (ExecuteEvents.GetEventHandler<IPointerClickHandler>(target) != null || ExecuteEvents.GetEventHandler<IPointerDownHandler>(target) != null)
+            at = EventSystem.ScreenPoint(target);
+        else
+        {
+            // The scenes' touch receivers cover the screen: the topmost one takes the touches, and its scene's camera or
+            // its canvas's draws the world.
+            var receiver = EventSystem.RaycastAt(new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f));
+            var camera = receiver == null ? null : CameraOf(target, receiver);
+            if (camera == null)
+            {
+                Console.WriteLine(name + " is not on the screen");
+                return null;
+            }
+            at = camera.WorldToScreenPoint(target.transform.position);
+            if (!InView(camera, target.transform.position))
+            {
+                // Off the screen: the view pans to it first, as the user would.
+                var p = target.transform.position;
+                camera.transform.position = new Vector3(p.x, p.y, camera.transform.position.z);
+                at = camera.WorldToScreenPoint(p);
+                Console.WriteLine($"{PathOf(camera.gameObject)} pans to {name}");
+            }
+            over = EventSystem.RaycastAt(at);
+            if (over == null)
+            {
+                Console.WriteLine($"nothing on the screen takes a touch at ({at.x:0}, {at.y:0}), where {name} is");
+                return null;
+            }
+            Console.WriteLine($"{name} is at ({at.x:0}, {at.y:0}) on the screen, under {PathOf(over)}");
+        }
+        Input.Press(at);
+        var press = EventSystem.Press(over, at);
+        if (press == null)
+        {
+            Input.Release();
+            Console.WriteLine("nothing took the tap on " + name);
+        }
+        return press;
+    }
+
+    /// <summary>
+    /// The camera that draws the object on the screen: one that is enabled, draws onto the screen and the object's layer,
+    /// and has the object in its view; of several, the one of the object's own scene, else of the touch receiver's, else
+    /// its canvas's camera, else the one drawn last (the highest depth). When none has it in view, the camera of the
+    /// object's or the receiver's scene, else the receiver's canvas's.
+    /// </summary>
+    private static Camera CameraOf(GameObject target, GameObject receiver)
+    {
+        var canvas = receiver.GetComponentInParent<Canvas>()?.rootCanvas;
+        int Rank(Camera c) => c.gameObject.scene == target.scene ? 3 : c.gameObject.scene == receiver.scene ? 2 : canvas != null && canvas.worldCamera == c ? 1 : 0;
+        var cameras = Camera.allCameras.Where(c => c.targetTexture == null && (c.cullingMask & (1 << target.layer)) != 0).ToList();
+        var seeing = cameras.Where(c => InView(c, target.transform.position));
+        return seeing.OrderByDescending(Rank).ThenByDescending(c => c.depth).FirstOrDefault()
+               ?? cameras.Where(c => Rank(c) > 0).OrderByDescending(Rank).FirstOrDefault();
+    }
+
+    private static bool InView(Camera camera, Vector3 point)
+    {
+        var view = camera.WorldToViewportPoint(point);
+        return view.x >= 0f && view.x <= 1f && view.y >= 0f && view.y <= 1f;
+    }
+
+    /// <summary>
+    /// The active object of a name: "Name", a path "Parent/Child" (each name the parent of the next), and "#n" for the
+    /// n-th of them (from 1) in the order that screen lists them.
+    /// </summary>
+    private static GameObject Find(string name)
+    {
+        var index = 1;
+        var hash = name.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(name[(hash + 1)..], out var n) && n >= 1)
+        {
+            index = n;
+            name = name[..hash];
+        }
+        var path = name.Split('/');
+        foreach (var go in Listed())
+        {
+            var t = go.transform;
+            var i = path.Length - 1;
+            for (; i >= 0 && t != null && t.name == path[i]; i--) t = t.parent;
+            if (i < 0 && --index == 0) return go;
+        }
+        return null;
+    }
+
+    // The active objects as screen lists them.
+    private static IEnumerable<GameObject> Listed()
+    {
+        var roots = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null);
+        foreach (var scene in roots.GroupBy(t => t.gameObject.scene.name))
+            foreach (var root in scene)
+                foreach (var go in Below(root))
+                    yield return go;
+    }
+
+    private static IEnumerable<GameObject> Below(Transform transform)
+    {
+        if (!transform.gameObject.activeSelf) yield break;
+        yield return transform.gameObject;
+        for (var i = 0; i < transform.childCount; i++)
+            foreach (var go in Below(transform.GetChild(i)))
+                yield return go;
+    }
+
+    private static string PathOf(GameObject go) => go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
 
     /// <summary>
     /// The active objects of the loaded scenes, scene by scene, with their texts and states.
@@ -173,6 +362,7 @@ public static class Program
         foreach (var button in go.GetComponents<Button>()) text.Append(button.IsInteractable() ? " [button]" : " [button, off]");
         foreach (var toggle in go.GetComponents<Toggle>()) text.Append(toggle.isOn ? " [on]" : " [off]");
         foreach (var slider in go.GetComponents<Slider>()) text.Append(" [").Append(slider.value).Append(']');
+        foreach (var field in go.GetComponents<TMP_InputField>()) text.Append(" [field \"").Append(field.text).Append("\"]");
         text.AppendLine();
         for (var i = 0; i < transform.childCount; i++) Describe(transform.GetChild(i), depth + 1, text);
     }

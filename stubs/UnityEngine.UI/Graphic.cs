@@ -15,6 +15,7 @@ namespace UnityEngine.UI
 
         [SerializeField] protected Material m_Material;
         [SerializeField] private Color m_Color = Color.white;
+        [SerializeField] private bool m_RaycastTarget = true;
 
         private bool m_VertsDirty, m_MaterialDirty;
         private Coroutine m_Fade;
@@ -34,6 +35,9 @@ namespace UnityEngine.UI
         }
 
         public virtual Texture mainTexture => null;
+
+        // Whether the graphic raycasters hit it (EventSystem.RaycastAt).
+        internal bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
 
         public RectTransform rectTransform => transform as RectTransform;
         public Canvas canvas => GetComponentInParent<Canvas>();

@@ -14,7 +14,7 @@ namespace UnityEngine
         static readonly List<(Object target, float at)> destroyQueue = new List<(Object, float)>();
 
         // One frame: pending operations, Start of new behaviours, Update, Invokes, coroutines, LateUpdate,
-        // end-of-frame coroutines, pending destroys; then time advances by 1/30 s (scaled by Time.timeScale).
+        // end-of-frame coroutines, pending destroys; keys pressed for the frame go up; then time advances by 1/30 s (scaled by Time.timeScale).
         public static void Frame()
         {
             foreach (var step in pending.ToArray())
@@ -43,6 +43,7 @@ namespace UnityEngine
             }
             gameObjects.RemoveAll(go => go.destroyed);
             behaviours.RemoveAll(b => b.destroyed);
+            Input.EndFrame();
             Time.Advance();
         }
 
@@ -87,6 +88,7 @@ namespace UnityEngine
             Time.Reset();
             PlayerPrefs.Reset();
             Application.Reset();
+            Input.Reset();
         }
 
         internal static void ScheduleDestroy(Object target, float delay) => destroyQueue.Add((target, Time.time + Math.Max(0f, delay)));

@@ -25,6 +25,24 @@ namespace UnityEngine.SceneManagement
             // A scene's UI lies under a canvas on its root (the game's SceneRoot takes the first Canvas from the root down;
             // Canvas fields are canvases nested below it).
             go.AddComponent<Canvas>();
+            Touches(go);
+        }
+
+        // Blank objects have no place on the screen, so no blank graphic is a raycast target; but a touch receiver (a game
+        // component that takes pointer events itself, not a control) covers the screen with a raycast target, as the
+        // scenes' full-screen touch receivers and blocking backgrounds do.
+        static void Touches(GameObject root)
+        {
+            foreach (var graphic in root.GetComponentsInChildren<UnityEngine.UI.Graphic>(true)) graphic.raycastTarget = false;
+            foreach (var receiver in root.GetComponentsInChildren<MonoBehaviour>(true))
+            {
+                if (!Serialized.IsGameType(receiver.GetType()) || receiver is UnityEngine.UI.Graphic || receiver is UnityEngine.UI.Selectable
+                    || !(receiver is EventSystems.IPointerClickHandler || receiver is EventSystems.IPointerDownHandler || receiver is EventSystems.IDragHandler)) continue;
+                if (receiver.transform is RectTransform rect) rect.sizeDelta = new Vector2(Screen.width, Screen.height);
+                var image = receiver.GetComponent<UnityEngine.UI.Graphic>();
+                if (image == null) image = receiver.gameObject.AddComponent<UnityEngine.UI.Image>();
+                image.raycastTarget = true;
+            }
         }
 
         // A non-abstract MonoBehaviour named typeName with a base class named SceneRoot.
