@@ -1,5 +1,8 @@
-// Stands in for the Unity engine's Animator: keeps the parameters and the state the game sets; no animation runs.
+// Stands in for the Unity engine's Animator: keeps the parameters and the state the game sets; no animation runs, but a
+// "hide" ends with its animation event (see Triggered).
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -43,8 +46,31 @@ namespace UnityEngine
             return p;
         }
 
-        public void SetTrigger(string name) => bools[Param(name, AnimatorControllerParameterType.Trigger)] = true;
-        public void SetTrigger(int id) { Param(id, AnimatorControllerParameterType.Trigger); bools[id] = true; }
+        public void SetTrigger(string name) => SetTrigger(Param(name, AnimatorControllerParameterType.Trigger));
+        public void SetTrigger(int id) { Param(id, AnimatorControllerParameterType.Trigger); bools[id] = true; Triggered(id); }
+
+        static readonly int HideTrigger = StringToHash("hide");
+
+        // The art's clips and their events aren't at hand; the stand-in raises the one the code awaits: the "hide" animation,
+        // once it has run (a frame later), ends with the animation event "Action", which the engine calls on the behaviours
+        // of the animator's object (the full-screen reward waits for it to close).
+        void Triggered(int id)
+        {
+            if (id != HideTrigger) return;
+            var frame = Time.frameCount;
+            Engine.pending.Add(() =>
+            {
+                if (Time.frameCount == frame) return false;
+                if (this == null || !isActiveAndEnabled) return true;
+                foreach (var behaviour in GetComponents<MonoBehaviour>())
+                {
+                    var action = behaviour.GetType().GetMethod("Action", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                    try { action?.Invoke(behaviour, null); }
+                    catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+                }
+                return true;
+            });
+        }
         public void ResetTrigger(string name) => bools[Param(name, AnimatorControllerParameterType.Trigger)] = false;
         public void ResetTrigger(int id) { Param(id, AnimatorControllerParameterType.Trigger); bools[id] = false; }
         public void SetBool(string name, bool value) => bools[Param(name, AnimatorControllerParameterType.Bool)] = value;

@@ -16,6 +16,12 @@ namespace UnityEngine
         public Bounds bounds => Renderer.WorldBounds(transform, LocalBounds);
     }
 
+    // The editor's default shape, which the scene builder gives a blank collider: a box of one unit around its object.
+    internal class BoxCollider : Collider
+    {
+        internal override Bounds LocalBounds => new Bounds(Vector3.zero, Vector3.one);
+    }
+
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }

@@ -85,10 +85,29 @@ namespace UnityEngine.SceneManagement
                     var value = Shared(owner, f, current) ?? Blank(f.FieldType, f.Name, current, holder, depth);
                     if (!ReferenceEquals(value, current)) f.SetValue(target, value);
                 }
+                Arrange(target);
             }
             finally
             {
                 filling = owner;
+            }
+        }
+
+        // Where the art puts an owner's parts together: the template of a list's cards (a field named "*Template") lies in the
+        // content of the owner's scroll view, where the code copies and centres it; the component that takes an animator's
+        // animation events (a type named "*AnimationEvent*") is on the object of the owner's animator, where the engine sends them.
+        static void Arrange(object owner)
+        {
+            var fields = Serialized.Fields(owner.GetType());
+            var scroll = Array.Find(fields, f => f.GetValue(owner) is UnityEngine.UI.ScrollRect s && s && s.content != null)?.GetValue(owner) as UnityEngine.UI.ScrollRect;
+            var animators = Array.FindAll(fields, f => f.FieldType == typeof(Animator) && f.GetValue(owner) is Animator a && a);
+            foreach (var f in fields)
+            {
+                if (!(f.GetValue(owner) is Component part) || !part) continue;
+                if (scroll != null && f.Name.EndsWith("Template", StringComparison.OrdinalIgnoreCase) && !(part is Transform))
+                    part.transform.SetParent(scroll.content, false);
+                if (animators.Length == 1 && part.GetType().Name.Contains("AnimationEvent") && animators[0].GetValue(owner) is Animator animator && animator.gameObject != part.gameObject)
+                    f.SetValue(owner, animator.gameObject.AddComponent(part.GetType()));
             }
         }
 
@@ -104,7 +123,7 @@ namespace UnityEngine.SceneManagement
         {
             if (type == typeof(string)) return current ?? "";
             if (Serialized.ListElement(type) != null)
-                return current ?? OnePerKind(type, name, holder, depth) ?? Frames(type, name) ?? (type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : Activator.CreateInstance(type));
+                return current ?? OnePerKind(type, name, holder, depth) ?? Several(type, name, holder, depth) ?? (type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : Activator.CreateInstance(type));
             if (current is Object o && o) return current;
             if (type == typeof(GameObject))
             {
@@ -117,6 +136,9 @@ namespace UnityEngine.SceneManagement
             {
                 // A text field of the game's canvases holds a UI text.
                 if (type == typeof(TMPro.TMP_Text)) type = typeof(TMPro.TextMeshProUGUI);
+                // The engine's Collider and Collider2D are abstract: a blank one is a box, the editor's default shape.
+                if (type == typeof(Collider)) type = typeof(BoxCollider);
+                if (type == typeof(Collider2D)) type = typeof(BoxCollider2D);
                 if (type.IsAbstract) return current;
                 var child = Child(holder, name);
                 var c = typeof(Transform).IsAssignableFrom(type) ? child.transform : child.AddComponent(type);
@@ -142,6 +164,10 @@ namespace UnityEngine.SceneManagement
                 if (c is MonoBehaviour && Serialized.IsGameType(type) && depth < MaxDepth) Fill(c, child, depth + 1);
                 // A view's prefab carries its art's animator.
                 if (c is MonoBehaviour && Serialized.IsGameType(type) && type.Name.EndsWith("View") && child.GetComponent<Animator>() == null) child.AddComponent<Animator>();
+                // A view drawn in the world (its parts are renderers, not UI graphics) is touched through its collider, as the
+                // art's are: the code finds it by a raycast.
+                if (c is MonoBehaviour && Serialized.IsGameType(type) && type.Name.EndsWith("View") && DrawnInWorld(c) && child.GetComponent<Collider>() == null)
+                    child.AddComponent<BoxCollider>();
                 return c;
             }
             if (typeof(ScriptableObject).IsAssignableFrom(type))
@@ -162,6 +188,9 @@ namespace UnityEngine.SceneManagement
             return current;
         }
 
+        static bool DrawnInWorld(object view) =>
+            Array.Exists(Serialized.Fields(view.GetType()), f => f.GetValue(view) is Renderer r && r || f.GetValue(view) is TMPro.TextMeshPro t && t);
+
         // The asset's data from the Resources text named after its CreateAssetMenu fileName, where the game ships one.
         static ScriptableObject Asset(Type type)
         {
@@ -171,43 +200,72 @@ namespace UnityEngine.SceneManagement
         }
 
         // A scene's list of game components of several kinds holds one of each kind: one per value of the element's
-        // serialized enum field "Type" (as the HUD's groups; the "no kind" values None and Undefined aside), or one of
-        // each concrete type of an abstract element (as the doobers' prefabs). Null for other lists.
+        // serialized enum field (the one named "Type" where there are several; as the HUD's groups, the flocks of each
+        // bird, the map's mini islands; the "no kind" values None and Undefined aside), or one of each concrete type of
+        // an abstract element (as the doobers' prefabs). Null for other lists.
         static object OnePerKind(Type type, string name, GameObject holder, int depth)
         {
             var element = Serialized.ListElement(type);
             if (!typeof(Component).IsAssignableFrom(element) || !Serialized.IsGameType(element)) return null;
-            var kind = element.GetField("Type");
+            var kinds = Array.FindAll(Serialized.Fields(element), f => f.FieldType.IsEnum);
+            var kind = Array.Find(kinds, f => f.Name == "Type") ?? (kinds.Length > 0 ? kinds[0] : null);
             var items = new List<object>();
             if (element.IsAbstract)
             {
                 foreach (var t in element.Assembly.GetTypes())
-                    if (!t.IsAbstract && element.IsAssignableFrom(t)) items.Add(Blank(t, t.Name, null, holder, depth));
+                    if (!t.IsAbstract && element.IsAssignableFrom(t)) items.Add(Beside(Blank(t, t.Name, null, holder, depth), items.Count));
             }
-            else if (kind != null && kind.FieldType.IsEnum)
+            else if (kind != null)
             {
                 foreach (var value in Enum.GetValues(kind.FieldType))
                 {
                     if (value.ToString() == "None" || value.ToString() == "Undefined") continue;
                     var item = Blank(element, name + value, null, holder, depth);
                     kind.SetValue(item, value);
-                    items.Add(item);
+                    items.Add(Beside(item, items.Count));
                 }
             }
             else return null;
+            return ListOf(type, items);
+        }
+
+        // How many blank elements a scene's other lists of views, slots, cards, tabs and art hold: a page of the daily login
+        // bonus's cards (its days a page), which is as many as any list of the bundled config needs.
+        const int ListLength = 5;
+
+        // A scene's other list of components or objects (views, slots, cards, tabs), of art (sprites, textures, materials) or
+        // of colours holds ListLength blank elements. Null for lists of other values.
+        static object Several(Type type, string name, GameObject holder, int depth)
+        {
+            var element = Serialized.ListElement(type);
+            var items = new List<object>();
+            for (var i = 0; i < ListLength; i++)
+            {
+                if (element == typeof(Color)) items.Add(Color.white);
+                else if (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element) && !element.IsAbstract) items.Add(Beside(Blank(element, name + i, null, holder, depth), i));
+                else if (typeof(Object).IsAssignableFrom(element) && !typeof(ScriptableObject).IsAssignableFrom(element) && !element.IsAbstract)
+                    items.Add(Placeholder(element == typeof(Texture) ? typeof(Texture2D) : element, name + i));
+                else return null;
+            }
+            return ListOf(type, items);
+        }
+
+        // The elements of a blank list stand side by side, a hundred units apart (an element's default width), as the art
+        // lays a list out, so that each shows at its own place.
+        static object Beside(object item, int index)
+        {
+            var t = item is GameObject go ? go.transform : item is Component c && c ? c.transform : null;
+            if (t != null) t.localPosition = new Vector3(index * 100f, 0f, 0f);
+            return item;
+        }
+
+        static object ListOf(Type type, List<object> items)
+        {
+            var element = Serialized.ListElement(type);
             var list = type.IsArray ? Array.CreateInstance(element, items.Count) : (System.Collections.IList)Activator.CreateInstance(type);
             for (var i = 0; i < items.Count; i++)
                 if (type.IsArray) list[i] = items[i]; else list.Add(items[i]);
             return list;
-        }
-
-        // A list of textures is an animation's frames (as the island's water caustics): the scene holds at least one.
-        static object Frames(Type type, string name)
-        {
-            if (Serialized.ListElement(type) != typeof(Texture)) return null;
-            var frame = Placeholder(typeof(Texture2D), name);
-            if (!type.IsArray) return new List<Texture> { (Texture)frame };
-            return new Texture[] { (Texture)frame };
         }
 
         static GameObject Child(GameObject holder, string name)
