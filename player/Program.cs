@@ -216,6 +216,17 @@ public static class Program
     }
 
     /// <summary>
+    /// A world object: one that takes no pointer events itself and shows a renderer or a collider (its own or its children's),
+    /// or that no parent of takes pointer events either. The rest are UI objects.
+    /// </summary>
+    private static bool IsWorldObject(GameObject target)
+    {
+        if (ExecuteEvents.CanHandleEvent<IPointerClickHandler>(target) || ExecuteEvents.CanHandleEvent<IPointerDownHandler>(target)) return false;
+        if (target.GetComponentInChildren<Renderer>() != null || target.GetComponentInChildren<Collider>() != null || target.GetComponentInChildren<Collider2D>() != null) return true;
+        return ExecuteEvents.GetEventHandler<IPointerClickHandler>(target) == null && ExecuteEvents.GetEventHandler<IPointerDownHandler>(target) == null;
+    }
+
+    /// <summary>
     /// The finger goes down on the named object. A UI object (one that, or whose parent, takes pointer events) is pressed
     /// where it is. A world object is pressed where it shows on the screen, through the camera that draws it, on the
     /// topmost UI raycast target there (a scene's touch receiver), whose code finds the object by its own raycast.
@@ -230,7 +241,7 @@ public static class Program
             return null;
         }
         var over = target;
-        if (ExecuteEvents.GetEventHandler<IPointerClickHandler>(target) != null || ExecuteEvents.GetEventHandler<IPointerDownHandler>(target) != null)
+        if (!IsWorldObject(target))
             at = EventSystem.ScreenPoint(target);
         else
         {

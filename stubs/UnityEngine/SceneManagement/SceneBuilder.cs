@@ -28,16 +28,18 @@ namespace UnityEngine.SceneManagement
             Touches(go);
         }
 
-        // Blank objects have no place on the screen, so no blank graphic is a raycast target; but a touch receiver (a game
-        // component that takes pointer events itself, not a control) covers the screen with a raycast target, as the
-        // scenes' full-screen touch receivers and blocking backgrounds do.
+        // Blank objects have no place on the screen, so no blank graphic is a raycast target; but a scene's touch receiver (a
+        // game component that takes both taps and drags itself, not a control nor a button's part) covers the screen with a
+        // raycast target, as the scenes' full-screen touch receivers do. Blank blockers that take taps alone (a popup's
+        // background, an animation's tap to skip) show in the art only with their popup, so they take no world taps here.
         static void Touches(GameObject root)
         {
             foreach (var graphic in root.GetComponentsInChildren<UnityEngine.UI.Graphic>(true)) graphic.raycastTarget = false;
             foreach (var receiver in root.GetComponentsInChildren<MonoBehaviour>(true))
             {
                 if (!Serialized.IsGameType(receiver.GetType()) || receiver is UnityEngine.UI.Graphic || receiver is UnityEngine.UI.Selectable
-                    || !(receiver is EventSystems.IPointerClickHandler || receiver is EventSystems.IPointerDownHandler || receiver is EventSystems.IDragHandler)) continue;
+                    || !(receiver is EventSystems.IDragHandler) || !(receiver is EventSystems.IPointerClickHandler || receiver is EventSystems.IPointerDownHandler)
+                    || receiver.transform.parent != null && Array.Exists(receiver.transform.parent.GetComponents<MonoBehaviour>(), b => b.GetType().Name.Contains("Button"))) continue;
                 if (receiver.transform is RectTransform rect) rect.sizeDelta = new Vector2(Screen.width, Screen.height);
                 var image = receiver.GetComponent<UnityEngine.UI.Graphic>();
                 if (image == null) image = receiver.gameObject.AddComponent<UnityEngine.UI.Image>();
