@@ -165,13 +165,19 @@ namespace Adv5.Tests
         }
 
         /// <summary>
-        /// A tap on the island's own touch receiver at the screen point of a grid cell.
+        /// A tap on a grid cell, as the player makes it: the view panned to the cell, and the finger on its screen point,
+        /// where the island's touch receiver is the UI object under it.
         /// </summary>
         private void TapOnIsland(IntVector cell)
         {
             var root = Get<SceneLoader>().GetLoadedController<IslandIsometryController>().SceneRoot;
-            root.TouchInteractionReceiver.transform.position = Grid.GridToScreenPosition(cell, root.IsoCamera);
-            Assert.True(UnityEngine.EventSystems.EventSystem.Tap(root.TouchInteractionReceiver.gameObject));
+            var middle = root.IsoCamera.ScreenToWorldPoint(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
+            var target = root.IsoCamera.ScreenToWorldPoint(Grid.GridToScreenPosition(cell, root.IsoCamera));
+            root.IsoCamera.transform.position += new Vector3(target.x - middle.x, target.y - middle.y, 0f);
+            var point = Grid.GridToScreenPosition(cell, root.IsoCamera);
+            var over = UnityEngine.EventSystems.EventSystem.RaycastAt(point);
+            Assert.Same(root.TouchInteractionReceiver.gameObject, over);
+            Assert.True(UnityEngine.EventSystems.EventSystem.Release(UnityEngine.EventSystems.EventSystem.Press(over, point)));
         }
 
         private IsoItemState EnterPlacement(string id, IntVector position)
