@@ -150,13 +150,15 @@ public static class Program
     /// A tap: one frame of the finger down (the touch and the mouse button), then it lifts; the pointer events go to the
     /// object as the engine's input module sends them (see Press).
     /// </summary>
-    private static void Tap(string name)
+    private static void Tap(string name) => Tap(name, true);
+
+    private static void Tap(string name, bool clicks)
     {
         var press = Press(name, out var at);
         if (press == null) return;
         Engine.Frame();
         Input.Release();
-        if (!EventSystem.Release(press)) Console.WriteLine("nothing took the tap on " + name);
+        if (!EventSystem.Release(press) && clicks) Console.WriteLine("nothing took the tap on " + name);
         RunUntilIdle();
     }
 
@@ -190,7 +192,7 @@ public static class Program
             Console.WriteLine("no active input field " + name);
             return;
         }
-        Tap(name);
+        Tap(name, false);
         if (EventSystem.current == null || EventSystem.current.currentSelectedGameObject != field.gameObject)
         {
             Console.WriteLine(name + " takes no text");
@@ -221,9 +223,11 @@ public static class Program
     /// </summary>
     private static bool IsWorldObject(GameObject target)
     {
-        if (ExecuteEvents.CanHandleEvent<IPointerClickHandler>(target) || ExecuteEvents.CanHandleEvent<IPointerDownHandler>(target)) return false;
+        if (ExecuteEvents.CanHandleEvent<IPointerClickHandler>(target) || ExecuteEvents.CanHandleEvent<IPointerDownHandler>(target)
+            || ExecuteEvents.CanHandleEvent<IDragHandler>(target)) return false;
         if (target.GetComponentInChildren<Renderer>() != null || target.GetComponentInChildren<Collider>() != null || target.GetComponentInChildren<Collider2D>() != null) return true;
-        return ExecuteEvents.GetEventHandler<IPointerClickHandler>(target) == null && ExecuteEvents.GetEventHandler<IPointerDownHandler>(target) == null;
+        return ExecuteEvents.GetEventHandler<IPointerClickHandler>(target) == null && ExecuteEvents.GetEventHandler<IPointerDownHandler>(target) == null
+            && ExecuteEvents.GetEventHandler<IDragHandler>(target) == null;
     }
 
     /// <summary>

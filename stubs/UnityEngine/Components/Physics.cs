@@ -1,5 +1,6 @@
-// Stands in for the Unity engine's Physics and Physics2D queries: a 2D point test over the active colliders
-// (the ray's origin against each shape); no physics simulation runs.
+// Stands in for the Unity engine's Physics and Physics2D queries: a ray against each active 3D collider's box, and
+// against each 2D collider's shape where the ray crosses the collider's plane; no physics simulation runs. A blank
+// scene's camera stands level with what it draws (all at z 0), so the ray counts as a line through its origin.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -14,14 +15,30 @@ namespace UnityEngine
             foreach (var c in Collider.all)
             {
                 if (!c.Active || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
-                Bounds b = c.bounds;
-                Vector3 o = ray.origin;
-                if (o.x < b.min.x || o.x > b.max.x || o.y < b.min.y || o.y > b.max.y) continue;
-                float distance = Mathf.Abs(b.center.z - o.z);
-                if (distance <= maxDistance) hits.Add(new RaycastHit(c, new Vector3(o.x, o.y, b.center.z), distance));
+                if (Crosses(ray, c.bounds, out var along) && Mathf.Abs(along) <= maxDistance) hits.Add(new RaycastHit(c, ray.GetPoint(along), Mathf.Abs(along)));
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
             return hits.ToArray();
+        }
+
+        // Where the ray's line enters the box (the slab test), at 0 when its origin is inside.
+        static bool Crosses(Ray ray, Bounds b, out float distance)
+        {
+            float near = float.NegativeInfinity, far = float.PositiveInfinity;
+            for (var axis = 0; axis < 3; axis++)
+            {
+                float o = ray.origin[axis], d = ray.direction[axis], min = b.min[axis], max = b.max[axis];
+                if (Mathf.Abs(d) < 1e-9f)
+                {
+                    if (o < min || o > max) { distance = 0f; return false; }
+                    continue;
+                }
+                float t1 = (min - o) / d, t2 = (max - o) / d;
+                near = Mathf.Max(near, Mathf.Min(t1, t2));
+                far = Mathf.Min(far, Mathf.Max(t1, t2));
+            }
+            distance = near <= 0f && far >= 0f ? 0f : near;
+            return near <= far;
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = float.PositiveInfinity, int layerMask = -1)
@@ -62,10 +79,21 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : null;
         }
 
+        // Every active collider whose shape holds the point where the ray's line crosses the collider's plane (z), nearest first.
         public static RaycastHit2D[] GetRayIntersectionAll(Ray ray, float distance = float.PositiveInfinity, int layerMask = -1)
         {
-            var point = new Vector2(ray.origin.x, ray.origin.y);
-            return System.Array.ConvertAll(OverlapPointAll(point, layerMask), c => new RaycastHit2D(c, point, Mathf.Abs(c.transform.position.z - ray.origin.z)));
+            Collider2D.all.RemoveAll(c => c == null);
+            var hits = new List<RaycastHit2D>();
+            foreach (var c in Collider2D.all)
+            {
+                if (!c.Active || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                var along = Mathf.Abs(ray.direction.z) < 1e-9f ? 0f : (c.transform.position.z - ray.origin.z) / ray.direction.z;
+                if (Mathf.Abs(along) > distance) continue;
+                var point = ray.GetPoint(along);
+                if (c.OverlapPoint(point)) hits.Add(new RaycastHit2D(c, point, Mathf.Abs(along)));
+            }
+            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+            return hits.ToArray();
         }
 
         public static RaycastHit2D GetRayIntersection(Ray ray, float distance = float.PositiveInfinity, int layerMask = -1)
