@@ -73,7 +73,8 @@ namespace Adv5.Tests
 
             injectionService.Inject(new OpenOutOfEnergyPopupCommand(null, OutOfEnergyFunnelSource.Iso)).Execute();
             var popup = AwaitPopup<OutOfEnergyController>();
-            var card = popup.SceneRoot.CardContainer.GetComponentsInChildren<OutOfEnergyCardView>().First();
+            // Only the paid refill is offered: the free reward tiers (Facebook's, a new volume's) are not sold.
+            var card = Assert.Single(popup.SceneRoot.CardContainer.GetComponentsInChildren<OutOfEnergyCardView>());
             EventSystem.Tap(card.BuyButton.gameObject);
 
             Assert.Equal(energy.EnergyState.MaxEnergy, energy.EnergyState.CurrentEnergy);

@@ -13,7 +13,7 @@ namespace Alsanor.Adv5.OutOfEnergy
 {
     /// <summary>
     /// The popup shown when the player has too little energy for a scene. A card per energy
-    /// refill offer (the Facebook reward tier is given elsewhere); an offer is paid in diamonds,
+    /// refill offer (the reward tiers of Facebook and of a new volume are given elsewhere); an offer is paid in diamonds,
     /// refills the energy bar Refill times over and plays the full-screen energy reward. Too few
     /// diamonds opens the out-of-currency popup for the rest.
     /// </summary>
@@ -64,10 +64,12 @@ namespace Alsanor.Adv5.OutOfEnergy
             }
 
             cards.Clear();
-            var facebookTier = ConstantsConfigService.EnergyConstantsConfig != null
-                ? ConstantsConfigService.EnergyConstantsConfig.FacebookRewardTierId
-                : null;
-            var offers = EnergyOfferConfigService.GetRefillConfigs().Where(offer => offer.Id != facebookTier).ToList();
+            // The reward tiers (for connecting to Facebook, for a new volume) are given, not sold.
+            var constants = ConstantsConfigService.EnergyConstantsConfig;
+            var rewardTiers = constants != null
+                ? new[] {constants.FacebookRewardTierId, constants.VolumeUnlockRewardTierId}
+                : new string[0];
+            var offers = EnergyOfferConfigService.GetRefillConfigs().Where(offer => !rewardTiers.Contains(offer.Id)).ToList();
             for (var index = 0; index < offers.Count; index++)
             {
                 cards.Add(CreateCard(offers[index], index));
