@@ -234,6 +234,7 @@ namespace Adv5.Tests
                 Energy = new EnergyConstantsConfig { SceneEnergyDiscountDuration = 30, MaxEnergyDiscountsPerDay = 2 },
                 Tutorial = new TutorialConstantsConfig(),
                 AlsanorNetwork = new AlsanorNetworkConstantsConfig(),
+                AnonymousPeerGroup = new APGConstantsConfig(),
                 StorageConstantsConfig = new StorageConstantsConfig()
             });
 

@@ -55,7 +55,10 @@ namespace Adv5.Tests
             SBS.Init("adv5-test");
             Get<ConstantsConfigService>().Init(new ConstantsConfig { AnonymousPeerGroup = new APGConstantsConfig() });
             Get<FlowerStateService>().Init(new FlowerState());
+            Get<SceneStateService>().Init(new UserState());
             var peer = SignInAsNewUser();
+            // The peer's game saves its profile, which its friends read.
+            Run(Get<ProfileStateService>().SaveProfile(new GameState()));
             Get<PeerGroupService>().Init();
             UnityEngine.Engine.RunUntil(() => Get<PeerGroupService>().GroupId != string.Empty, 300);
 

@@ -144,7 +144,6 @@ namespace Adv5.Tests
                 var receiverCredentials = File.ReadAllText(CredentialsFile);
                 var club = Run(Get<ClubsService>().GetClubsWithUsers(new List<string>(), "en")).Single(c => c.Name == "Cafe Regulars");
                 Run(injectionService.Inject(new JoinClubCommand(club)).Execute());
-                PublishProfile();
 
                 // The sender's first round of the refill is free and goes to every club mate.
                 File.WriteAllText(CredentialsFile, senderCredentials);
@@ -180,18 +179,6 @@ namespace Adv5.Tests
                 SbsPubSubServer.Stop();
                 PubSubSettings.EndpointUrl = null;
             }
-        }
-
-        /// <summary>
-        /// The player's public profile, which the game server makes from the saved state and
-        /// other players read (nothing in the game writes it).
-        /// </summary>
-        private void PublishProfile()
-        {
-            var state = Get<PlayerProfileStateService>().State;
-            var profile = "{\"player_profile\":{\"june_name\":" + Newtonsoft.Json.JsonConvert.ToString(state.JuneName)
-                + ",\"club_name\":" + Newtonsoft.Json.JsonConvert.ToString(state.ClubName) + "}}";
-            Run(SBS.KeyValueStore.WriteJsonToBucket(ProfileStateService.Bucket, profile, 1, (mine, server) => mine));
         }
 
         /// <summary>The real-time service started as InitPubSubCommand does, then the channel's command.</summary>

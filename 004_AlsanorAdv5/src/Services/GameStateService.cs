@@ -11,8 +11,8 @@ namespace Alsanor.Adv5.Services
     /// there is none. Every change goes through Save(transaction): the transaction runs in write
     /// mode (the states' setters assert it), then the state is stamped (modification time,
     /// revision) and persisted through the proxy, on the device at once and on the server as a
-    /// coroutine. ManipulateGameState changes without persisting, for callers that force the save
-    /// themselves. While serialising is stopped, changes still apply but nothing is written.
+    /// coroutine, the player's public profile after it. ManipulateGameState changes without
+    /// persisting, for callers that force the save themselves. While serialising is stopped, changes still apply but nothing is written.
     /// </summary>
     public class GameStateService : IGameStateService
     {
@@ -21,6 +21,7 @@ namespace Alsanor.Adv5.Services
         [Inject] public IPersistenceStoreProxy PersistenceStoreProxy { private get; set; }
         [Inject] public NewGameStateFactory NewGameStateFactory { private get; set; }
         [Inject] public IScheduler Scheduler { private get; set; }
+        [Inject] public ProfileStateService ProfileStateService { private get; set; }
 
         private GameState gameState;
         private bool serialisingStopped;
@@ -127,7 +128,10 @@ namespace Alsanor.Adv5.Services
 
             gameState.MetaState.LastModified = Scheduler.UtcNow;
             gameState.MetaState.Revision += 1;
-            return PersistenceStoreProxy.SaveGameState(gameState);
+            // The player's public profile follows the saved state, for the other players.
+            var state = gameState;
+            return PersistenceStoreProxy.SaveGameState(state)
+                .ContinueWith(saved => ProfileStateService.SaveProfile(state).ContinueWith(profileSaved => saved));
         }
 
         private void OnPaused(bool paused)

@@ -64,6 +64,7 @@ namespace Alsanor.Adv5.Services
             yield return Entry("challenges_balancing", () => new MigrateChallengesBalancing());
             yield return Entry("volumes_balancing", () => new MigrateVolumesBalancing());
             yield return Entry("flowers_second_island_locked", () => new MigrateFlowersAsLongAsSecondIslandIsLocked());
+            yield return Entry("player_profile", () => new MigratePlayerProfile());
         }
 
         public void Execute()

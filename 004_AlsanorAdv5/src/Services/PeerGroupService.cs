@@ -29,6 +29,9 @@ namespace Alsanor.Adv5.Services
         [Inject]
         public FlowerStateService FlowerStateService { private get; set; }
 
+        [Inject]
+        public ProfileStateService ProfileStateService { private get; set; }
+
         readonly NLog.Log Log = NLog.Log.Logger<PeerGroupService>();
 
         private const string UsersPath = "/peergroups/v1/users";
@@ -112,24 +115,34 @@ namespace Alsanor.Adv5.Services
             return new PeerGroupUserData { MaxFlowers = FlowerStateService.MaxFlowers };
         }
 
+        /// <summary>
+        /// The other members that have a public profile, each given it.
+        /// </summary>
         private IEnumerator<List<PeerGroupUser>> CreateUsers(PeerGroupResponse<PeerGroupUserData> response)
         {
             var me = Authentication.GetUserContext().user_id;
             var users = new List<PeerGroupUser>();
-            IEnumerator chain = Coroutines.Coroutines.Empty();
-            foreach (var userId in response.Users.Keys.Where(id => id != me))
-            {
-                var id = userId;
-                chain = chain.ContinueWith(() => SocialUserFactory
-                    .CreatePeerGroupUser(id, Pick(id, 7, SocialUserFactory.PeerAvatarsCount), Pick(id, 31, SocialUserFactory.PeerNamesCount))
-                    .ContinueWith((PeerGroupUser user) =>
+            return ProfileStateService.LoadProfiles(null, response.Users.Keys.Where(id => id != me).ToArray())
+                .ContinueWith(profiles =>
+                {
+                    IEnumerator chain = Coroutines.Coroutines.Empty();
+                    foreach (var profile in profiles)
                     {
-                        // The peer group knows its members by SBS user id.
-                        user.SetSbsUserId(id);
-                        users.Add(user);
-                    }));
-            }
-            return chain.ContinueWith(() => users);
+                        var id = profile.SbsUserId;
+                        var state = profile.ProfileState;
+                        chain = chain.ContinueWith(() => SocialUserFactory
+                            .CreatePeerGroupUser(id, Pick(id, 7, SocialUserFactory.PeerAvatarsCount), Pick(id, 31, SocialUserFactory.PeerNamesCount))
+                            .ContinueWith((PeerGroupUser user) =>
+                            {
+                                // The peer group knows its members by SBS user id.
+                                user.SetSbsUserId(id);
+                                user.SetProfileState(state);
+                                users.Add(user);
+                            }));
+                    }
+                    return chain;
+                })
+                .ContinueWith(() => users);
         }
 
         /// <summary>

@@ -10,14 +10,60 @@ using UnityEngine;
 namespace Alsanor.Adv5.Services
 {
     /// <summary>
-    /// Loads other players' public profiles (stars, level, accomplishments, player profile) from
-    /// their SBS key-value bucket "profil", in the shape of the server's profile response.
+    /// The players' public profiles (stars, level, accomplishments, player profile) in their SBS
+    /// key-value bucket "profil": the player's own is written with each save of the game state,
+    /// for the others to read; the others' are loaded in the shape of the server's profile
+    /// response.
     /// </summary>
     public class ProfileStateService
     {
         public const string Bucket = "profil";
+        public const int FormatVersion = 1;
 
         private readonly NLog.Log Log = NLog.Log.Logger<ProfileStateService>();
+
+        [Inject]
+        public SceneStateService SceneStateService { private get; set; }
+
+        [Inject]
+        public FlowerStateService FlowerStateService { private get; set; }
+
+        [Inject]
+        public LocalisationService LocalisationService { private get; set; }
+
+        [Inject]
+        public ClientConfigService ClientConfigService { private get; set; }
+
+        /// <summary>
+        /// Writes the signed-in player's profile from the saved game state, stamped with its
+        /// times; false when no one is signed in or the write fails.
+        /// </summary>
+        public IEnumerator<bool> SaveProfile(GameState gameState)
+        {
+            if (SBS.Authentication == null || string.IsNullOrEmpty(SBS.Authentication.GetUserContext().user_id))
+            {
+                return Alsanor.Coroutines.Coroutines.Yield(false);
+            }
+
+            var profile = new ProfileState
+            {
+                LastModified = gameState.MetaState.LastModified,
+                UserCreated = gameState.MetaState.UserCreated,
+                Stars = SceneStateService.TotalStars,
+                JuneLevel = FlowerStateService.GetJuneLevel(),
+                Language = LocalisationService.CurrentLanguage.ToIsoCode(),
+                Version = ClientConfigService.LocalVersion.ToString(),
+                AccomplishmentsState = gameState.UserState.AccomplishmentsState,
+                PlayerProfileState = gameState.UserState.PlayerProfileState
+            };
+            return SBS.KeyValueStore.WriteJsonToBucket(Bucket, JsonUtility.ToJson(profile), FormatVersion, (mine, server) => mine)
+                .ContinueWith(result => result.Success)
+                .Catch(exception =>
+                {
+                    Log.Warn("Could not write the player's profile: {0}", exception.Message);
+                    return false;
+                });
+        }
 
         /// <summary>
         /// One profile per SBS user id that has one; ids without a profile, or whose read fails,

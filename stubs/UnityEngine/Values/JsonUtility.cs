@@ -2,7 +2,7 @@
 // public fields and [SerializeField] private fields (of the class and its bases), not static, const,
 // readonly or [NonSerialized]; arrays and List<T>; [Serializable] classes and structs; enums as numbers.
 // A key missing from the text keeps the field's value; afterwards, as the engine's serializer leaves
-// them, strings, arrays, lists and serializable objects are never null.
+// them, strings, arrays, lists and serializable objects are never null. ToJson writes the same fields.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,6 +28,57 @@ namespace UnityEngine
             var result = Create(type);
             Fill(result, doc.RootElement, 0);
             return result;
+        }
+
+        public static string ToJson(object obj)
+        {
+            if (obj == null) return string.Empty;
+            var text = new System.Text.StringBuilder();
+            Write(text, obj, 0);
+            return text.ToString();
+        }
+
+        // The object's serialized fields, after its OnBeforeSerialize; a null string, list or object is written blank.
+        private static void Write(System.Text.StringBuilder text, object obj, int depth)
+        {
+            if (obj is ISerializationCallbackReceiver receiver) receiver.OnBeforeSerialize();
+            text.Append('{');
+            var first = true;
+            foreach (var f in SerializedFields(obj.GetType()))
+            {
+                if (!IsSupported(f.FieldType) || IsSerializableObject(f.FieldType) && depth >= MaxDepth) continue;
+                if (!first) text.Append(',');
+                first = false;
+                text.Append(JsonSerializer.Serialize(f.Name)).Append(':');
+                WriteValue(text, f.GetValue(obj) ?? Blank(f.FieldType, MaxDepth), f.FieldType, depth + 1);
+            }
+            text.Append('}');
+        }
+
+        private static void WriteValue(System.Text.StringBuilder text, object value, Type t, int depth)
+        {
+            if (t == typeof(string)) text.Append(JsonSerializer.Serialize((string)value ?? string.Empty));
+            else if (t == typeof(bool)) text.Append((bool)value ? "true" : "false");
+            else if (t.IsEnum) text.Append(Convert.ToInt64(value).ToString(CultureInfo.InvariantCulture));
+            else if (t == typeof(float)) text.Append(((float)value).ToString("R", CultureInfo.InvariantCulture));
+            else if (t == typeof(double)) text.Append(((double)value).ToString("R", CultureInfo.InvariantCulture));
+            else if (t == typeof(char)) text.Append((int)(char)value);
+            else if (t.IsPrimitive) text.Append(Convert.ToString(value, CultureInfo.InvariantCulture));
+            else if (t.IsArray || IsList(t))
+            {
+                var itemType = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+                text.Append('[');
+                var first = true;
+                foreach (var item in (IEnumerable)value ?? new object[0])
+                {
+                    if (!first) text.Append(',');
+                    first = false;
+                    WriteValue(text, item ?? Blank(itemType, MaxDepth), itemType, depth + 1);
+                }
+                text.Append(']');
+            }
+            else if (value == null) text.Append("{}");
+            else Write(text, value, depth);
         }
 
         private static object Create(Type type)
