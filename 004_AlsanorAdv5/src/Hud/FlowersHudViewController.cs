@@ -1,3 +1,5 @@
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.PlayerProfiles;
 using Alsanor.Adv5.Services;
 using UnityEngine;
 
@@ -6,7 +8,8 @@ namespace Alsanor.Adv5.Hud
     /// <summary>
     /// The HUD's flowers with June's level. The bar shows the way to the flowers that unlock the
     /// next scene; at the last level it is full, in its own colour while the current flowers are
-    /// below the most ever reached (catching up after items were stored or sold).
+    /// below the most ever reached (catching up after items were stored or sold). June's avatar
+    /// opens the player's profile.
     /// </summary>
     public class FlowersHudViewController : AmountHudViewController
     {
@@ -15,6 +18,12 @@ namespace Alsanor.Adv5.Hud
 
         [Inject]
         public SceneConfigService SceneConfigService { private get; set; }
+
+        [Inject]
+        public InjectionService InjectionService { private get; set; }
+
+        [Inject]
+        public SocialFriendsService SocialFriendsService { private get; set; }
 
         private FlowersHudView view
         {
@@ -35,6 +44,15 @@ namespace Alsanor.Adv5.Hud
                 }
 
                 return view.AvatarView.transform.position;
+            }
+        }
+
+        public override void OnRegistered(ResourceHudView hudView, HudGroupType groupType)
+        {
+            base.OnRegistered(hudView, groupType);
+            if (view != null && view.AvatarView != null)
+            {
+                InjectionService.Inject(new PlayerProfileAvatarViewController()).Init(view.AvatarView, SocialFriendsService.GetMeUser());
             }
         }
 

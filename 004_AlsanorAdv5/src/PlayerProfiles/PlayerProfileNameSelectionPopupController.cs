@@ -267,6 +267,7 @@ namespace Alsanor.Adv5.PlayerProfiles
         {
             base.RemoveListeners();
 
+            SceneRoot.BuyNameChangeButton.onClick.RemoveListener(Confirm);
             SceneRoot.NameInputField.onValueChanged.RemoveAllListeners();
             SceneRoot.NameInputField.onSelect.RemoveAllListeners();
             SceneRoot.NameInputField.onDeselect.RemoveAllListeners();

@@ -180,6 +180,8 @@ namespace UnityEngine.SceneManagement
                 if (depth < MaxDepth) Fill(so, holder, depth + 1);
                 return so;
             }
+            // A scene's text asset (a word or character list) is the Resources text of the field's name, where the game ships one.
+            if (type == typeof(TextAsset) && Resources.Load<TextAsset>(name) is TextAsset text) return text;
             if (typeof(Object).IsAssignableFrom(type)) return Placeholder(type, name) ?? current;
             if (type.IsClass && (Serialized.IsSerializableClass(type) || type.Namespace == "UnityEngine.Events"))
             {
