@@ -147,7 +147,7 @@ namespace Alsanor.Coroutines
 		/// </summary>
 		public static IEnumerator<TResult> ContinueWith<TResult> (this IEnumerator routine, Func<TResult> next)
 		{
-			return new Routine<TResult> (Then (routine, result => next ()));
+			return new Routine<TResult> (Then (routine, result => AsResult (next ())));
 		}
 
 		/// <summary>
@@ -193,7 +193,16 @@ namespace Alsanor.Coroutines
 		/// </summary>
 		public static IEnumerator<TResult> ContinueWith<T, TResult> (this IEnumerator<T> routine, Func<T, TResult> next)
 		{
-			return new Routine<TResult> (Then (routine, result => next (Results.As<T> (result))));
+			return new Routine<TResult> (Then (routine, result => AsResult (next (Results.As<T> (result)))));
+		}
+
+		/// <summary>
+		/// A value made by a continuation is its result, also a sequence that is its own enumerator (as LINQ's are),
+		/// which would otherwise be run as a routine.
+		/// </summary>
+		private static object AsResult (object value)
+		{
+			return value is IEnumerator && value is IEnumerable ? new ReturnOperation (value) : value;
 		}
 
 		/// <summary>

@@ -1,0 +1,64 @@
+using System.Linq;
+using Alsanor.Adv5.Clubs;
+using Alsanor.Adv5.Core;
+using Alsanor.Adv5.PlayerProfiles;
+using Alsanor.Adv5.Services;
+using Alsanor.Adv5.Shared;
+using Alsanor.Adv5.Start;
+using Alsanor.Clubs;
+using Alsanor.Services;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+using Assert = Xunit.Assert;
+
+namespace Adv5.Tests
+{
+    /// <summary>
+    /// A club's profile as its leader manages it: a friend invited from the invitations tab, and
+    /// that friend's profile opened from the card and reported.
+    /// </summary>
+    public partial class SocialTests
+    {
+        [Fact]
+        public void AClubsLeaderInvitesAFriendFromTheProfileAndReportsHer()
+        {
+            // The friend, in no club, saves her profile and joins her language's peer group.
+            var friend = StartGame();
+            Assert.True(Run(Get<IGameStateService>().ForceSaveGameState().Await()));
+            Get<PeerGroupService>().Init();
+            Assert.True(Engine.RunUntil(() => Get<PeerGroupService>().GroupId != string.Empty, 300));
+
+            // The leader, past the first-time funnel (where profiles stay shut).
+            SBS.Authentication.Logout();
+            StartGame();
+            Get<IGameStateService>().Save(() => Get<TutorialStateService>().SetCurrentStep(string.Empty));
+            GiveGenericPopupsTheirBackgrounds();
+            Run(injectionService.Inject(new InitBlurControllerCommand()).Execute());
+            var loader = Get<SceneLoader>();
+            Run(loader.Load<global::Alsanor.Adv5.Loading.LoadingController>(typeof(global::Alsanor.Adv5.Loading.LoadingRoot)));
+            Run(loader.Load<global::Alsanor.Adv5.Hud.HudController>(typeof(global::Alsanor.Adv5.Hud.HudRoot)));
+            Run(injectionService.Inject(new CreateClubCommand(new ClubCreationData { Name = "Garden Guild", Status = "open" }, CostConfig.Empty)).Execute());
+            var club = Run(Get<ClubsService>().GetPlayersClub()).Value;
+
+            // The club's profile, its invitations tab: the friend's card invites her.
+            Run(injectionService.Inject(new OpenClubProfileCommand(club.Id)).Execute());
+            var profile = Shown<ClubProfileRoot>();
+            Assert.True(EventSystem.Tap(profile.TabInvitations.Button.gameObject));
+            InvitationCardView card = null;
+            Assert.True(Engine.RunUntil(() => (card = profile.InvitationListView.ScrollRect.content.GetComponentsInChildren<InvitationCardView>()
+                .FirstOrDefault(c => c.gameObject.activeInHierarchy)) != null, 300));
+            Assert.True(EventSystem.Tap(card.InvitationManagement.InviteButton.gameObject));
+            Assert.True(Engine.RunUntil(() => card.InvitationManagement.PendingImage.gameObject.activeSelf, 300));
+            Assert.Equal(friend, Assert.Single(Run(Get<ClubsService>().GetInvitations(club.Id))).SbsUserId);
+
+            // Her avatar opens her profile, whose report button blocks her once confirmed.
+            Assert.True(EventSystem.Tap(card.Avatar.Button.gameObject));
+            var hers = Shown<PlayerProfilePopupRoot>();
+            Assert.True(EventSystem.Tap(hers.ReportButton.gameObject));
+            Assert.True(EventSystem.Tap(Shown<GenericPopupRoot>().ConfirmButton.gameObject));
+            Assert.True(Engine.RunUntil(() => Get<PlayerProfileStateService>().IsRemoteUserReported(friend), 300));
+            Assert.True(Engine.RunUntil(() => hers.ReportedContainer.activeSelf, 300));
+        }
+    }
+}
