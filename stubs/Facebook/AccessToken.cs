@@ -1,5 +1,5 @@
 // Stand-in for the Facebook Unity SDK: the access token of the logged-in user (null when nobody is
-// logged in; see FB.StandInLogIn).
+// logged in; FB's login sets it).
 namespace Facebook.Unity
 {
     public class AccessToken

@@ -1,5 +1,5 @@
-// Stand-in for the Facebook Unity SDK: the result interfaces of its calls, and the payment result
-// that the Canvas.Pay stand-in hands back.
+// Stand-in for the Facebook Unity SDK: the result interfaces of its calls, and the login and payment
+// results that the stand-in's FB hands back.
 namespace Facebook.Unity
 {
     public interface IResult
@@ -10,6 +10,28 @@ namespace Facebook.Unity
 
     public interface IGraphResult : IResult
     {
+    }
+
+    public interface ILoginResult : IResult
+    {
+        AccessToken AccessToken { get; }
+        bool Cancelled { get; }
+    }
+
+    public class LoginResult : ILoginResult
+    {
+        public LoginResult(string rawResult, string error, AccessToken accessToken, bool cancelled = false)
+        {
+            RawResult = rawResult;
+            Error = error;
+            AccessToken = accessToken;
+            Cancelled = cancelled;
+        }
+
+        public string Error { get; }
+        public string RawResult { get; }
+        public AccessToken AccessToken { get; }
+        public bool Cancelled { get; }
     }
 
     public interface IPayResult : IResult

@@ -1,9 +1,10 @@
 // Stands in for the SBS game server (the maker's backend) behind the game's SBS SDK: an in-process router over
 // files under Application.persistentDataPath. Users and signatures, key-value buckets, personalisation, push
-// registrations, payment receipt validation, the message queue and the games' signed configs live here; clubs
-// and the web store in their own files beside this one.
+// registrations, payment receipt validation, the message queue and the games' signed configs live here; clubs,
+// peer groups, identities and the web store in their own files beside this one.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
@@ -94,6 +95,7 @@ namespace SbsStandIn
             if (call.Parts.Length >= 2 && call.Parts[0] == "user") return SbsWebStore.Route(call);
             if (call.Parts.Length >= 3 && call.Parts[0] == "peergroups") return SbsPeerGroups.Route(call);
             if (call.Parts.Length >= 3 && call.Parts[0] == "admintool") return SbsAdminTool.Route(call);
+            if (call.Parts.Length >= 3 && call.Parts[0] == "identity") return SbsIdentity.Route(call);
             return null;
         }
 
@@ -152,11 +154,28 @@ namespace SbsStandIn
             if (colon < 0) return false;
             var stringToSign = string.Join("\n", method, string.Empty, Header(headers, "content-type") ?? string.Empty,
                 "x-sbs-date:" + Header(headers, "x-sbs-date"), "x-sbs-id:" + Header(headers, "x-sbs-id"), "x-sbs-user-id:" + userId, path);
-            using (var hmac = new HMACSHA256(Encoding.UTF8.GetBytes((string)user["password"])))
+            // The user's own password, or that of a device that a merge made sign in as this user.
+            var passwords = new List<string> { (string)user["password"] };
+            if (user["device_passwords"] is JsonArray devices) passwords.AddRange(devices.Select(p => (string)p));
+            foreach (var password in passwords)
             {
-                var expected = Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(stringToSign)));
-                return expected == authorization.Substring(colon + 1);
+                using (var hmac = new HMACSHA256(Encoding.UTF8.GetBytes(password)))
+                {
+                    var expected = Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(stringToSign)));
+                    if (expected == authorization.Substring(colon + 1)) return true;
+                }
             }
+            return false;
+        }
+
+        /// <summary>From now on the device of user <paramref name="device"/> (its password) signs in as user <paramref name="userId"/>.</summary>
+        internal static void AddDevice(string userId, string device)
+        {
+            var users = Store.Read("users.json");
+            var devices = users[userId]?["device_passwords"] as JsonArray ?? new JsonArray();
+            devices.Add((string)users[device]["password"]);
+            users[userId]["device_passwords"] = devices;
+            Store.Write("users.json", users);
         }
 
         private static string Header(IDictionary<string, string> headers, string name)

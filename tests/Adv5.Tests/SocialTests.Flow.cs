@@ -70,6 +70,7 @@ namespace Adv5.Tests
         public void TheConnectReminderStartsTheFacebookLoginFromItsConnectButton()
         {
             FB.StandInReset();
+            FB.StandInLoginError = "Facebook could not be reached";
             StartGame();
             Run(Get<SceneLoader>().Load<HudController>(typeof(HudRoot)));
             var facebook = Get<SocialStateService>().FacebookStateService;
@@ -79,7 +80,7 @@ namespace Adv5.Tests
             Assert.Equal(1, facebook.State.FbConnectDisplayedCount);
             Assert.False(facebook.ShouldRemindFacebookConnect(), "the next reminder waits");
 
-            // No Facebook user is logged in: the login ends on the error popup.
+            // The login fails: it ends on the error popup.
             Assert.True(EventSystem.Tap(popup.ConnectButton.gameObject));
             Assert.True(EventSystem.Tap(Shown<FacebookConnectErrorPopupRoot>().OkayButton.gameObject));
             Engine.RunFrames(30);

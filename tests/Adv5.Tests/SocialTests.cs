@@ -97,9 +97,10 @@ namespace Adv5.Tests
         }
 
         [Fact]
-        public void FacebookLoginWithoutALoggedInUserTakesTheErrorPopup()
+        public void AFailedFacebookLoginTakesTheErrorPopup()
         {
             FB.StandInReset();
+            FB.StandInLoginError = "Facebook could not be reached";
             StartGame();
             var login = Coroutines.Start(injectionService.Inject(new LoginWithFacebookCommand("player_profile")).Execute());
             FacebookConnectErrorPopupRoot popup = null;

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.FacebookConnect;
 using Alsanor.Adv5.HardReload;
 using Alsanor.Adv5.Island;
 using Alsanor.Adv5.Mailbox;
@@ -13,9 +14,11 @@ using Alsanor.Adv5.Start;
 using Alsanor.Coroutines;
 using Alsanor.Services;
 using Alsanor.UnityFramework.AdminTool;
+using Facebook.Unity;
 using SbsStandIn;
 using strange.extensions.injector.impl;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 using Assert = Xunit.Assert;
@@ -123,6 +126,50 @@ namespace Adv5.Tests
             Assert.True(Engine.RunUntil(() => SceneManager.GetSceneByName("UpdatePopup").isLoaded, 3000), "the update popup did not open");
             Engine.RunFrames(90);
             Assert.False(SceneManager.GetSceneByName("Island").isLoaded);
+        }
+
+        [Fact]
+        public void FacebookOnASecondDeviceMergesTheStatesAndReloadsAndLogsOut()
+        {
+            // The first player connects Facebook, which the game reloads for.
+            FB.StandInReset();
+            Boot();
+            var first = SBS.Authentication.GetUserContext().user_id;
+            injectionService.Inject(new LoginWithFacebookCommand("settings")).Execute().StartAndCatch();
+            Assert.True(EventSystem.Tap(Shown<FacebookConnectSuccessPopupRoot>().OkayButton.gameObject));
+            Boot(load: false);
+            Assert.True(Get<IFacebookService>().IsLoggedIn());
+
+            // Another player's device connects the same account: of the two states, the first
+            // player's is kept, and after the reload this device plays it.
+            SBS.Authentication.Logout();
+            CoroutineRunner.Shutdown();
+            Engine.Reset();
+            Boot();
+            Assert.NotEqual(first, SBS.Authentication.GetUserContext().user_id);
+            injectionService.Inject(new LoginWithFacebookCommand("settings")).Execute().StartAndCatch();
+            var merge = Shown<GameStateMergePopupRoot>();
+            Assert.Equal("1", merge.RemoteCard.JuneLevelText.text);
+            Assert.True(EventSystem.Tap(merge.RemoteCard.ChooseButton.gameObject));
+            Assert.True(EventSystem.Tap(merge.ConfirmationScreen.ConfirmButton.gameObject));
+            Assert.True(EventSystem.Tap(Shown<FacebookConnectSuccessPopupRoot>().OkayButton.gameObject));
+            Boot(load: false);
+            Assert.Equal(first, SBS.Authentication.GetUserContext().user_id);
+
+            // Logging out leaves Facebook and the player; the reload starts a new player.
+            injectionService.Inject(new LogoutFromFacebookAndDeleteUserCommand()).Execute().StartAndCatch();
+            Boot(load: false);
+            Assert.False(Get<IFacebookService>().IsLoggedIn());
+            Assert.NotEqual(first, SBS.Authentication.GetUserContext().user_id);
+        }
+
+        /// <summary>The popup of that root once it is on screen.</summary>
+        private static T Shown<T>() where T : Component
+        {
+            T root = null;
+            Assert.True(Engine.RunUntil(() => (root = UnityEngine.Object.FindObjectOfType<T>()) != null && root.gameObject.activeInHierarchy, 600), typeof(T).Name + " is not shown");
+            Engine.RunFrames(30);
+            return root;
         }
 
         /// <summary>

@@ -1,6 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
 using UnityEngine;
 
@@ -9,12 +11,16 @@ namespace Alsanor.Adv5.FacebookConnect
     /// <summary>
     /// Lets the player choose which of two saved progresses to keep when the Facebook account
     /// already belongs to another user: the one on this device (local) or the one linked to
-    /// Facebook (remote). Choosing a card opens the confirmation screen with that card; confirming
+    /// Facebook (remote), each card with its player's level, stars and last play (from the
+    /// players' public profiles). Choosing a card opens the confirmation screen with that card; confirming
     /// yields the chosen user's id, going back returns to the choice. The popup stays open (with
     /// its spinner) until the caller closes it once the merge has run.
     /// </summary>
     public class GameStateMergePopupController : PopupSceneController<GameStateMergePopupController, GameStateMergePopupRoot>
     {
+        [Inject]
+        public ProfileStateService ProfileStateService { private get; set; }
+
         private string localUserId;
         private string remoteUserId;
         private string chosenUserId;
@@ -28,6 +34,7 @@ namespace Alsanor.Adv5.FacebookConnect
             // Only the explicit choice ends the popup: neither back nor a close button skips it.
             SetCanClosePopup(false);
             InitTexts();
+            ShowStates().StartAndCatch(GameObjectCancelation.CreateCancelationToken(SceneRoot));
             AddListeners();
             ShowChoice();
             return base.Display(null)
@@ -61,6 +68,36 @@ namespace Alsanor.Adv5.FacebookConnect
             card.TitleText.text = LocalisationService.GetText(titleKey);
             card.ChooseButtonText.text = LocalisationService.GetText("popup.fb_merge.choose");
             card.Spinner.gameObject.SetActive(false);
+        }
+
+        private IEnumerator ShowStates()
+        {
+            SceneRoot.LocalCard.Spinner.gameObject.SetActive(true);
+            SceneRoot.RemoteCard.Spinner.gameObject.SetActive(true);
+            return ProfileStateService.LoadProfiles(null, new[] { localUserId, remoteUserId })
+                .ContinueWith(profiles =>
+                {
+                    ShowState(SceneRoot.LocalCard, profiles.FirstOrDefault(profile => profile.SbsUserId == localUserId));
+                    ShowState(SceneRoot.RemoteCard, profiles.FirstOrDefault(profile => profile.SbsUserId == remoteUserId));
+                });
+        }
+
+        /// <summary>
+        /// A player without a profile leaves the card's summary blank.
+        /// </summary>
+        private void ShowState(GameStateMergeCard card, ProfileStatesResponse.Profile profile)
+        {
+            card.Spinner.gameObject.SetActive(false);
+            if (profile == null)
+            {
+                return;
+            }
+
+            var state = profile.ProfileState;
+            card.JuneLevelText.text = state.JuneLevel.ToString();
+            card.StarsText.text = state.Stars.ToString();
+            card.LastPlayedText.text = LocalisationService.GetText("popup.fb_merge.last_played", "date",
+                state.LastModified.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture));
         }
 
         protected override void AddListeners()

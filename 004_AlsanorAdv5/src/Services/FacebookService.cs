@@ -9,9 +9,11 @@ using Alsanor.Coroutines;
 namespace Alsanor.Adv5.Services
 {
     /// <summary>
-    /// The desktop and mobile Facebook service over the Facebook SDK. The player counts as logged
-    /// in while the SDK holds an access token and the game has not logged out since; the user is
-    /// the token's Facebook id. Friends come page by page and are merged into FacebookFriends.
+    /// The desktop and mobile Facebook service over the Facebook SDK. Init starts the SDK, which
+    /// brings back the login kept on the device; Login asks the SDK to log in with the read
+    /// permissions the game needs. The player counts as logged in while the SDK holds an access
+    /// token and the game has not logged out since; the user is the token's Facebook id. Friends
+    /// come page by page and are merged into FacebookFriends.
     /// </summary>
     public class FacebookService : IFacebookService
     {
@@ -19,6 +21,11 @@ namespace Alsanor.Adv5.Services
         public InjectionService InjectionService { private get; set; }
 
         readonly NLog.Log Log = NLog.Log.Logger<FacebookService>();
+
+        /// <summary>
+        /// The player's profile and friends (the friends who play the game too).
+        /// </summary>
+        private static readonly string[] ReadPermissions = { "public_profile", "user_friends" };
 
         private bool loggedOut;
 
@@ -28,28 +35,40 @@ namespace Alsanor.Adv5.Services
 
         public IEnumerator Init()
         {
-            UpdateUser();
-            yield break;
+            var initialized = new WaitForCompletion();
+            FB.Init(initialized.Complete);
+            return initialized.Await().ContinueWith(() => UpdateUser());
         }
 
         /// <summary>
-        /// Succeeds when the SDK has an access token; with none, the player has not accepted
-        /// the login and the result is Cancelled.
+        /// The SDK's login: an error, a login the player cancelled (no access token) or the
+        /// logged-in user's id.
         /// </summary>
         public IEnumerator<FacebookLoginResult> Login()
         {
-            var token = AccessToken.CurrentAccessToken;
-            if (token == null)
+            var done = new WaitForCompletion<FacebookLoginResult>();
+            FB.LogInWithReadPermissions(ReadPermissions, result => done.Complete(ToLoginResult(result)));
+            return done.Await();
+        }
+
+        private FacebookLoginResult ToLoginResult(ILoginResult result)
+        {
+            if (!string.IsNullOrEmpty(result.Error))
             {
-                return Alsanor.Coroutines.Coroutines.Yield(new FacebookLoginResult(FacebookLoginResult.ResultType.Cancelled, "{\"cancelled\":true}"));
+                return new FacebookLoginResult(FacebookLoginResult.ResultType.Error, result.RawResult);
+            }
+            if (result.Cancelled || result.AccessToken == null)
+            {
+                return new FacebookLoginResult(FacebookLoginResult.ResultType.Cancelled, result.RawResult);
             }
             loggedOut = false;
             UpdateUser();
-            return Alsanor.Coroutines.Coroutines.Yield(new FacebookLoginResult(FacebookLoginResult.ResultType.Success, token.UserId));
+            return new FacebookLoginResult(FacebookLoginResult.ResultType.Success, result.AccessToken.UserId);
         }
 
         public void Logout()
         {
+            FB.LogOut();
             loggedOut = true;
             User = null;
             FacebookFriends = new FacebookFriends();
