@@ -28,6 +28,10 @@ namespace Alsanor.Adv5.Island
 
         public override IEnumerator ChildrenInitialized()
         {
+            if (SceneRoot.ClearShrubsView != null)
+            {
+                stateControllers[SceneRoot.ClearShrubsView.gameObject] = InjectionService.Inject(new ContextMenuClearShrubsViewController(SceneRoot.ClearShrubsView));
+            }
             HideAll();
             return base.ChildrenInitialized();
         }

@@ -46,6 +46,7 @@ namespace Alsanor.Adv5.Island
             // The scenery first: it carries the views of its static items (boat, plane, truck...),
             // the other items get theirs after it.
             return LoadEnvironment()
+                .ContinueWith(() => ReceiveShrubs())
                 .ContinueWith(() => isometry.CreateIsoItemViews())
                 .ContinueWith(() => InjectionService.Inject(new Alsanor.Adv5.IslandMap.PrepareIslandCommand()).Execute())
                 .ContinueWith(() => InjectionService.Inject(new UpdateDailyLoginBonusTruckCommand()).Execute())
@@ -87,6 +88,16 @@ namespace Alsanor.Adv5.Island
             }
             return SceneLoader.LoadSubScenes(this, new[] { environment })
                 .Catch((Exception e) => log.Warn("The scenery of {0} did not load: {1}", environment.Name, e.Message));
+        }
+
+        /// <summary>
+        /// The shrubs that friends gave since the last arrival stand on the island before the
+        /// items get their views; a failed read leaves them for the next arrival.
+        /// </summary>
+        private IEnumerator ReceiveShrubs()
+        {
+            return InjectionService.Inject(new VisitFriendsMessageExecutionCommand()).Execute()
+                .Catch((Exception e) => log.Warn("The friends' shrubs were not read: {0}", e.Message));
         }
 
         /// <summary>

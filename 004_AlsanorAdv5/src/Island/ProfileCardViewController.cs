@@ -32,7 +32,9 @@ namespace Alsanor.Adv5.Island
 			}
 
 			View.NameText.text = SocialFriendsService.GetFullName(SocialUser);
-			View.LevelText.text = SocialUser.GetJuneLevel().ToString();
+			// The visit-friends tutorial's character has no profile, so no level.
+			var remoteUser = SocialUser as RemoteSocialUser;
+			View.LevelText.text = remoteUser != null && !remoteUser.HasValidProfile() ? string.Empty : SocialUser.GetJuneLevel().ToString();
 			View.ShrubPlacedMark.SetActive(VisitFriendsStateService.GetCurrentPlacedShrub(SocialUser.GetSbsUserId()).HasValue);
 			View.VisitButton.onClick.RemoveAllListeners();
 			View.VisitButton.onClick.AddListener(() => onVisit(SocialUser));
