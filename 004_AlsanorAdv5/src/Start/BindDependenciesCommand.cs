@@ -64,6 +64,7 @@ namespace Alsanor.Adv5.Start
 			binder.Bind<NewGameStateFactory>().ToSingleton();
 			binder.Bind<StaticIsoItemFactory>().ToSingleton();
 			binder.Bind<MetaStateService>().ToSingleton();
+			binder.Bind<ConsentStateService>().ToSingleton();
 			binder.Bind<TimeTravelStateService>().ToSingleton();
 			binder.Bind<CurrencyStateService>().ToSingleton();
 			binder.Bind<EnergyStateService>().ToSingleton();

@@ -87,7 +87,6 @@ namespace Alsanor.Adv5.Start
                     Run(new UpdateLoggerCommand());
                     Run(new InitFrameRateCommand());
                 })
-                .ContinueWith(() => InjectionService.Inject(new CheckAndUpdateConsentCommand()).Execute())
                 .ContinueWith(() => GameStateService.Load())
                 .ContinueWith((GameState gameState) =>
                 {
@@ -97,6 +96,8 @@ namespace Alsanor.Adv5.Start
                     Run(new InitStateServicesCommand(gameState));
                     Run(new InitTimeLimitedEventCommand());
                 })
+                // The consent is read from the loaded state (MetaStateService).
+                .ContinueWith(() => InjectionService.Inject(new CheckAndUpdateConsentCommand()).Execute())
                 .ContinueWith(() => SupportedVersionConfigService.NeedsUpdate() ? ShowUpdatePopup() : ApplyAdminToolCommands())
                 .StartAndCatch();
         }
