@@ -97,14 +97,18 @@ namespace Alsanor.Adv5.Island
 
 		/// <summary>
 		/// The tooltips an item can show, highest priority first. The storage, visit-friends and
-		/// truck static items show their own; any other item its upgrade timer, then its coins
-		/// (landmarks: aviary, then energy), then whether an upgrade is available.
+		/// truck static items show their own, the other static items and the regions none (they
+		/// have no levels); any other item its upgrade timer, then its coins (landmarks: aviary,
+		/// then energy), then whether an upgrade is available.
 		/// </summary>
 		private IEnumerable<(TooltipViewController, IslandTooltipView)> DisplayTooltipsFor(IsoItemState isoItem) {
 			switch (isoItem.Config.Id) {
 				case "storage": yield return (new StorageTooltipController(), root.StorageTooltipView); yield break;
 				case "visit_friends": yield return (new VisitFriendsBoatTooltipController(), root.VisitFriendsBoatTooltipView); yield break;
 				case "truck": yield return (new DailyLoginBonusTooltipController(), root.DailyLoginBonusTooltipView); yield break;
+			}
+			if (isoItem.Config.Category.IsStaticItem() || isoItem.Config.Category.IsRegion()) {
+				yield break;
 			}
 			if (isoItem.Config.Category == IsoItemCategory.Landmark) {
 				yield return (new AviaryTooltipController(), root.AviaryTooltipView);

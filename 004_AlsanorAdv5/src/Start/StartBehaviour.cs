@@ -43,6 +43,7 @@ namespace Alsanor.Adv5.Start
         [Inject] public IErrorAnalyticsService ErrorAnalyticsService { private get; set; }
         [Inject] public CrashReportService CrashReportService { private get; set; }
         [Inject] public IVideoAdsService VideoAdsService { private get; set; }
+        [Inject] public ActivityLogService ActivityLogService { private get; set; }
 
         void Start()
         {
@@ -150,6 +151,10 @@ namespace Alsanor.Adv5.Start
                         Run(new InitPubSubDrinksCommand());
                         Run(new InitPubSubHeartsCommand());
                     }
+                    Run(new Clubs.InitClubsCommand());
+                    ActivityLogService.Init();
+                    // Logs the drinks that ran out while away; needs the activity log above.
+                    Run(new InitActivityLogCommand());
                 })
                 .ContinueWith(() => InjectionService.Inject(new InitAchievementServiceCommand()).Execute())
                 .ContinueWith(() =>
