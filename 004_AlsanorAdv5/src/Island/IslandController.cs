@@ -20,9 +20,10 @@ namespace Alsanor.Adv5.Island
     /// login bonus is on, the storage is loaded, its touches are wired, the
     /// floating texts follow the island's camera, the loading screen goes, a scene the player's
     /// stars or flowers unlock is unlocked and announced, the sale due is started (its button
-    /// shown) and the features due on arrival are triggered.
+    /// shown) and the features due on arrival are triggered. The back key on the island asks
+    /// whether to quit the game.
     /// </summary>
-    public class IslandController : SceneController<IslandController, IslandRoot, IslandContext>
+    public class IslandController : SceneController<IslandController, IslandRoot, IslandContext>, IBackButtonHandler
     {
         private static readonly NLog.Log log = NLog.Log.Logger<IslandController>();
 
@@ -60,6 +61,11 @@ namespace Alsanor.Adv5.Island
                 .ContinueWith(() => AnnounceUnlockedScene())
                 .ContinueWith(() => InjectionService.Inject(new Alsanor.Adv5.LifeCycleSales.ActivateSaleCommand()).Execute())
                 .ContinueWith(() => FeatureTriggerController.Trigger(TriggerOrigin.IslandLoaded));
+        }
+
+        public void OnBackButton()
+        {
+            PopupLoader.Load<QuitPopupRoot, QuitPopupController>(true, controller => controller.Init()).StartAndCatch();
         }
 
         /// <summary>
