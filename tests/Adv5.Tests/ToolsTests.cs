@@ -29,34 +29,26 @@ namespace Adv5.Tests
         {
             StartGame();
             var card = new System.Func<string, int, StarBoxCardConfig>((id, frequency) => new StarBoxCardConfig
-                { CardId = id, Rarity = Rarity.Common, RawFrequency = frequency, Reward = new RewardConfig { Type = RewardType.Currency, Id = "coins", Amount = 1 } });
-            Get<StarBoxConfigService>().Init(new StarBoxConfig { StarStarBoxes = new[] { card("a", 60), card("b", 20), card("c", 10), card("d", 10) } }, null);
-            var gameState = Run(Get<IGameStateService>().Load());
-            var starBoxes = injectionService.Inject(new SimulatorStarBoxStateService());
-            starBoxes.Init(gameState.UserState.StarBoxState);
-            starBoxes.Add(BoxType.StarBox, 1);
-            var seasonal = injectionService.Inject(new SimulatorSeasonalStateService());
-            var photobook = injectionService.Inject(new SimulatorPhotobookStateService());
+                { CardId = id, Rarity = Rarity.Common, RawFrequency = frequency, Reward = new RewardConfig { Type = RewardType.Currency, Id = id, Amount = 1 } });
+            var cards = new[] { card("a", 60), card("b", 20), card("c", 10), card("d", 10) };
+            Get<StarBoxConfigService>().Init(new StarBoxConfig { StarStarBoxes = cards, MasteryStarBoxes = cards }, null);
+            Get<IGameStateService>().Save(() => Get<StarBoxStateService>().Add(BoxType.MasteryBox, 1));
+            Assert.True(Run(Get<IGameStateService>().ForceSaveGameState().Await()));
+            Run(injectionService.Inject(new InitBlurControllerCommand()).Execute());
 
-            // As the simulator's controller builds its command: the simulator services replace the injected ones.
-            var first = new Dictionary<string, int>();
-            const int boxes = 1000;
-            for (int i = 0; i < boxes; i++)
-            {
-                var command = injectionService.Inject(new SimulateConsumeStarBoxCommand(BoxType.StarBox));
-                command.StarBoxStateService = starBoxes;
-                command.SeasonalStateService = seasonal;
-                command.PhotobookStateService = photobook;
-                var cards = Run(command.Execute());
-                Assert.Equal(3, cards.Select(c => c.CardId).Distinct().Count());
-                first[cards[0].CardId] = first.GetValueOrDefault(cards[0].CardId) + 1;
-            }
+            // As the tool opens: its scene with the simulator's state services, 1000 boxes.
+            var simulator = Run(Get<SceneLoader>().Load<StarboxRateSimulatorController>(typeof(StarboxRateSimulatorRoot)));
+            Assert.True(EventSystem.Tap(simulator.SceneRoot.ConsumeButton.gameObject));
+            Assert.True(Engine.RunUntil(() => simulator.SceneRoot.ResultPanel.activeSelf, 600), "the simulation did not end");
 
-            // The first card of a box is drawn by the raw frequencies: 60%, 20%, 10%, 10%.
-            Assert.InRange(first["a"] / (double)boxes, 0.55, 0.65);
-            Assert.InRange(first["b"] / (double)boxes, 0.16, 0.24);
-            Assert.InRange(first.GetValueOrDefault("c") / (double)boxes, 0.07, 0.13);
-            Assert.Equal(1, starBoxes.GetAmount(BoxType.StarBox));
+            // Each box holds 3 of the 4 cards, drawn by their raw frequencies (60, 20, 10, 10): the
+            // most frequent is in nearly every box, the rarest in about half.
+            var inBoxes = System.Text.RegularExpressions.Regex.Matches(simulator.SceneRoot.ResultLabel.text, @"(\w) 1 was in (\d+) boxes")
+                .ToDictionary(m => m.Groups[1].Value, m => int.Parse(m.Groups[2].Value));
+            Assert.Equal(3000, inBoxes.Values.Sum());
+            Assert.InRange(inBoxes["a"], 950, 1000);
+            Assert.InRange(inBoxes["c"], 450, 650);
+            Assert.Equal(1, Get<StarBoxStateService>().GetAmount(BoxType.MasteryBox));
         }
 
         [Fact]

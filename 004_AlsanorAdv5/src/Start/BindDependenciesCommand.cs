@@ -218,6 +218,10 @@ namespace Alsanor.Adv5.Start
 			binder.Bind<Alsanor.Adv5.Tools.Service.ConfigService>().ToSingleton();
 			binder.Bind<Alsanor.Adv5.Tools.IsoItemFactory>().ToSingleton();
 			binder.Bind<Alsanor.Adv5.Tools.StarboxRateSimulatorController>().ToSingleton();
+			// The simulator's own state services, beside the game's (the simulation hands them to its commands).
+			binder.Bind<Alsanor.Adv5.Tools.SimulatorSeasonalStateService>().ToSingleton();
+			binder.Bind<Alsanor.Adv5.Tools.SimulatorStarBoxStateService>().ToSingleton();
+			binder.Bind<Alsanor.Adv5.Tools.SimulatorPhotobookStateService>().ToSingleton();
 
 			// Tutorials, aviary, landmarks
 			binder.Bind<Alsanor.Adv5.Aviary.AviaryIconDownloader>().ToSingleton();
