@@ -13,8 +13,8 @@ namespace Adv5.Tests
 {
     /// <summary>
     /// The island's popups through the game's own scenes and commands. The bundled config gives
-    /// the shop's items: decorations "1" (50 coins, no stars) and "485" (120 coins, 2 stars),
-    /// building "100" (300 coins, 1 star); a new player has no stars.
+    /// the shop's items: decorations "1" (50 coins, no stars), "485" (120 coins, 2 stars) and the
+    /// funnel's garden chairs "457", building "100" (300 coins, 1 star); a new player has no stars.
     /// </summary>
     public partial class IslandUITests : TestGame
     {
@@ -31,7 +31,7 @@ namespace Adv5.Tests
             Assert.Equal(ShopCategory.Building, shop.CurrentCategory);
             Assert.Equal(new[] { "100" }, shop.Items.Select(item => item.Id));
             shop.SceneRoot.DecorationTab.Button.onClick.Invoke();
-            Assert.Equal(new[] { "1", "485" }, shop.Items.Select(item => item.Id));
+            Assert.Equal(new[] { "1", "457", "485" }, shop.Items.Select(item => item.Id));
 
             // Bought from its card: the shop closes and the item waits to be placed, not paid yet.
             var coins = Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Coins);

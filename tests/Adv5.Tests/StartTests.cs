@@ -6,16 +6,20 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.HardReload;
+using Alsanor.Adv5.HiddenObject;
 using Alsanor.Adv5.Island;
 using Alsanor.Adv5.Mailbox;
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Start;
+using Alsanor.Adv5.Tutorial;
 using Alsanor.Coroutines;
 using Alsanor.Services;
 using Alsanor.UnityFramework.AdminTool;
 using SbsStandIn;
+using strange.extensions.injector.api;
 using strange.extensions.injector.impl;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 using Assert = Xunit.Assert;
@@ -24,17 +28,22 @@ namespace Adv5.Tests
 {
     /// <summary>
     /// The game's start as the player runs it: the start scene "Start" with StartBehaviour and its
-    /// StartPrefabs, run on the frame loop to its end.
+    /// StartPrefabs, run on the frame loop to its end. The CDN holds the funnel's first round,
+    /// scene 001-01, which a new player's start opens.
     /// </summary>
-    public class StartTests : TestGame
+    public class StartTests : SceneTestGame
     {
-        public StartTests() : base(bind: false)
+        public StartTests()
         {
             PublishServerConfig();
+            WriteScene("001-01", HiddenObjectScene(ScreenPicture, new Dictionary<string, int>
+            {
+                { "cup", 1 }, { "lamp", 1 }, { "book", 1 }, { "vase", 2 }, { "clock", 2 }, { "hat", 3 }
+            }, "clue_001_01_a", "clue_001_01_b"));
         }
 
         [Fact]
-        public void TheStartOpensANewPlayersIslandAndFindsThemAgain()
+        public void TheStartOpensANewPlayersGameAndFindsThemAgain()
         {
             Boot();
             var userId = SBS.Authentication.GetUserContext().user_id;
@@ -53,6 +62,69 @@ namespace Adv5.Tests
             Assert.Equal(userId, SBS.Authentication.GetUserContext().user_id);
             Assert.Equal(coins + 25, Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Coins));
             Assert.Equal(created, ((GameStateService) Get<IGameStateService>()).GameState.MetaState.UserCreated);
+        }
+
+        [Fact]
+        public void ANewPlayerGoesThroughTheFunnelsFirstRoundToTheIslandAndItsGardenChairs()
+        {
+            WriteBundleFile("dialogues/jj-funnel", "jj-funnel-001.json", "[{\"speaker\": \"june\", \"identifier\": \"funnel.chairs\"}]");
+            Boot();
+            var tutorial = Get<TutorialStateService>();
+            Assert.True(tutorial.IsInGuidedFunnel());
+            Assert.Equal("001-01", Get<HiddenObjectSession>().Scene.Id);
+
+            // The first round, played to its end.
+            Assert.True(EventSystem.Tap(Get<HiddenObjectTapToStartController>().SceneRoot.StartButton.gameObject));
+            Assert.True(Engine.RunUntil(() => Get<SceneScoring>().IsActive, 100));
+            // The end-of-round screens load behind the round while it is played.
+            var loader = Get<SceneLoader>();
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SceneHighscoreController>() != null, 100));
+            var items = Get<HiddenObjectSceneController>().SceneRoot.SceneParent.GetComponentsInChildren<Transform>(true);
+            foreach (var name in new[] { "cup", "lamp", "book", "vase", "clock", "clue_001_01_a" })
+            {
+                Assert.True(EventSystem.Tap(items.First(item => item.name == name).gameObject));
+            }
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SceneCompleteController>()?.SceneRoot.ClueFoundView.gameObject.activeInHierarchy == true, 200));
+            Assert.True(EventSystem.Tap(Get<SceneCompleteController>().SceneRoot.TouchBlocker.gameObject));
+
+            // The highscore leads to the island by its island button, taken through the funnel's
+            // overlay; then the funnel's shop button, the garden chairs' card in the shop and the
+            // confirmation of their placement.
+            TapOverlay("the highscore's island button");
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<IslandController>()?.IsInitialized == true, 600));
+            Assert.Equal(FunnelConstants.PlaceChairsOnIslandStep, tutorial.GetCurrentStep());
+            TapOverlay("the shop button");
+            TapOverlay("the chairs' card");
+            TapOverlay("the placement's confirmation");
+            var isoItems = Get<IsoItemStateService>();
+            Assert.True(Engine.RunUntil(() => isoItems.CurrentIsoItems.Any(item => item.Id == FunnelConstants.GardenChairsId), 60), "the chairs were not placed");
+            Assert.Equal(FunnelConstants.GardenChairsPosition, isoItems.CurrentIsoItems.Single(item => item.Id == FunnelConstants.GardenChairsId).Origin);
+
+            // The funnel's dialogue, tapped through, ends the funnel's part on the island.
+            var dialogue = Get<global::Alsanor.Adv5.Dialogues.DialogueUIController>().SceneRoot;
+            Assert.True(Engine.RunUntil(() => dialogue.gameObject.activeInHierarchy, 300), "the funnel's dialogue did not show");
+            Assert.Equal("funnel.chairs", dialogue.SpeechBubbleText.text);
+            Assert.True(EventSystem.Tap(dialogue.TouchBlocker.gameObject));
+            Assert.True(Engine.RunUntil(() => tutorial.GetCurrentStep() == FunnelConstants.UnlockSeasonStep, 300));
+            Assert.Null(loader.GetLoadedController<FunnelIslandUIController>());
+        }
+
+        [Fact]
+        public void TheConsentAskedForWhenSwitchedOnIsKeptForTheNextStart()
+        {
+            PublishServerConfig("{\"feature_switches\": {\"consent_check\": true}}");
+            var previous = StartBehaviour.Binder;
+            Boot(wait: false);
+            ConsentPopupRoot popup = null;
+            Assert.True(Engine.RunUntil(() => (popup = UnityEngine.Object.FindObjectOfType<ConsentPopupRoot>()) != null
+                && popup.gameObject.activeInHierarchy, 3000), "the consent popup did not show");
+            Assert.True(EventSystem.Tap(popup.AcceptButton.gameObject));
+            AwaitFirstScene(previous);
+
+            // The next start finds the answer and goes on without asking.
+            CoroutineRunner.Shutdown();
+            Engine.Reset();
+            Boot();
         }
 
         [Fact]
@@ -79,6 +151,9 @@ namespace Adv5.Tests
         {
             Boot();
             var userId = SBS.Authentication.GetUserContext().user_id;
+            // Past the funnel, the start opens the island, which fetches the mail.
+            injectionService.Inject(new UpdateTutorialStepCommand(FunnelConstants.UnlockSeasonStep)).Execute();
+            Assert.True(Run(Get<IGameStateService>().ForceSaveGameState().Await()));
 
             // The operator queues a gift of diamonds by mail, and publishes the admin letters' config.
             var uuid = SbsAdminTool.Queue(userId, "AddCurrencyMailbox", "{\"type\": \"diamonds\", \"amount\": 25}");
@@ -131,6 +206,7 @@ namespace Adv5.Tests
         /// </summary>
         private void Boot(bool load = true, bool wait = true)
         {
+            var previous = StartBehaviour.Binder;
             SceneManager.StartSceneBuilder = scene =>
             {
                 var start = new GameObject("Start");
@@ -151,13 +227,36 @@ namespace Adv5.Tests
             }
             if (!wait) return;
 
-            var previous = StartBehaviour.Binder;
-            // The start ends when it has opened the island: the scene "Island" is loaded and its
-            // controller has set up the island with its sub-scenes.
-            Assert.True(Engine.RunUntil(() => StartBehaviour.Binder != previous && SceneManager.GetSceneByName("Island").isLoaded
-                && StartBehaviour.Binder.GetInstance<SceneLoader>().GetLoadedController<IslandController>()?.IsInitialized == true, 3000), "the start did not open the island");
+            AwaitFirstScene(previous);
+        }
+
+        /// <summary>
+        /// The start (of a binder other than previous) ends when it has opened the island (the
+        /// scene "Island" loaded and its controller done with its sub-scenes), or for a player in
+        /// the funnel its first round (waiting for the tap to start); the test then uses its binder.
+        /// </summary>
+        private void AwaitFirstScene(IInjectionBinder previous)
+        {
+            bool Opened<T>() where T : ISceneController => StartBehaviour.Binder.GetInstance<SceneLoader>().GetLoadedController<T>()?.IsInitialized == true;
+            Assert.True(Engine.RunUntil(() => StartBehaviour.Binder != previous
+                && (SceneManager.GetSceneByName("Island").isLoaded && Opened<IslandController>() || Opened<HiddenObjectController>()), 3000),
+                "the start did not open the island or the funnel's first round");
             binder = (InjectionBinder) StartBehaviour.Binder;
             injectionService = Get<InjectionService>();
+        }
+
+        /// <summary>
+        /// Taps the button that the funnel's touch overlay shows over the tap it waits for, once it
+        /// shows, and waits until the overlay has taken it.
+        /// </summary>
+        private static void TapOverlay(string what)
+        {
+            GameObject Shown() => PathologicalGames.PoolManager.Pools["TouchOverlay"].GetComponentsInChildren<UnityEngine.UI.Button>()
+                .Select(button => button.gameObject).FirstOrDefault();
+            Assert.True(Engine.RunUntil(() => Shown() != null, 600), what + " was not awaited");
+            var shown = Shown();
+            Assert.True(EventSystem.Tap(shown));
+            Assert.True(Engine.RunUntil(() => !shown.activeInHierarchy, 60), what + ": the tap was not taken");
         }
 
         private class PendingCommands : IAdminToolService

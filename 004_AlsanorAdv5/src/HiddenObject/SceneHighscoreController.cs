@@ -4,6 +4,8 @@ using UnityEngine.SceneManagement;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Island;
 using Alsanor.Adv5.Loading;
+using Alsanor.Adv5.Services;
+using Alsanor.Adv5.Tutorial;
 using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.HiddenObject
@@ -13,7 +15,8 @@ namespace Alsanor.Adv5.HiddenObject
 	/// total, the coins (a coin per hundred points, the streak bonus of a perfect round), and
 	/// whether the round set a new highscore. ShowHighscore ends when the player leaves the screen
 	/// with the island button, which goes back to the island behind the loading screen; a tap
-	/// elsewhere (or Skip) shows the whole tally at once.
+	/// elsewhere (or Skip) shows the whole tally at once. In the guided funnel (the first round)
+	/// the tutorial leads the player to the island button.
 	/// </summary>
 	public class SceneHighscoreController : SceneController<SceneHighscoreController, SceneHighscoreRoot>
 	{
@@ -27,6 +30,9 @@ namespace Alsanor.Adv5.HiddenObject
 
 		[Inject]
 		public LoadingController LoadingController { private get; set; }
+
+		[Inject]
+		public TutorialStateService TutorialStateService { private get; set; }
 
 		public bool IsTallyComplete { get; private set; }
 
@@ -71,6 +77,10 @@ namespace Alsanor.Adv5.HiddenObject
 			SceneRoot.HighscoreView.HighscoreLabel.text = LocalisationService.GetText("ho.highscore.new_highscore");
 			// The tally is shown whole at once, so the screen is in its final state.
 			IsTallyComplete = true;
+			if (TutorialStateService.IsInGuidedFunnel())
+			{
+				GuideToIsland().StartAndCatch();
+			}
 
 			while (!left)
 			{
@@ -90,12 +100,30 @@ namespace Alsanor.Adv5.HiddenObject
 		}
 
 		/// <summary>
-		/// The guided first round leaves the screen by the tutorial's own steps: the island button
-		/// is hidden.
+		/// The guided first round leaves the screen by the island button alone, which the funnel
+		/// leads to; this screen has no other button to hide.
 		/// </summary>
 		public void PrepareForFunnel()
 		{
-			SceneRoot.IslandButton.gameObject.SetActive(false);
+		}
+
+		/// <summary>
+		/// The funnel's steps on this screen: the screen set up for the funnel, the island button
+		/// lit once the tally is complete, and the tap on it through the tutorial's overlay, which
+		/// moves the funnel on to the island (placing the garden chairs) and is then the button's own.
+		/// </summary>
+		private IEnumerator GuideToIsland()
+		{
+			InjectionService.Inject(new CustomiseTutorialHighscoreScreenCommand()).Execute();
+			return InjectionService.Inject(new AwaitHighscoreScreenFinalStateCommand()).Execute()
+				.ContinueWith(() => InjectionService.Inject(new ShowBackToIslandHighlightCommand()).Execute())
+				.ContinueWith(() => InjectionService.Inject(new AwaitHighscoreIslandButtonTouchCommand()).Execute())
+				.ContinueWith(() =>
+				{
+					SpriteEffectFactory.RemoveButtonHighlight(SceneRoot.IslandButton.gameObject);
+					InjectionService.Inject(new UpdateTutorialStepCommand(FunnelConstants.PlaceChairsOnIslandStep)).Execute();
+					SceneRoot.IslandButton.onClick.Invoke();
+				});
 		}
 
 		/// <summary>

@@ -20,7 +20,8 @@ namespace Alsanor.Adv5.Island
     /// login bonus is on, the storage is loaded, its touches are wired, the
     /// floating texts follow the island's camera, the loading screen goes, a scene the player's
     /// stars or flowers unlock is unlocked and announced, the sale due is started (its button
-    /// shown) and the features due on arrival are triggered. The back key on the island asks
+    /// shown), and the funnel's part on the island (for a new player) and then the features due
+    /// on arrival are triggered. The back key on the island asks
     /// whether to quit the game.
     /// </summary>
     public class IslandController : SceneController<IslandController, IslandRoot, IslandContext>, IBackButtonHandler
@@ -60,12 +61,23 @@ namespace Alsanor.Adv5.Island
                 .ContinueWith(() => HideLoadingScreen())
                 .ContinueWith(() => AnnounceUnlockedScene())
                 .ContinueWith(() => InjectionService.Inject(new Alsanor.Adv5.LifeCycleSales.ActivateSaleCommand()).Execute())
-                .ContinueWith(() => FeatureTriggerController.Trigger(TriggerOrigin.IslandLoaded));
+                .ContinueWith(() => TriggerFeatures());
         }
 
         public void OnBackButton()
         {
             PopupLoader.Load<QuitPopupRoot, QuitPopupController>(true, controller => controller.Init()).StartAndCatch();
+        }
+
+        /// <summary>
+        /// The funnel's part on the island, where a new player is at it, then the features due on
+        /// arrival; the island is ready meanwhile.
+        /// </summary>
+        private void TriggerFeatures()
+        {
+            InjectionService.Inject(new Tutorial.StartFunnelIslandTutorialCommand()).Execute()
+                .ContinueWith(() => FeatureTriggerController.Trigger(TriggerOrigin.IslandLoaded))
+                .StartAndCatch();
         }
 
         /// <summary>

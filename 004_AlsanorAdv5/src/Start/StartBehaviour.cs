@@ -5,7 +5,9 @@ using Alsanor.Adv5.ForceUpdate;
 using Alsanor.Adv5.HardReload;
 using Alsanor.Adv5.Island;
 using Alsanor.Adv5.Loading;
+using Alsanor.Adv5.SceneBrowser;
 using Alsanor.Adv5.Services;
+using Alsanor.Adv5.Tutorial;
 using Alsanor.Coroutines;
 using strange.extensions.injector.api;
 using strange.extensions.injector.impl;
@@ -18,8 +20,9 @@ namespace Alsanor.Adv5.Start
     /// The behaviour of the start scene "Start", which the app opens at launch and every hard
     /// reload opens again: builds the injector, sets the services going in the order their
     /// dependencies need, shows the loading screen, signs in, loads the config and the player's
-    /// state, and opens the island. A forced update ends the start at the update popup, and the
-    /// admin tool's commands may ask for a hard reload instead.
+    /// state, and opens the island (a new player's start opens the funnel's first round). A forced
+    /// update ends the start at the update popup, and the admin tool's commands may ask for a hard
+    /// reload instead.
     /// </summary>
     public class StartBehaviour : MonoBehaviour
     {
@@ -44,6 +47,8 @@ namespace Alsanor.Adv5.Start
         [Inject] public CrashReportService CrashReportService { private get; set; }
         [Inject] public IVideoAdsService VideoAdsService { private get; set; }
         [Inject] public ActivityLogService ActivityLogService { private get; set; }
+        [Inject] public TutorialStateService TutorialStateService { private get; set; }
+        [Inject] public SceneConfigService SceneConfigService { private get; set; }
 
         void Start()
         {
@@ -165,7 +170,22 @@ namespace Alsanor.Adv5.Start
                     Run(new EnableHardReloadCommand());
                     LifeCycleService.OnHardReloadRequested += HardReload;
                 })
-                .ContinueWith(() => SceneLoader.Load<IslandController>(typeof(IslandRoot), LoadSceneMode.Single, false));
+                .ContinueWith(() => OpenFirstScene());
+        }
+
+        /// <summary>
+        /// The island; a new player first goes through the funnel, which starts with its first
+        /// round.
+        /// </summary>
+        private IEnumerator OpenFirstScene()
+        {
+            if (!TutorialStateService.IsInGuidedFunnel())
+            {
+                return SceneLoader.Load<IslandController>(typeof(IslandRoot), LoadSceneMode.Single, false);
+            }
+
+            Run(new PlaySceneCommand(SceneConfigService.GetConfig(FunnelConstants.FirstSceneId)));
+            return Coroutines.Coroutines.Empty();
         }
 
         private void HardReload()
