@@ -60,7 +60,6 @@ namespace Adv5.Tests
             StartGame();
             // Past the funnel, every item's tooltips answer; the static ones have no levels.
             injectionService.Inject(new global::Alsanor.Adv5.Tutorial.UpdateTutorialStepCommand(string.Empty)).Execute();
-            Get<IGameStateService>().Save(() => Get<AviaryStateService>().AddBird(BirdType.Starling));
             var building = EnterPlacement("100", new IntVector(40, 40));
             injectionService.Inject(new PlaceIsoItemCommand(building)).Execute();
 

@@ -128,6 +128,18 @@ namespace Adv5.Tests
         }
 
         [Fact]
+        public void TheStartSetsTheClubsAndTheActivityLogGoingForTheCafesScreens()
+        {
+            Boot();
+            Assert.NotNull(Get<ActivityLogService>().ActivityLog);
+
+            // As the activity log's button opens it: the club browser, with the player's club looked up.
+            injectionService.Inject(new global::Alsanor.Adv5.Clubs.OpenClubBrowserCommand()).Execute();
+            Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<global::Alsanor.Adv5.Clubs.ClubBrowserRoot>()?.CreateClubButton.gameObject.activeInHierarchy == true, 300),
+                "the club browser did not show");
+        }
+
+        [Fact]
         public void TheAdminToolsHardReloadStartsAgain()
         {
             Boot();
@@ -149,11 +161,8 @@ namespace Adv5.Tests
         [Fact]
         public void AnAdminCommandQueuedForThePlayerRunsAtTheNextStartAndLeavesItsLetter()
         {
-            Boot();
+            BootPastTheFunnel();
             var userId = SBS.Authentication.GetUserContext().user_id;
-            // Past the funnel, the start opens the island, which fetches the mail.
-            injectionService.Inject(new UpdateTutorialStepCommand(FunnelConstants.UnlockSeasonStep)).Execute();
-            Assert.True(Run(Get<IGameStateService>().ForceSaveGameState().Await()));
 
             // The operator queues a gift of diamonds by mail, and publishes the admin letters' config.
             var uuid = SbsAdminTool.Queue(userId, "AddCurrencyMailbox", "{\"type\": \"diamonds\", \"amount\": 25}");
@@ -167,6 +176,22 @@ namespace Adv5.Tests
             Assert.Equal((CurrencyType.Diamonds, 25), (letter.State.CurrencyType, letter.State.Amount));
             // Reported done, the command is not run again.
             Assert.Empty(Run(Get<IAdminToolService>().LoadCommands()));
+        }
+
+        [Fact]
+        public void TheBackKeyOnTheIslandOpensTheQuitPopup()
+        {
+            BootPastTheFunnel();
+            // The arrival's reminder (to connect Facebook) opens first: the back key closes it, as
+            // any popup on top; then, on the island, it asks whether to quit.
+            var popups = Get<PopupLoader>();
+            Assert.True(Engine.RunUntil(() => popups.HasEntries(), 300));
+            Back();
+            Assert.True(Engine.RunUntil(() => Get<SceneLoader>().GetLoadedControllers().Where(c => c is IBackButtonHandler && c.HasActiveSceneRoot())
+                .All(c => c is IslandController), 120), "the popup on top did not close");
+            Back();
+            Assert.True(Engine.RunUntil(() => Get<SceneLoader>().GetLoadedController<QuitPopupController>()?.SceneRoot.gameObject.activeSelf == true, 60),
+                "the quit popup did not open");
         }
 
         [Fact]
@@ -228,6 +253,27 @@ namespace Adv5.Tests
             if (!wait) return;
 
             AwaitFirstScene(previous);
+        }
+
+        /// <summary>The device's back key, down for a frame.</summary>
+        private static void Back()
+        {
+            Input.PressKey(KeyCode.Escape);
+            Engine.Frame();
+        }
+
+        /// <summary>
+        /// A player past the funnel: a new player's game, its step moved on and saved, started
+        /// again (the start opens the island).
+        /// </summary>
+        private void BootPastTheFunnel()
+        {
+            Boot();
+            injectionService.Inject(new UpdateTutorialStepCommand(FunnelConstants.UnlockSeasonStep)).Execute();
+            Assert.True(Run(Get<IGameStateService>().ForceSaveGameState().Await()));
+            CoroutineRunner.Shutdown();
+            Engine.Reset();
+            Boot();
         }
 
         /// <summary>
