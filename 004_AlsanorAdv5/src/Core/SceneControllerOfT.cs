@@ -9,7 +9,8 @@ namespace Alsanor.Adv5.Core
     /// <summary>
     /// The controller of a scene whose root is TSceneRoot. The SceneLoader creates it, binds its
     /// context, injects it and hands it the root; Init then loads the root's sub-scenes, calls
-    /// ChildrenInitialized and starts loading the deferred sub-scenes. Dispose unbinds the context
+    /// ChildrenInitialized and starts loading the deferred sub-scenes, after which
+    /// DeferredSubScenesInitialized runs. Dispose unbinds the context
     /// and unloads the scene with its sub-scenes.
     /// </summary>
     public abstract class SceneController<TSceneController, TSceneRoot> : ISceneController
@@ -127,6 +128,13 @@ namespace Alsanor.Adv5.Core
             return Coroutines.Empty();
         }
 
+        /// <summary>
+        /// Runs once every deferred sub-scene is loaded and initialised.
+        /// </summary>
+        protected virtual void DeferredSubScenesInitialized()
+        {
+        }
+
         protected virtual void AddListeners()
         {
         }
@@ -182,6 +190,7 @@ namespace Alsanor.Adv5.Core
             }
 
             Coroutines.Start(Loader.LoadSubScenes(this, deferred)
+                .ContinueWith(() => DeferredSubScenesInitialized())
                 .Catch((Exception e) => log.Error("Deferred sub-scenes of {0} failed: {1}", GetType().Name, e)));
         }
     }

@@ -12,7 +12,8 @@ namespace Alsanor.Adv5.HiddenObject
 	/// starts the session on the player's scene, loads the sub-scenes, then lays the scene out,
 	/// gets the scene's dialogues and their characters (a round plays on without them), drops the
 	/// loading screen, plays the dialogue before the round and waits for the tap to start. The UI's
-	/// pause button and a return from the background pause the round.
+	/// pause button and a return from the background pause the round. The pause menu and the
+	/// end-of-round animations, deferred sub-scenes, are hidden once they are in, until they show.
 	/// </summary>
 	public class HiddenObjectController : SceneController<HiddenObjectController, HiddenObjectRoot, HiddenObjectContext>
 	{
@@ -48,6 +49,12 @@ namespace Alsanor.Adv5.HiddenObject
 					SceneLoader.GetLoadedController<HiddenObjectUIController>().SceneRoot.PauseButton.onClick.AddListener(PauseGameplay);
 					LifeCycleService.OnReturnFromBackground += PauseGameplay;
 				});
+		}
+
+		protected override void DeferredSubScenesInitialized()
+		{
+			SceneLoader.GetLoadedController<HiddenObjectPauseController>().SceneRoot.gameObject.SetActive(false);
+			SceneLoader.GetLoadedController<SceneCompleteController>().SceneRoot.gameObject.SetActive(false);
 		}
 
 		public override void Dispose()
