@@ -16,8 +16,8 @@ namespace Alsanor.Adv5.HiddenObject
 	/// <summary>
 	/// The play area of a hidden-object scene. Init loads, as one download reported to the loading
 	/// screen, the scene of the scene's id from its asset bundle (SceneConfig.SceneAssetBundleName,
-	/// through SceneDownloader, which offers a retry when it fails) and the items' names in the
-	/// player's language from the chapter's locale bundle. PrepareScene takes the loaded scene's
+	/// through SceneDownloader, which offers a retry when it fails) and the items' names and the
+	/// dialogue texts in the player's language from the chapter's locale bundle. PrepareScene takes the loaded scene's
 	/// root, picks the items the round asks for, and a tap on the scene then finds the item under
 	/// it or counts as a miss.
 	/// </summary>
@@ -74,7 +74,7 @@ namespace Alsanor.Adv5.HiddenObject
 			var sceneDownloader = InjectionService.Inject(new SceneDownloader(config.SceneId));
 			var downloadTasks = new Dictionary<string, Func<AccumulatedDownloadMonitor, string, IEnumerator>>
 			{
-				{ config.ChapterLocalesAssetBundleName(), LoadItemNames },
+				{ config.ChapterLocalesAssetBundleName(), DownloadLocales },
 				{ config.SceneAssetBundleName(), sceneDownloader.DownloadScene }
 			};
 
@@ -233,13 +233,20 @@ namespace Alsanor.Adv5.HiddenObject
 			}
 		}
 
-		private IEnumerator LoadItemNames(AccumulatedDownloadMonitor downloadMonitor, string bundleName)
+		/// <summary>
+		/// The items' names and the chapter's dialogue texts, from the chapter's locale bundle; a
+		/// round plays on without them (their keys show).
+		/// </summary>
+		private IEnumerator DownloadLocales(AccumulatedDownloadMonitor downloadMonitor, string bundleName)
 		{
 			var config = Session.Scene.Config;
-			var assetName = config.LocalesHiddenObjectSceneItemsAssetName(LocalisationService.CurrentBundleLocale);
-			return AssetBundleService.LoadLocalisation(bundleName, assetName, downloadMonitor)
+			var locale = LocalisationService.CurrentBundleLocale;
+			return AssetBundleService.LoadLocalisation(bundleName, config.LocalesHiddenObjectSceneItemsAssetName(locale), downloadMonitor)
 				.ContinueWith((JSONNode json) => LocalisationService.ReplaceSceneLocales(json))
-				.Catch(e => Log.Warn("no item names for {0}: {1}", config.SceneId, e.Message));
+				.Catch(e => Log.Warn("no item names for {0}: {1}", config.SceneId, e.Message))
+				.ContinueWith(() => AssetBundleService.LoadLocalisation(bundleName, config.LocalesDialoguesAssetName(locale), downloadMonitor))
+				.ContinueWith((JSONNode json) => LocalisationService.ReplaceDialoguesLocales(json))
+				.Catch(e => Log.Warn("no dialogue texts for chapter {0}: {1}", config.ChapterId, e.Message));
 		}
 
 		/// <summary>
