@@ -157,30 +157,35 @@ namespace Adv5.Tests
         }
 
         [Fact]
-        public void APhotobookPageOpensAndItsPuzzleCompletesWhenEveryPieceIsInPlace()
+        public void APhotoOfThePhotobookOpensItsPageAndItsPuzzleWhichCompletesWhenEveryPieceIsInPlace()
         {
             StartGame();
-            // A photo of two pieces whose card the player has collected: its puzzle is unlocked.
-            // (virginia_1 is the photo a new player collects for first, as the state's migration sets it.)
-            var photo = new PhotoConfig { PhotoId = "virginia_1", CharacterId = "virginia", ChapterNumber = 1, CardsRequired = 1, PuzzlePieces = 2 };
+            // A photo of four pieces (as the game's puzzle template of four) whose card the player
+            // has collected: its puzzle is unlocked. (virginia_1 is the photo a new player collects
+            // for first, as the state's migration sets it.)
+            var photo = new PhotoConfig { PhotoId = "virginia_1", CharacterId = "virginia", ChapterNumber = 1, CardsRequired = 1, PuzzlePieces = 4 };
             Get<PhotoConfigService>().Init(new List<PhotoConfig> { photo });
             var photobook = Get<PhotobookStateService>();
-            photobook.IncreaseCards(photo);
+            Get<IGameStateService>().Save(() => photobook.IncreaseCards(photo));
             Assert.Equal(1, photobook.UnfinishedPuzzles);
 
             var loader = Get<SceneLoader>();
             injectionService.Inject(new global::Alsanor.Adv5.Island.OpenPhotobookCommand(null)).Execute();
             Assert.True(Engine.RunUntil(() => loader.GetLoadedController<global::Alsanor.Adv5.Island.PhotobookController>() != null &&
                 loader.GetLoadedController<global::Alsanor.Adv5.Island.PhotobookController>().SceneRoot.gameObject.activeSelf, 60));
-            Assert.True(loader.GetLoadedController<global::Alsanor.Adv5.Island.PhotobookController>().SceneRoot.IndexPage.activeSelf);
+            var root = loader.GetLoadedController<global::Alsanor.Adv5.Island.PhotobookController>().SceneRoot;
+            Assert.True(root.IndexPage.activeSelf);
 
-            // The photo's puzzle, with a template of two pieces side by side.
-            var puzzle = Run(loader.Load<PuzzleController>(typeof(PuzzleRoot), UnityEngine.SceneManagement.LoadSceneMode.Additive, true));
-            puzzle.SceneRoot.TemplateLibrary = ScriptableObject.CreateInstance<PuzzleTemplateLibrary>();
-            puzzle.SceneRoot.TemplateLibrary.Templates.Add(new PuzzleTemplate("two", new[] { Piece(1, 0f), Piece(2, 100f) }));
-            Run(puzzle.Init("virginia_1"));
+            // The index's card of the photo opens its page and its puzzle.
+            var card = root.PhotoCards.GetComponentsInChildren<global::Alsanor.Adv5.Island.PhotobookPhotoCardView>().Single();
+            Assert.True(EventSystem.Tap(card.Button.gameObject));
+            Assert.True(root.DetailPage.gameObject.activeSelf);
+            Assert.Equal("1/1", root.DetailPage.PhotobookRequirementsView.RequirementCounterText.text);
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<PuzzleController>() != null &&
+                loader.GetLoadedController<PuzzleController>().SceneRoot.StartPuzzleCanvas.gameObject.activeSelf, 60));
+            var puzzle = loader.GetLoadedController<PuzzleController>();
             Assert.True(EventSystem.Tap(puzzle.SceneRoot.StartPuzzleButton.gameObject));
-            Assert.Equal(2, puzzle.Pieces.Count());
+            Assert.Equal(4, puzzle.Pieces.Count());
 
             // A piece dropped away from its place stays loose; dropped near it, it snaps there.
             var first = puzzle.Pieces.First();
@@ -195,12 +200,6 @@ namespace Adv5.Tests
             Assert.True(photobook.IsPhotoCompleted("virginia_1"));
             Assert.Equal(0, photobook.UnfinishedPuzzles);
             Assert.True(puzzle.SceneRoot.CompletedPhoto.gameObject.activeSelf);
-        }
-
-        private static PuzzlePiece Piece(int id, float x)
-        {
-            var vertices = new[] { Vector3.zero, new Vector3(100, 0, 0), new Vector3(0, 100, 0) };
-            return new PuzzlePiece(id, new Vector2(x, 0), vertices, new[] { 0, 1, 2 }, new Vector2[3], new int[0]);
         }
 
         /// <summary>
