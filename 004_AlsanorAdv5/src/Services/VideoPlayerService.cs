@@ -10,8 +10,10 @@ namespace Alsanor.Adv5.Services
 {
     /// <summary>
     /// Plays a video (a cliffhanger) from its address on a copy of the video player prefab: Init
-    /// prepares it and tells when its first frame is ready, Play plays it to its end, Hide takes
-    /// the player away. A video that fails ends its waits, so the game goes on without it.
+    /// prepares it and tells when its first frame is ready, Play shows it and plays it to its end,
+    /// Hide stops it and puts the player away until Play shows it again (a cliffhanger is hidden
+    /// between its Init and its Play); the next Init takes a new player. A video that fails ends
+    /// its waits, so the game goes on without it.
     /// </summary>
     public class VideoPlayerService : IVideoPlayer
     {
@@ -43,11 +45,23 @@ namespace Alsanor.Adv5.Services
             }
 
             Log.Debug("play {0}", videoPlayer.url);
+            videoPlayer.gameObject.SetActive(true);
             videoPlayer.Play();
             return waitForComplete.Await();
         }
 
         public virtual void Hide()
+        {
+            if (videoPlayer == null)
+            {
+                return;
+            }
+
+            videoPlayer.Stop();
+            videoPlayer.gameObject.SetActive(false);
+        }
+
+        private void Release()
         {
             if (videoPlayer == null)
             {
@@ -68,7 +82,7 @@ namespace Alsanor.Adv5.Services
         /// </summary>
         protected IEnumerator Init(VideoPlayer player, string url, Action onFirstFrame, bool letterboxing)
         {
-            Hide();
+            Release();
             videoPlayer = player;
             waitForPrepare.Reset();
             waitForComplete.Reset();
