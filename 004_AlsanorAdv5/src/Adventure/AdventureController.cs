@@ -1,15 +1,22 @@
 using System.Collections;
+using Alsanor.Adv5.Cliffhanger;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Dialogues;
+using Alsanor.Adv5.Island;
 using Alsanor.Adv5.Loading;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
+using UnityEngine.SceneManagement;
 
 namespace Alsanor.Adv5.Adventure
 {
     /// <summary>
     /// An adventure scene: Init takes the scene's config and loads the sub-scenes; once they are
     /// in, the scene is prepared, the loading screen goes and the round starts. Complete ends the
-    /// round: the scene's listeners go, the interface hides and the scene is blurred.
+    /// round: the scene's listeners go, the interface hides and the scene is blurred; a scene with
+    /// a cliffhanger plays the chapter's cliffhanger video, then the scene unblurs, or stays
+    /// blurred behind the dialogue after the cliffhanger where the scene has one; then the island
+    /// replaces the scene behind the loading screen.
     /// </summary>
     public class AdventureController : SceneController<AdventureController, AdventureRoot, AdventureContext>
     {
@@ -17,6 +24,8 @@ namespace Alsanor.Adv5.Adventure
         /// The scene played; set by Init before the sub-scenes load.
         /// </summary>
         public SceneConfig sceneConfig;
+
+        private static readonly NLog.Log Log = NLog.Log.Logger<AdventureController>();
 
         [Inject]
         public LifeCycleService LifeCycleService { private get; set; }
@@ -26,6 +35,9 @@ namespace Alsanor.Adv5.Adventure
 
         [Inject]
         public SceneStateService SceneStateService { private get; set; }
+
+        [Inject]
+        public LoadingController LoadingController { private get; set; }
 
         public SceneConfig SceneConfig
         {
@@ -74,7 +86,43 @@ namespace Alsanor.Adv5.Adventure
             IsCompleted = true;
             InjectionService.Inject(new RemoveAdventureSceneListenersCommand()).Execute();
             SceneLoader.GetLoadedController<AdventureUIController>().HideUI();
-            InjectionService.Inject(new BlurSceneAfterSceneFinished()).Execute().StartAndCatch();
+            InjectionService.Inject(new BlurSceneAfterSceneFinished()).Execute()
+                .ContinueWith(() => PlayCliffhanger())
+                .ContinueWith(() => InjectionService.Inject(new SetupPostCliffhangerDialogueBackgroundCommand(sceneConfig)).Execute())
+                .ContinueWith(() => ShowDialogueAfterCliffhanger())
+                .ContinueWith(() => LoadingController.Display(false, 0.2f))
+                .ContinueWith(() => SceneLoader.Load<IslandController>(typeof(IslandRoot), LoadSceneMode.Single, false))
+                .StartAndCatch();
+        }
+
+        /// <summary>
+        /// The chapter's cliffhanger video (its stream in the CDN), for a scene that has one.
+        /// </summary>
+        private IEnumerator PlayCliffhanger()
+        {
+            if (!sceneConfig.Adventure.HasCliffhanger())
+            {
+                return Coroutines.Coroutines.Empty();
+            }
+
+            return SceneLoader.Load<CliffhangerController>(typeof(CliffhangerRoot), LoadSceneMode.Additive, true)
+                .ContinueWith(cliffhanger => cliffhanger
+                    .Init(sceneConfig.CliffhangerStreamName() + AssetBundleConstants.CliffhangerVideoExtension, () => { }, false)
+                    .ContinueWith(() => AudioService.PauseMusic())
+                    .ContinueWith(() => cliffhanger.Play())
+                    .ContinueWith(() => AudioService.UnPauseMusic()));
+        }
+
+        private IEnumerator ShowDialogueAfterCliffhanger()
+        {
+            if (!sceneConfig.Adventure.IsDialogueAfterCliffhanger)
+            {
+                return Coroutines.Coroutines.Empty();
+            }
+
+            return InjectionService.Inject(new PreloadDialogueResourcesAdventureCommand(sceneConfig)).Execute()
+                .Catch(exception => Log.Warn("The dialogue after the cliffhanger could not be loaded: " + exception.Message))
+                .ContinueWith(() => InjectionService.Inject(new ShowDialogueAfterCliffhangerCommand(sceneConfig)).Execute());
         }
 
         private void OnSceneCompleted()
