@@ -33,6 +33,16 @@ namespace Adv5.Tests
                 loader.GetLoadedController<HiddenObjectController>().IsInitialized, 300));
             Assert.Equal("001-01", Get<HiddenObjectSession>().Scene.Id);
             Assert.True(Get<HiddenObjectTapToStartController>().SceneRoot.gameObject.activeInHierarchy);
+
+            // The pause menu, loaded once the round has started, shows only on pause.
+            Assert.True(EventSystem.Tap(Get<HiddenObjectTapToStartController>().SceneRoot.StartButton.gameObject));
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<HiddenObjectPauseController>() != null &&
+                !loader.GetLoadedController<HiddenObjectPauseController>().SceneRoot.gameObject.activeSelf, 100));
+            var pause = Get<HiddenObjectPauseController>().SceneRoot.gameObject;
+            Assert.True(EventSystem.Tap(Get<HiddenObjectUIController>().SceneRoot.PauseButton.gameObject));
+            Assert.True(pause.activeSelf);
+            Assert.True(EventSystem.Tap(Get<HiddenObjectPauseController>().SceneRoot.ResumeButton.gameObject));
+            Assert.False(pause.activeSelf);
         }
 
         [Fact]

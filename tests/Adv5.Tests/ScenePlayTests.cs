@@ -110,13 +110,16 @@ namespace Adv5.Tests
         [Fact]
         public void TheDialogueAfterAHiddenObjectSceneWithAClueFoundPlaysItsLinesInOrder()
         {
+            // The lines' texts, in the chapter's locale bundle, which the round loads.
+            WriteBundleFile("chapters/001/chapter-001-locale", "Assets/Content/locales/en/chapter-001/jj-chapter-001-dialogues.json",
+                "{ \"dlg.001.a\": \"We found it!\", \"dlg.001.b\": \"A clue at last.\", \"dlg.001.c\": \"They went on.\" }");
             StartRound();
             foreach (var name in new[] { "cup", "lamp", "book", "vase", "clock", "clue_001_01_a" })
             {
                 EventSystem.Tap(FindInScene(name));
             }
 
-            // The chapter's dialogue set as its bundle gives it, and the lines' texts.
+            // The chapter's dialogue set as its bundle gives it.
             var clues = Get<SceneStateService>().GetScene("001-01").Clues;
             Get<DialogueConfigService>().SetDialogueSet("001", new[]
             {
@@ -126,8 +129,6 @@ namespace Adv5.Tests
                 Line(1, clues, "Before", "june", "dlg.001.before"),
                 Line(1, clues, "After", "narrator", "dlg.001.c")
             });
-            Get<LocalisationService>().ReplaceDialoguesLocales(global::Alsanor.Foundation.Json.JSON.Deserialize(
-                "{ \"dlg.001.a\": \"We found it!\", \"dlg.001.b\": \"A clue at last.\", \"dlg.001.c\": \"They went on.\" }"));
 
             // The end of the round: the clue-found animation, skipped with a tap.
             var complete = Get<SceneCompleteController>().SceneRoot;
