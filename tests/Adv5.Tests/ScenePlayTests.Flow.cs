@@ -64,13 +64,20 @@ namespace Adv5.Tests
         }
 
         [Fact]
-        public void AFinishedRoundSavesItsRewardsAndTheHighscoreScreenLeadsBackToTheIsland()
+        public void AFinishedRoundSavesItsRewardsAndItsHighscoreScreenShowsTheStarBoxAndTheLeaderboardAndLeadsBackToTheIsland()
         {
+            // A friend of the player's peer group whose best score of the scene is 9000.
+            StartGame();
+            Run(Get<PeerGroupService>().LoadFriends());
+            Run(global::Alsanor.Services.SBS.KeyValueStore.WriteJsonToBucket("chapterstate_001", "{\"id\": \"001\", \"hs\": [9000, 0, 0, 0, 0, 0]}", 1, (mine, server) => mine));
+            global::Alsanor.Services.SBS.Authentication.Logout();
+
             // A token event running, whose tokens a round always drops (five).
             var start = new System.DateTimeOffset(Start).ToUnixTimeSeconds();
             var loader = OpenSceneFromItsCard("{\"tle_events\": [{\"events\": [{\"uid\": \"spring_tokens\", \"type\": \"token_event\", " +
                 "\"variant\": \"tokens\", \"start\": " + start + ", \"end\": " + (start + 86400) + "}], " +
                 "\"token_event\": {\"tokens\": {\"ho\": true, \"rate\": 1, \"amount\": 5, \"milestones\": [10]}}}]}");
+            Run(Get<SocialFriendsService>().LoadFriendsListAsync());
             var coins = Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Coins);
             foreach (var name in new[] { "cup", "lamp", "book", "vase", "clock", "clue_001_01_a" })
             {
@@ -93,11 +100,22 @@ namespace Adv5.Tests
             Assert.True(EventSystem.Tap(complete.TouchBlocker.gameObject));
             var highscore = Get<SceneHighscoreController>();
             var dialogue = Get<global::Alsanor.Adv5.Dialogues.DialogueUIController>().SceneRoot;
+            var rewardBox = loader.GetLoadedController<RewardBoxPopupController>().SceneRoot;
             Assert.True(Engine.RunUntil(() =>
             {
                 if (dialogue.gameObject.activeInHierarchy) EventSystem.Tap(dialogue.TouchBlocker.gameObject);
-                return highscore.IsTallyComplete;
+                return rewardBox.gameObject.activeInHierarchy;
             }, 600));
+
+            // The round's first star won a star box, shown until it is claimed, over the
+            // leaderboard: the friend first, then the player.
+            Assert.True(rewardBox.StarboxImage.gameObject.activeSelf);
+            Assert.Equal(new[] { "9000", scene.Highscore.ToString() }, highscore.SceneRoot.LeaderboardContainer
+                .GetComponentsInChildren<LeaderboardCardView>().Select(card => card.HighScore.text));
+            Assert.False(highscore.IsTallyComplete);
+            // The claim button takes taps once the popup has faded in.
+            Assert.True(Engine.RunUntil(() => EventSystem.Tap(rewardBox.ClaimButton.gameObject) && highscore.IsTallyComplete, 100));
+            Assert.True(Engine.RunUntil(() => !rewardBox.gameObject.activeInHierarchy, 60));
 
             Assert.True(EventSystem.Tap(highscore.SceneRoot.IslandButton.gameObject));
             Assert.True(Engine.RunUntil(() => loader.GetLoadedController<global::Alsanor.Adv5.Island.IslandController>() != null, 600));

@@ -1,9 +1,12 @@
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Island;
 using Alsanor.Adv5.Loading;
+using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.HiddenObject
@@ -11,13 +14,17 @@ namespace Alsanor.Adv5.HiddenObject
 	/// <summary>
 	/// Shows the round's result: the base score and the accuracy, time and hint bonuses with the
 	/// total, the coins (a coin per hundred points, the streak bonus of a perfect round), and
-	/// whether the round set a new highscore. ShowHighscore ends when the player leaves the screen
-	/// with the island button, which goes back to the island behind the loading screen; a tap
-	/// elsewhere (or Skip) shows the whole tally at once.
+	/// whether the round set a new highscore, then the leaderboard of the player and the friends
+	/// (their highscores of the scene read from their chapter states), and for a round that
+	/// unlocked a star the star box (or, for the last star, the mastery box) that it won, until it
+	/// is claimed. ShowHighscore ends when the player leaves the screen with the island button,
+	/// which goes back to the island behind the loading screen; a tap elsewhere (or Skip) shows the
+	/// whole tally at once.
 	/// </summary>
 	public class SceneHighscoreController : SceneController<SceneHighscoreController, SceneHighscoreRoot>
 	{
 		private bool left;
+		private readonly List<LeaderboardCardViewController> leaderboardCards = new List<LeaderboardCardViewController>();
 
 		[Inject]
 		public HiddenObjectSession Session { private get; set; }
@@ -28,11 +35,18 @@ namespace Alsanor.Adv5.HiddenObject
 		[Inject]
 		public LoadingController LoadingController { private get; set; }
 
+		[Inject]
+		public SocialFriendsService SocialFriendsService { private get; set; }
+
+		[Inject]
+		public ChapterStateService ChapterStateService { private get; set; }
+
 		public bool IsTallyComplete { get; private set; }
 
 		public override IEnumerator Init()
 		{
 			SceneRoot.gameObject.SetActive(false);
+			SceneRoot.LeaderboardCardPrototype.gameObject.SetActive(false);
 			SceneRoot.IslandButton.onClick.AddListener(OnIslandButton);
 			SceneRoot.TouchBlocker.onClick.AddListener(OnTap);
 			return base.Init();
@@ -42,6 +56,7 @@ namespace Alsanor.Adv5.HiddenObject
 		{
 			SceneRoot.IslandButton.onClick.RemoveListener(OnIslandButton);
 			SceneRoot.TouchBlocker.onClick.RemoveListener(OnTap);
+			DisposeLeaderboard();
 			base.Dispose();
 		}
 
@@ -69,6 +84,15 @@ namespace Alsanor.Adv5.HiddenObject
 
 			SceneRoot.HighscoreView.HighscoreLabel.gameObject.SetActive(Session.HasNewHighscore());
 			SceneRoot.HighscoreView.HighscoreLabel.text = LocalisationService.GetText("ho.highscore.new_highscore");
+
+			yield return ChapterStateService.LoadChapterStates(SocialFriendsService.Friends.OfType<RemoteSocialUser>(), Session.Scene.Config.ChapterId);
+			DisplayLeaderboard();
+			if (Session.HasUnlockedStar)
+			{
+				var star = SceneRoot.HighscoreView.StarBar[Session.Scene.Stars - 1];
+				yield return SceneLoader.GetLoadedController<RewardBoxPopupController>().Show(star.StarTransform, Session.Scene.IsMastered());
+			}
+
 			// The tally is shown whole at once, so the screen is in its final state.
 			IsTallyComplete = true;
 
@@ -76,6 +100,46 @@ namespace Alsanor.Adv5.HiddenObject
 			{
 				yield return null;
 			}
+		}
+
+		/// <summary>
+		/// A card per player, the best highscore of the scene first: the player and the friends,
+		/// whose highscores are the round's peers'.
+		/// </summary>
+		private void DisplayLeaderboard()
+		{
+			DisposeLeaderboard();
+			var config = Session.Scene.Config;
+			var sceneNumber = config.GetSceneNumber();
+			var peerHighscores = new Dictionary<string, long>();
+			foreach (var friend in SocialFriendsService.Friends)
+			{
+				peerHighscores[friend.GetSocialId()] = friend.GetHighScore(config.ChapterId, sceneNumber);
+			}
+
+			Session.SetPeerHighscores(peerHighscores);
+			var users = SocialFriendsService.Friends.Concat(new ISocialUser[] { SocialFriendsService.GetMeUser() })
+				.OrderByDescending(user => user.GetHighScore(config.ChapterId, sceneNumber)).ToList();
+			for (var i = 0; i < users.Count; i++)
+			{
+				var view = Instantiate(SceneRoot.LeaderboardCardPrototype, SceneRoot.LeaderboardContainer);
+				view.gameObject.SetActive(true);
+				var card = InjectionService.Inject(new LeaderboardCardViewController());
+				card.Init(view);
+				card.Update(users[i], i);
+				leaderboardCards.Add(card);
+			}
+		}
+
+		private void DisposeLeaderboard()
+		{
+			foreach (var card in leaderboardCards)
+			{
+				card.Dispose();
+				UnityEngine.Object.Destroy(card.View.gameObject);
+			}
+
+			leaderboardCards.Clear();
 		}
 
 		/// <summary>
