@@ -178,7 +178,7 @@ namespace Adv5.Tests
             Assert.True(root.IndexPage.activeSelf);
 
             // The index's card of the photo opens its page and its puzzle.
-            var card = root.PhotoCards.GetComponentsInChildren<global::Alsanor.Adv5.Island.PhotobookPhotoCardView>().Single();
+            var card = root.IndexPage.GetComponentsInChildren<global::Alsanor.Adv5.Island.PhotobookPhotoCardView>().Single();
             Assert.True(EventSystem.Tap(card.Button.gameObject));
             Assert.True(root.DetailPage.gameObject.activeSelf);
             Assert.Equal("1/1", root.DetailPage.PhotobookRequirementsView.RequirementCounterText.text);
@@ -204,17 +204,20 @@ namespace Adv5.Tests
         }
 
         /// <summary>
-        /// A drag over the puzzle from the piece to the point, as the touch receiver hands it on.
+        /// A drag over the puzzle from the piece to the point, at their screen points through the
+        /// puzzle canvas's camera, as the touch receiver hands it on.
         /// </summary>
         private static void Drag(PuzzleController puzzle, PuzzlePiece piece, Vector3 to)
         {
             var receiver = puzzle.SceneRoot.TouchInteractionReceiver;
+            var camera = puzzle.SceneRoot.Canvas.worldCamera;
             var view = puzzle.SceneRoot.PuzzleBoard.GetComponentsInChildren<PuzzlePieceView>(true)
                 .First(v => v.name == "PuzzlePiece_" + piece.Id);
-            var from = view.transform.position;
-            receiver.OnBeginDrag(new PointerEventData(null) { position = from });
-            receiver.OnDrag(new PointerEventData(null) { position = to, delta = to - from });
-            receiver.OnEndDrag(new PointerEventData(null) { position = to });
+            var from = RectTransformUtility.WorldToScreenPoint(camera, view.transform.position);
+            var toScreen = RectTransformUtility.WorldToScreenPoint(camera, to);
+            receiver.OnBeginDrag(new PointerEventData(null) { position = from, pressPosition = from });
+            receiver.OnDrag(new PointerEventData(null) { position = toScreen, delta = toScreen - from });
+            receiver.OnEndDrag(new PointerEventData(null) { position = toScreen });
         }
 
         private static DialogueLineConfig Line(int scene, int clue, string type, string speaker, string key)

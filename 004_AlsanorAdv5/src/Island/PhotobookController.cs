@@ -55,7 +55,7 @@ namespace Alsanor.Adv5.Island
             var page = SceneRoot.DetailPage;
             SceneRoot.IndexPage.SetActive(false);
             page.gameObject.SetActive(true);
-            page.CharacterName.text = LocalisationService.GetText("photobook." + photo.CharacterId + ".name");
+            page.CharacterName.text = LocalisationService.GetCharacterName(photo.CharacterId, 1);
             page.PhotoName.text = LocalisationService.GetText("photobook." + photo.PhotoId + ".name");
             page.CharacterStoryText.text = LocalisationService.GetText("photobook." + photo.PhotoId + ".story");
             var collected = GetCollectedCards(photo);
@@ -75,7 +75,7 @@ namespace Alsanor.Adv5.Island
             PhotoConfigService.UpdateAvailablePhotoConfigs(SceneStateService.GetLatestChapterNumber());
             foreach (var photo in PhotoConfigService.AvailablePhotoConfigs.Values.SelectMany(photos => photos))
             {
-                var card = Instantiate(SceneRoot.PhotoCardPrototype, SceneRoot.PhotoCards);
+                var card = Instantiate(SceneRoot.PhotoCardPrototype, SceneRoot.IndexPage.transform);
                 card.name = "PhotoCard_" + photo.PhotoId;
                 card.gameObject.SetActive(true);
                 card.NameText.text = LocalisationService.GetText("photobook." + photo.PhotoId + ".name");

@@ -6,13 +6,12 @@ namespace Alsanor.Adv5.Island
 {
     /// <summary>
     /// The photobook popup: the index of photos (a card per photo, copied from the card prototype
-    /// into the index's container) and the detail page of one photo.
+    /// into the index page) and the detail page of one photo.
     /// </summary>
     public class PhotobookRoot : PopupSceneRoot<PhotobookRoot, PhotobookController>
     {
         public Button CloseButton;
         public GameObject IndexPage;
-        public RectTransform PhotoCards;
         public PhotobookPhotoCardView PhotoCardPrototype;
         public PhotobookDetailPageView DetailPage;
     }

@@ -12,7 +12,8 @@ namespace Alsanor.Adv5.Puzzle
     /// <summary>
     /// The photo puzzle: the photo's template (the library's template with the photo's piece
     /// count) gives the pieces and their places on the board. The start button scatters the
-    /// pieces over the start positions; a piece dragged and dropped near its place snaps there and
+    /// pieces over the start positions; a piece dragged (the pointer's screen points taken onto
+    /// the board through the puzzle canvas's camera) and dropped near its place snaps there and
     /// stays. Once every piece is in place the photo is completed in the photobook and the
     /// completed photo shows; a tap on it (or the close button) closes the puzzle.
     /// </summary>
@@ -30,6 +31,7 @@ namespace Alsanor.Adv5.Puzzle
         private readonly Dictionary<PuzzlePiece, PuzzlePieceView> pieces = new Dictionary<PuzzlePiece, PuzzlePieceView>();
         private readonly HashSet<PuzzlePiece> placedPieces = new HashSet<PuzzlePiece>();
         private PuzzlePiece draggedPiece;
+        private Vector2 grabOffset;
         private string photoId;
 
         public bool IsCompleted { get; private set; }
@@ -55,11 +57,11 @@ namespace Alsanor.Adv5.Puzzle
         }
 
         /// <summary>
-        /// The board position a piece belongs at.
+        /// The world position a piece belongs at: its place on the board.
         /// </summary>
         public Vector3 GetPlace(PuzzlePiece piece)
         {
-            return SceneRoot.PuzzleBoard.position + (Vector3)piece.Position;
+            return SceneRoot.PuzzleBoard.TransformPoint(piece.Position);
         }
 
         public IEnumerable<PuzzlePiece> Pieces
@@ -96,21 +98,26 @@ namespace Alsanor.Adv5.Puzzle
         }
 
         /// <summary>
-        /// Takes the loose piece nearest to the pointer.
+        /// Takes the loose piece nearest to where the pointer went down, held where it took it.
         /// </summary>
         private void OnBeginDrag(PointerEventData eventData)
         {
+            var pointer = ToBoard(eventData.pressPosition);
             draggedPiece = pieces.Keys
                 .Where(piece => !placedPieces.Contains(piece))
-                .OrderBy(piece => Vector2.Distance(pieces[piece].transform.position, eventData.position))
+                .OrderBy(piece => Vector2.Distance(pieces[piece].transform.localPosition, pointer))
                 .FirstOrDefault();
+            if (draggedPiece != null)
+            {
+                grabOffset = (Vector2)pieces[draggedPiece].transform.localPosition - pointer;
+            }
         }
 
         private void OnDrag(PointerEventData eventData)
         {
             if (draggedPiece != null)
             {
-                pieces[draggedPiece].transform.position += (Vector3)eventData.delta;
+                pieces[draggedPiece].transform.localPosition = ToBoard(eventData.position) + grabOffset;
             }
         }
 
@@ -122,10 +129,9 @@ namespace Alsanor.Adv5.Puzzle
             }
 
             var view = pieces[draggedPiece];
-            var place = GetPlace(draggedPiece);
-            if (Vector2.Distance(view.transform.position, place) <= SnapDistance)
+            if (Vector2.Distance(view.transform.localPosition, draggedPiece.Position) <= SnapDistance)
             {
-                view.transform.position = place;
+                view.transform.localPosition = draggedPiece.Position;
                 view.Collider.enabled = false;
                 placedPieces.Add(draggedPiece);
             }
@@ -135,6 +141,16 @@ namespace Alsanor.Adv5.Puzzle
             {
                 Complete();
             }
+        }
+
+        /// <summary>
+        /// The screen point on the board, in the board's units, as the puzzle's canvas camera shows it.
+        /// </summary>
+        private Vector2 ToBoard(Vector2 screenPoint)
+        {
+            Vector2 local;
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(SceneRoot.PuzzleBoard, screenPoint, SceneRoot.Canvas.worldCamera, out local);
+            return local;
         }
 
         private void Complete()
