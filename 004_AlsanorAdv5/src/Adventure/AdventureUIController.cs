@@ -11,7 +11,8 @@ namespace Alsanor.Adv5.Adventure
     /// The interface of an adventure scene: the inventory slots, the hint button, the note and
     /// the lines that the graph says (each shows for LineDuration seconds, then its step is done
     /// and the next line follows), and a pickup dragged out of the inventory onto the scene or
-    /// onto another pickup.
+    /// onto another pickup. The interface's touch receiver lies over the scene: a tap on it is a
+    /// tap on the scene.
     /// </summary>
     public class AdventureUIController : SceneController<AdventureUIController, AdventureUIRoot>
     {
@@ -54,12 +55,14 @@ namespace Alsanor.Adv5.Adventure
             AdventureHintController.Init(SceneRoot.HintButtonView, SceneRoot.HintView, HintCooldown());
             SceneRoot.NotesText.text = string.Empty;
             SceneRoot.DragNotValidIcon.gameObject.SetActive(false);
+            SceneRoot.TouchInteractionReceiver.OnPointerClickAction.AddListener(AdventureSceneController.OnPointerClick);
             ShowUI();
             return base.Init();
         }
 
         public override void Dispose()
         {
+            SceneRoot.TouchInteractionReceiver.OnPointerClickAction.RemoveListener(AdventureSceneController.OnPointerClick);
             lineRoutine.SafeDispose();
             base.Dispose();
         }
