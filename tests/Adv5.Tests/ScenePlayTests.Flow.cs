@@ -122,6 +122,47 @@ namespace Adv5.Tests
             Assert.Null(loader.GetLoadedController<HiddenObjectController>());
         }
 
+        [Fact]
+        public void ANewVolumeOpenedInTheVolumeBrowserShowsItsCliffhanger()
+        {
+            // Volume 1 ends with chapter 100, whose adventure the player has finished; volume 2's
+            // first scene (chapter 101) is out but not unlocked yet. The blank browser has five
+            // volume views, so five volumes have a scene.
+            var scenes = string.Join(", ", new[] { "001-01", "100-06", "101-01", "201-01", "301-01", "401-01" }
+                .Select(id => "{\"id\": \"" + id + "\", \"unlock\": {\"flowers\": 100000}}"));
+            var chapters = string.Join(", ", Enumerable.Range(1, 101).Select(n => "{\"id\": " + n + ", \"release\": 1420070400}"));
+            var volumes = string.Join(", ", Enumerable.Range(1, 5).Select(v => "{\"id\": " + v + ", \"color\": \"#336699\", \"range\": \"" + (v * 100 - 99) + "-" + v * 100 + "\"}"));
+            StartGame("{\"scenes\": [{\"scenes\": [" + scenes + "]}], \"chapters\": [{\"chapters\": [" + chapters + "]}], " +
+                "\"volumes\": [{\"volumes\": [" + volumes + "]}]}");
+            Get<IGameStateService>().Save(() => Get<SceneStateService>().FinishAdventureScene("100-06"));
+            WriteBundleFile("cliffhangers", "cliffhanger-introvol2-stream.mp4", "video");
+            var energy = Get<EnergyStateService>().EnergyState.CurrentEnergy;
+
+            // The start's UI camera and blur, which the energy reward shows with.
+            injectionService.Inject(new global::Alsanor.Adv5.Start.InitUICameraCommand(new GameObject("UICamera").AddComponent<Camera>())).Execute();
+            Run(injectionService.Inject(new global::Alsanor.Adv5.Start.InitBlurControllerCommand()).Execute());
+            var loader = LoadLoadingScreenAndHud();
+            injectionService.Inject(new global::Alsanor.Adv5.Island.OpenSceneBrowserFromIslandCommand(null)).Execute();
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SceneBrowserController>() != null &&
+                loader.GetLoadedController<SceneBrowserController>().SceneRoot.gameObject.activeSelf, 100));
+            Assert.True(EventSystem.Tap(loader.GetLoadedController<SceneBrowserController>().SceneRoot.VolumeBrowserButtonView.Button.gameObject));
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<VolumeBrowserController>() != null &&
+                loader.GetLoadedController<VolumeBrowserController>().SceneRoot.RootCanvasGroup.interactable, 100));
+            Assert.True(EventSystem.Tap(loader.GetLoadedController<VolumeBrowserController>().GetVolumeView(2).OpenButton.gameObject));
+
+            // The new volume's energy reward, then its cliffhanger, the volume's intro movie.
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<global::Alsanor.Adv5.Cliffhanger.CliffhangerController>() != null, 300));
+            Assert.True(Get<EnergyStateService>().EnergyState.CurrentEnergy > energy);
+            UnityEngine.Video.VideoPlayer movie = null;
+            Assert.True(Engine.RunUntil(() => (movie = Enumerable.Range(0, UnityEngine.SceneManagement.SceneManager.sceneCount)
+                .SelectMany(i => UnityEngine.SceneManagement.SceneManager.GetSceneAt(i).GetRootGameObjects())
+                .Select(root => root.GetComponent<UnityEngine.Video.VideoPlayer>())
+                .FirstOrDefault(player => player != null && player.url.EndsWith("cliffhangers/cliffhanger-introvol2-stream.mp4"))) != null, 300));
+            var played = false;
+            movie.started += source => played = true;
+            Assert.True(Engine.RunUntil(() => played, 300));
+        }
+
         /// <summary>
         /// The game with the boot's loading screen and the HUD, the browser opened from the island
         /// and scene 001-01 started from its card, waiting for the tap to start.
