@@ -14,9 +14,9 @@ using Assert = Xunit.Assert;
 namespace Adv5.Tests
 {
     /// <summary>
-    /// The scene browser over the island, and the hidden-object scene it starts, also once its
-    /// missing bundle is there (these need the island's scene loop: IslandController, the pause's
-    /// way back).
+    /// The scene browser over the island, the hidden-object scene it starts, also once its
+    /// missing bundle is there, with its end-of-round screens, and the volume browser it opens
+    /// (these need the island's scene loop: IslandController, the pause's way back).
     /// </summary>
     public partial class ScenePlayTests
     {
