@@ -14,9 +14,9 @@ using Assert = Xunit.Assert;
 namespace Adv5.Tests
 {
     /// <summary>
-    /// The scene browser over the island, and the hidden-object scene it starts, also once its
-    /// missing bundle is there (these need the island's scene loop: IslandController, the pause's
-    /// way back).
+    /// The scene browser over the island, the hidden-object scene it starts, also once its
+    /// missing bundle is there, with its end-of-round screens, and the volume browser it opens
+    /// (these need the island's scene loop: IslandController, the pause's way back).
     /// </summary>
     public partial class ScenePlayTests
     {
@@ -33,6 +33,16 @@ namespace Adv5.Tests
                 loader.GetLoadedController<HiddenObjectController>().IsInitialized, 300));
             Assert.Equal("001-01", Get<HiddenObjectSession>().Scene.Id);
             Assert.True(Get<HiddenObjectTapToStartController>().SceneRoot.gameObject.activeInHierarchy);
+
+            // The pause menu, loaded once the round has started, shows only on pause.
+            Assert.True(EventSystem.Tap(Get<HiddenObjectTapToStartController>().SceneRoot.StartButton.gameObject));
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<HiddenObjectPauseController>() != null &&
+                !loader.GetLoadedController<HiddenObjectPauseController>().SceneRoot.gameObject.activeSelf, 100));
+            var pause = Get<HiddenObjectPauseController>().SceneRoot.gameObject;
+            Assert.True(EventSystem.Tap(Get<HiddenObjectUIController>().SceneRoot.PauseButton.gameObject));
+            Assert.True(pause.activeSelf);
+            Assert.True(EventSystem.Tap(Get<HiddenObjectPauseController>().SceneRoot.ResumeButton.gameObject));
+            Assert.False(pause.activeSelf);
         }
 
         [Fact]
@@ -54,13 +64,20 @@ namespace Adv5.Tests
         }
 
         [Fact]
-        public void AFinishedRoundSavesItsRewardsAndTheHighscoreScreenLeadsBackToTheIsland()
+        public void AFinishedRoundSavesItsRewardsAndItsHighscoreScreenShowsTheStarBoxAndTheLeaderboardAndLeadsBackToTheIsland()
         {
+            // A friend of the player's peer group whose best score of the scene is 9000.
+            StartGame();
+            Run(Get<PeerGroupService>().LoadFriends());
+            Run(global::Alsanor.Services.SBS.KeyValueStore.WriteJsonToBucket("chapterstate_001", "{\"id\": \"001\", \"hs\": [9000, 0, 0, 0, 0, 0]}", 1, (mine, server) => mine));
+            global::Alsanor.Services.SBS.Authentication.Logout();
+
             // A token event running, whose tokens a round always drops (five).
             var start = new System.DateTimeOffset(Start).ToUnixTimeSeconds();
             var loader = OpenSceneFromItsCard("{\"tle_events\": [{\"events\": [{\"uid\": \"spring_tokens\", \"type\": \"token_event\", " +
                 "\"variant\": \"tokens\", \"start\": " + start + ", \"end\": " + (start + 86400) + "}], " +
                 "\"token_event\": {\"tokens\": {\"ho\": true, \"rate\": 1, \"amount\": 5, \"milestones\": [10]}}}]}");
+            Run(Get<SocialFriendsService>().LoadFriendsListAsync());
             var coins = Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Coins);
             foreach (var name in new[] { "cup", "lamp", "book", "vase", "clock", "clue_001_01_a" })
             {
@@ -83,15 +100,67 @@ namespace Adv5.Tests
             Assert.True(EventSystem.Tap(complete.TouchBlocker.gameObject));
             var highscore = Get<SceneHighscoreController>();
             var dialogue = Get<global::Alsanor.Adv5.Dialogues.DialogueUIController>().SceneRoot;
+            var rewardBox = loader.GetLoadedController<RewardBoxPopupController>().SceneRoot;
             Assert.True(Engine.RunUntil(() =>
             {
                 if (dialogue.gameObject.activeInHierarchy) EventSystem.Tap(dialogue.TouchBlocker.gameObject);
-                return highscore.IsTallyComplete;
+                return rewardBox.gameObject.activeInHierarchy;
             }, 600));
+
+            // The round's first star won a star box, shown until it is claimed, over the
+            // leaderboard: the friend first, then the player.
+            Assert.True(rewardBox.StarboxImage.gameObject.activeSelf);
+            Assert.Equal(new[] { "9000", scene.Highscore.ToString() }, highscore.SceneRoot.LeaderboardContainer
+                .GetComponentsInChildren<LeaderboardCardView>().Select(card => card.HighScore.text));
+            Assert.False(highscore.IsTallyComplete);
+            // The claim button takes taps once the popup has faded in.
+            Assert.True(Engine.RunUntil(() => EventSystem.Tap(rewardBox.ClaimButton.gameObject) && highscore.IsTallyComplete, 100));
+            Assert.True(Engine.RunUntil(() => !rewardBox.gameObject.activeInHierarchy, 60));
 
             Assert.True(EventSystem.Tap(highscore.SceneRoot.IslandButton.gameObject));
             Assert.True(Engine.RunUntil(() => loader.GetLoadedController<global::Alsanor.Adv5.Island.IslandController>() != null, 600));
             Assert.Null(loader.GetLoadedController<HiddenObjectController>());
+        }
+
+        [Fact]
+        public void ANewVolumeOpenedInTheVolumeBrowserShowsItsCliffhanger()
+        {
+            // Volume 1 ends with chapter 100, whose adventure the player has finished; volume 2's
+            // first scene (chapter 101) is out but not unlocked yet. The blank browser has five
+            // volume views, so five volumes have a scene.
+            var scenes = string.Join(", ", new[] { "001-01", "100-06", "101-01", "201-01", "301-01", "401-01" }
+                .Select(id => "{\"id\": \"" + id + "\", \"unlock\": {\"flowers\": 100000}}"));
+            var chapters = string.Join(", ", Enumerable.Range(1, 101).Select(n => "{\"id\": " + n + ", \"release\": 1420070400}"));
+            var volumes = string.Join(", ", Enumerable.Range(1, 5).Select(v => "{\"id\": " + v + ", \"color\": \"#336699\", \"range\": \"" + (v * 100 - 99) + "-" + v * 100 + "\"}"));
+            StartGame("{\"scenes\": [{\"scenes\": [" + scenes + "]}], \"chapters\": [{\"chapters\": [" + chapters + "]}], " +
+                "\"volumes\": [{\"volumes\": [" + volumes + "]}]}");
+            Get<IGameStateService>().Save(() => Get<SceneStateService>().FinishAdventureScene("100-06"));
+            WriteBundleFile("cliffhangers", "cliffhanger-introvol2-stream.mp4", "video");
+            var energy = Get<EnergyStateService>().EnergyState.CurrentEnergy;
+
+            // The start's UI camera and blur, which the energy reward shows with.
+            injectionService.Inject(new global::Alsanor.Adv5.Start.InitUICameraCommand(new GameObject("UICamera").AddComponent<Camera>())).Execute();
+            Run(injectionService.Inject(new global::Alsanor.Adv5.Start.InitBlurControllerCommand()).Execute());
+            var loader = LoadLoadingScreenAndHud();
+            injectionService.Inject(new global::Alsanor.Adv5.Island.OpenSceneBrowserFromIslandCommand(null)).Execute();
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SceneBrowserController>() != null &&
+                loader.GetLoadedController<SceneBrowserController>().SceneRoot.gameObject.activeSelf, 100));
+            Assert.True(EventSystem.Tap(loader.GetLoadedController<SceneBrowserController>().SceneRoot.VolumeBrowserButtonView.Button.gameObject));
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<VolumeBrowserController>() != null &&
+                loader.GetLoadedController<VolumeBrowserController>().SceneRoot.RootCanvasGroup.interactable, 100));
+            Assert.True(EventSystem.Tap(loader.GetLoadedController<VolumeBrowserController>().GetVolumeView(2).OpenButton.gameObject));
+
+            // The new volume's energy reward, then its cliffhanger, the volume's intro movie.
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<global::Alsanor.Adv5.Cliffhanger.CliffhangerController>() != null, 300));
+            Assert.True(Get<EnergyStateService>().EnergyState.CurrentEnergy > energy);
+            UnityEngine.Video.VideoPlayer movie = null;
+            Assert.True(Engine.RunUntil(() => (movie = Enumerable.Range(0, UnityEngine.SceneManagement.SceneManager.sceneCount)
+                .SelectMany(i => UnityEngine.SceneManagement.SceneManager.GetSceneAt(i).GetRootGameObjects())
+                .Select(root => root.GetComponent<UnityEngine.Video.VideoPlayer>())
+                .FirstOrDefault(player => player != null && player.url.EndsWith("cliffhangers/cliffhanger-introvol2-stream.mp4"))) != null, 300));
+            var played = false;
+            movie.started += source => played = true;
+            Assert.True(Engine.RunUntil(() => played, 300));
         }
 
         /// <summary>
