@@ -7,15 +7,18 @@ using System.Text.Json.Nodes;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.FacebookConnect;
 using Alsanor.Adv5.HardReload;
+using Alsanor.Adv5.HiddenObject;
 using Alsanor.Adv5.Island;
 using Alsanor.Adv5.Mailbox;
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Start;
+using Alsanor.Adv5.Tutorial;
 using Alsanor.Coroutines;
 using Alsanor.Services;
 using Alsanor.UnityFramework.AdminTool;
 using Facebook.Unity;
 using SbsStandIn;
+using strange.extensions.injector.api;
 using strange.extensions.injector.impl;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -27,17 +30,22 @@ namespace Adv5.Tests
 {
     /// <summary>
     /// The game's start as the player runs it: the start scene "Start" with StartBehaviour and its
-    /// StartPrefabs, run on the frame loop to its end.
+    /// StartPrefabs, run on the frame loop to its end. The CDN holds the funnel's first round,
+    /// scene 001-01, which a new player's start opens.
     /// </summary>
-    public class StartTests : TestGame
+    public class StartTests : SceneTestGame
     {
-        public StartTests() : base(bind: false)
+        public StartTests()
         {
             PublishServerConfig();
+            WriteScene("001-01", HiddenObjectScene(ScreenPicture, new Dictionary<string, int>
+            {
+                { "cup", 1 }, { "lamp", 1 }, { "book", 1 }, { "vase", 2 }, { "clock", 2 }, { "hat", 3 }
+            }, "clue_001_01_a", "clue_001_01_b"));
         }
 
         [Fact]
-        public void TheStartOpensANewPlayersIslandAndFindsThemAgain()
+        public void TheStartOpensANewPlayersGameAndFindsThemAgain()
         {
             Boot();
             var userId = SBS.Authentication.GetUserContext().user_id;
@@ -56,6 +64,81 @@ namespace Adv5.Tests
             Assert.Equal(userId, SBS.Authentication.GetUserContext().user_id);
             Assert.Equal(coins + 25, Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Coins));
             Assert.Equal(created, ((GameStateService) Get<IGameStateService>()).GameState.MetaState.UserCreated);
+        }
+
+        [Fact]
+        public void ANewPlayerGoesThroughTheFunnelsFirstRoundToTheIslandAndItsGardenChairs()
+        {
+            WriteBundleFile("dialogues/jj-funnel", "jj-funnel-001.json", "[{\"speaker\": \"june\", \"identifier\": \"funnel.chairs\"}]");
+            Boot();
+            var tutorial = Get<TutorialStateService>();
+            Assert.True(tutorial.IsInGuidedFunnel());
+            Assert.Equal("001-01", Get<HiddenObjectSession>().Scene.Id);
+
+            // The first round, played to its end.
+            Assert.True(EventSystem.Tap(Get<HiddenObjectTapToStartController>().SceneRoot.StartButton.gameObject));
+            Assert.True(Engine.RunUntil(() => Get<SceneScoring>().IsActive, 100));
+            // The end-of-round screens load behind the round while it is played.
+            var loader = Get<SceneLoader>();
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SceneHighscoreController>() != null, 100));
+            var items = Get<HiddenObjectSceneController>().SceneRoot.SceneParent.GetComponentsInChildren<Transform>(true);
+            foreach (var name in new[] { "cup", "lamp", "book", "vase", "clock", "clue_001_01_a" })
+            {
+                Assert.True(EventSystem.Tap(items.First(item => item.name == name).gameObject));
+            }
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SceneCompleteController>()?.SceneRoot.ClueFoundView.gameObject.activeInHierarchy == true, 200));
+            Assert.True(EventSystem.Tap(Get<SceneCompleteController>().SceneRoot.TouchBlocker.gameObject));
+
+            // The highscore leads to the island by its island button, taken through the funnel's
+            // overlay; then the funnel's shop button, the garden chairs' card in the shop and the
+            // confirmation of their placement.
+            TapOverlay("the highscore's island button");
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<IslandController>()?.IsInitialized == true, 600));
+            Assert.Equal(FunnelConstants.PlaceChairsOnIslandStep, tutorial.GetCurrentStep());
+            TapOverlay("the shop button");
+            TapOverlay("the chairs' card");
+            TapOverlay("the placement's confirmation");
+            var isoItems = Get<IsoItemStateService>();
+            Assert.True(Engine.RunUntil(() => isoItems.CurrentIsoItems.Any(item => item.Id == FunnelConstants.GardenChairsId), 60), "the chairs were not placed");
+            Assert.Equal(FunnelConstants.GardenChairsPosition, isoItems.CurrentIsoItems.Single(item => item.Id == FunnelConstants.GardenChairsId).Origin);
+
+            // The funnel's dialogue, tapped through, ends the funnel's part on the island.
+            var dialogue = Get<global::Alsanor.Adv5.Dialogues.DialogueUIController>().SceneRoot;
+            Assert.True(Engine.RunUntil(() => dialogue.gameObject.activeInHierarchy, 300), "the funnel's dialogue did not show");
+            Assert.Equal("funnel.chairs", dialogue.SpeechBubbleText.text);
+            Assert.True(EventSystem.Tap(dialogue.TouchBlocker.gameObject));
+            Assert.True(Engine.RunUntil(() => tutorial.GetCurrentStep() == FunnelConstants.UnlockSeasonStep, 300));
+            Assert.Null(loader.GetLoadedController<FunnelIslandUIController>());
+        }
+
+        [Fact]
+        public void TheConsentAskedForWhenSwitchedOnIsKeptForTheNextStart()
+        {
+            PublishServerConfig("{\"feature_switches\": {\"consent_check\": true}}");
+            var previous = StartBehaviour.Binder;
+            Boot(wait: false);
+            ConsentPopupRoot popup = null;
+            Assert.True(Engine.RunUntil(() => (popup = UnityEngine.Object.FindObjectOfType<ConsentPopupRoot>()) != null
+                && popup.gameObject.activeInHierarchy, 3000), "the consent popup did not show");
+            Assert.True(EventSystem.Tap(popup.AcceptButton.gameObject));
+            AwaitFirstScene(previous);
+
+            // The next start finds the answer and goes on without asking.
+            CoroutineRunner.Shutdown();
+            Engine.Reset();
+            Boot();
+        }
+
+        [Fact]
+        public void TheStartSetsTheClubsAndTheActivityLogGoingForTheCafesScreens()
+        {
+            Boot();
+            Assert.NotNull(Get<ActivityLogService>().ActivityLog);
+
+            // As the activity log's button opens it: the club browser, with the player's club looked up.
+            injectionService.Inject(new global::Alsanor.Adv5.Clubs.OpenClubBrowserCommand()).Execute();
+            Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<global::Alsanor.Adv5.Clubs.ClubBrowserRoot>()?.CreateClubButton.gameObject.activeInHierarchy == true, 300),
+                "the club browser did not show");
         }
 
         [Fact]
@@ -80,7 +163,7 @@ namespace Adv5.Tests
         [Fact]
         public void AnAdminCommandQueuedForThePlayerRunsAtTheNextStartAndLeavesItsLetter()
         {
-            Boot();
+            BootPastTheFunnel();
             var userId = SBS.Authentication.GetUserContext().user_id;
 
             // The operator queues a gift of diamonds by mail, and publishes the admin letters' config.
@@ -95,6 +178,22 @@ namespace Adv5.Tests
             Assert.Equal((CurrencyType.Diamonds, 25), (letter.State.CurrencyType, letter.State.Amount));
             // Reported done, the command is not run again.
             Assert.Empty(Run(Get<IAdminToolService>().LoadCommands()));
+        }
+
+        [Fact]
+        public void TheBackKeyOnTheIslandOpensTheQuitPopup()
+        {
+            BootPastTheFunnel();
+            // The arrival's reminder (to connect Facebook) opens first: the back key closes it, as
+            // any popup on top; then, on the island, it asks whether to quit.
+            var popups = Get<PopupLoader>();
+            Assert.True(Engine.RunUntil(() => popups.HasEntries(), 300));
+            Back();
+            Assert.True(Engine.RunUntil(() => Get<SceneLoader>().GetLoadedControllers().Where(c => c is IBackButtonHandler && c.HasActiveSceneRoot())
+                .All(c => c is IslandController), 120), "the popup on top did not close");
+            Back();
+            Assert.True(Engine.RunUntil(() => Get<SceneLoader>().GetLoadedController<QuitPopupController>()?.SceneRoot.gameObject.activeSelf == true, 60),
+                "the quit popup did not open");
         }
 
         [Fact]
@@ -178,6 +277,7 @@ namespace Adv5.Tests
         /// </summary>
         private void Boot(bool load = true, bool wait = true)
         {
+            var previous = StartBehaviour.Binder;
             SceneManager.StartSceneBuilder = scene =>
             {
                 var start = new GameObject("Start");
@@ -198,13 +298,57 @@ namespace Adv5.Tests
             }
             if (!wait) return;
 
-            var previous = StartBehaviour.Binder;
-            // The start ends when it has opened the island: the scene "Island" is loaded and its
-            // controller has set up the island with its sub-scenes.
-            Assert.True(Engine.RunUntil(() => StartBehaviour.Binder != previous && SceneManager.GetSceneByName("Island").isLoaded
-                && StartBehaviour.Binder.GetInstance<SceneLoader>().GetLoadedController<IslandController>()?.IsInitialized == true, 3000), "the start did not open the island");
+            AwaitFirstScene(previous);
+        }
+
+        /// <summary>The device's back key, down for a frame.</summary>
+        private static void Back()
+        {
+            Input.PressKey(KeyCode.Escape);
+            Engine.Frame();
+        }
+
+        /// <summary>
+        /// A player past the funnel: a new player's game, its step moved on and saved, started
+        /// again (the start opens the island).
+        /// </summary>
+        private void BootPastTheFunnel()
+        {
+            Boot();
+            injectionService.Inject(new UpdateTutorialStepCommand(FunnelConstants.UnlockSeasonStep)).Execute();
+            Assert.True(Run(Get<IGameStateService>().ForceSaveGameState().Await()));
+            CoroutineRunner.Shutdown();
+            Engine.Reset();
+            Boot();
+        }
+
+        /// <summary>
+        /// The start (of a binder other than previous) ends when it has opened the island (the
+        /// scene "Island" loaded and its controller done with its sub-scenes), or for a player in
+        /// the funnel its first round (waiting for the tap to start); the test then uses its binder.
+        /// </summary>
+        private void AwaitFirstScene(IInjectionBinder previous)
+        {
+            bool Opened<T>() where T : ISceneController => StartBehaviour.Binder.GetInstance<SceneLoader>().GetLoadedController<T>()?.IsInitialized == true;
+            Assert.True(Engine.RunUntil(() => StartBehaviour.Binder != previous
+                && (SceneManager.GetSceneByName("Island").isLoaded && Opened<IslandController>() || Opened<HiddenObjectController>()), 3000),
+                "the start did not open the island or the funnel's first round");
             binder = (InjectionBinder) StartBehaviour.Binder;
             injectionService = Get<InjectionService>();
+        }
+
+        /// <summary>
+        /// Taps the button that the funnel's touch overlay shows over the tap it waits for, once it
+        /// shows, and waits until the overlay has taken it.
+        /// </summary>
+        private static void TapOverlay(string what)
+        {
+            GameObject Shown() => PathologicalGames.PoolManager.Pools["TouchOverlay"].GetComponentsInChildren<UnityEngine.UI.Button>()
+                .Select(button => button.gameObject).FirstOrDefault();
+            Assert.True(Engine.RunUntil(() => Shown() != null, 600), what + " was not awaited");
+            var shown = Shown();
+            Assert.True(EventSystem.Tap(shown));
+            Assert.True(Engine.RunUntil(() => !shown.activeInHierarchy, 60), what + ": the tap was not taken");
         }
 
         private class PendingCommands : IAdminToolService
