@@ -87,6 +87,10 @@ namespace Adv5.Tests
             Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SceneCompleteController>()?.SceneRoot.ClueFoundView.gameObject.activeInHierarchy == true, 200));
             Assert.True(EventSystem.Tap(Get<SceneCompleteController>().SceneRoot.TouchBlocker.gameObject));
 
+            // The round's first star wins a star box, claimed before the funnel leads on.
+            var rewardBox = loader.GetLoadedController<RewardBoxPopupController>().SceneRoot;
+            Assert.True(Engine.RunUntil(() => EventSystem.Tap(rewardBox.ClaimButton.gameObject) && Get<SceneHighscoreController>().IsTallyComplete, 300));
+
             // The highscore leads to the island by its island button, taken through the funnel's
             // overlay; then the funnel's shop button, the garden chairs' card in the shop and the
             // confirmation of their placement.
