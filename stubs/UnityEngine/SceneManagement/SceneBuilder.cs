@@ -103,6 +103,14 @@ namespace UnityEngine.SceneManagement
             var fields = Serialized.Fields(owner.GetType());
             var scroll = Array.Find(fields, f => f.GetValue(owner) is UnityEngine.UI.ScrollRect s && s && s.content != null)?.GetValue(owner) as UnityEngine.UI.ScrollRect;
             var animators = Array.FindAll(fields, f => f.FieldType == typeof(Animator) && f.GetValue(owner) is Animator a && a);
+            // The elements of an owner's list carry the kind of the owner's abstract part, as the art sets them up (a flock's
+            // flight paths each hold a target, which the flock takes as it flies one).
+            foreach (var f in fields)
+                if (f.FieldType.IsAbstract && typeof(Component).IsAssignableFrom(f.FieldType) && Serialized.IsGameType(f.FieldType) && f.GetValue(owner) is Component kind && kind)
+                    foreach (var list in fields)
+                        if (Serialized.ListElement(list.FieldType) != null && list.GetValue(owner) is System.Collections.IEnumerable elements)
+                            foreach (var element in elements)
+                                if (element is Component c && c && c.GetComponent(f.FieldType) == null) Fill(c.gameObject.AddComponent(kind.GetType()), c.gameObject, MaxDepth);
             foreach (var f in fields)
             {
                 if (!(f.GetValue(owner) is Component part) || !part) continue;
@@ -141,6 +149,9 @@ namespace UnityEngine.SceneManagement
                 // The engine's Collider and Collider2D are abstract: a blank one is a box, the editor's default shape.
                 if (type == typeof(Collider)) type = typeof(BoxCollider);
                 if (type == typeof(Collider2D)) type = typeof(BoxCollider2D);
+                // An abstract game component is blank as the game's fullest concrete kind of it, the one with the most serialized
+                // parts (a flock's target: the spline, not the point).
+                if (type.IsAbstract && Serialized.IsGameType(type)) type = FullestKind(type);
                 if (type.IsAbstract) return current;
                 var child = Child(holder, name);
                 var c = typeof(Transform).IsAssignableFrom(type) ? child.transform : child.AddComponent(type);
@@ -283,6 +294,14 @@ namespace UnityEngine.SceneManagement
             rect.anchorMin = Vector2.zero;
             rect.anchorMax = Vector2.one;
             rect.sizeDelta = Vector2.zero;
+        }
+
+        static Type FullestKind(Type type)
+        {
+            var fullest = type;
+            foreach (var t in type.Assembly.GetTypes())
+                if (!t.IsAbstract && type.IsAssignableFrom(t) && (fullest.IsAbstract || Serialized.Fields(t).Length > Serialized.Fields(fullest).Length)) fullest = t;
+            return fullest;
         }
 
         static object Create(Type type)
