@@ -4,6 +4,8 @@ using Alsanor.Adv5.Services;
 namespace Alsanor.Adv5.Island {
     /// <summary>
     /// Taps that end the current selection: the selection itself, empty ground or a static item.
+    /// The selection's mode ends as confirmed (a moved item stays where it fits, as
+    /// ChangeCurrentSelectionCommand keeps it).
     /// </summary>
     public class DeselectCurrentSelection : IIsoItemSelection {
         [Inject]
@@ -18,7 +20,7 @@ namespace Alsanor.Adv5.Island {
         }
 
         public void Respond(IsoItemState isoItem) {
-            InjectionService.Inject(new DeselectionCommand()).Execute();
+            InjectionService.Inject(new ConfirmIsoItemInteractionCommand()).Execute();
         }
     }
 }

@@ -9,8 +9,9 @@ namespace Alsanor.Adv5.Island
 {
     /// <summary>
     /// Which item takes each tile of the island's grid (Grid.Tiles). An item of size n takes the
-    /// n by n tiles from its origin up. Ground tiles, static items (boats, plane, mailbox) and the
-    /// clouds of unlocked regions take no tile. Decides where an item fits.
+    /// n by n tiles from its origin up, the static items (boat, plane, cargo ship, mailbox) too, so
+    /// a tap finds them; ground tiles and the clouds of unlocked regions take no tile. Decides
+    /// where an item fits.
     /// </summary>
     public class GridMap
     {
@@ -274,7 +275,6 @@ namespace Alsanor.Adv5.Island
             return isoItem != null &&
                    isoItem.Config != null &&
                    isoItem.Config.Category != IsoItemCategory.Ground &&
-                   isoItem.Config.Category != IsoItemCategory.StaticItem &&
                    isoItem.Id != UnlockedRegionId;
         }
 

@@ -10,15 +10,20 @@ namespace Alsanor.Adv5.Island
     /// <summary>
     /// The context menu at the bottom of the island: Display shows the panel that fits the
     /// selected item and its interaction mode (placing, moving, an obstacle to clear, a building
-    /// under construction, ...), HideAll hides every panel. The panel can be narrowed while the
-    /// storage is open and raised above the tutorial's spotlight.
+    /// under construction, ...) and hands the item to the panel's controller, which joins its
+    /// buttons; HideAll hides every panel. The panel can be narrowed while the storage is open and
+    /// raised above the tutorial's spotlight.
     /// </summary>
     public class IslandContextMenuController : SceneController<IslandContextMenuController, IslandContextMenuRoot>
     {
         [Inject] public IsoItemInteractionService IsoItemInteractionService { private get; set; }
 
         private readonly Dictionary<GameObject, IContextMenuStateController> stateControllers = new Dictionary<GameObject, IContextMenuStateController>();
+        private IContextMenuStateController placementController;
+        private IContextMenuStateController shrubsPlacementController;
+        private IContextMenuStateController storagePlacementController;
         private IContextMenuStateController current;
+        private IsoItemState currentIsoItem;
         private int? sortingOrderBeforeFunnel;
 
         /// <summary>
@@ -28,31 +33,62 @@ namespace Alsanor.Adv5.Island
 
         public override IEnumerator ChildrenInitialized()
         {
+            Register(SceneRoot.DecorationsView, view => new ContextMenuDecorationsViewController(view));
+            Register(SceneRoot.BuildingsView, view => new ContextMenuBuildingsViewController(view));
+            Register(SceneRoot.MovementView, view => new ContextMenuMovementViewController(view));
+            Register(SceneRoot.ClearView, view => new ContextMenuClearObstaclesViewController(view));
+            Register(SceneRoot.TimerView, view => new ContextMenuTimerViewController(view));
+            Register(SceneRoot.ConstructionView, view => new ContextMenuConstructionViewController(view));
+            Register(SceneRoot.RegionView, view => new ContextMenuRegionViewController(view));
+            Register(SceneRoot.LandmarksView, view => new ContextMenuLandmarksViewController(view));
+            Register(SceneRoot.AviaryView, view => new ContextMenuAviaryController(view));
+            if (SceneRoot.PlacementView != null)
+            {
+                placementController = InjectionService.Inject(new ContextMenuPlacementViewController(SceneRoot.PlacementView));
+                shrubsPlacementController = InjectionService.Inject(new ContextMenuShrubsPlacementViewController(SceneRoot.PlacementView));
+                storagePlacementController = InjectionService.Inject(new ContextMenuStoragePlacementViewController(SceneRoot.PlacementView));
+            }
             HideAll();
             return base.ChildrenInitialized();
         }
 
         /// <summary>
         /// Shows the panel of the selected item in its mode; nothing is shown without a selection.
+        /// The panel shown already for the same item and mode is only brought up to date.
         /// </summary>
         public void Display()
         {
-            HideAll();
             var isoItem = IsoItemInteractionService.GetSelected();
-            if (isoItem == null)
+            var view = isoItem != null ? GetView(isoItem, IsoItemInteractionService.GetMode()) : null;
+            var controller = view != null ? GetController(view, isoItem, IsoItemInteractionService.GetMode()) : null;
+            if (view != null && view == DisplayedView && controller == current && isoItem == currentIsoItem && view.activeSelf)
             {
+                Refresh();
                 return;
             }
-            var view = GetView(isoItem, IsoItemInteractionService.GetMode());
+            HideAll();
             if (view == null)
             {
                 return;
             }
             DisplayedView = view;
             view.SetActive(true);
-            if (stateControllers.TryGetValue(view, out current))
+            current = controller;
+            currentIsoItem = isoItem;
+            if (current != null)
             {
                 current.Display(isoItem);
+            }
+        }
+
+        /// <summary>
+        /// Brings the panel shown up to date with its item (where a moved item fits, the time left).
+        /// </summary>
+        public void Refresh()
+        {
+            if (current != null)
+            {
+                current.Update();
             }
         }
 
@@ -63,6 +99,12 @@ namespace Alsanor.Adv5.Island
                 current.Hide();
                 current = null;
             }
+            // A panel's buttons answer only while it is shown.
+            if (DisplayedView != null)
+            {
+                DisplayedView.transform.RemoveAllButtonListeners();
+            }
+            currentIsoItem = null;
             foreach (var view in Views())
             {
                 if (view != null)
@@ -129,7 +171,36 @@ namespace Alsanor.Adv5.Island
                 controller.SafeDispose();
             }
             stateControllers.Clear();
+            placementController.SafeDispose();
+            shrubsPlacementController.SafeDispose();
+            storagePlacementController.SafeDispose();
             base.Dispose();
+        }
+
+        private void Register<TView>(TView view, System.Func<TView, IContextMenuStateController> create) where TView : Component
+        {
+            if (view != null)
+            {
+                stateControllers[view.gameObject] = InjectionService.Inject(create(view));
+            }
+        }
+
+        /// <summary>
+        /// The placement panel's controller goes by the mode and the item: an item from storage, a
+        /// shrub (placed by its own command) or an item bought in the shop.
+        /// </summary>
+        private IContextMenuStateController GetController(GameObject view, IsoItemState isoItem, IsoItemInteractionMode mode)
+        {
+            if (SceneRoot.PlacementView != null && view == SceneRoot.PlacementView.gameObject)
+            {
+                if (mode == IsoItemInteractionMode.StoragePlacementMode)
+                {
+                    return storagePlacementController;
+                }
+                return isoItem.Config.Category == IsoItemCategory.Shrub ? shrubsPlacementController : placementController;
+            }
+            IContextMenuStateController controller;
+            return stateControllers.TryGetValue(view, out controller) ? controller : null;
         }
 
         private GameObject GetView(IsoItemState isoItem, IsoItemInteractionMode mode)

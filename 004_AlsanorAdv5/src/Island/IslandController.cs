@@ -91,7 +91,8 @@ namespace Alsanor.Adv5.Island
 
         /// <summary>
         /// The storage, loaded after the island, takes its drags from its list onto the island and
-        /// the touches on the island while it is open; until then the island's own touches rule.
+        /// the touches on the island while it is open; until then the island's own taps and drags
+        /// rule.
         /// </summary>
         private void InitStorageInteraction(IslandIsometryController isometry)
         {
@@ -99,8 +100,11 @@ namespace Alsanor.Adv5.Island
             storage.InitMovementController();
             storage.InitIsometryInteraction(isometry.SceneRoot.StorageTouchInteractionReceiver);
             var touchController = InjectionService.Inject(new IslandTouchController());
-            touchController.Init();
+            touchController.Init(isometry.SceneRoot.IsoCamera);
             isometry.SceneRoot.TouchInteractionReceiver.OnPointerClickAction.AddListener(touchController.OnPointerClick);
+            isometry.SceneRoot.TouchInteractionReceiver.OnBeginDragAction.AddListener(touchController.OnBeginDrag);
+            isometry.SceneRoot.TouchInteractionReceiver.OnDragAction.AddListener(touchController.OnDrag);
+            isometry.SceneRoot.TouchInteractionReceiver.OnEndDragAction.AddListener(touchController.OnEndDrag);
             isometry.ToggleTouchInteraction(IslandIsometryController.TouchInteraction.Default);
         }
 

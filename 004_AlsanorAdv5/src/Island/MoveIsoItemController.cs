@@ -5,8 +5,9 @@ namespace Alsanor.Adv5.Island
 {
     /// <summary>
     /// Drags the selected iso item over the grid: the tile under the finger (shifted by the screen
-    /// offset between finger and item) becomes the item's TempPosition and its view follows. The
-    /// move is kept or dropped by the command that ends the mode.
+    /// offset between finger and item) becomes the item's TempPosition and its view, the selection
+    /// grid and the context menu (where the item fits) follow. The move is kept or dropped by the
+    /// command that ends the mode.
     /// </summary>
     public class MoveIsoItemController
     {
@@ -16,6 +17,8 @@ namespace Alsanor.Adv5.Island
 
         [Inject] public IsoItemInteractionService IsoItemInteractionService { private get; set; }
         [Inject] public IsoItemViewControllerService IsoItemViewControllerService { private get; set; }
+        [Inject] public SelectionViewController SelectionViewController { private get; set; }
+        [Inject] public SceneLoader SceneLoader { private get; set; }
 
         public MoveIsoItemController(Camera camera)
         {
@@ -88,10 +91,17 @@ namespace Alsanor.Adv5.Island
 
         private void UpdateView()
         {
-            var viewController = IsoItemViewControllerService.GetViewController(IsoItemInteractionService.GetSelected());
+            var selected = IsoItemInteractionService.GetSelected();
+            var viewController = IsoItemViewControllerService.GetViewController(selected);
             if (viewController != null)
             {
                 viewController.UpdatePosition();
+            }
+            SelectionViewController.Select(selected);
+            var contextMenu = SceneLoader.GetLoadedController<IslandContextMenuController>();
+            if (contextMenu != null)
+            {
+                contextMenu.Refresh();
             }
         }
     }
