@@ -66,8 +66,8 @@ namespace Adv5.Tests
             TapOnIsland(aviary.Origin);
             Assert.Equal(BirdPhase.Hatching, aviaryState.GetBirdPhase());
             Assert.False(aviary.IsUpgradeInProgress);
-            // (The island's tooltips have no timer of their own yet: refreshed here.)
-            Get<IslandTooltipsController>().Refresh();
+            // The aviary's tooltip comes back with the new phase at the tooltips' next refresh.
+            Get<IScheduler>().Update(2);
             Assert.True(EventSystem.Tap(tooltip.VideoAdAvailableButton.gameObject), "the aviary offers a video while its step waits");
             hatching = AwaitLoaded<HatchingPopupController>();
             TakeTheStepsOneAtATime(hatching.SceneRoot.BarkView, aviaryState);

@@ -1,13 +1,16 @@
 using System;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.OutOfEnergy;
 using Alsanor.Adv5.Services;
+using Alsanor.Coroutines;
 using UnityEngine;
 
 namespace Alsanor.Adv5.Hud
 {
     /// <summary>
     /// The HUD's energy: the amount, a bar filled up to the maximum and, where the view has one,
-    /// the countdown to the next refill point while energy is below the maximum.
+    /// the countdown to the next refill point while energy is below the maximum. Its add button
+    /// opens the out-of-energy popup, sourced by the HUD group that shows it.
     /// </summary>
     public class EnergyHudViewController : AmountHudViewController
     {
@@ -37,6 +40,12 @@ namespace Alsanor.Adv5.Hud
             {
                 InjectionService.Inject(new AnniversarySpeedupViewController(view.AnniversarySpeedupView)).Init();
             }
+            if (view != null && view.AddButton != null)
+            {
+                // A view registered again keeps one listener.
+                view.AddButton.onClick.RemoveListener(OnAddButton);
+                view.AddButton.onClick.AddListener(OnAddButton);
+            }
 
             UpdateTimer();
         }
@@ -55,6 +64,12 @@ namespace Alsanor.Adv5.Hud
         {
             ForceUpdateResource(true);
             FlashIcon(HighlightDuration);
+        }
+
+        private void OnAddButton()
+        {
+            InjectionService.Inject(new OpenOutOfEnergyPopupCommand((RectTransform) view.AddButton.transform, GroupType.ToOutOfEnergyFunnelSource()))
+                .Execute().StartAndCatch();
         }
 
         protected override int GetAmount()

@@ -18,6 +18,7 @@ namespace Alsanor.Adv5.Island
 		public DailyLoginBonusTooltipView DailyLoginBonusTooltipView;
 		public AviaryTooltipView AviaryTooltipView;
 		public LandmarkEnergyTooltipView LandmarkEnergyTooltipView;
+		public AlsanorNetworkTooltipView AlsanorNetworkTooltipView;
 		public Transform TooltipsContainer;
 	}
 }

@@ -1,3 +1,4 @@
+using System;
 using TMPro;
 using UnityEngine.UI;
 using Alsanor.Adv5.Core;
@@ -5,7 +6,8 @@ using Alsanor.Adv5.Core;
 namespace Alsanor.Adv5.Island
 {
     /// <summary>
-    /// The shop popup: a tab per shop category above the list of the category's cards.
+    /// The shop popup: a tab per shop category above the list of the category's cards. It opens
+    /// on top of the seasonal set's popup (an item's show button).
     /// </summary>
     public class ShopPopupRoot : PopupSceneRoot<ShopPopupRoot, ShopPopupController>
     {
@@ -20,5 +22,10 @@ namespace Alsanor.Adv5.Island
         public ShopTabView InstantTab;
         public ShopTabView SeasonalTab;
         public ShopTabAnimationData TabAnimationData = new ShopTabAnimationData();
+
+        public override Type[] GetPopupSources()
+        {
+            return new[] { typeof(SeasonalPopupRoot) };
+        }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
+using Alsanor.Adv5.Store;
 using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.Island
@@ -10,7 +11,8 @@ namespace Alsanor.Adv5.Island
     /// <summary>
     /// The star box popup: shows how many star and mastery boxes the player holds; an open button
     /// opens a box of its kind (ConsumeStarBoxCommand) and shows the cards it gave. A kind the
-    /// player holds none of cannot be opened.
+    /// player holds none of cannot be opened. A tap on a box opens what it can give, in the star
+    /// box's or the mastery box's info popup.
     /// </summary>
     public class StarboxPopupController : PopupSceneController<StarboxPopupController, StarboxPopupRoot>
     {
@@ -26,6 +28,8 @@ namespace Alsanor.Adv5.Island
             AddListeners(SceneRoot.CloseButton);
             SceneRoot.OpenStarboxButton.onClick.AddListener(OnOpenStarBox);
             SceneRoot.OpenMasteryboxButton.onClick.AddListener(OnOpenMasteryBox);
+            SceneRoot.StarBoxButton.onClick.AddListener(OnStarBoxInfo);
+            SceneRoot.MasteryBoxButton.onClick.AddListener(OnMasteryBoxInfo);
             ShowCards(new StarBoxCard[0]);
             UpdateAmounts();
             return Display(origin);
@@ -74,6 +78,8 @@ namespace Alsanor.Adv5.Island
         {
             SceneRoot.OpenStarboxButton.onClick.RemoveListener(OnOpenStarBox);
             SceneRoot.OpenMasteryboxButton.onClick.RemoveListener(OnOpenMasteryBox);
+            SceneRoot.StarBoxButton.onClick.RemoveListener(OnStarBoxInfo);
+            SceneRoot.MasteryBoxButton.onClick.RemoveListener(OnMasteryBoxInfo);
             base.RemoveListeners();
         }
 
@@ -85,6 +91,20 @@ namespace Alsanor.Adv5.Island
         private void OnOpenMasteryBox()
         {
             OnBoxOpen(BoxType.MasteryBox, "starbox_popup");
+        }
+
+        private void OnStarBoxInfo()
+        {
+            var origin = (RectTransform) SceneRoot.StarBoxButton.transform;
+            PopupLoader.Load<StarBoxInfoPopupRoot, StarBoxInfoPopupController>(controller => controller.Init(origin, SceneRoot.DescriptionText))
+                .StartAndCatch();
+        }
+
+        private void OnMasteryBoxInfo()
+        {
+            var origin = (RectTransform) SceneRoot.MasteryBoxButton.transform;
+            PopupLoader.Load<MasteryBoxInfoPopupRoot, MasteryBoxInfoPopupController>(controller => controller.Init(origin, SceneRoot.DescriptionText))
+                .StartAndCatch();
         }
 
         private void UpdateAmounts()

@@ -6,7 +6,8 @@ namespace Alsanor.Adv5.Island
 {
     /// <summary>
     /// The star box popup: the star and mastery boxes the player holds, a button to open one of
-    /// each, and the cards the last opened box gave.
+    /// each, and the cards the last opened box gave. A tap on a box opens its info popup, which
+    /// writes and fades in its description in DescriptionText.
     /// </summary>
     public class StarboxPopupRoot : PopupSceneRoot<StarboxPopupRoot, StarboxPopupController>
     {
@@ -22,5 +23,7 @@ namespace Alsanor.Adv5.Island
         public TextMeshProUGUI MasteryBoxAmountText;
 
         public StarBoxCardView[] Cards;
+
+        public TextMeshProUGUI DescriptionText;
     }
 }

@@ -9,7 +9,9 @@ namespace Alsanor.Adv5.Island
 {
 	/// <summary>
 	/// The island's tooltip system: every item gets a display chain (the tooltip shown above it,
-	/// the first that responds) and an action chain (the hint floated when it is tapped).
+	/// the first that responds) and an action chain (the hint floated when it is tapped). The
+	/// tooltips are refreshed every second, so timers count down and a tooltip follows its item's
+	/// state (a finished upgrade, an aviary's next phase).
 	/// </summary>
 	public class TooltipsController : ITooltipsController
 	{
@@ -18,6 +20,11 @@ namespace Alsanor.Adv5.Island
 
 		[Inject]
 		public SceneStateService SceneStateService { private get; set; }
+
+		[Inject]
+		public IScheduler Scheduler { private get; set; }
+
+		private IDisposable scheduledRefresh;
 
 		private IslandTooltipsRoot root;
 		private bool isVisible = true;
@@ -33,6 +40,7 @@ namespace Alsanor.Adv5.Island
 
 		public void Init(IslandTooltipsRoot view) {
 			root = view;
+			scheduledRefresh = Scheduler.ScheduleSecond(GetType().ToString(), Refresh);
 		}
 
 		public void Refresh() {
@@ -96,15 +104,17 @@ namespace Alsanor.Adv5.Island
 		}
 
 		/// <summary>
-		/// The tooltips an item can show, highest priority first. The storage, visit-friends and
-		/// truck static items show their own; any other item its upgrade timer, then its coins
-		/// (landmarks: aviary, then energy), then whether an upgrade is available.
+		/// The tooltips an item can show, highest priority first. The storage, visit-friends, truck
+		/// and plane (the network's) static items show their own; any other item its upgrade
+		/// timer, then its coins (landmarks: aviary, then energy), then whether an upgrade is
+		/// available.
 		/// </summary>
 		private IEnumerable<(TooltipViewController, IslandTooltipView)> DisplayTooltipsFor(IsoItemState isoItem) {
 			switch (isoItem.Config.Id) {
 				case "storage": yield return (new StorageTooltipController(), root.StorageTooltipView); yield break;
 				case "visit_friends": yield return (new VisitFriendsBoatTooltipController(), root.VisitFriendsBoatTooltipView); yield break;
 				case "truck": yield return (new DailyLoginBonusTooltipController(), root.DailyLoginBonusTooltipView); yield break;
+				case "alsanor_network": yield return (new AlsanorNetworkTooltipController(), root.AlsanorNetworkTooltipView); yield break;
 			}
 			if (isoItem.Config.Category == IsoItemCategory.Landmark) {
 				yield return (new AviaryTooltipController(), root.AviaryTooltipView);
@@ -212,6 +222,8 @@ namespace Alsanor.Adv5.Island
 		}
 
 		public void Dispose() {
+			scheduledRefresh.SafeDispose();
+			scheduledRefresh = null;
 			foreach (var chain in displayChains.Values) {
 				chain.Dispose();
 			}

@@ -138,13 +138,12 @@ namespace Alsanor.Adv5.Services
         }
 
         /// <summary>
-        /// True while the season has a centre piece that has not been handed out yet.
+        /// True once the player has had the season's reward: its centre piece was handed out
+        /// (into the seasonal storage inbox) when the collection was complete.
         /// </summary>
         public bool HasReward()
         {
-            return Config != null && Config.CenterPiece != null &&
-                   !string.IsNullOrEmpty(Config.CenterPiece.Id) &&
-                   CollectionCompleted == default(DateTime);
+            return CollectionCompleted != default(DateTime);
         }
     }
 }

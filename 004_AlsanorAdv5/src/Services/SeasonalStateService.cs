@@ -149,11 +149,11 @@ namespace Alsanor.Adv5.Services
 
         /// <summary>
         /// Puts the centre piece into the seasonal storage inbox once the collection is complete,
-        /// and only once.
+        /// and only once: afterwards the player has the reward (HasReward).
         /// </summary>
         public void TryAddRewardToStorageInboxSeasonal()
         {
-            if (!CurrentSeason.HasValue || !State.IsComplete() || !State.HasReward()) return;
+            if (!CurrentSeason.HasValue || !State.IsComplete() || State.HasReward() || State.Config.CenterPiece == null) return;
 
             var config = IsoItemConfigService.GetConfig(State.Config.CenterPiece.Id);
             if (!config.HasValue) return;
@@ -235,7 +235,7 @@ namespace Alsanor.Adv5.Services
                 data[TrackingKeys.SeasonalItems.CurrenciesRequired] = State.Config.CurrencyNeeded;
                 data[TrackingKeys.SeasonalItems.CollectedCurrencies] = State.CollectedCurrency;
                 data[TrackingKeys.SeasonalItems.SeasonCompleted] = State.IsComplete();
-                data[TrackingKeys.SeasonalItems.RewardClaimed] = !State.HasReward();
+                data[TrackingKeys.SeasonalItems.RewardClaimed] = State.HasReward();
             }
 
             return data;
