@@ -34,7 +34,8 @@ namespace Adv5.Tests
             building.Level = 1;
             Get<IGameStateService>().Save(() => isoItems.Add(building));
 
-            OpenIsland();
+            // The whole island: its scenery gives the static items their views.
+            LoadIsland();
 
             var views = Get<IsoItemViewControllerService>();
             // The items the config knows: the saved building and the static ones (boat, plane...).
@@ -44,7 +45,9 @@ namespace Adv5.Tests
             {
                 var viewController = views.GetViewController(isoItem);
                 Assert.True(viewController != null, isoItem.Id + " has a view");
-                Assert.Equal(Grid.GridToWorldPosition(isoItem.Origin), viewController.View.transform.position);
+                // The mailbox stands a little off its tile's corner.
+                var offset = isoItem.Id == "mailbox" ? MailboxConstants.IsometryItemOffset : Vector3.zero;
+                Assert.Equal(Grid.GridToWorldPosition(isoItem.Origin) + offset, viewController.View.transform.position);
             }
             var gridMap = Get<GridMap>();
             Assert.Same(building, gridMap.IsoItemAt(new IntVector(61, 61)));

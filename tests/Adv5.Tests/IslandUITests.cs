@@ -6,6 +6,7 @@ using Alsanor.Adv5.Island;
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Start;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 using Assert = Xunit.Assert;
 
@@ -266,15 +267,16 @@ namespace Adv5.Tests
         public void TappingTheCargoShipBeforeStorageUnlocksFloatsItsTooltip()
         {
             StartGame();
-            OpenIsland();
-            var tooltips = Run(Get<SceneLoader>().Load<IslandTooltipsController>(typeof(IslandTooltipsRoot)));
+            LoadIsland();
+            var tooltips = Get<SceneLoader>().GetLoadedController<IslandTooltipsController>();
             var ship = Get<IsoItemStateService>().CurrentIsoItems.First(item => item.Id == "storage");
-            tooltips.CreateTooltip(ship);
-            var view = tooltips.SceneRoot.TooltipsContainer.GetComponentInChildren<FloatingTooltipView>(true);
-            Assert.False(view.gameObject.activeSelf);
+            Assert.Empty(tooltips.SceneRoot.TooltipsContainer.GetComponentsInChildren<FloatingTooltipView>());
 
-            injectionService.Inject(new ExecuteTooltipActionCommand(ship)).Execute();
-            Assert.True(view.gameObject.activeSelf);
+            // A tap on the ship's tiles, through the island's touch receiver.
+            var isometry = Get<SceneLoader>().GetLoadedController<IslandIsometryController>().SceneRoot;
+            isometry.TouchInteractionReceiver.transform.position = Grid.GridToScreenPosition(ship.Origin, isometry.IsoCamera);
+            Assert.True(EventSystem.Tap(isometry.TouchInteractionReceiver.gameObject));
+            var view = tooltips.SceneRoot.TooltipsContainer.GetComponentsInChildren<FloatingTooltipView>().Single();
             Assert.Equal(Get<LocalisationService>().GetText("tooltip.storage.unlock_info", "chapter_number",
                 Get<ConstantsConfigService>().StorageConstantsConfig.UnlockChapter), view.FloatingTooltipTextView.Text.text);
         }

@@ -82,8 +82,32 @@ namespace Adv5.Tests
         /// </summary>
         protected IslandController LoadIsland()
         {
+            PutTheIslandBackgroundsInTheCdn();
+            LoadTheLoadingScreen();
             Run(injectionService.Inject(new InitBlurControllerCommand()).Execute());
             return Run(Get<SceneLoader>().Load<IslandController>(typeof(IslandRoot), UnityEngine.SceneManagement.LoadSceneMode.Single, false));
+        }
+
+        /// <summary>
+        /// The loading screen as the start loads it (the island's scenery reports its download to it).
+        /// </summary>
+        protected void LoadTheLoadingScreen()
+        {
+            Run(Get<SceneLoader>().Load<global::Alsanor.Adv5.Loading.LoadingController>(typeof(global::Alsanor.Adv5.Loading.LoadingRoot),
+                UnityEngine.SceneManagement.LoadSceneMode.Additive, false));
+        }
+
+        /// <summary>
+        /// The islands' backgrounds (art) in the CDN folder, whose scenery holds the static items.
+        /// </summary>
+        protected void PutTheIslandBackgroundsInTheCdn()
+        {
+            foreach (var island in new[] { IslandId.Island_1, IslandId.Island_2 })
+            {
+                var path = Path.Combine(Get<AssetBundleService>().BundleFolder, island.ToAssetBundleName(1), island.ToAssetName());
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                File.WriteAllText(path, string.Empty);
+            }
         }
 
         /// <summary>

@@ -31,9 +31,13 @@ namespace Alsanor.Adv5.Core
         private PointerEventData lastScrollEvent;
         private bool scrolledThisFrame;
 
+        /// <summary>
+        /// A tap: the engine also clicks an object that was dragged and let go over itself, which
+        /// is a drag, not a tap.
+        /// </summary>
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (enabled)
+            if (enabled && !eventData.dragging)
             {
                 OnPointerClickAction.Invoke(eventData);
             }

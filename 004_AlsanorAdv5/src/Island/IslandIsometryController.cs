@@ -42,13 +42,14 @@ namespace Alsanor.Adv5.Island
 
         /// <summary>
         /// A view for every current iso item that has none yet, and the construction sites of the
-        /// items whose upgrade runs.
+        /// items whose upgrade runs. The static items' views come with the island's scenery
+        /// (switching islands loads it after this).
         /// </summary>
         public IEnumerator CreateIsoItemViews()
         {
             foreach (var isoItem in IsoItemStateService.CurrentIsoItems.ToList())
             {
-                if (isoItem.Config != null && IsoItemViewControllerService.GetViewController(isoItem) == null)
+                if (isoItem.Config != null && !isoItem.Config.Category.IsStaticItem() && IsoItemViewControllerService.GetViewController(isoItem) == null)
                 {
                     IsoItemViewFactory.Create(isoItem);
                 }

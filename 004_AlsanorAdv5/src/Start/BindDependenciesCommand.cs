@@ -179,6 +179,11 @@ namespace Alsanor.Adv5.Start
 			binder.Bind<SeasonalSpriteRegistry>().ToSingleton();
 			binder.Bind<SeasonalDownloader>().ToSingleton();
 			binder.Bind<Alsanor.Adv5.Island.FeatureTriggerController>().ToSingleton();
+			binder.Bind<Alsanor.Adv5.IslandMap.IslandMapInteractionService>().ToSingleton();
+			binder.Bind<Alsanor.Adv5.IslandMap.MiniIslandControllerService>().ToSingleton();
+			binder.Bind<Alsanor.Adv5.IslandMap.IslandMapSelectionProvider>().ToSingleton();
+			binder.Bind<Alsanor.Adv5.Island.IslandMapMovementController>().ToSingleton();
+			binder.Bind<Alsanor.Adv5.Island.IslandMapZoomController>().ToSingleton();
 
 			// Start and loading
 			binder.Bind<IAuthenticator>().To<SBSAuthenticator>().ToSingleton();
