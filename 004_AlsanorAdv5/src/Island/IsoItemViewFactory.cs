@@ -5,8 +5,9 @@ using Alsanor.Adv5.Services;
 namespace Alsanor.Adv5.Island
 {
     /// <summary>
-    /// Makes the view of an iso item from the isometry scene's prefab for it, under the scene's
-    /// item container, with the view controller its category needs, and registers the pair.
+    /// Makes the view of an iso item from the isometry scene's prefab for it (a region's is a
+    /// region view), under the scene's item container, with the view controller its category
+    /// needs, and registers the pair.
     /// </summary>
     public class IsoItemViewFactory
     {
@@ -46,6 +47,10 @@ namespace Alsanor.Adv5.Island
             return view;
         }
 
+        /// <summary>
+        /// A static item's plain controller, else the one its category names (regions and
+        /// landmarks have their own, IsoItemCategoryExtension).
+        /// </summary>
         private static IsoItemViewController CreateViewController(IsoItemState isoItem)
         {
             switch (isoItem.Config.Category)
@@ -53,7 +58,7 @@ namespace Alsanor.Adv5.Island
                 case IsoItemCategory.StaticItem:
                     return new StaticItemViewController();
                 default:
-                    return new IsoItemViewController();
+                    return (IsoItemViewController) System.Activator.CreateInstance(isoItem.Config.Category.GetViewControllerType());
             }
         }
     }

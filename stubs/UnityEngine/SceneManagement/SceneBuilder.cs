@@ -141,6 +141,7 @@ namespace UnityEngine.SceneManagement
                 // The engine's Collider and Collider2D are abstract: a blank one is a box, the editor's default shape.
                 if (type == typeof(Collider)) type = typeof(BoxCollider);
                 if (type == typeof(Collider2D)) type = typeof(BoxCollider2D);
+                if (name.EndsWith("Prefab") && Serialized.IsGameType(type)) type = PrefabKind(type, name);
                 if (type.IsAbstract) return current;
                 var child = Child(holder, name);
                 var c = typeof(Transform).IsAssignableFrom(type) ? child.transform : child.AddComponent(type);
@@ -188,6 +189,22 @@ namespace UnityEngine.SceneManagement
                 return value;
             }
             return current;
+        }
+
+        // A prefab of a kind of view is that kind's component, as the art makes it: the one subclass of the field's type
+        // named after the prefab (its name less "Prefab", else its last word: a RegionPrefab or SubRegionPrefab of
+        // IsoItemView is an IsoItemRegionView); the field's type where no single subclass is so named.
+        static Type PrefabKind(Type type, string name)
+        {
+            var kind = name.Substring(0, name.Length - "Prefab".Length);
+            var lastWord = kind.Substring(Math.Max(0, Array.FindLastIndex(kind.ToCharArray(), char.IsUpper)));
+            foreach (var word in new[] { kind, lastWord })
+            {
+                if (word.Length == 0) continue;
+                var named = Array.FindAll(type.Assembly.GetTypes(), t => t.IsSubclassOf(type) && !t.IsAbstract && t.Name.Contains(word));
+                if (named.Length == 1) return named[0];
+            }
+            return type;
         }
 
         static bool DrawnInWorld(object view) =>
