@@ -8,7 +8,8 @@ namespace Alsanor.Adv5.Island
 {
     /// <summary>
     /// Finishes an upgrade whose time has run out: the item goes up a level and the player gets
-    /// the flowers the new level adds, in one save; the construction site goes and the view shows
+    /// the flowers the new level adds (a finished seasonal collection item counts for the season),
+    /// in one save; the construction site goes and the view shows
     /// the new level, and a scene those flowers unlock is unlocked and announced. An upgrade still
     /// running is left alone (Accepted stays false).
     /// </summary>
@@ -22,6 +23,7 @@ namespace Alsanor.Adv5.Island
         [Inject] public SceneLoader SceneLoader { private get; set; }
         [Inject] public InjectionService InjectionService { private get; set; }
         [Inject] public IsoItemViewControllerService IsoItemViewControllerService { private get; set; }
+        [Inject] public SeasonalStateService SeasonalStateService { private get; set; }
         [Inject] public PopupLoader PopupLoader { private get; set; }
 
         public AcceptUpgradeIsoItemCommand(IsoItemState isoItem)
@@ -44,6 +46,7 @@ namespace Alsanor.Adv5.Island
             {
                 var flowersBefore = isoItem.GetFlowers();
                 isoItem.FinishUpgrade(now);
+                SeasonalStateService.TryCollectCurrency(isoItem.Id);
                 flowers = isoItem.GetFlowers() - flowersBefore;
                 FlowerStateService.AddFlowers(flowers);
             });

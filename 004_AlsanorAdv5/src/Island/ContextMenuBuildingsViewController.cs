@@ -92,7 +92,6 @@ namespace Alsanor.Adv5.Island
             RemoveListeners();
             var origin = (RectTransform) view.UpgradeButton.transform;
             InjectionService.Inject(new DeselectionCommand()).Execute();
-            InjectionService.Inject(new HideIslandUICommand()).Execute();
             if (isoItem.CanBeGoldified())
             {
                 PopupLoader.Load<GoldifyBuildingPopupRoot, GoldifyBuildingPopupController>(true, controller => controller.Init(isoItem, origin)).StartAndCatch();

@@ -31,6 +31,12 @@ namespace Alsanor.Adv5.Island
             this.isoItem = isoItem;
             view.gameObject.SetActive(true);
             view.TitleText.text = LocalisationService.ToUpper(LocalisationService.GetIsoItemName(isoItem.Id));
+            view.LevelText.text = LocalisationService.GetText("iso.context.upgrade_level",
+                "icon_level", TextMeshProConstants.LevelContext.ToFormattedString(),
+                "currentlevel", isoItem.Level.ToString(),
+                "nextlevel", isoItem.Config.MaxDisplayedLevel().ToString());
+            view.FlowersText.text = LocalisationService.GetText("iso.context.flowers",
+                "icon_flowers", TextMeshProConstants.FlowersContext.ToFormattedString(), "amount", isoItem.GetFlowers(true));
             Update();
             AddListeners();
             scheduledUpdateAction = Scheduler.ScheduleSecond(GetType().ToString(), Update);
@@ -44,12 +50,6 @@ namespace Alsanor.Adv5.Island
 
         public void Update()
         {
-            view.LevelText.text = LocalisationService.GetText("iso.context.upgrade_level",
-                "icon_level", TextMeshProConstants.LevelContext.ToFormattedString(),
-                "currentlevel", isoItem.Level.ToString(),
-                "nextlevel", isoItem.Config.MaxDisplayedLevel().ToString());
-            view.FlowersText.text = LocalisationService.GetText("iso.context.flowers",
-                "icon_flowers", TextMeshProConstants.FlowersContext.ToFormattedString(), "amount", isoItem.GetFlowers(true));
             view.CollectCoinsButton.gameObject.SetActive(isoItem.HasGeneratedEnoughCoins(Scheduler.UtcNow));
 
             var ready = isoItem.IsUpgradeReadyToBeFinished(Scheduler.UtcNow);

@@ -7,8 +7,8 @@ namespace Alsanor.Adv5.Island
     /// <summary>
     /// Confirms the placement of a new item: its price is paid, it takes its place on the grid
     /// (its TempPosition) and in the player's items, and its construction starts (an item that
-    /// needs no construction is finished at once and gives its flowers), all in one save. Then
-    /// the item is deselected.
+    /// needs no construction is finished at once and gives its flowers; a seasonal collection
+    /// item counts for the season), all in one save. Then the item is deselected.
     /// </summary>
     public class PlaceIsoItemCommand : ICommand
     {
@@ -25,6 +25,7 @@ namespace Alsanor.Adv5.Island
         [Inject] public IsoItemViewControllerService IsoItemViewControllerService { private get; set; }
         [Inject] public SelectionViewController SelectionViewController { private get; set; }
         [Inject] public SceneLoader SceneLoader { private get; set; }
+        [Inject] public SeasonalStateService SeasonalStateService { private get; set; }
 
         public PlaceIsoItemCommand(IsoItemState isoItem)
         {
@@ -41,9 +42,11 @@ namespace Alsanor.Adv5.Island
                 IsoItemStateService.Add(isoItem);
                 GridMap.Place(isoItem);
                 flowersBefore = isoItem.GetFlowers();
+                SeasonalStateService.TryUpdateExpectedCurrency(isoItem.Id);
                 if (isoItem.IsInstantUpgrade())
                 {
                     isoItem.FinishUpgrade(Scheduler.UtcNow);
+                    SeasonalStateService.TryCollectCurrency(isoItem.Id);
                 }
                 else
                 {

@@ -19,6 +19,7 @@ namespace Alsanor.Adv5.Island
         [Inject] public IScheduler Scheduler { private get; set; }
         [Inject] public SceneLoader SceneLoader { private get; set; }
         [Inject] public IsoItemViewControllerService IsoItemViewControllerService { private get; set; }
+        [Inject] public SeasonalStateService SeasonalStateService { private get; set; }
 
         public StartUpgradeIsoItemCommand(IsoItemState isoItem)
         {
@@ -47,6 +48,7 @@ namespace Alsanor.Adv5.Island
                 {
                     var flowersBefore = isoItem.GetFlowers();
                     isoItem.FinishUpgrade(Scheduler.UtcNow);
+                    SeasonalStateService.TryCollectCurrency(isoItem.Id);
                     FlowerStateService.AddFlowers(isoItem.GetFlowers() - flowersBefore);
                 }
                 else
