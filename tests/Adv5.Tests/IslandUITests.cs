@@ -329,14 +329,14 @@ namespace Adv5.Tests
         }
 
         /// <summary>
-        /// A start of the program: the clock, the sign-in, the bundled config, then the state
-        /// loaded, migrated and handed to the state services.
+        /// A start of the program: the clock, the sign-in, the bundled config (and the operator's),
+        /// then the state loaded, migrated and handed to the state services.
         /// </summary>
-        private void StartGame()
+        private void StartGame(string serverConfig = "{}")
         {
             SignIn();
             Get<IScheduler>().Init(Start);
-            LoadConfig();
+            LoadConfig(serverConfig);
             Get<ChallengesMigrationConfigService>().Init(new List<ChallengesMigrationConfig> { new ChallengesMigrationConfig() });
             Get<VolumesMigrationConfigService>().Init(new List<VolumesMigrationConfig> { new VolumesMigrationConfig() });
             Get<LandmarkMigrationConfigService>().Init(new List<LandmarkMigrationConfig> { new LandmarkMigrationConfig() });
