@@ -105,9 +105,9 @@ namespace Alsanor.Adv5.Island
 
 		/// <summary>
 		/// The tooltips an item can show, highest priority first. The storage, visit-friends, truck
-		/// and plane (the network's) static items show their own; any other item its upgrade
-		/// timer, then its coins (landmarks: aviary, then energy), then whether an upgrade is
-		/// available.
+		/// and plane (the network's) static items show their own, the other static items and the
+		/// regions none (they have no levels); any other item its upgrade timer, then its coins
+		/// (landmarks: aviary, then energy), then whether an upgrade is available.
 		/// </summary>
 		private IEnumerable<(TooltipViewController, IslandTooltipView)> DisplayTooltipsFor(IsoItemState isoItem) {
 			switch (isoItem.Config.Id) {
@@ -115,6 +115,9 @@ namespace Alsanor.Adv5.Island
 				case "visit_friends": yield return (new VisitFriendsBoatTooltipController(), root.VisitFriendsBoatTooltipView); yield break;
 				case "truck": yield return (new DailyLoginBonusTooltipController(), root.DailyLoginBonusTooltipView); yield break;
 				case "alsanor_network": yield return (new AlsanorNetworkTooltipController(), root.AlsanorNetworkTooltipView); yield break;
+			}
+			if (isoItem.Config.Category.IsStaticItem() || isoItem.Config.Category.IsRegion()) {
+				yield break;
 			}
 			if (isoItem.Config.Category == IsoItemCategory.Landmark) {
 				yield return (new AviaryTooltipController(), root.AviaryTooltipView);
