@@ -120,15 +120,16 @@ namespace Adv5.Tests
         }
 
         /// <summary>
-        /// A start of the program: the binder, the clock, the sign-in, the bundled config, then
-        /// the state loaded, migrated and handed to the state services. Gives the user's id.
+        /// A start of the program: the binder, the clock, the sign-in, the published config (the
+        /// defaults, with the given sections in place of theirs), then the state loaded, migrated and
+        /// handed to the state services. Gives the user's id.
         /// </summary>
-        private string StartGame()
+        private string StartGame(string serverConfig = "{}")
         {
             var userId = StartAndSignIn();
             SetupBinding();
             Get<IScheduler>().Init(Start);
-            LoadConfig();
+            LoadConfig(serverConfig);
 
             LoadState();
             Get<ClubsService>().Init();

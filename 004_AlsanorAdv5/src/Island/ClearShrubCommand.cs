@@ -5,8 +5,8 @@ namespace Alsanor.Adv5.Island
 {
     /// <summary>
     /// Clears a shrub from the island (the shrub menu's clear button): the shrub leaves the saved
-    /// items, the grid, its view and the selection, and the shrub itself is what the player
-    /// collects, one of it into the storage's inbox.
+    /// items, the grid, its view and the selection, and the player collects what the shrub cost
+    /// the friend who gave it (a shrub is no storable item).
     /// </summary>
     public class ClearShrubCommand : ICommand
     {
@@ -24,7 +24,8 @@ namespace Alsanor.Adv5.Island
 
         public void Execute()
         {
-            var reward = RewardControllerFactory.Create(new RewardConfig { Type = RewardType.Iso, Id = isoItem.Id, Amount = 1 });
+            var cost = isoItem.Config.Cost;
+            var reward = RewardControllerFactory.Create(new RewardConfig { Type = RewardType.Currency, Id = cost.CurrencyType.AsString(), Amount = cost.Amount });
             GameStateService.Save(() => IsoItemStateService.Remove(isoItem));
 
             InjectionService.Inject(new RemoveIsoItemFromIslandCommand(isoItem)).Execute();
@@ -33,7 +34,7 @@ namespace Alsanor.Adv5.Island
         }
 
         /// <summary>
-        /// The shrub goes to the storage's inbox, saved.
+        /// The shrub's worth is claimed, saved.
         /// </summary>
         protected virtual void CollectShrub(RewardController reward)
         {

@@ -113,7 +113,7 @@ namespace Alsanor.Adv5.Island
 			RemoveListeners();
 			var senderId = IsoItem.SenderId;
 			InjectionService.Inject(new DeselectionCommand()).Execute();
-			InjectionService.Inject(new LoadFriendIslandCommand(senderId, "shrub")).Execute().StartAndCatch();
+			InjectionService.Inject(new LoadFriendIslandCommand(senderId, TrackingValues.VisitFriends.ClearShrub)).Execute().StartAndCatch();
 		}
 
 		private void Close()

@@ -3,6 +3,7 @@ using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Hud;
 using Alsanor.Adv5.OutOfCurrency;
 using Alsanor.Adv5.Services;
+using Alsanor.Adv5.ShrubLoyalty;
 using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.Island
@@ -12,7 +13,9 @@ namespace Alsanor.Adv5.Island
     /// cooldown, on free tiles, paid (a free shrub costs nothing until the player has placed one).
     /// The shrub stands on the friend's island with the player as its sender, is recorded as the
     /// player's placement for that friend, and goes to the friend as a message, which the
-    /// friend's game reads to put it on the friend's own island. When it can't be placed, onFailed
+    /// friend's game reads to put it on the friend's own island; it counts as a shrub given, and
+    /// with the loyalty card as a stamp (the card's last stamp gives its reward and starts a new
+    /// card). When it can't be placed, onFailed
     /// gives the placement's buttons back (after the out-of-currency popup when the player can't
     /// pay).
     /// </summary>
@@ -32,6 +35,10 @@ namespace Alsanor.Adv5.Island
         [Inject] public IsoItemInteractionService IsoItemInteractionService { private get; set; }
         [Inject] public SelectionViewController SelectionViewController { private get; set; }
         [Inject] public SceneLoader SceneLoader { private get; set; }
+        [Inject] public AccomplishmentsStateService AccomplishmentsStateService { private get; set; }
+        [Inject] public FeatureSwitchesConfigService FeatureSwitchesConfigService { private get; set; }
+        [Inject] public VisitFriendsConfigService VisitFriendsConfigService { private get; set; }
+        [Inject] public RewardControllerFactory RewardControllerFactory { private get; set; }
 
         public TryPlaceShrubCommand(IsoItemState isoItem, Action onFailed)
         {
@@ -64,6 +71,7 @@ namespace Alsanor.Adv5.Island
                 isoItem.PlacedTime = Scheduler.UtcNow;
                 isoItem.SenderId = Alsanor.Services.SBS.Authentication.GetUserContext().user_id;
                 VisitFriendsStateService.AddShrubPlacementForFriend(isoItem);
+                AccomplishmentsStateService.IncrementGiftedShrubsCount();
             });
             GridMap.Place(isoItem);
             var island = SceneLoader.GetLoadedController<FriendsIslandController>();
@@ -81,6 +89,28 @@ namespace Alsanor.Adv5.Island
                 X = isoItem.Origin.X,
                 Y = isoItem.Origin.Y
             }).StartAndCatch();
+
+            if (FeatureSwitchesConfigService.IsShrubLoyaltyCardEnabled())
+            {
+                CollectLoyaltyStamp();
+            }
+        }
+
+        private void CollectLoyaltyStamp()
+        {
+            var reward = OptionalResult<RewardController>.None;
+            GameStateService.Save(() =>
+            {
+                var rewardConfig = VisitFriendsStateService.State.AddShrubLoyaltyPoint(VisitFriendsConfigService.LoyaltyConfig);
+                if (rewardConfig.HasValue)
+                {
+                    var rewardController = RewardControllerFactory.Create(rewardConfig.Value);
+                    rewardController.Claim();
+                    reward = OptionalResult.Create(rewardController);
+                }
+            });
+            InjectionService.Inject(new TrackShrubLoyaltyStampCommand(reward)).Execute();
+            InjectionService.Inject(new ShowShrubLoyaltyStampCommand(reward)).Execute().StartAndCatch();
         }
 
         private bool IsFree()
