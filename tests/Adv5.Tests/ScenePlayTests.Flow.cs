@@ -161,6 +161,10 @@ namespace Adv5.Tests
             var played = false;
             movie.started += source => played = true;
             Assert.True(Engine.RunUntil(() => played, 300));
+
+            // After it, the browser's books fold away and the scene browser shows the new volume's chapter.
+            var browser = loader.GetLoadedController<SceneBrowserController>();
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<VolumeBrowserController>()?.SceneRoot.gameObject.activeSelf != true && browser.ChapterNumber == 101, 900));
         }
 
         /// <summary>

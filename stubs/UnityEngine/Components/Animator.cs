@@ -1,5 +1,6 @@
 // Stands in for the Unity engine's Animator: keeps the parameters and the state the game sets; no animation runs, but a
-// "hide" ends with its animation event (see Triggered).
+// "hide" ends with its animation event (see Triggered), and the state machine, art that is not at hand, leads to the state
+// that the code asks for (see Awaits).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -15,6 +16,9 @@ namespace UnityEngine
         string stateName;
         int stateHash;
         float stateStart, stateStartTime;
+        // Whether the state machine has gone on to a state that the code has not named yet: so at first (the controller's
+        // default state) and after each parameter the code sets, until the code asks for a state by name (AnimatorStateInfo.IsName).
+        bool awaits = true;
 
         // The controller's default state begins when the animator is made.
         public Animator() { stateStartTime = Time.time; }
@@ -47,7 +51,7 @@ namespace UnityEngine
         }
 
         public void SetTrigger(string name) => SetTrigger(Param(name, AnimatorControllerParameterType.Trigger));
-        public void SetTrigger(int id) { Param(id, AnimatorControllerParameterType.Trigger); bools[id] = true; Triggered(id); }
+        public void SetTrigger(int id) { Param(id, AnimatorControllerParameterType.Trigger); bools[id] = true; awaits = true; Triggered(id); }
 
         static readonly int HideTrigger = StringToHash("hide");
 
@@ -74,15 +78,15 @@ namespace UnityEngine
         public void ResetTrigger(string name) => bools[Param(name, AnimatorControllerParameterType.Trigger)] = false;
         public void ResetTrigger(int id) { Param(id, AnimatorControllerParameterType.Trigger); bools[id] = false; }
         public void SetBool(string name, bool value) => bools[Param(name, AnimatorControllerParameterType.Bool)] = value;
-        public void SetBool(int id, bool value) { Param(id, AnimatorControllerParameterType.Bool); bools[id] = value; }
+        public void SetBool(int id, bool value) { Param(id, AnimatorControllerParameterType.Bool); bools[id] = value; awaits = true; }
         public bool GetBool(string name) => GetBool(StringToHash(name));
         public bool GetBool(int id) => bools.TryGetValue(id, out var v) && v;
         public void SetInteger(string name, int value) => ints[Param(name, AnimatorControllerParameterType.Int)] = value;
-        public void SetInteger(int id, int value) { Param(id, AnimatorControllerParameterType.Int); ints[id] = value; }
+        public void SetInteger(int id, int value) { Param(id, AnimatorControllerParameterType.Int); ints[id] = value; awaits = true; }
         public int GetInteger(string name) => GetInteger(StringToHash(name));
         public int GetInteger(int id) => ints.TryGetValue(id, out var v) ? v : 0;
         public void SetFloat(string name, float value) => floats[Param(name, AnimatorControllerParameterType.Float)] = value;
-        public void SetFloat(int id, float value) { Param(id, AnimatorControllerParameterType.Float); floats[id] = value; }
+        public void SetFloat(int id, float value) { Param(id, AnimatorControllerParameterType.Float); floats[id] = value; awaits = true; }
         public void SetFloat(string name, float value, float dampTime, float deltaTime) => SetFloat(name, value);
         public float GetFloat(string name) => GetFloat(StringToHash(name));
         public float GetFloat(int id) => floats.TryGetValue(id, out var v) ? v : 0f;
@@ -96,6 +100,7 @@ namespace UnityEngine
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
             stateName = null;
+            awaits = false;
             stateHash = stateNameHash;
             stateStart = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
             stateStartTime = Time.time;
@@ -104,7 +109,7 @@ namespace UnityEngine
         public void Rebind()
         {
             floats.Clear(); ints.Clear(); bools.Clear(); known.Clear();
-            stateName = null; stateHash = 0; stateStart = 0f; stateStartTime = Time.time;
+            stateName = null; stateHash = 0; stateStart = 0f; stateStartTime = Time.time; awaits = true;
         }
 
         // No clips play, so a state has no length: it counts as finished once a frame has passed since it began.
@@ -112,7 +117,16 @@ namespace UnityEngine
         {
             float t = Time.time > stateStartTime ? Mathf.Max(stateStart, 1f) : stateStart;
             int full = stateName != null ? StringToHash("Base Layer." + stateName) : stateHash;
-            return new AnimatorStateInfo(stateHash, full, t, 0f, speed);
+            return new AnimatorStateInfo(stateHash, full, t, 0f, speed, this);
+        }
+
+        // The state that the code asks for is the one the state machine went on to, entered now: it has run once a frame has
+        // passed (the volume's out state after its hide trigger, the aviary egg's start state).
+        internal bool Awaits(string name)
+        {
+            if (!awaits) return false;
+            Play(name);
+            return true;
         }
     }
 
@@ -131,10 +145,11 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         readonly int shortHash, fullHash;
+        readonly Animator animator;
 
-        internal AnimatorStateInfo(int shortHash, int fullHash, float normalizedTime, float length, float speed)
+        internal AnimatorStateInfo(int shortHash, int fullHash, float normalizedTime, float length, float speed, Animator animator = null)
         {
-            this.shortHash = shortHash; this.fullHash = fullHash;
+            this.shortHash = shortHash; this.fullHash = fullHash; this.animator = animator;
             this.normalizedTime = normalizedTime; this.length = length; this.speed = speed;
         }
 
@@ -144,7 +159,7 @@ namespace UnityEngine
         public int shortNameHash => shortHash;
         public int fullPathHash => fullHash;
         public bool loop => false;
-        public bool IsName(string name) { int h = Animator.StringToHash(name); return h == shortHash || h == fullHash; }
+        public bool IsName(string name) { int h = Animator.StringToHash(name); return h == shortHash || h == fullHash || animator != null && animator.Awaits(name); }
         public bool IsTag(string tag) => false;
     }
 }
