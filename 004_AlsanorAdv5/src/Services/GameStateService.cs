@@ -12,7 +12,8 @@ namespace Alsanor.Adv5.Services
     /// mode (the states' setters assert it), then the state is stamped (modification time,
     /// revision) and persisted through the proxy, on the device at once and on the server as a
     /// coroutine, the player's public profile after it. ManipulateGameState changes without
-    /// persisting, for callers that force the save themselves. While serialising is stopped, changes still apply but nothing is written.
+    /// persisting, for callers that force the save themselves. While serialising is stopped,
+    /// changes still apply but nothing is written.
     /// </summary>
     public class GameStateService : IGameStateService
     {
