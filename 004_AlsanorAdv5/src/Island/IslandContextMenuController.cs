@@ -42,6 +42,7 @@ namespace Alsanor.Adv5.Island
             Register(SceneRoot.RegionView, view => new ContextMenuRegionViewController(view));
             Register(SceneRoot.LandmarksView, view => new ContextMenuLandmarksViewController(view));
             Register(SceneRoot.AviaryView, view => new ContextMenuAviaryController(view));
+            Register(SceneRoot.ClearShrubsView, view => new ContextMenuClearShrubsViewController(view));
             if (SceneRoot.PlacementView != null)
             {
                 placementController = InjectionService.Inject(new ContextMenuPlacementViewController(SceneRoot.PlacementView));
