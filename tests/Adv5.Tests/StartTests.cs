@@ -116,9 +116,8 @@ namespace Adv5.Tests
         }
 
         [Fact]
-        public void TheConsentAskedForWhenSwitchedOnIsKeptForTheNextStart()
+        public void TheConsentAskedForIsKeptForTheNextStart()
         {
-            PublishServerConfig("{\"feature_switches\": {\"consent_check\": true}}");
             var previous = StartBehaviour.Binder;
             Boot(wait: false);
             ConsentPopupRoot popup = null;
@@ -130,7 +129,9 @@ namespace Adv5.Tests
             // The next start finds the answer and goes on without asking.
             CoroutineRunner.Shutdown();
             Engine.Reset();
-            Boot();
+            previous = StartBehaviour.Binder;
+            Boot(wait: false);
+            AwaitFirstScene(previous, answerConsent: false);
         }
 
         [Fact]
@@ -226,7 +227,11 @@ namespace Adv5.Tests
             // The app is 1.4.0 (client_config); the defaults ask for 1.0.0, the operator now 9.0.0.
             PublishServerConfig("{\"supported_versions\": [{\"client\": {\"Android\": {\"min_version\": \"9.0.0\", \"store_version\": \"9.0.0\"}}}]}");
             Boot(wait: false);
-            Assert.True(Engine.RunUntil(() => SceneManager.GetSceneByName("UpdatePopup").isLoaded, 3000), "the update popup did not open");
+            Assert.True(Engine.RunUntil(() =>
+            {
+                AcceptConsentIfAsked();
+                return SceneManager.GetSceneByName("UpdatePopup").isLoaded;
+            }, 3000), "the update popup did not open");
             Engine.RunFrames(90);
             Assert.False(SceneManager.GetSceneByName("Island").isLoaded);
         }
@@ -331,14 +336,24 @@ namespace Adv5.Tests
         /// scene "Island" loaded and its controller done with its sub-scenes), or for a player in
         /// the funnel its first round (waiting for the tap to start); the test then uses its binder.
         /// </summary>
-        private void AwaitFirstScene(IInjectionBinder previous)
+        private void AwaitFirstScene(IInjectionBinder previous, bool answerConsent = true)
         {
             bool Opened<T>() where T : ISceneController => StartBehaviour.Binder.GetInstance<SceneLoader>().GetLoadedController<T>()?.IsInitialized == true;
-            Assert.True(Engine.RunUntil(() => StartBehaviour.Binder != previous
-                && (SceneManager.GetSceneByName("Island").isLoaded && Opened<IslandController>() || Opened<HiddenObjectController>()), 3000),
-                "the start did not open the island or the funnel's first round");
+            Assert.True(Engine.RunUntil(() =>
+            {
+                if (answerConsent) AcceptConsentIfAsked();
+                return StartBehaviour.Binder != previous
+                    && (SceneManager.GetSceneByName("Island").isLoaded && Opened<IslandController>() || Opened<HiddenObjectController>());
+            }, 3000), "the start did not open the island or the funnel's first round");
             binder = (InjectionBinder) StartBehaviour.Binder;
             injectionService = Get<InjectionService>();
+        }
+
+        /// <summary>A new player accepts the consent popup (switched on in the defaults) where it shows.</summary>
+        private static void AcceptConsentIfAsked()
+        {
+            var consent = UnityEngine.Object.FindObjectOfType<ConsentPopupRoot>();
+            if (consent != null && consent.gameObject.activeInHierarchy) EventSystem.Tap(consent.AcceptButton.gameObject);
         }
 
         /// <summary>
