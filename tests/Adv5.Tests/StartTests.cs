@@ -53,6 +53,9 @@ namespace Adv5.Tests
             var coins = currency.GetUsersAmountOfType(CurrencyType.Coins);
             Assert.Equal(500, coins);
             Assert.True(Get<SceneStateService>().HasUnlocked("001-01"));
+            // The player's name is drawn from the peer names that ship, loaded before the migration.
+            var names = Enumerable.Range(0, 6).Select(i => Get<LocalisationService>().GetPeerGroupName(i));
+            Assert.Contains(Get<PlayerProfileStateService>().State.JuneName, names.Where(name => !name.StartsWith("peer_names")));
             Get<IGameStateService>().Save(() => currency.AddCurrency(new CostConfig { CurrencyType = CurrencyType.Coins, Amount = 25 }));
             Assert.True(Run(Get<IGameStateService>().ForceSaveGameState().Await()));
             var created = ((GameStateService) Get<IGameStateService>()).GameState.MetaState.UserCreated;

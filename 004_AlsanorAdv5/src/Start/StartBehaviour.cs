@@ -69,6 +69,9 @@ namespace Alsanor.Adv5.Start
             Run(new InitClientConfigServiceCommand());
 
             InjectionService.Inject(new PreInitAssetBundleServiceCommand()).Execute()
+                // The texts that ship with the app (the loading screen's, the popups' before the
+                // island, the peer names that a new player's migration draws a name from).
+                .ContinueWith(() => InjectionService.Inject(new InitBundledLocalesCommand()).Execute())
                 .ContinueWith(() => SceneLoader.Load<LoadingController>(typeof(LoadingRoot), LoadSceneMode.Additive, false))
                 .ContinueWith((LoadingController loadingController) => loadingController.Display(false))
                 .ContinueWith(() =>
@@ -137,7 +140,6 @@ namespace Alsanor.Adv5.Start
                     Run(new InitBackButtonService());
                 })
                 .ContinueWith(() => InjectionService.Inject(new InitBlurControllerCommand()).Execute())
-                .ContinueWith(() => InjectionService.Inject(new InitBundledLocalesCommand()).Execute())
                 .ContinueWith(() => InjectionService.Inject(new InitFacebookServiceCommand()).Execute())
                 .ContinueWith(() =>
                 {
