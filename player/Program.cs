@@ -390,6 +390,15 @@ public static class Program
         var go = transform.gameObject;
         if (!go.activeSelf) return;
         text.Append(' ', depth * 2).Append(go.name);
+        // What is drawn fully transparent is not seen: a graphic of alpha 0, and all under a canvas group of alpha 0.
+        var group = go.GetComponent<CanvasGroup>();
+        if (group != null && group.alpha <= 0f)
+        {
+            text.AppendLine(" (transparent)");
+            return;
+        }
+        var graphic = go.GetComponent<Graphic>();
+        if (graphic != null && graphic.color.a <= 0f) text.Append(" (transparent)");
         foreach (var label in go.GetComponents<TMP_Text>()) text.Append(" \"").Append(label.text).Append('"');
         foreach (var label in go.GetComponents<Text>()) text.Append(" \"").Append(label.text).Append('"');
         foreach (var button in go.GetComponents<Button>()) text.Append(button.IsInteractable() ? " [button]" : " [button, off]");

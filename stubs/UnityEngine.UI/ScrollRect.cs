@@ -1,6 +1,8 @@
 // Stands in for Unity uGUI's UnityEngine.UI.ScrollRect: moves its content by drags and by its velocity (slowing as the engine's inertia
-// does), gives the scroll position normalized (0 = left/bottom, 1 = right/top) from the content's offset in the viewport, and raises
-// onValueChanged when the content moved during a frame.
+// does), with the engine's default elastic movement (dragged past its bounds the content follows by a rubber band against the
+// viewport's size and springs back once let go), gives the scroll position normalized (0 = left/bottom, 1 = right/top) from the
+// content's offset in the viewport as the engine does (content that fits its viewport reads 1 only where it was dragged past the
+// viewport's left or bottom edge, else 0), and raises onValueChanged when the content moved during a frame.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -14,6 +16,7 @@ namespace UnityEngine.UI
         public class ScrollRectEvent : UnityEvent<Vector2> { }
 
         const float DecelerationRate = 0.135f;
+        const float Elasticity = 0.1f;
 
         [SerializeField] private RectTransform m_Content;
         [SerializeField] private RectTransform m_Viewport;
@@ -23,10 +26,12 @@ namespace UnityEngine.UI
 
         private Vector2 m_Velocity;
         private bool m_Dragging;
+        // Let go past its bounds, the content springs back (the code's own positions stay where it puts them).
+        private bool m_Springing;
         private Vector2 m_PrevPosition;
         private bool m_HasPrev;
-        // The position an axis keeps while the content doesn't overflow the viewport (nothing to scroll, so no offset holds it).
-        private Vector2 m_HeldNormalized = new Vector2(0f, 1f);
+        private Vector2 m_ContentStartPosition;
+        private Vector2 m_PointerDelta;
 
         public RectTransform content { get => m_Content; set => m_Content = value; }
         public RectTransform viewport { get => m_Viewport; set => m_Viewport = value; }
@@ -35,29 +40,28 @@ namespace UnityEngine.UI
         public Vector2 velocity { get => m_Velocity; set => m_Velocity = value; }
         public ScrollRectEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
-        // How far the content reaches past the viewport on each axis.
-        Vector2 Hidden
+        Vector2 ViewSize
         {
             get
             {
-                if (m_Content == null) return Vector2.zero;
                 var view = m_Viewport != null ? m_Viewport : transform as RectTransform;
-                var v = view != null ? view.rect.size : Vector2.zero;
-                var c = m_Content.rect.size;
-                return new Vector2(c.x - v.x, c.y - v.y);
+                return view != null ? view.rect.size : Vector2.zero;
             }
         }
+
+        // How far the content reaches past the viewport on each axis.
+        Vector2 Hidden => m_Content == null ? Vector2.zero : m_Content.rect.size - ViewSize;
 
         // The content is pinned at the top left: scrolling right moves it left, scrolling down moves it up.
         public float horizontalNormalizedPosition
         {
-            get => Hidden.x > 0f ? -m_Content.anchoredPosition.x / Hidden.x : m_HeldNormalized.x;
+            get => Hidden.x > 0f ? -m_Content.anchoredPosition.x / Hidden.x : m_Content != null && m_Content.anchoredPosition.x < 0f ? 1f : 0f;
             set => SetNormalizedPosition(value, 0);
         }
 
         public float verticalNormalizedPosition
         {
-            get => Hidden.y > 0f ? 1f - m_Content.anchoredPosition.y / Hidden.y : m_HeldNormalized.y;
+            get => Hidden.y > 0f ? 1f - m_Content.anchoredPosition.y / Hidden.y : m_Content != null && m_Content.anchoredPosition.y < 0f ? 1f : 0f;
             set => SetNormalizedPosition(value, 1);
         }
 
@@ -73,7 +77,6 @@ namespace UnityEngine.UI
 
         void SetNormalizedPosition(float value, int axis)
         {
-            m_HeldNormalized[axis] = value;
             if (m_Content == null) return;
             var hidden = Hidden[axis];
             var pos = m_Content.anchoredPosition;
@@ -86,32 +89,50 @@ namespace UnityEngine.UI
             if (eventData.button != PointerEventData.InputButton.Left || !IsActive()) return;
             m_Velocity = Vector2.zero;
             m_Dragging = true;
+            m_ContentStartPosition = m_Content != null ? m_Content.anchoredPosition : Vector2.zero;
+            m_PointerDelta = Vector2.zero;
         }
 
         public virtual void OnDrag(PointerEventData eventData)
         {
             if (!m_Dragging || eventData.button != PointerEventData.InputButton.Left || !IsActive()) return;
-            MoveContent(eventData.delta);
+            if (m_Content == null) return;
+            m_PointerDelta += eventData.delta;
+            var position = m_Content.anchoredPosition;
+            var view = ViewSize;
+            for (int axis = 0; axis < 2; axis++)
+            {
+                if (axis == 0 ? !m_Horizontal : !m_Vertical) continue;
+                var dragged = m_ContentStartPosition[axis] + m_PointerDelta[axis];
+                var within = Clamp(dragged, axis);
+                position[axis] = within + RubberDelta(dragged - within, view[axis]);
+            }
+            m_Content.anchoredPosition = position;
         }
 
         public virtual void OnEndDrag(PointerEventData eventData)
         {
             if (eventData.button != PointerEventData.InputButton.Left) return;
             m_Dragging = false;
+            m_Springing = m_Content != null;
         }
 
-        // Moves the content on the scrolling axes, kept within the viewport.
-        void MoveContent(Vector2 delta)
+        // The content's offset on an axis kept within the viewport: the content is pinned at the top left.
+        float Clamp(float value, int axis)
         {
-            if (m_Content == null) return;
-            var hidden = Hidden;
-            var pos = m_Content.anchoredPosition;
-            if (m_Horizontal) pos.x = Mathf.Clamp(pos.x + delta.x, -Mathf.Max(hidden.x, 0f), 0f);
-            if (m_Vertical) pos.y = Mathf.Clamp(pos.y + delta.y, 0f, Mathf.Max(hidden.y, 0f));
-            m_Content.anchoredPosition = pos;
+            var hidden = Mathf.Max(Hidden[axis], 0f);
+            return axis == 0 ? Mathf.Clamp(value, -hidden, 0f) : Mathf.Clamp(value, 0f, hidden);
         }
 
-        // The drag's speed carries on after it ends, then onValueChanged if the content moved this frame.
+        // The engine's rubber band: how far content dragged past its bounds follows the drag.
+        static float RubberDelta(float overStretching, float viewSize)
+        {
+            if (viewSize <= 0f || overStretching == 0f) return 0f;
+            return (1f - 1f / (Mathf.Abs(overStretching) * 0.55f / viewSize + 1f)) * viewSize * (overStretching < 0f ? -1f : 1f);
+        }
+
+        // Let go past its bounds the content springs back; within them the drag's speed carries on after it ends. Then
+        // onValueChanged if the content moved this frame.
         protected virtual void LateUpdate()
         {
             if (m_Content == null) return;
@@ -120,11 +141,31 @@ namespace UnityEngine.UI
             {
                 if (m_HasPrev) m_Velocity = Vector2.Lerp(m_Velocity, (m_Content.anchoredPosition - m_PrevPosition) / dt, dt * 10f);
             }
-            else if (m_Velocity != Vector2.zero)
+            else if (m_Springing || m_Velocity != Vector2.zero)
             {
-                m_Velocity *= Mathf.Pow(DecelerationRate, dt);
-                if (m_Velocity.magnitude < 1f) m_Velocity = Vector2.zero;
-                MoveContent(m_Velocity * dt);
+                var position = m_Content.anchoredPosition;
+                var springing = false;
+                for (int axis = 0; axis < 2; axis++)
+                {
+                    var offset = Clamp(position[axis], axis) - position[axis];
+                    float speed = m_Velocity[axis];
+                    if (m_Springing && offset != 0f)
+                    {
+                        position[axis] = Mathf.Abs(offset) < 0.01f ? position[axis] + offset
+                            : Mathf.SmoothDamp(position[axis], position[axis] + offset, ref speed, Elasticity, Mathf.Infinity, dt);
+                        if (Mathf.Abs(speed) < 1f) speed = 0f;
+                        springing = true;
+                    }
+                    else if (speed != 0f)
+                    {
+                        speed *= Mathf.Pow(DecelerationRate, dt);
+                        if (Mathf.Abs(speed) < 1f) speed = 0f;
+                        position[axis] = Clamp(position[axis] + speed * dt, axis);
+                    }
+                    m_Velocity[axis] = speed;
+                }
+                m_Springing = springing;
+                if (position != m_Content.anchoredPosition) m_Content.anchoredPosition = position;
             }
 
             var now = m_Content.anchoredPosition;
@@ -143,6 +184,7 @@ namespace UnityEngine.UI
         {
             m_Velocity = Vector2.zero;
             m_Dragging = false;
+            m_Springing = false;
             base.OnDisable();
         }
     }

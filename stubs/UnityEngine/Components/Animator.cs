@@ -1,6 +1,6 @@
 // Stands in for the Unity engine's Animator: keeps the parameters and the state the game sets; no animation runs, but a
-// "hide" ends with its animation event (see Triggered), and the state machine, art that is not at hand, leads to the state
-// that the code asks for (see Awaits).
+// "hide" ends with its animation event (see Triggered), a "fadeout" or "fadein" leaves its UI transparent or shown (see
+// Faded), and the state machine, art that is not at hand, leads to the state that the code asks for (see Awaits).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -51,9 +51,21 @@ namespace UnityEngine
         }
 
         public void SetTrigger(string name) => SetTrigger(Param(name, AnimatorControllerParameterType.Trigger));
-        public void SetTrigger(int id) { Param(id, AnimatorControllerParameterType.Trigger); bools[id] = true; awaits = true; Triggered(id); }
+        public void SetTrigger(int id) { Param(id, AnimatorControllerParameterType.Trigger); bools[id] = true; awaits = true; Triggered(id); Faded(id); }
 
         static readonly int HideTrigger = StringToHash("hide");
+        static readonly int FadeOutTrigger = StringToHash("fadeout");
+        static readonly int FadeInTrigger = StringToHash("fadein");
+
+        // The art's fade clips animate the alpha of the UI the animator animates: its own object, or, where that is a blank
+        // holder of nothing but the animator (a scene built without the art), the object that holds it.
+        void Faded(int id)
+        {
+            if (id != FadeOutTrigger && id != FadeInTrigger) return;
+            var faded = transform.childCount == 0 && GetComponents<Component>().Length <= 2 && transform.parent != null ? transform.parent.gameObject : gameObject;
+            var group = faded.GetComponent<CanvasGroup>() ?? faded.AddComponent<CanvasGroup>();
+            group.alpha = id == FadeOutTrigger ? 0f : 1f;
+        }
 
         // The art's clips and their events aren't at hand; the stand-in raises the one the code awaits: the "hide" animation,
         // once it has run (a frame later), ends with the animation event "Action", which the engine calls on the behaviours

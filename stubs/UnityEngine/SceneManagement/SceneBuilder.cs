@@ -157,6 +157,8 @@ namespace UnityEngine.SceneManagement
                 var child = Child(holder, name);
                 var c = typeof(Transform).IsAssignableFrom(type) ? child.transform : child.AddComponent(type);
                 if (c is Canvas) Stretch((RectTransform)child.transform);
+                // A sub-canvas of the art fades as a whole: it carries a canvas group.
+                if (c is Canvas) child.AddComponent<CanvasGroup>();
                 // A scroll view's prefab holds a viewport filling it, and in that the content it scrolls, its cells laid out by a
                 // layout group (a grid).
                 if (c is UnityEngine.UI.ScrollRect scroll && scroll.content == null)
