@@ -139,8 +139,20 @@ namespace Alsanor.Adv5.Core
         {
         }
 
+        /// <summary>
+        /// Removes the listeners of the scene root's buttons; a subclass removes those of its
+        /// other controls (toggles, views) itself.
+        /// </summary>
         protected virtual void RemoveListeners()
         {
+            foreach (var field in typeof(TSceneRoot).GetFields())
+            {
+                var button = SceneRoot != null ? field.GetValue(SceneRoot) as UnityEngine.UI.Button : null;
+                if (button != null)
+                {
+                    button.onClick.RemoveAllListeners();
+                }
+            }
         }
 
         /// <summary>
