@@ -1,6 +1,6 @@
 // Stands in for the Unity engine's Animator: keeps the parameters and the state the game sets; no animation runs, but a
-// "hide" ends with its animation event (see Triggered), and the state machine, art that is not at hand, leads to the state
-// that the code asks for (see Awaits).
+// triggered animation raises its animation events (see Triggered), and the state machine, art that is not at hand, leads to
+// the state that the code asks for (see Awaits).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -55,12 +55,13 @@ namespace UnityEngine
 
         static readonly int HideTrigger = StringToHash("hide");
 
-        // The art's clips and their events aren't at hand; the stand-in raises the one the code awaits: the "hide" animation,
-        // once it has run (a frame later), ends with the animation event "Action", which the engine calls on the behaviours
-        // of the animator's object (the full-screen reward waits for it to close).
+        // The art's clips and their events aren't at hand; the stand-in raises the ones the code awaits, once the animation
+        // has run (a frame later), on the behaviours of the animator's object, as the engine calls them: the "hide" animation
+        // ends with the animation event "Action" (the full-screen reward waits for it to close); another triggered animation
+        // marks its steps in order with the numbered events "IndexedAction" 0 and 1 (the time attack's item names wait for
+        // the swap's step 1 to change, a sale card for its purchase).
         void Triggered(int id)
         {
-            if (id != HideTrigger) return;
             var frame = Time.frameCount;
             Engine.pending.Add(() =>
             {
@@ -68,12 +69,18 @@ namespace UnityEngine
                 if (this == null || !isActiveAndEnabled) return true;
                 foreach (var behaviour in GetComponents<MonoBehaviour>())
                 {
-                    var action = behaviour.GetType().GetMethod("Action", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-                    try { action?.Invoke(behaviour, null); }
-                    catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+                    if (id == HideTrigger) Raise(behaviour, "Action", Type.EmptyTypes);
+                    else for (var step = 0; step < 2; step++) Raise(behaviour, "IndexedAction", new[] { typeof(int) }, step);
                 }
                 return true;
             });
+        }
+
+        static void Raise(MonoBehaviour behaviour, string name, Type[] types, params object[] args)
+        {
+            var method = behaviour.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, types, null);
+            try { method?.Invoke(behaviour, args); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         }
         public void ResetTrigger(string name) => bools[Param(name, AnimatorControllerParameterType.Trigger)] = false;
         public void ResetTrigger(int id) { Param(id, AnimatorControllerParameterType.Trigger); bools[id] = false; }
