@@ -157,7 +157,9 @@ public static class Program
         var unchanged = 0;
         Engine.RunUntil(() =>
         {
-            var now = Screen();
+            // A clock that counts (a round's time left, the energy's refill) changes its digits alone: it does not keep
+            // the screen busy, or a timed round would run out before the next line.
+            var now = Screen(true);
             unchanged = now == last ? unchanged + 1 : 0;
             last = now;
             return unchanged >= 90;
@@ -373,30 +375,33 @@ public static class Program
     /// <summary>
     /// The active objects of the loaded scenes, scene by scene, with their texts and states.
     /// </summary>
-    private static string Screen()
+    private static string Screen(bool countsMasked = false)
     {
         var text = new StringBuilder();
         var roots = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null);
         foreach (var scene in roots.GroupBy(t => t.gameObject.scene.name))
         {
             text.AppendLine("== " + scene.Key);
-            foreach (var root in scene) Describe(root, 1, text);
+            foreach (var root in scene) Describe(root, 1, text, countsMasked);
         }
         return text.ToString();
     }
 
-    private static void Describe(Transform transform, int depth, StringBuilder text)
+    private static void Describe(Transform transform, int depth, StringBuilder text, bool countsMasked)
     {
         var go = transform.gameObject;
         if (!go.activeSelf) return;
         text.Append(' ', depth * 2).Append(go.name);
-        foreach (var label in go.GetComponents<TMP_Text>()) text.Append(" \"").Append(label.text).Append('"');
-        foreach (var label in go.GetComponents<Text>()) text.Append(" \"").Append(label.text).Append('"');
+        foreach (var label in go.GetComponents<TMP_Text>()) text.Append(" \"").Append(Count(label.text, countsMasked)).Append('"');
+        foreach (var label in go.GetComponents<Text>()) text.Append(" \"").Append(Count(label.text, countsMasked)).Append('"');
         foreach (var button in go.GetComponents<Button>()) text.Append(button.IsInteractable() ? " [button]" : " [button, off]");
         foreach (var toggle in go.GetComponents<Toggle>()) text.Append(toggle.isOn ? " [on]" : " [off]");
         foreach (var slider in go.GetComponents<Slider>()) text.Append(" [").Append(slider.value).Append(']');
         foreach (var field in go.GetComponents<TMP_InputField>()) text.Append(" [field \"").Append(field.text).Append("\"]");
         text.AppendLine();
-        for (var i = 0; i < transform.childCount; i++) Describe(transform.GetChild(i), depth + 1, text);
+        for (var i = 0; i < transform.childCount; i++) Describe(transform.GetChild(i), depth + 1, text, countsMasked);
     }
+
+    private static string Count(string label, bool masked) =>
+        masked && label != null ? System.Text.RegularExpressions.Regex.Replace(label, "[0-9]", "#") : label;
 }
