@@ -75,6 +75,37 @@ namespace Adv5.Tests
             Assert.Equal(0, state.GetCurrentTier());
         }
 
+        [Fact]
+        public void The_events_popup_from_the_islands_play_button_reset_then_played_starts_one_round_of_the_events_first_scene()
+        {
+            // The event's first scene, 061-01, as the operator publishes it; in the developer's
+            // spot-the-difference mode the island's play button opens the event's popup.
+            var loader = StartModeGame("061-01", new Rect(-2.5f, -2f, 5f, 4f), Tiers);
+            var scenes = Get<SceneConfigService>();
+            scenes.Init(scenes.Configs.Concat(new[] { new SceneConfig { SceneId = "061-01" } }).ToList());
+            PlayerPrefsUtil.SetBool(PlayerPrefsConstants.SpotTheDifferenceModeDev, true);
+            Assert.True(EventSystem.Tap(loader.GetLoadedController<global::Alsanor.Adv5.IslandUI.IslandUIController>().SceneRoot.PlayButton.Button.gameObject));
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<StartSpotTheDifferenceController>() != null &&
+                loader.GetLoadedController<StartSpotTheDifferenceController>().SceneRoot.gameObject.activeSelf, 300));
+            var popup = loader.GetLoadedController<StartSpotTheDifferenceController>().SceneRoot;
+            // A new player's event has not started: the reset starts it at its first scene.
+            Assert.True(popup.FinishedPanel.activeSelf);
+            Assert.True(EventSystem.Tap(popup.ResetButton.gameObject));
+            Assert.True(popup.ActivePanel.activeSelf);
+            Assert.Equal("1/19", popup.SceneIndexLabel.text);
+
+            var energy = Get<EnergyStateService>().EnergyState.CurrentEnergy;
+            Assert.True(EventSystem.Tap(popup.PlayButton.gameObject));
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SpotTheDifferenceTapToStartController>() != null &&
+                loader.GetLoadedController<SpotTheDifferenceTapToStartController>().SceneRoot.gameObject.activeSelf, 300));
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<SpotTheDifferenceSceneRoot>());
+            Assert.Equal(energy - 15, Get<EnergyStateService>().EnergyState.CurrentEnergy);
+            Assert.Equal("061-01", Get<SpotTheDifferenceSession>().SceneConfig.SceneId);
+        }
+
+        private const string Tiers = "{\"club_events\": [{\"mode_std\": [{\"tier_number\": 0, \"differences\": 2, \"objects\": 5, " +
+            "\"star_0_diff\": 1, \"star_1_diff\": 1, \"sc_item_base\": 100, \"sc_mbonus_acc\": 500, \"sc_penalty_acc\": 50}]}]}";
+
         /// <summary>
         /// Scene 001-04's round, with the tiers as the server's club events config sends them,
         /// started by its command and its tap to start. The picture lies where the cameras of the
@@ -82,8 +113,7 @@ namespace Adv5.Tests
         /// </summary>
         private SceneLoader StartSpotTheDifferenceRound()
         {
-            var loader = StartModeGame("001-04", new Rect(-2.5f, -2f, 5f, 4f), "{\"club_events\": [{\"mode_std\": [{\"tier_number\": 0, \"differences\": 2, \"objects\": 5, " +
-                "\"star_0_diff\": 1, \"star_1_diff\": 1, \"sc_item_base\": 100, \"sc_mbonus_acc\": 500, \"sc_penalty_acc\": 50}]}]}");
+            var loader = StartModeGame("001-04", new Rect(-2.5f, -2f, 5f, 4f), Tiers);
             injectionService.Inject(new global::Alsanor.Adv5.Island.PlaySpotTheDifferenceSceneCommand("001-04", 0)).Execute();
             Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SpotTheDifferenceTapToStartController>() != null &&
                 loader.GetLoadedController<SpotTheDifferenceTapToStartController>().SceneRoot.gameObject.activeSelf, 300));
@@ -135,6 +165,12 @@ namespace Adv5.Tests
             var scoring = Get<global::Alsanor.Adv5.TimeAttack.SceneScoring>();
             Assert.Equal(new[] { 100, 200, 300 }[found[0].Difficulty] + 2 * new[] { 100, 200, 300 }[found[1].Difficulty], scoring.GetBaseScore());
             Assert.Equal(3, Get<global::Alsanor.Adv5.TimeAttack.BonusBarViewController>().CurrentBonus);
+            // The third find brings the next three, whose names the names bar shows once its swap has run.
+            var third = session.CurrentItems.Cast<HiddenObjectSceneItem>().Except(found).Single();
+            receiver.OnPointerClick(new PointerEventData(null) { position = third.transform.position });
+            var names = loader.GetLoadedController<global::Alsanor.Adv5.TimeAttack.TimeAttackUIController>().SceneRoot.ItemNameBarView;
+            Assert.DoesNotContain(third, session.CurrentItems);
+            Assert.True(Engine.RunUntil(() => names.LeftItemNameView.ItemName.text == Get<LocalisationService>().GetHOItemName(session.CurrentItems[0].name), 100));
 
             // The round ends when its ten seconds are up: the popup, confirmed, leads back to the island.
             var scheduler = Get<IScheduler>();
@@ -160,7 +196,6 @@ namespace Adv5.Tests
         private SceneLoader StartModeGame(string sceneId, Rect picture, string serverConfig = "{}")
         {
             StartGame(serverConfig);
-            GiveGenericPopupsTheirBackgrounds();
             WriteScene(sceneId, HiddenObjectScene(picture, Enumerable.Range(0, 10).ToDictionary(i => "item" + i, i => i / 2)));
             // The start scene's UI camera, which the scenes' canvases render with.
             injectionService.Inject(new global::Alsanor.Adv5.Start.InitUICameraCommand(new GameObject("UICamera").AddComponent<Camera>())).Execute();
