@@ -29,15 +29,16 @@ namespace Adv5.Tests
                 "\"discount\": 50, \"duration\": 86400}]}]}");
             var sales = Get<HolidaySalesStateService>();
             var button = ui.SceneRoot.HolidaySaleButton;
-            Assert.True(Engine.RunUntil(() => button.gameObject.activeSelf, 300));
             Assert.Equal("spring", sales.GetSaleId());
 
-            // The arrival's reminder opens the offer once; closed, the button opens it again.
+            // The arrival's reminder opens the offer once (the island's buttons hide under it);
+            // closed, the button shows and opens it again.
             var popup = AwaitPopup<HolidaySalePopupController>();
             EventSystem.Tap(popup.SceneRoot.StoreView.CloseButton.gameObject);
             Assert.True(Engine.RunUntil(() => popup.SceneRoot.NagView.gameObject.activeSelf, 300));
             EventSystem.Tap(popup.SceneRoot.NagView.CloseButton.gameObject);
             Assert.True(Engine.RunUntil(() => Get<PopupLoader>().GetTopControllerType() != typeof(HolidaySalePopupController), 300));
+            Assert.True(Engine.RunUntil(() => button.gameObject.activeSelf, 300));
             Assert.True(EventSystem.Tap(button.Button.gameObject));
             popup = AwaitPopup<HolidaySalePopupController>();
 
@@ -70,6 +71,8 @@ namespace Adv5.Tests
                 "\"prod_id\": \"diamonds_small\", \"rewards\": [{\"type\": \"currency\", \"id\": \"diamonds\", \"amount\": 20}]}]}");
             var sale = Get<LifeCycleSaleStateService>();
             var button = ui.SceneRoot.LifeCycleSaleButton;
+            // The arrival's reminder closed, the island's buttons show again.
+            EventSystem.Tap(AwaitPopup<global::Alsanor.Adv5.LifeCycleSales.LifeCycleSalesPopupController>().SceneRoot.CloseButton.gameObject);
             Assert.True(Engine.RunUntil(() => button.gameObject.activeSelf, 300));
             Assert.True(sale.IsSaleActive());
             Assert.Equal("welcome", sale.CurrentSale.Value.PackageId);

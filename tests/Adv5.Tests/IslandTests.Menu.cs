@@ -179,6 +179,28 @@ namespace Adv5.Tests
             Assert.False(Get<IsoItemInteractionService>().HasSelection());
         }
 
+        [Fact]
+        public void TheLandmarkTutorialEndsOnItsPopupWhoseCloseGivesTheIslandItsButtonsBack()
+        {
+            StartGame();
+            // Landmark 50 unlocked from the first chapter: its tutorial starts on arrival and
+            // goes on at each tap on the touch overlay.
+            Config("50").Unlock.Chapter = 1;
+            OpenIslandScene();
+            var overlay = PathologicalGames.PoolManager.Pools["TouchOverlay"].transform;
+            Assert.True(Engine.RunUntil(() =>
+            {
+                for (var i = 0; i < overlay.childCount; i++)
+                    if (overlay.GetChild(i).gameObject.activeSelf) EventSystem.Tap(overlay.GetChild(i).gameObject);
+                return Get<PopupLoader>().GetTopControllerType() == typeof(LandmarkPopupController);
+            }, 600));
+            var play = Get<SceneLoader>().GetLoadedController<global::Alsanor.Adv5.IslandUI.IslandUIController>().SceneRoot.PlayButton;
+            var popup = AwaitPopup<LandmarkPopupController>();
+            Assert.False(play.gameObject.activeSelf);
+            Tap(popup.SceneRoot.CloseButton);
+            Assert.True(Engine.RunUntil(() => play.gameObject.activeSelf, 300));
+        }
+
         private IslandContextMenuRoot Menu => Get<SceneLoader>().GetLoadedController<IslandContextMenuController>().SceneRoot;
 
         private static void Tap(Component target)

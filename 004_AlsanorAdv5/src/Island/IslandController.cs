@@ -33,6 +33,8 @@ namespace Alsanor.Adv5.Island
         [Inject] public IsoItemViewControllerService IsoItemViewControllerService { private get; set; }
         [Inject] public FeatureTriggerController FeatureTriggerController { private get; set; }
 
+        private IslandPopupStackListener popupStackListener;
+
         public override IEnumerator Init()
         {
             IslandViewConfigService.Init(SceneRoot.IslandViewConfig);
@@ -58,6 +60,8 @@ namespace Alsanor.Adv5.Island
                 {
                     InitStorageInteraction(isometry);
                     SceneLoader.GetLoadedController<IslandUIController>().SetupFloatingText(isometry.SceneRoot.IsoCamera);
+                    popupStackListener = InjectionService.Inject(new IslandPopupStackListener());
+                    PopupLoader.RegisterStackListener(popupStackListener);
                 })
                 .ContinueWith(() => HideLoadingScreen())
                 .ContinueWith(() => AnnounceUnlockedScene())
@@ -87,6 +91,7 @@ namespace Alsanor.Adv5.Island
         /// </summary>
         public override void Dispose()
         {
+            PopupLoader.UnregisterStackListener(popupStackListener);
             IsoItemViewControllerService.Dispose();
             base.Dispose();
         }
