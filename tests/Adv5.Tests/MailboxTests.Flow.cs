@@ -80,8 +80,11 @@ namespace Adv5.Tests
             Assert.IsType<AddCurrencyMailboxAdminMessage>(letter);
             Assert.True(mailbox.HasUnreadMessages());
 
-            // The mailbox opened from the island, the letter shown and its button pressed.
-            injectionService.Inject(new OpenMailboxCommand()).Execute();
+            // The mailbox opened from the island (the tooltip of its unread letters), the letter
+            // shown and its button pressed.
+            var tooltip = Object.FindObjectsOfType<MailboxTooltipView>()
+                .Single(view => view.GetType() == typeof(MailboxTooltipView) && view.name.EndsWith("(Clone)") && view.gameObject.activeInHierarchy);
+            Assert.True(UnityEngine.EventSystems.EventSystem.Tap(tooltip.MessageButton.gameObject));
             Assert.True(Engine.RunUntil(() => loader.GetLoadedController<MailboxController>() != null
                 && loader.GetLoadedController<MailboxController>().IsInitialized, 600));
             loader.GetLoadedController<MailboxController>().DisplayLetter(letter);

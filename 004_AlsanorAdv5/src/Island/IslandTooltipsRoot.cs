@@ -16,6 +16,7 @@ namespace Alsanor.Adv5.Island
 		public StorageTooltipView StorageTooltipView;
 		public VisitFriendsBoatTooltipView VisitFriendsBoatTooltipView;
 		public DailyLoginBonusTooltipView DailyLoginBonusTooltipView;
+		public MailboxTooltipView MailboxTooltipView;
 		public AviaryTooltipView AviaryTooltipView;
 		public LandmarkEnergyTooltipView LandmarkEnergyTooltipView;
 		public AlsanorNetworkTooltipView AlsanorNetworkTooltipView;

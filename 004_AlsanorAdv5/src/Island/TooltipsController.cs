@@ -104,8 +104,8 @@ namespace Alsanor.Adv5.Island
 		}
 
 		/// <summary>
-		/// The tooltips an item can show, highest priority first. The storage, visit-friends, truck
-		/// and plane (the network's) static items show their own, the other static items and the
+		/// The tooltips an item can show, highest priority first. The storage, visit-friends, truck,
+		/// mailbox (its unread letters) and plane (the network's) static items show their own, the other static items and the
 		/// regions none (they have no levels); any other item its upgrade timer, then its coins
 		/// (landmarks: aviary, then energy), then whether an upgrade is available.
 		/// </summary>
@@ -114,6 +114,7 @@ namespace Alsanor.Adv5.Island
 				case "storage": yield return (new StorageTooltipController(), root.StorageTooltipView); yield break;
 				case "visit_friends": yield return (new VisitFriendsBoatTooltipController(), root.VisitFriendsBoatTooltipView); yield break;
 				case "truck": yield return (new DailyLoginBonusTooltipController(), root.DailyLoginBonusTooltipView); yield break;
+				case "mailbox": yield return (new MailboxTooltipController(), root.MailboxTooltipView); yield break;
 				case "alsanor_network": yield return (new AlsanorNetworkTooltipController(), root.AlsanorNetworkTooltipView); yield break;
 			}
 			if (isoItem.Config.Category.IsStaticItem() || isoItem.Config.Category.IsRegion()) {
