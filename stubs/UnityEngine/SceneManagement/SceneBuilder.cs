@@ -71,27 +71,26 @@ namespace UnityEngine.SceneManagement
             return false;
         }
 
-        // The object whose fields are being filled (the owner of the parts filled inside it).
-        static object filling;
+        // The objects whose fields are being filled, outermost first (the owners of the parts filled inside them).
+        static readonly List<object> filling = new List<object>();
 
         // Fills the serialized fields of target; new GameObjects go under holder.
         static void Fill(object target, GameObject holder, int depth)
         {
-            var owner = filling;
-            filling = target;
+            filling.Add(target);
             try
             {
                 foreach (var f in Serialized.Fields(target.GetType()))
                 {
                     var current = f.GetValue(target);
-                    var value = Shared(owner, f, current) ?? Blank(f.FieldType, f.Name, current, holder, depth);
+                    var value = Shared(f, current) ?? Blank(f.FieldType, f.Name, current, holder, depth);
                     if (!ReferenceEquals(value, current)) f.SetValue(target, value);
                 }
                 Arrange(target);
             }
             finally
             {
-                filling = owner;
+                filling.RemoveAt(filling.Count - 1);
             }
         }
 
@@ -121,12 +120,18 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        // A part of a prefab refers to the component its owner holds under the same name and type (the prefab's one particle system).
-        static object Shared(object owner, FieldInfo f, object current)
+        // A part of a prefab refers to the component that the nearest of its owners holds under the same name and type (the
+        // prefab's one particle system, the screen's one touch receiver).
+        static object Shared(FieldInfo f, object current)
         {
-            if (owner == null || !typeof(Component).IsAssignableFrom(f.FieldType) || current is Object c && c) return null;
-            var same = Array.Find(Serialized.Fields(owner.GetType()), o => o.Name == f.Name && o.FieldType == f.FieldType);
-            return same?.GetValue(owner) is Object o && o ? o : null;
+            if (!typeof(Component).IsAssignableFrom(f.FieldType) || current is Object c && c) return null;
+            for (var i = filling.Count - 2; i >= 0; i--)
+            {
+                var owner = filling[i];
+                var same = Array.Find(Serialized.Fields(owner.GetType()), o => o.Name == f.Name && o.FieldType == f.FieldType);
+                if (same?.GetValue(owner) is Object o && o) return o;
+            }
+            return null;
         }
 
         static object Blank(Type type, string name, object current, GameObject holder, int depth)
