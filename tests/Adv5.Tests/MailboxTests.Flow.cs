@@ -80,14 +80,20 @@ namespace Adv5.Tests
             Assert.IsType<AddCurrencyMailboxAdminMessage>(letter);
             Assert.True(mailbox.HasUnreadMessages());
 
-            // The mailbox opened from the island (the tooltip of its unread letters), the letter
-            // shown and its button pressed.
+            // The mailbox opened from the island (the tooltip of its unread letters), the letter's
+            // envelope tapped (the list's raycast finds it before the island's objects at that
+            // point) and the letter's button pressed.
             var tooltip = Object.FindObjectsOfType<MailboxTooltipView>()
                 .Single(view => view.GetType() == typeof(MailboxTooltipView) && view.name.EndsWith("(Clone)") && view.gameObject.activeInHierarchy);
             Assert.True(UnityEngine.EventSystems.EventSystem.Tap(tooltip.MessageButton.gameObject));
             Assert.True(Engine.RunUntil(() => loader.GetLoadedController<MailboxController>() != null
                 && loader.GetLoadedController<MailboxController>().IsInitialized, 600));
-            loader.GetLoadedController<MailboxController>().DisplayLetter(letter);
+            var mailboxController = loader.GetLoadedController<MailboxController>();
+            Engine.RunFrames(90); // the stack slides in first, and a tap while it scrolls is none
+            var envelope = Object.FindObjectsOfType<MailboxEnvelopeView>().Single(view => view.gameObject.activeInHierarchy && view.transform.parent.name.StartsWith("ScrollContainer"));
+            var at = Get<UICameraService>().UICamera.WorldToScreenPoint(envelope.transform.position);
+            mailboxController.SceneRoot.TouchInteractionReceiver.OnPointerUp(new UnityEngine.EventSystems.PointerEventData(null) { position = at });
+            Assert.True(Engine.RunUntil(() => mailboxController.GetCurrentMessage() == letter, 60));
             Run(letter.OnConfirmCallback(Vector3.zero));
 
             // Paid once, and the letter is gone: from the inbox and from the saved state, so the

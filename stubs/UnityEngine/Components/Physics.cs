@@ -1,7 +1,9 @@
 // Stands in for the Unity engine's Physics and Physics2D queries: a ray against each active 3D collider's box, and
 // against each 2D collider's shape where the ray crosses the collider's plane; no physics simulation runs. A blank
-// scene's camera stands level with what it draws (all at z 0), so the ray counts as a line through its origin.
+// scene's camera stands level with what it draws (all at z 0), so the ray counts as a line through its origin; of hits
+// at one distance, the latest made (the last loaded scene's, drawn over the others) comes first.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -12,13 +14,13 @@ namespace UnityEngine
         {
             var hits = new List<RaycastHit>();
             Collider.all.RemoveAll(c => c == null);
-            foreach (var c in Collider.all)
+            for (var i = Collider.all.Count - 1; i >= 0; i--)
             {
+                var c = Collider.all[i];
                 if (!c.Active || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 if (Crosses(ray, c.bounds, out var along) && Mathf.Abs(along) <= maxDistance) hits.Add(new RaycastHit(c, ray.GetPoint(along), Mathf.Abs(along)));
             }
-            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
-            return hits.ToArray();
+            return hits.OrderBy(hit => hit.distance).ToArray();
         }
 
         // Where the ray's line enters the box (the slab test), at 0 when its origin is inside.
@@ -92,8 +94,7 @@ namespace UnityEngine
                 var point = ray.GetPoint(along);
                 if (c.OverlapPoint(point)) hits.Add(new RaycastHit2D(c, point, Mathf.Abs(along)));
             }
-            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
-            return hits.ToArray();
+            return hits.OrderBy(hit => hit.distance).ToArray();
         }
 
         public static RaycastHit2D GetRayIntersection(Ray ray, float distance = float.PositiveInfinity, int layerMask = -1)
