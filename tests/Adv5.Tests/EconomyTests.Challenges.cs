@@ -47,6 +47,9 @@ namespace Adv5.Tests
                     if (overlay.GetChild(i).gameObject.activeSelf) EventSystem.Tap(overlay.GetChild(i).gameObject);
                 return Get<TutorialStateService>().HasSeenChallengesTutorial();
             }, 3000));
+            // Its last step highlights the first task's action button and fades the spotlight out.
+            var spotlight = Get<SceneLoader>().GetLoadedController<global::Alsanor.Adv5.Tutorial.SpotlightController>();
+            Assert.True(Engine.RunUntil(() => spotlight.SceneRoot.HighlightMask.color.a == 0f, 300));
             Assert.Equal(2, challenges.GetCollectedTokenCount());
             var easy = AwaitPopup<ChallengesPopupController>().SceneRoot.TaskSlotViews[(int) ChallengeTaskDifficulty.Easy];
             Assert.True(easy.ActiveTaskView.gameObject.activeSelf);

@@ -1,6 +1,7 @@
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Alsanor.Adv5.Core;
 
 namespace Alsanor.Adv5.Island
 {
@@ -16,6 +17,6 @@ namespace Alsanor.Adv5.Island
         public TextMeshProUGUI RewardText;
         public TextMeshProUGUI PipRewardText;
         public Button SkipButton;
-        public Button StateActionButton;
+        public SimpleButton StateActionButton;
     }
 }
