@@ -58,6 +58,27 @@ namespace Adv5.Tests
         }
 
         [Fact]
+        public void TheVisitFriendsTutorialGoesOnOnTheFriendsIsland()
+        {
+            // The tutorial's character has an island on the server; the player is at home.
+            var friend = StartGame();
+            Assert.True(Run(Get<IGameStateService>().ForceSaveGameState().Await()));
+            SBS.Authentication.Logout();
+            StartGame();
+            var loader = Get<SceneLoader>();
+            Run(loader.Load<global::Alsanor.Adv5.Loading.LoadingController>(typeof(global::Alsanor.Adv5.Loading.LoadingRoot)));
+            Run(loader.Load<BlurController>(typeof(BlurRoot)));
+            Run(loader.Load<IslandController>(typeof(IslandRoot), LoadSceneMode.Single, false));
+
+            // The tutorial's visit: the friend's island goes on with the tutorial's next step.
+            Get<TutorialStateService>().LoadVisitFriendTutorialOnRemoteIsland = true;
+            Run(injectionService.Inject(new LoadFriendIslandCommand(friend, "friends_list")).Execute());
+            var step = Get<LocalisationService>().GetText("tutorial.visit_friends_place1");
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<global::Alsanor.Adv5.Tutorial.SpeechBubbleController>()?.SceneRoot.Text.text == step, 300));
+            Assert.False(Get<TutorialStateService>().LoadVisitFriendTutorialOnRemoteIsland);
+        }
+
+        [Fact]
         public void AnAdminLettersRewardReachesThePlayerOnce()
         {
             StartGame();

@@ -41,6 +41,9 @@ namespace Alsanor.Adv5.Island
         [Inject]
         public LoadingController LoadingController { private get; set; }
 
+        [Inject]
+        public TutorialStateService TutorialStateService { private get; set; }
+
         private IslandId island;
 
         /// <summary>
@@ -92,7 +95,15 @@ namespace Alsanor.Adv5.Island
                 IsoItemViewFactory.Create(isoItem);
             }
 
-            InjectionService.Inject(new DisplayFriendsIslandUICommand()).Execute();
+            // The visit-friends tutorial's visit goes on here, and shows the friend's UI itself.
+            if (TutorialStateService.LoadVisitFriendTutorialOnRemoteIsland)
+            {
+                InjectionService.Inject(new StartVisitFriendsTutorialCommand()).Execute();
+            }
+            else
+            {
+                InjectionService.Inject(new DisplayFriendsIslandUICommand()).Execute();
+            }
             return base.ChildrenInitialized();
         }
 
