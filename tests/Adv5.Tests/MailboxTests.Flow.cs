@@ -21,21 +21,14 @@ namespace Adv5.Tests
         [Fact]
         public void AFriendsIslandLoadsFromWhatTheFriendSaved()
         {
-            // The friend builds a bench and the game saves the state on the game server.
-            var friend = StartGame();
-            var bench = IsoItemStateHelper.CreateIsoItemFromConfig(Get<IsoItemConfigService>().GetConfig("1").Value, new IntVector(50, 50), Get<IsoItemConfigService>());
-            bench.Level = 1;
-            Get<IGameStateService>().Save(() => Get<IsoItemStateService>().Add(bench));
-            Assert.True(Run(Get<IGameStateService>().ForceSaveGameState().Await()));
-
-            // The player, on another game, travels there from the island; the boot has loaded the
-            // loading screen and the blur.
-            SBS.Authentication.Logout();
-            StartGame();
+            // The friend builds a bench; the player, on another game, travels there from the island.
+            var friend = StartAtHomeAfterAFriendSaved(() =>
+            {
+                var bench = IsoItemStateHelper.CreateIsoItemFromConfig(Get<IsoItemConfigService>().GetConfig("1").Value, new IntVector(50, 50), Get<IsoItemConfigService>());
+                bench.Level = 1;
+                Get<IGameStateService>().Save(() => Get<IsoItemStateService>().Add(bench));
+            });
             var loader = Get<SceneLoader>();
-            Run(loader.Load<global::Alsanor.Adv5.Loading.LoadingController>(typeof(global::Alsanor.Adv5.Loading.LoadingRoot)));
-            Run(loader.Load<BlurController>(typeof(BlurRoot)));
-            Run(loader.Load<IslandController>(typeof(IslandRoot), LoadSceneMode.Single, false));
             Run(injectionService.Inject(new LoadFriendIslandCommand(friend, "friends_list")).Execute());
 
             var island = loader.GetLoadedController<FriendsIslandController>();
@@ -61,14 +54,8 @@ namespace Adv5.Tests
         public void TheVisitFriendsTutorialGoesOnOnTheFriendsIsland()
         {
             // The tutorial's character has an island on the server; the player is at home.
-            var friend = StartGame();
-            Assert.True(Run(Get<IGameStateService>().ForceSaveGameState().Await()));
-            SBS.Authentication.Logout();
-            StartGame();
+            var friend = StartAtHomeAfterAFriendSaved(() => { });
             var loader = Get<SceneLoader>();
-            Run(loader.Load<global::Alsanor.Adv5.Loading.LoadingController>(typeof(global::Alsanor.Adv5.Loading.LoadingRoot)));
-            Run(loader.Load<BlurController>(typeof(BlurRoot)));
-            Run(loader.Load<IslandController>(typeof(IslandRoot), LoadSceneMode.Single, false));
 
             // The tutorial's visit: the friend's island goes on with the tutorial's next step.
             Get<TutorialStateService>().LoadVisitFriendTutorialOnRemoteIsland = true;
@@ -76,6 +63,24 @@ namespace Adv5.Tests
             var step = Get<LocalisationService>().GetText("tutorial.visit_friends_place1");
             Assert.True(Engine.RunUntil(() => loader.GetLoadedController<global::Alsanor.Adv5.Tutorial.SpeechBubbleController>()?.SceneRoot.Text.text == step, 300));
             Assert.False(Get<TutorialStateService>().LoadVisitFriendTutorialOnRemoteIsland);
+        }
+
+        /// <summary>
+        /// The friend's game saves her island (after build) on the game server; the player, on
+        /// another game, is on the island, the boot's loading screen and blur loaded.
+        /// </summary>
+        private string StartAtHomeAfterAFriendSaved(System.Action build)
+        {
+            var friend = StartGame();
+            build();
+            Assert.True(Run(Get<IGameStateService>().ForceSaveGameState().Await()));
+            SBS.Authentication.Logout();
+            StartGame();
+            var loader = Get<SceneLoader>();
+            Run(loader.Load<global::Alsanor.Adv5.Loading.LoadingController>(typeof(global::Alsanor.Adv5.Loading.LoadingRoot)));
+            Run(loader.Load<BlurController>(typeof(BlurRoot)));
+            Run(loader.Load<IslandController>(typeof(IslandRoot), LoadSceneMode.Single, false));
+            return friend;
         }
 
         [Fact]
