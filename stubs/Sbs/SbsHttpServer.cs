@@ -23,17 +23,21 @@ namespace SbsStandIn
         /// <summary>The address the SDK sends to, e.g. http://127.0.0.1:18766.</summary>
         public static string Url => "http://127.0.0.1:" + Port;
 
+        /// <summary>A port on 127.0.0.1 that nothing listens on now.</summary>
+        internal static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
         /// <summary>Starts listening on 127.0.0.1; port 0 takes a free one. Returns the port.</summary>
         public static int Start(int port = DefaultPort)
         {
             if (IsRunning) return Port;
-            if (port == 0)
-            {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-            }
+            if (port == 0) port = FreePort();
             var started = new HttpListener();
             started.Prefixes.Add("http://127.0.0.1:" + port + "/");
             started.Start();

@@ -6,7 +6,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Net;
-using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using WebSocketSharp;
 using WebSocketSharp.Server;
@@ -31,13 +30,7 @@ namespace SbsStandIn
         public static int Start(int port = DefaultPort)
         {
             if (IsRunning) return Port;
-            if (port == 0)
-            {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-            }
+            if (port == 0) port = SbsHttpServer.FreePort();
             server = new WebSocketServer(IPAddress.Loopback, port);
             server.AddWebSocketService<PubSubSession>(ServicePath);
             server.Start();
