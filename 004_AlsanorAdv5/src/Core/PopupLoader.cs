@@ -27,11 +27,19 @@ namespace Alsanor.Adv5.Core
         private readonly List<PopupEntry> stack = new List<PopupEntry>();
         private readonly List<IPopupStackListener> listeners = new List<IPopupStackListener>();
 
+        /// <summary>
+        /// Hidden popups to dispose once no popup is open: until then a command may show a closed
+        /// popup again through its bound controller (the club's profile after the club's edit); a
+        /// new opening of the popup loads it anew.
+        /// </summary>
+        private readonly List<ISceneController> closed = new List<ISceneController>();
+
         [Inject]
         public SceneLoader SceneLoader { private get; set; }
 
         /// <summary>
-        /// Opens the popup and runs initMethod on its controller; the result is false (and nothing
+        /// Opens the popup and runs initMethod on its controller, then its Init unless initMethod
+        /// ran it or showed the popup; the result is false (and nothing
         /// opens) when a popup that is not one of its sources is on top of the stack. With
         /// destroyOnHide the popup's scene is unloaded when it hides, else it stays loaded for the
         /// next opening.
@@ -134,10 +142,33 @@ namespace Alsanor.Adv5.Core
         /// </summary>
         internal void AddPopupEntry(Type rootType, ISceneController controller)
         {
+            if (closed.Remove(controller))
+            {
+                SceneLoader.Retain(controller);
+            }
+
             Prune();
             if (!stack.Any(entry => entry.Controller == controller))
             {
                 Push(rootType, controller);
+            }
+        }
+
+        /// <summary>
+        /// Disposes the hidden popup once no popup is open (at once when none is).
+        /// </summary>
+        internal void DisposeWhenClosed(ISceneController controller)
+        {
+            Prune();
+            if (stack.Count == 0)
+            {
+                controller.Dispose();
+            }
+            else if (!closed.Contains(controller))
+            {
+                // Out of the loader's lookups, so the popup opens anew when asked for again.
+                closed.Add(controller);
+                SceneLoader.Release(controller);
             }
         }
 
@@ -165,7 +196,8 @@ namespace Alsanor.Adv5.Core
             if (!force && !CanOpenOnTop(controller.SceneRoot.GetPopupSources()))
             {
                 log.Info("{0} is not opened on top of {1}", typeof(TSceneRoot).Name, GetTopControllerType());
-                if (destroyOnHide)
+                // A popup that is open already (the same popup asked for again) stays.
+                if (destroyOnHide && !stack.Any(entry => entry.Controller == controller))
                 {
                     controller.Dispose();
                 }
@@ -175,8 +207,17 @@ namespace Alsanor.Adv5.Core
             }
 
             Push(typeof(TSceneRoot), controller);
-            // Without an init method the controller's own Init opens it (the aviary's popup).
-            yield return initMethod != null ? initMethod(controller) : controller.Init();
+            // Without an init method the controller's own Init opens it (the aviary's popup); after
+            // one that neither ran Init nor showed the popup, too (the mailbox's hides the HUD).
+            if (initMethod != null)
+            {
+                yield return initMethod(controller);
+            }
+
+            if (initMethod == null || (!controller.InitStarted && !controller.Displayed))
+            {
+                yield return controller.Init();
+            }
 
             yield return true;
         }
@@ -231,6 +272,20 @@ namespace Alsanor.Adv5.Core
             }
         }
 
+        private void DisposeClosed()
+        {
+            if (stack.Count > 0)
+            {
+                return;
+            }
+
+            foreach (var controller in closed.ToArray())
+            {
+                closed.Remove(controller);
+                controller.Dispose();
+            }
+        }
+
         private ISceneController TopController()
         {
             return stack.Count > 0 ? stack[stack.Count - 1].Controller : null;
@@ -243,6 +298,8 @@ namespace Alsanor.Adv5.Core
             {
                 return;
             }
+
+            DisposeClosed();
 
             var topType = top != null ? top.GetType() : null;
             foreach (var listener in listeners.ToArray())

@@ -11,7 +11,8 @@ namespace Alsanor.Adv5.Core
     /// <summary>
     /// The controller of a popup scene, opened through the PopupLoader. Display shows the root and
     /// fades it in (growing from the origin when one is given); HideAndAwait fades it out, hides
-    /// it, takes it off the popup stack and, when the loader asked for it, disposes it. The close
+    /// it, takes it off the popup stack and, when the loader asked for it, has the loader dispose it
+    /// (once no popup is open). The close
     /// buttons and the back button lead to OnCloseAction while they are active.
     /// </summary>
     public abstract class PopupSceneController<TSceneController, TSceneRoot> : SceneController<TSceneController, TSceneRoot>, IBackButtonHandler
@@ -32,9 +33,15 @@ namespace Alsanor.Adv5.Core
         private readonly List<Button> closeButtons = new List<Button>();
 
         /// <summary>
-        /// Set by the PopupLoader: the scene is unloaded once the popup has been hidden.
+        /// Set by the PopupLoader: the scene is unloaded once the popup has been hidden and no popup
+        /// is open.
         /// </summary>
         public bool DestroyOnHide { get; set; }
+
+        /// <summary>
+        /// Whether the popup has been shown.
+        /// </summary>
+        internal bool Displayed { get; private set; }
 
         /// <summary>
         /// Shows the popup (on top of the popup stack) and fades it in.
@@ -42,6 +49,7 @@ namespace Alsanor.Adv5.Core
         protected virtual IEnumerator Display(RectTransform origin = null)
         {
             Popups.AddPopupEntry(typeof(TSceneRoot), this);
+            Displayed = true;
             SceneRoot.gameObject.SetActive(true);
             return FadeIn(origin);
         }
@@ -114,7 +122,7 @@ namespace Alsanor.Adv5.Core
             }
 
             closeButtons.Add(closeButton);
-            closeButton.onClick.AddListener(OnCloseButton);
+            closeButton.onClick.AddListener(AttemptClosePopup);
         }
 
         /// <summary>
@@ -135,7 +143,7 @@ namespace Alsanor.Adv5.Core
             {
                 if (button != null)
                 {
-                    button.onClick.RemoveListener(OnCloseButton);
+                    button.onClick.RemoveListener(AttemptClosePopup);
                 }
             }
 
@@ -198,7 +206,11 @@ namespace Alsanor.Adv5.Core
                 });
         }
 
-        private void OnCloseButton()
+        /// <summary>
+        /// Closes the popup through OnCloseAction while its close buttons are active (a tap on a
+        /// popup's background).
+        /// </summary>
+        protected void AttemptClosePopup()
         {
             if (isCloseButtonActive)
             {
@@ -216,7 +228,7 @@ namespace Alsanor.Adv5.Core
             Popups.RemovePopupEntry(this);
             if (DestroyOnHide)
             {
-                Dispose();
+                Popups.DisposeWhenClosed(this);
             }
         }
 

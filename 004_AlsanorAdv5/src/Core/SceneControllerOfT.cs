@@ -59,6 +59,14 @@ namespace Alsanor.Adv5.Core
 
         public bool IsInitialized { get; private set; }
 
+        /// <summary>
+        /// Whether Init has been called.
+        /// </summary>
+        internal bool InitStarted
+        {
+            get { return initStarted; }
+        }
+
         public void SetSceneRoot(SceneRoot sceneRoot)
         {
             SceneRoot = (TSceneRoot) sceneRoot;

@@ -34,6 +34,11 @@ namespace Alsanor.Adv5.Core
         }
 
         private readonly List<Entry> entries = new List<Entry>();
+
+        /// <summary>
+        /// Scenes released from the lookups, still loaded and bound until they are disposed.
+        /// </summary>
+        private readonly List<Entry> released = new List<Entry>();
         private bool singleSceneLoaded;
 
         [Inject]
@@ -61,6 +66,26 @@ namespace Alsanor.Adv5.Core
             where TController : ISceneController
         {
             return LoadScene(sceneRootType, sceneMode, render, instantiateSafe, null).Cast<TController>();
+        }
+
+        /// <summary>
+        /// Loads the scene of sceneRootType as its kind asks: a scene whose controller has an injection
+        /// context of its own (the island, a round) replaces the loaded scenes (Single), any other is
+        /// added (Additive); a controller that declares an Init with arguments is handed back for the
+        /// caller to run it, else the loader runs Init.
+        /// </summary>
+        public IEnumerator<TController> Load<TController>(Type sceneRootType)
+            where TController : ISceneController
+        {
+            var controllerType = ControllerTypeOf(sceneRootType);
+            var single = false;
+            for (var type = controllerType; type != null; type = type.BaseType)
+            {
+                single |= type.IsGenericType && type.GetGenericTypeDefinition() == typeof(SceneController<,,>);
+            }
+
+            var callerInits = controllerType.GetMethods().Any(m => m.Name == "Init" && m.GetParameters().Length > 0);
+            return Load<TController>(sceneRootType, single ? LoadSceneMode.Single : LoadSceneMode.Additive, callerInits);
         }
 
         /// <summary>
@@ -122,6 +147,36 @@ namespace Alsanor.Adv5.Core
         }
 
         /// <summary>
+        /// Takes the controller (a closed popup) out of the lookups and of later loads of its scene,
+        /// keeping its scene and its binding until it is disposed.
+        /// </summary>
+        internal void Release(ISceneController controller)
+        {
+            var entry = entries.FirstOrDefault(e => e.Controller == controller);
+            if (entry != null)
+            {
+                entries.Remove(entry);
+                released.Add(entry);
+                entry.Children.ForEach(child => Release(child.Controller));
+            }
+        }
+
+        /// <summary>
+        /// Puts a released controller back (its popup shown again), bound to its type.
+        /// </summary>
+        internal void Retain(ISceneController controller)
+        {
+            var entry = released.FirstOrDefault(e => e.Controller == controller);
+            if (entry != null)
+            {
+                released.Remove(entry);
+                entries.Add(entry);
+                BindController(controller);
+                entry.Children.ForEach(child => Retain(child.Controller));
+            }
+        }
+
+        /// <summary>
         /// Loads the scenes of rootTypes one after the other as sub-scenes of parent, each
         /// initialised before the next one loads; they are unloaded with parent.
         /// </summary>
@@ -139,13 +194,14 @@ namespace Alsanor.Adv5.Core
         /// </summary>
         internal void Unload(ISceneController controller)
         {
-            var entry = entries.FirstOrDefault(e => e.Controller == controller);
+            var entry = entries.Concat(released).FirstOrDefault(e => e.Controller == controller);
             if (entry == null)
             {
                 return;
             }
 
             entries.Remove(entry);
+            released.Remove(entry);
             UnbindController(controller);
             foreach (var child in entry.Children.ToArray())
             {
@@ -282,7 +338,7 @@ namespace Alsanor.Adv5.Core
 
         private void DisposeForSingleLoad()
         {
-            foreach (var entry in entries.Where(e => e.Parent == null).ToArray())
+            foreach (var entry in entries.Concat(released).Where(e => e.Parent == null).ToArray())
             {
                 var root = entry.Controller.GetSceneRoot();
                 if (root != null && root.gameObject.scene.name == "DontDestroyOnLoad")

@@ -29,11 +29,9 @@ namespace Alsanor.Adv5.Island
             MailboxDownloader.Download(messages);
             
             // The HUD is hidden once the controller exists, and only then is the close callback
-            // registered that brings back the island HUD; the popup loads without its Init (which
-            // shows it), so it is initialised last.
+            // registered that brings back the island HUD.
             PopupLoader.Load<MailboxRoot, MailboxController>(false, controller => HudController.Hide()
-                .ContinueWith(() => SetHudToDisplayOnClose(controller))
-                .ContinueWith(() => controller.Init())).StartAndCatch();
+                .ContinueWith(() => SetHudToDisplayOnClose(controller))).StartAndCatch();
         }
 
         /// <summary>

@@ -43,9 +43,9 @@ namespace Alsanor.Adv5.Island
             var sceneIndex = SpotTheDifferenceStateService.GetCurrentSceneIndex();
             // Order matters: loading screen first, then HUD hidden, then the minigame scene loaded
             // behind it.
-            LoadingController.Display(false)
+            LoadingController.Display()
                 .ContinueWith(() => HudController.Hide())
-                .ContinueWith(() => SceneLoader.Load<SpotTheDifferenceController>(typeof(SpotTheDifferenceRoot), UnityEngine.SceneManagement.LoadSceneMode.Single, true))
+                .ContinueWith(() => SceneLoader.Load<SpotTheDifferenceController>(typeof(SpotTheDifferenceRoot)))
                 .ContinueWith(controller => controller == null ? Coroutines.Coroutines.Empty() : controller.Init(scene, SpotTheDifferenceConfigService.GetTierConfig(tier), sceneIndex))
                 .StartAndCatch();
         }

@@ -44,9 +44,9 @@ namespace Alsanor.Adv5.Loading
 
         private FriendLoadingController friendLoadingController;
 
-        public void Display()
+        public Coroutines.Future<object> Display()
         {
-            Display(false)
+            return Display(false)
                 .StartAndCatch();
         }
 

@@ -13,8 +13,8 @@ namespace Alsanor.Adv5.OutOfCurrency
     /// <summary>
     /// Opens the out-of-currency popup, which offers packs of the currency the player is short
     /// of. The popup starts opening at once, so callers that do not run the routine still get
-    /// it; the routine ends when it is shown. When it can not open on top of the popup shown now,
-    /// the cancel action runs as if the player had closed it.
+    /// it; the routine ends when it is closed (so a flow may open another popup then). When it can
+    /// not open on top of the popup shown now, the cancel action runs as if the player had closed it.
     /// </summary>
     public class OpenOutOfCurrencyPopupCommand : ICommandAsync
     {
@@ -43,8 +43,9 @@ namespace Alsanor.Adv5.OutOfCurrency
         public IEnumerator Execute()
         {
             Track();
+            OutOfCurrencyPopupController popup = null;
             return PopupLoader.Load<OutOfCurrencyPopupRoot, OutOfCurrencyPopupController>(LoadSceneMode.Additive, true,
-                    controller => controller.Init(missingCurrency, origin, source, previousHud, onCancelAction), false)
+                    controller => (popup = controller).Init(missingCurrency, origin, source, previousHud, onCancelAction), false)
                 .Await()
                 .ContinueWith(opened =>
                 {
@@ -52,7 +53,17 @@ namespace Alsanor.Adv5.OutOfCurrency
                     {
                         onCancelAction();
                     }
+
+                    return opened ? AwaitClosed(popup) : Coroutines.Coroutines.Empty();
                 });
+        }
+
+        private static IEnumerator AwaitClosed(OutOfCurrencyPopupController popup)
+        {
+            while (popup.HasActiveSceneRoot())
+            {
+                yield return null;
+            }
         }
 
         private void Track()

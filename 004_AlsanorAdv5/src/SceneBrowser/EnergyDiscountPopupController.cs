@@ -9,6 +9,7 @@ namespace Alsanor.Adv5.SceneBrowser
     /// <summary>
     /// Offers the energy discount: a finished video ad makes scenes cost less energy for the
     /// configured minutes. InitAndAwait ends when the popup closes, with whether an ad was watched.
+    /// Its opening is tracked (edisc).
     /// </summary>
     public class EnergyDiscountPopupController : PopupSceneController<EnergyDiscountPopupController, EnergyDiscountPopupRoot>
     {
@@ -21,9 +22,10 @@ namespace Alsanor.Adv5.SceneBrowser
         private bool watchedAd;
 
         /// <summary>
-        /// With display false the popup waits hidden until Show.
+        /// Shows the popup until it closes. forced tells that the game opened it (tracked as
+        /// popup_force), not the player's tap on the discount button or a task's show-me (open).
         /// </summary>
-        public IEnumerator<bool> InitAndAwait(bool display = true)
+        public IEnumerator<bool> InitAndAwait(bool forced = true)
         {
             closed = false;
             watchedAd = false;
@@ -31,7 +33,8 @@ namespace Alsanor.Adv5.SceneBrowser
                 "amount", ConstantsConfigService.EnergyConstantsConfig.SceneEnergyDiscountDuration);
             AddListeners(SceneRoot.CloseButton);
             SceneRoot.WatchButton.onClick.AddListener(OnWatchButton);
-            return (display ? Display() : Coroutines.Coroutines.Empty())
+            Track(forced ? TrackingValues.EnergyDiscount.ForceOpen : TrackingValues.EnergyDiscount.Open);
+            return Display()
                 .ContinueWith(AwaitClosed())
                 .ContinueWith(() => watchedAd);
         }
@@ -50,6 +53,16 @@ namespace Alsanor.Adv5.SceneBrowser
         protected override IEnumerator HideAndAwait()
         {
             return base.HideAndAwait().ContinueWith(() => { closed = true; });
+        }
+
+        private void Track(string userAction)
+        {
+            TrackingService.Track(TrackingId.EnergyDiscount, new Dictionary<string, object>
+            {
+                {TrackingKeys.EnergyDiscount.UserAction, userAction},
+                {TrackingKeys.EnergyDiscount.EI1, EnergyStateService.EnergyState.DiscountAmount},
+                {TrackingKeys.EnergyDiscount.EI2, ConstantsConfigService.EnergyConstantsConfig.MaxEnergyDiscountsPerDay}
+            });
         }
 
         private IEnumerator AwaitClosed()

@@ -1,3 +1,4 @@
+using System;
 using Alsanor.Adv5.Core;
 using TMPro;
 using UnityEngine.UI;
@@ -12,5 +13,10 @@ namespace Alsanor.Adv5.SceneBrowser
         public Button CloseButton;
         public Button WatchButton;
         public TextMeshProUGUI DurationText;
+
+        public override Type[] GetPopupSources()
+        {
+            return new[] {typeof(SceneBrowserRoot)};
+        }
     }
 }

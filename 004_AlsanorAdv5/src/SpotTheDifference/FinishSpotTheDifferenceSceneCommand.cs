@@ -51,7 +51,7 @@ namespace Alsanor.Adv5.SpotTheDifference
                 {
                     // The island scene is loaded only after the player confirms the popup.
                     LoadingController.Display(false, 0.2f)
-                        .ContinueWith(() => SceneLoader.Load<IslandController>(typeof(IslandRoot), UnityEngine.SceneManagement.LoadSceneMode.Single, false))
+                        .ContinueWith(() => SceneLoader.Load<IslandController>(typeof(IslandRoot)))
                         .StartAndCatch();
                 })
                 .StartAndCatch();

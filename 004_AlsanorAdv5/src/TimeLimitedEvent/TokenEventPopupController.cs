@@ -121,7 +121,7 @@ namespace Alsanor.Adv5.TimeLimitedEvent
         {
             this.SetupPlayButtons();
             this.AddListeners(this.SceneRoot.CloseButton);
-            this.SceneRoot.TouchBlocker.onClick.AddListener(_ => this.OnBackButton());
+            this.SceneRoot.TouchBlocker.onClick.AddListener(_ => this.AttemptClosePopup());
 
             this.PopupLoader.RegisterStackListener(this);
         }
@@ -334,7 +334,7 @@ namespace Alsanor.Adv5.TimeLimitedEvent
         private IEnumerator TryUpdateNewProgress()
         {
             this.SetCanClosePopup(false);
-            IEnumerator coroutine = Coroutines.Yield(AwaitConstants.WaitTenthSecond);
+            var coroutine = Coroutines.Yield(AwaitConstants.WaitTenthSecond);
             if (this.TimeLimitedEventStateService.State.ClaimedProgress != this.TimeLimitedEventStateService.State.Progress)
             {
                 for (var i = this.TimeLimitedEventStateService.State.ClaimedRewards.Count; i < this.mileStoneCardControllers.Count; i++)

@@ -37,6 +37,14 @@ namespace Alsanor.Coroutines
 			return new Routine<T> (Return (value));
 		}
 
+		/// <summary>
+		/// A routine that waits the seconds; a wait has no result.
+		/// </summary>
+		public static IEnumerator Yield (UnityEngine.WaitForSeconds wait)
+		{
+			return Yield<UnityEngine.WaitForSeconds> (wait);
+		}
+
 		#endregion
 
 		#region Starting
