@@ -64,6 +64,33 @@ namespace Adv5.Tests
         }
 
         [Fact]
+        public void ACoinPackWithoutTheDiamondsShowsTheOutOfDiamondsPopupUntilItClosesThenTheOutOfCoinsPopupAgain()
+        {
+            StartWithDiamonds(0);
+            StartStore();
+            var coins = new CostConfig { CurrencyType = CurrencyType.Coins, Amount = 150 };
+            injectionService.Inject(new OpenOutOfCurrencyPopupCommand(coins, null, OutOfCurrencyFunnelSource.ClubCreation)).Execute();
+            var popup = AwaitPopup<OutOfCurrencyPopupController>();
+            Assert.True(EventSystem.Tap(popup.SceneRoot.Cards[0].BuyButton.gameObject));
+
+            Assert.True(Engine.RunUntil(() => Shown() is { } diamonds && diamonds.SceneRoot.TitleText.text.ToLowerInvariant().Contains("diamonds"), 300));
+            Engine.RunFrames(60);
+            Assert.Contains("diamonds", Shown().SceneRoot.TitleText.text.ToLowerInvariant());
+            Assert.True(EventSystem.Tap(Shown().SceneRoot.CloseButton.gameObject));
+            Assert.True(Engine.RunUntil(() => Shown() is { } again && again.SceneRoot.TitleText.text.ToLowerInvariant().Contains("coins"), 300));
+        }
+
+        /// <summary>
+        /// The out-of-currency popup on top of the popups, shown; null while none is.
+        /// </summary>
+        private OutOfCurrencyPopupController Shown()
+        {
+            var popup = Get<PopupLoader>().GetTopControllerType() == typeof(OutOfCurrencyPopupController)
+                ? Get<SceneLoader>().GetLoadedController<OutOfCurrencyPopupController>() : null;
+            return popup != null && popup.SceneRoot.gameObject.activeSelf ? popup : null;
+        }
+
+        [Fact]
         public void TheOutOfEnergyPopupRefillsTheEnergyForDiamonds()
         {
             var currency = StartWithDiamonds(25);

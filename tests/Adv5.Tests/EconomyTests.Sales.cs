@@ -137,6 +137,10 @@ namespace Adv5.Tests
             Assert.True(Engine.RunUntil(() => tokenEvent.State.ClaimedProgress == 10 && popup.SceneRoot.CloseButton.interactable, 300));
             Assert.Equal(coins + 100, Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Coins));
             Assert.False(tokenEvent.CanRewardsBeClaimed());
+
+            // A tap beside the popup closes it.
+            Assert.True(EventSystem.Tap(popup.SceneRoot.TouchBlocker.gameObject));
+            Assert.True(Engine.RunUntil(() => Get<PopupLoader>().GetTopControllerType() == null, 300));
         }
 
         /// <summary>

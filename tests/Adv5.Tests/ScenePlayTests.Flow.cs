@@ -46,6 +46,32 @@ namespace Adv5.Tests
         }
 
         [Fact]
+        public void TheEnergyDiscountButtonOpensItsPopupOverTheBrowserAndItsVideoHalvesASceneEnergy()
+        {
+            // Scene 002-01 unlocked, the discount's tutorial seen, too little energy for a scene;
+            // the video ads going as the start sets them.
+            StartGame();
+            var energy = Get<EnergyStateService>();
+            Get<IGameStateService>().Save(() =>
+            {
+                Get<SceneStateService>().Unlock("002-01");
+                Get<TutorialStateService>().SetEnergyDiscountState(global::Alsanor.Adv5.Tutorial.FunnelEnergyDiscountState.HasSeenTutorial);
+                energy.EnergyState.CurrentEnergy = 5;
+            });
+            Get<IVideoAdsService>().PreInit();
+            injectionService.Inject(new global::Alsanor.Adv5.Island.InitVideoAdsAndDependenciesCommnd()).Execute();
+            var loader = LoadLoadingScreenAndHud();
+            injectionService.Inject(new global::Alsanor.Adv5.Island.OpenSceneBrowserFromIslandCommand(null)).Execute();
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SceneBrowserController>() is { } b && b.SceneRoot.gameObject.activeSelf, 100));
+
+            Assert.True(EventSystem.Tap(Get<SceneBrowserController>().SceneRoot.EnergyDiscountView.Button.gameObject));
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<EnergyDiscountPopupController>() is { } p && p.SceneRoot.gameObject.activeSelf, 100));
+            Assert.True(EventSystem.Tap(Get<EnergyDiscountPopupController>().SceneRoot.WatchButton.gameObject));
+            Assert.True(Engine.RunUntil(() => energy.AreScenesDiscounted(), 300));
+            Assert.Equal(5, energy.GetEnergyPerScene());
+        }
+
+        [Fact]
         public void ASceneWhoseBundleIsMissingOffersARetryWhichOpensItOnceTheBundleIsThere()
         {
             var bundle = Path.Combine(Folder, "cdn", Platform.GetPlatformName(), "chapters", "001", "scene-001-01");

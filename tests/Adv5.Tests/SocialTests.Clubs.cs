@@ -60,5 +60,38 @@ namespace Adv5.Tests
             Assert.True(Engine.RunUntil(() => Get<PlayerProfileStateService>().IsRemoteUserReported(friend), 300));
             Assert.True(Engine.RunUntil(() => hers.ReportedContainer.activeSelf, 300));
         }
+
+        [Fact]
+        public void AClubsEditSavedRefreshesItsProfileAndThePlayersClubName()
+        {
+            StartGame();
+            Get<IGameStateService>().Save(() => Get<TutorialStateService>().SetCurrentStep(string.Empty));
+            GiveGenericPopupsTheirBackgrounds();
+            var loader = Get<SceneLoader>();
+            Run(loader.Load<global::Alsanor.Adv5.Loading.LoadingController>(typeof(global::Alsanor.Adv5.Loading.LoadingRoot)));
+            Run(loader.Load<global::Alsanor.Adv5.Hud.HudController>(typeof(global::Alsanor.Adv5.Hud.HudRoot)));
+            Run(injectionService.Inject(new CreateClubCommand(new ClubCreationData { Name = "Garden Guild", Status = "open" }, CostConfig.Empty)).Execute());
+            var club = Run(Get<ClubsService>().GetPlayersClub()).Value;
+            // A name stored before the club's last rename.
+            Get<IGameStateService>().Save(() => Get<PlayerProfileStateService>().UpdateClubName("Garden Club"));
+
+            // The profile (over the cafe, as the clubs open) closes for the edit, whose save shows
+            // it again with the new description.
+            Get<IGameStateService>().Save(() =>
+            {
+                Get<TutorialStateService>().SetHasSeenCafeReceivedDrinksTutorial();
+                Get<TutorialStateService>().SetHasSeenCafeGiftDrinksTutorial();
+            });
+            Run(Get<PopupLoader>().Load<global::Alsanor.Adv5.Cafe.CafeRoot, global::Alsanor.Adv5.Cafe.CafeController>(true,
+                controller => controller.Init(global::Alsanor.Adv5.Cafe.CafeScreenType.Bar, () => { })));
+            Run(injectionService.Inject(new OpenClubProfileCommand(club.Id)).Execute());
+            Assert.True(EventSystem.Tap(Shown<ClubProfileRoot>().ClubOverviewView.EditButton.gameObject));
+            var edit = Shown<ClubCreationConfirmationRoot>();
+            edit.AboutInputField.text = "Roses and tea";
+            Assert.True(EventSystem.Tap(edit.CreateButton.gameObject));
+            Assert.True(Engine.RunUntil(() => Get<PopupLoader>().GetTopControllerType() == typeof(ClubProfileController), 300));
+            Assert.Equal("Roses and tea", Shown<ClubProfileRoot>().ClubOverviewView.Description.text);
+            Assert.Equal("Garden Guild", Get<PlayerProfileStateService>().State.ClubName);
+        }
     }
 }
