@@ -41,8 +41,8 @@ namespace Alsanor.Adv5.Core
         /// Opens the popup and runs initMethod on its controller, then its Init unless initMethod
         /// ran it or showed the popup; the result is false (and nothing
         /// opens) when a popup that is not one of its sources is on top of the stack. With
-        /// destroyOnHide the popup's scene is unloaded when it hides, else it stays loaded for the
-        /// next opening.
+        /// destroyOnHide the popup's scene is unloaded once it has hidden and no popup is open, else
+        /// it stays loaded for the next opening.
         /// </summary>
         public IEnumerator<bool> Load<TSceneRoot, TSceneController>(bool destroyOnHide, Func<TSceneController, IEnumerator> initMethod)
             where TSceneRoot : PopupSceneRoot<TSceneRoot, TSceneController>
