@@ -22,7 +22,7 @@ namespace Alsanor.Adv5.Cafe
 			// The list is built before saving, so the removal inside the save does not enumerate
 			// the list it mutates. Ids found in the config are kept.
 			var itemsToCleanup = CacheStateService.State.UnlockedTipShopItems
-				.Except(CafeConfigService.TipShopItems.Select(c => c.Id.ToString())).ToList();
+				.Except(CafeConfigService.TipShopItems.Select(c => c.Id)).ToList();
 			GameStateService.Save(() =>
 			{
 				CacheStateService.State.UnlockedTipShopItems

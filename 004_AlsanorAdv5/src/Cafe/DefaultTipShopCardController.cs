@@ -53,7 +53,7 @@ namespace Alsanor.Adv5.Cafe
 
             // An item bought into the CanBuy range is marked in the cache, and on its next display
             // the unlock animation plays once.
-            if (itemState == ItemState.CanBuy && CacheStateService.State.UnlockedTipShopItems.Contains(itemConfig.Id.ToString()))
+            if (itemState == ItemState.CanBuy && CacheStateService.State.UnlockedTipShopItems.Contains(itemConfig.Id))
             {
                 itemState = ItemState.Unlocks;
             }
@@ -162,7 +162,7 @@ namespace Alsanor.Adv5.Cafe
 
             // The cache entry is removed and saved before the animation so the unlock never plays
             // twice. After the removal UpdateItemState gives CanBuy.
-            GameStateService.Save(() => CacheStateService.State.UnlockedTipShopItems.Remove(itemConfig.Id.ToString()));
+            GameStateService.Save(() => CacheStateService.State.UnlockedTipShopItems.Remove(itemConfig.Id));
             UpdateItemState();
 
             // The card starts from the locked pose so the unlock animation has its starting frame.

@@ -54,10 +54,9 @@ namespace Alsanor.Adv5.Cafe{
             GameStateService.Save(() =>
             {
                 CurrencyStateService.RemoveCurrency(this.cost);
+                BarStateService.SkipDrinksCooldown();
                 this.DrinkSelectorController.SetDrinksAvailable(true);
             });
-            // The refill saves on its own (saves don't nest), so it follows the payment.
-            BarStateService.ForceRefillDrinks();
             // The HUD is refreshed after saving so it shows the lowered balance.
             HudViewControllerService.GetController(this.cost.CurrencyType.ToResourceType()).ForceUpdateResource();
             return Alsanor.Coroutines.Coroutines.Yield(true);

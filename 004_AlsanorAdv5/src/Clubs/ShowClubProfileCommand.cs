@@ -1,5 +1,6 @@
 using System.Collections;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Dialogues;
 using Alsanor.Adv5.Services;
 
 namespace Alsanor.Adv5.Clubs {

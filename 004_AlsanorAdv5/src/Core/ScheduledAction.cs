@@ -13,6 +13,7 @@ namespace Alsanor.Adv5.Core
         private readonly Scheduler scheduler;
         private readonly Action<DateTime, float> action;
         private double lastExecutionEpoch = double.NaN;
+        private ScheduledAction nextAction;
 
         public ScheduledAction(Scheduler scheduler, Action<DateTime, float> action)
         {
@@ -33,7 +34,21 @@ namespace Alsanor.Adv5.Core
 
         public ScheduledAction PrevAction { get; set; }
 
-        public ScheduledAction NextAction { get; set; }
+        /// <summary>
+        /// A job taken out of the list by its cancel keeps the one that followed it, so the
+        /// scheduler's scan that ran it goes on behind it.
+        /// </summary>
+        public ScheduledAction NextAction
+        {
+            get { return nextAction; }
+            set
+            {
+                if (value != null || !IsCanceled)
+                {
+                    nextAction = value;
+                }
+            }
+        }
 
         public bool IsCanceled { get; private set; }
 

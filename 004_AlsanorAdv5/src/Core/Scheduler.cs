@@ -63,16 +63,14 @@ namespace Alsanor.Adv5.Core
                 ScheduledAction lastActionExecuted = null;
 
                 // The list is kept in ascending NextExecutionEpoch, so the first action not yet
-                // due ends the scan. The due ones are taken before any runs: a running action may
-                // take itself (a one-shot) or another out of the list.
-                var due = new System.Collections.Generic.List<ScheduledAction>();
-                for (var sca = _first; sca != null && _epochTime >= sca.NextExecutionEpoch; sca = sca.NextAction)
+                // due ends the scan.
+                for (var sca = _first; sca != null; sca = sca.NextAction)
                 {
-                    due.Add(sca);
-                }
+                    if (_epochTime < sca.NextExecutionEpoch)
+                    {
+                        break;
+                    }
 
-                foreach (var sca in due)
-                {
                     sca.Execute();
 
                     if (!sca.IsCanceled)

@@ -81,7 +81,7 @@ namespace Alsanor.Adv5.DailyLoginBonus
             GameStateService.Save(() =>
             {
                 var currentRewardConfig = DailyLoginBonusStateService.State.GetCurrentRewardConfig();
-                if (currentRewardConfig.HasValue && DailyLoginBonusStateService.IsTruckAvailable())
+                if (currentRewardConfig.HasValue)
                 {
                     DailyLoginBonusStateService.ClaimReward();
                     rewardController = RewardControllerFactory.Create(currentRewardConfig.Value);

@@ -2,6 +2,8 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Core.UI;
+using Alsanor.Lambda;
 using Button = UnityEngine.UI.Button;
 
 namespace Alsanor.Adv5.FacebookConnect

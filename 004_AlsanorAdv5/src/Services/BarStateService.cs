@@ -343,6 +343,14 @@ namespace Alsanor.Adv5.Services
             RefillDrinks();
         }
 
+        /// <summary>
+        /// The bought skip of the refill wait: the drinks are refilled at once.
+        /// </summary>
+        public void SkipDrinksCooldown()
+        {
+            RefillDrinks();
+        }
+
         public void ForceExpireDrinks()
         {
             // Backdates by one second so HasExpired, which uses <=, is true at once.

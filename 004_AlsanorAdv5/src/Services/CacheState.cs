@@ -16,7 +16,7 @@ namespace Alsanor.Adv5.Services
         private System.Collections.Generic.List<string> unlockedIsoItems = new System.Collections.Generic.List<string>();
 
         [JsonProperty("unlocked_tipshop_items")]
-        private System.Collections.Generic.List<string> unlockedTipShopItems = new System.Collections.Generic.List<string>();
+        private System.Collections.Generic.List<int> unlockedTipShopItems = new System.Collections.Generic.List<int>();
 
         [JsonProperty("volumes_mastered")]
         private System.Collections.Generic.List<int> volumesMastered = new System.Collections.Generic.List<int>();
@@ -25,7 +25,7 @@ namespace Alsanor.Adv5.Services
         public GameStateList<string> UnlockedIsoItems { get; private set; }
 
         [JsonIgnore]
-        public GameStateList<string> UnlockedTipShopItems { get; private set; }
+        public GameStateList<int> UnlockedTipShopItems { get; private set; }
 
         [JsonIgnore]
         public GameStateList<int> VolumesMastered { get; private set; }
@@ -57,7 +57,7 @@ namespace Alsanor.Adv5.Services
         private void OnDeserializedMethod(StreamingContext context)
         {
             UnlockedIsoItems = new GameStateList<string>(unlockedIsoItems);
-            UnlockedTipShopItems = new GameStateList<string>(unlockedTipShopItems);
+            UnlockedTipShopItems = new GameStateList<int>(unlockedTipShopItems);
             VolumesMastered = new GameStateList<int>(volumesMastered);
         }
 

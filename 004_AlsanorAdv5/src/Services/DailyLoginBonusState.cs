@@ -8,8 +8,8 @@ namespace Alsanor.Adv5.Services
 {
     /// <summary>
     /// Saved daily login bonus: the day to claim next and when the last day was claimed.
-    /// DailyRewards and WaitingTime are not saved; DailyLoginBonusStateService sets them from the
-    /// config after loading. Days are shown five to a page.
+    /// DailyRewards, WaitingTime and the clock are not saved; DailyLoginBonusStateService sets them
+    /// after loading. Days are shown five to a page.
     /// </summary>
     public class DailyLoginBonusState
     {
@@ -31,6 +31,12 @@ namespace Alsanor.Adv5.Services
 
         [JsonIgnore]
         public TimeSpan WaitingTime { get; set; } = TimeSpan.FromHours(24);
+
+        /// <summary>
+        /// The game's clock, for the current day's claim.
+        /// </summary>
+        [JsonIgnore]
+        public Func<DateTime> UtcNow { get; set; } = () => DateTime.UtcNow;
 
         /// <summary>
         /// The next day to claim; days before it are claimed.
@@ -140,9 +146,12 @@ namespace Alsanor.Adv5.Services
                 : OptionalResult<RewardConfig>.None;
         }
 
+        /// <summary>
+        /// The reward of the day to claim while it can be claimed, so a day's reward is claimed once.
+        /// </summary>
         public OptionalResult<RewardConfig> GetCurrentRewardConfig()
         {
-            return GetRewardConfig(dayIndex);
+            return CanClaim(UtcNow()) ? GetRewardConfig(dayIndex) : OptionalResult<RewardConfig>.None;
         }
     }
 }

@@ -22,6 +22,7 @@ namespace Alsanor.Adv5.Services
         public void Init(DailyLoginBonusState state)
         {
             State = state;
+            State.UtcNow = () => Scheduler.UtcNow;
             var config = DailyLoginBonusConfigService.Config;
             State.DailyRewards = config.HasValue && config.Value != null && config.Value.DailyRewards != null
                 ? config.Value.DailyRewards

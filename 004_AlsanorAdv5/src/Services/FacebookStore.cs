@@ -12,7 +12,6 @@ using Alsanor.Coroutines;
 using Alsanor.Foundation.Json;
 using NLog;
 using static Alsanor.Services.SBS;
-using Coroutines = Alsanor.Coroutines.Coroutines;
 
 namespace Alsanor.Adv5.Services
 {

@@ -11,9 +11,10 @@ namespace Alsanor.Adv5.Services
     /// there is none. Every change goes through Save(transaction): the transaction runs in write
     /// mode (the states' setters assert it), then the state is stamped (modification time,
     /// revision) and persisted through the proxy, on the device at once and on the server as a
-    /// coroutine, the player's public profile after it. ManipulateGameState changes without
-    /// persisting, for callers that force the save themselves. While serialising is stopped,
-    /// changes still apply but nothing is written.
+    /// coroutine, the player's public profile after it. A Save within another's transaction is a
+    /// part of it, persisted with it. ManipulateGameState changes without persisting, for callers
+    /// that force the save themselves. While serialising is stopped, changes still apply but
+    /// nothing is written.
     /// </summary>
     public class GameStateService : IGameStateService
     {
@@ -26,6 +27,7 @@ namespace Alsanor.Adv5.Services
 
         private GameState gameState;
         private bool serialisingStopped;
+        private int transactionDepth;
         private LifeCycle lifeCycle;
 
         /// <summary>
@@ -74,7 +76,11 @@ namespace Alsanor.Adv5.Services
         public void Save(Action transaction)
         {
             ManipulateGameState(transaction);
-            Persist().StartAndCatch();
+            // A save within another's transaction is part of it; the outermost one persists.
+            if (transactionDepth == 0)
+            {
+                Persist().StartAndCatch();
+            }
         }
 
         public Future<bool> ForceSaveGameState()
@@ -84,14 +90,21 @@ namespace Alsanor.Adv5.Services
 
         public void ManipulateGameState(Action transaction)
         {
-            Assert.StartWrite();
+            // Transactions nest: the outermost one opens and closes write mode.
+            if (transactionDepth++ == 0)
+            {
+                Assert.StartWrite();
+            }
             try
             {
                 transaction();
             }
             finally
             {
-                Assert.FinishWrite();
+                if (--transactionDepth == 0)
+                {
+                    Assert.FinishWrite();
+                }
             }
         }
 

@@ -9,7 +9,7 @@ namespace Alsanor.Adv5.Services
         /// <summary>
         /// Short JSON keys: u, c, s and h map to url, crc, size and hash.
         /// </summary>
-        [JsonProperty("u")] public string Url { get; set; }
+        [JsonProperty("u")] public string Url;
         [JsonProperty("c")] uint crc;
         [JsonProperty("s")] uint size;
         /// <summary>
@@ -25,6 +25,9 @@ namespace Alsanor.Adv5.Services
             this.baseName = baseName;
             this.variant = variant;
         }
+
+        [JsonIgnore]
+        string IBundleInfo.Url { get { return Url; } }
 
         [JsonIgnore]
         public string NominalURL { get { return variant == null ? baseName : baseName + "." + variant; } }

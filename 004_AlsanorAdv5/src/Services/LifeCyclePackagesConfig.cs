@@ -8,6 +8,7 @@ using UnityEngine;
 using Alsanor.Adv5.Core;
 using Alsanor.Coroutines;
 using NLog;
+using Alsanor.UnityFramework;
 
 namespace Alsanor.Adv5.Services
 {

@@ -5,6 +5,7 @@ using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Tutorial;
 using Alsanor.Coroutines;
 using Alsanor.MessageQueue;
+using Message = Alsanor.MessageQueue.Message;
 
 namespace Alsanor.Adv5.Services
 {

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using Alsanor.UnityFramework;
 
 namespace Alsanor.Core.Network
 {

@@ -1,5 +1,6 @@
 using System.Security.Cryptography;
 using Alsanor.Core.Data;
+using Alsanor.UnityFramework;
 
 namespace Alsanor.Core.Storage
 {

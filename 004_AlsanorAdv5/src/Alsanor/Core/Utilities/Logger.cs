@@ -1,4 +1,5 @@
 using UnityEngine;
+using Alsanor.UnityFramework;
 
 namespace Alsanor.Core.Utilities
 {

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Alsanor.Core.Network;
+using Alsanor.UnityFramework;
 
 namespace Alsanor.Core.Utilities.RequestCache
 {
