@@ -56,7 +56,7 @@ namespace Alsanor.Adv5.Services
                 return Alsanor.Coroutines.Coroutines.Yield(Config);
             }
 
-            var jsonUrl = $"{AppEnvironment.GetCurrent().CdnUrl}/cdn-adv5/external/alsanor_network/configs/{Platform.GetPlatformName()}.json";
+            var jsonUrl = $"https://cdn.example/cdn-adv5/external/alsanor_network/configs/{PlatformUtil.CurrentPlatform()}.json";
 
             return DownloadHelper.DownloadText(jsonUrl, null, 0)
                 .ContinueWith(

@@ -9,11 +9,11 @@ using UnityEngine.Video;
 namespace Alsanor.Adv5.Services
 {
     /// <summary>
-    /// Plays a video (a cliffhanger) from its address on a copy of the video player prefab: Init
-    /// prepares it and tells when its first frame is ready, Play shows it and plays it to its end,
-    /// Hide stops it and puts the player away until Play shows it again (a cliffhanger is hidden
-    /// between its Init and its Play); the next Init takes a new player. A video that fails ends
-    /// its waits, so the game goes on without it.
+    /// Plays a video (a cliffhanger) from its address on a copy of the video player prefab, or on a
+    /// screen's own player (the video ad's): Init prepares it and tells when its first frame is
+    /// ready, Play shows it and plays it to its end, Hide stops it and puts the player away until
+    /// Play shows it again (a cliffhanger is hidden between its Init and its Play); the next Init
+    /// takes a new player. A video that fails ends its waits, so the game goes on without it.
     /// </summary>
     public class VideoPlayerService : IVideoPlayer
     {
@@ -23,6 +23,7 @@ namespace Alsanor.Adv5.Services
         protected readonly WaitForCompletion waitForComplete = new WaitForCompletion();
 
         private VideoPlayer videoPlayer;
+        private bool playerMade;
 
         public VideoPlayerService(VideoPlayer videoPlayerPrefab)
         {
@@ -35,6 +36,17 @@ namespace Alsanor.Adv5.Services
                 ? UnityEngine.Object.Instantiate(videoPlayerPrefab)
                 : new GameObject("VideoPlayer").AddComponent<VideoPlayer>();
             return Init(player, url, onFirstFrame, letterboxing);
+        }
+
+        /// <summary>
+        /// Prepares the video on the given player (a screen's own, which stays when the next Init
+        /// takes another), filling the screen.
+        /// </summary>
+        public IEnumerator Init(VideoPlayer player, string url, Action onFirstFrame)
+        {
+            var init = Init(player, url, onFirstFrame, false);
+            playerMade = false;
+            return init;
         }
 
         public virtual IEnumerator Play()
@@ -72,7 +84,10 @@ namespace Alsanor.Adv5.Services
             videoPlayer.loopPointReached -= OnVideoCompleted;
             videoPlayer.errorReceived -= OnErrorReceived;
             videoPlayer.Stop();
-            UnityEngine.Object.Destroy(videoPlayer.gameObject);
+            if (playerMade)
+            {
+                UnityEngine.Object.Destroy(videoPlayer.gameObject);
+            }
             videoPlayer = null;
         }
 
@@ -84,6 +99,7 @@ namespace Alsanor.Adv5.Services
         {
             Release();
             videoPlayer = player;
+            playerMade = true;
             waitForPrepare.Reset();
             waitForComplete.Reset();
 

@@ -10,6 +10,17 @@ using System.Collections;
 namespace Alsanor.Adv5.Shared
 {
     /// <summary>
+    /// Flags, so buttons combine, e.g. Confirm | Close == 3.
+    /// </summary>
+    [Flags]
+    public enum GenericPopupButtons
+    {
+        None = 0,
+        Confirm = 1 << 0,
+        Close = 1 << 1
+    }
+
+    /// <summary>
     /// Generic confirm/close dialog with an optional character and blur; returns the button that
     /// closed it.
     /// </summary>

@@ -13,6 +13,7 @@ using Alsanor.Coroutines;
 using Alsanor.Foundation.Json;
 using Alsanor.Services.AssetBundleManager;
 using Object = UnityEngine.Object;
+using AssetBundleManager = Alsanor.Services.AssetBundleManager;
 
 namespace Alsanor.Adv5.Tools
 {
@@ -36,7 +37,7 @@ namespace Alsanor.Adv5.Tools
 
         [Inject] public BlurController BlurController { private get; set; }
 
-        private readonly string platform = Alsanor.Services.AssetBundleManager.Platform.GetPlatformName();
+        private readonly string platform = AssetBundleManager.Platform.GetPlatformName();
 
         private AssetBundleViewerFactory assetBundleViewerFactory;
 
@@ -283,7 +284,7 @@ namespace Alsanor.Adv5.Tools
             var sceneName = appEnvironment.SBSGameId;
             // Adds the current tick count as a query value so each request has a new URL and is
             // not served from a cache.
-            var url = $"{appEnvironment.CdnUrl}/ab_config/{sceneName}.json?time{DateTime.UtcNow.Ticks}";
+            var url = $"https://cdn-sbs-config.example/ab_config/{sceneName}.json?time{DateTime.UtcNow.Ticks}";
             return url;
         }
         public static Config ExtractGameConfigFromOldConfigJson(string json)

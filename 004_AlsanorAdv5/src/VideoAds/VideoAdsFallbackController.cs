@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using Cliffhanger;
 using DG.Tweening;
 using NLog;
 using UnityEngine;
@@ -42,7 +43,7 @@ namespace Alsanor.Adv5.VideoAds
                     {
                         // After the player finishes initialising, the root is deactivated again
                         // until Play is called.
-                        return VideoPlayer.Init(optional.Value, ()=>{}, false)
+                        return VideoPlayer.Init(SceneRoot.VideoPlayer,optional.Value, ()=>{})
                             .ContinueWith(()=> { SceneRoot.gameObject.SetActive(false); })
                             .ContinueWith(() => VideoAdResult.Success);
                     }

@@ -1,5 +1,7 @@
 // Stands in for the Unity engine's web transport: one HTTP(S) transfer through System.Net.Http.HttpClient on a
-// worker, its body read in chunks that the main thread takes on its frames; file:// URLs read the file.
+// worker, its body read in chunks that the main thread takes on its frames; file:// URLs read the file. A host
+// that the game names goes to this machine where the setting ADV5_HOSTS ("host=base;host=base") names it: the
+// request's path and query follow the base (http://127.0.0.1:<port>/... or a file:// folder).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -26,10 +28,24 @@ namespace UnityEngine.Networking
 
         internal static WebTransfer Start(string method, string url, IDictionary<string, string> headers, byte[] body, string contentType, int timeoutSeconds)
         {
+            url = OnThisMachine(url);
             var t = new WebTransfer();
             if (timeoutSeconds > 0) t.cancel.CancelAfter(TimeSpan.FromSeconds(timeoutSeconds));
             Task.Run(() => t.Run(method, url, new Dictionary<string, string>(headers), body, contentType));
             return t;
+        }
+
+        static string OnThisMachine(string url)
+        {
+            var hosts = Environment.GetEnvironmentVariable("ADV5_HOSTS");
+            if (string.IsNullOrEmpty(hosts) || !Uri.TryCreate(url, UriKind.Absolute, out var uri) || uri.IsFile) return url;
+            foreach (var entry in hosts.Split(';'))
+            {
+                int eq = entry.IndexOf('=');
+                if (eq > 0 && string.Equals(entry.Substring(0, eq).Trim(), uri.Host, StringComparison.OrdinalIgnoreCase))
+                    return entry.Substring(eq + 1).Trim().TrimEnd('/') + uri.PathAndQuery;
+            }
+            return url;
         }
 
         async Task Run(string method, string url, Dictionary<string, string> headers, byte[] body, string contentType)
