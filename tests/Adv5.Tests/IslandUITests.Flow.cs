@@ -55,7 +55,7 @@ namespace Adv5.Tests
             // The network's config and pictures in the CDN, and the plane shown to a player with
             // energy up to 100.
             var cdn = Path.Combine(Folder, "cdnweb");
-            var network = Path.Combine(cdn, "production", "cdn-adv5", "external", "alsanor_network");
+            var network = Path.Combine(cdn, "cdn-adv5", "external", "alsanor_network");
             Directory.CreateDirectory(Path.Combine(network, "configs"));
             var picture = Path.Combine(network, "icon.png");
             var texture = new Texture2D(4, 4);
@@ -63,8 +63,8 @@ namespace Adv5.Tests
             var url = new Uri(picture).AbsoluteUri;
             File.WriteAllText(Path.Combine(network, "configs", "Android.json"),
                 "{\"icon\": \"" + url + "\", \"banner\": \"" + url + "\", \"logo\": \"" + url + "\", \"url\": \"https://127.0.0.1/game?a=1\", \"loca_button\": \"play\"}");
-            var previousCdn = Environment.GetEnvironmentVariable(AppEnvironment.CdnUrlVariable);
-            Environment.SetEnvironmentVariable(AppEnvironment.CdnUrlVariable, new Uri(cdn).AbsoluteUri);
+            var previousHosts = Environment.GetEnvironmentVariable("ADV5_HOSTS");
+            Environment.SetEnvironmentVariable("ADV5_HOSTS", "cdn.example=" + new Uri(cdn).AbsoluteUri);
             try
             {
                 var constants = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "config", "constants.json")));
@@ -80,7 +80,7 @@ namespace Adv5.Tests
             }
             finally
             {
-                Environment.SetEnvironmentVariable(AppEnvironment.CdnUrlVariable, previousCdn);
+                Environment.SetEnvironmentVariable("ADV5_HOSTS", previousHosts);
             }
         }
 

@@ -156,16 +156,16 @@ namespace Adv5.Tests
             var host = new System.Uri(System.IO.Path.Combine(cdn, "host")).AbsoluteUri;
             var manifests = System.IO.Path.Combine(cdn, "host", global::Alsanor.Services.AssetBundleManager.Platform.GetPlatformName(), "manifests");
             System.IO.Directory.CreateDirectory(manifests);
-            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(cdn, AppEnvironment.CI.EnvironmentID, "ab_config"));
-            System.IO.File.WriteAllText(System.IO.Path.Combine(cdn, AppEnvironment.CI.EnvironmentID, "ab_config", AppEnvironment.CI.SBSGameId + ".json"),
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(cdn, "ab_config"));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(cdn, "ab_config", AppEnvironment.CI.SBSGameId + ".json"),
                 "{\"config\": {\"cdn\": {\"host\": \"" + host + "\", \"platforms\": {\"" + global::Alsanor.Services.AssetBundleManager.Platform.GetPlatformName() +
                 "\": {\"versions\": {\"1\": {\"manifest\": {\"hd\": \"main.json\"}}}}}}}}");
             System.IO.File.WriteAllText(System.IO.Path.Combine(manifests, "main.json"),
                 "{\"items\": [{\"f\": \"chapters.manifest\", \"u\": \"chapters.json\", \"s\": 10}, {\"f\": \"islands.manifest\", \"u\": \"islands.json\", \"s\": 10}]}");
             System.IO.File.WriteAllText(System.IO.Path.Combine(manifests, "chapters.json"),
                 "{\"items\": [{\"f\": \"scene-001-01.bundle\", \"u\": \"a\", \"s\": 2500000}, {\"f\": \"scene-001-02.bundle\", \"u\": \"b\", \"s\": 120000}]}");
-            var previousCdn = System.Environment.GetEnvironmentVariable(AppEnvironment.CdnUrlVariable);
-            System.Environment.SetEnvironmentVariable(AppEnvironment.CdnUrlVariable, new System.Uri(cdn).AbsoluteUri);
+            var previousHosts = System.Environment.GetEnvironmentVariable("ADV5_HOSTS");
+            System.Environment.SetEnvironmentVariable("ADV5_HOSTS", "cdn-sbs-config.example=" + new System.Uri(cdn).AbsoluteUri);
             try
             {
                 // As the start does: the blur first, which the browser's screen blurs behind itself.
@@ -185,7 +185,7 @@ namespace Adv5.Tests
             }
             finally
             {
-                System.Environment.SetEnvironmentVariable(AppEnvironment.CdnUrlVariable, previousCdn);
+                System.Environment.SetEnvironmentVariable("ADV5_HOSTS", previousHosts);
             }
         }
 
