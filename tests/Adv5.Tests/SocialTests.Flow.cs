@@ -67,6 +67,34 @@ namespace Adv5.Tests
         }
 
         [Fact]
+        public void SkippingTheDrinksWaitPaysItsDiamondsAndRefillsTheDrinksInOneSave()
+        {
+            var user = StartGame();
+            Run(Get<SceneLoader>().Load<HudController>(typeof(HudRoot)));
+            var bar = Get<BarStateService>();
+            Get<IGameStateService>().Save(() =>
+            {
+                Get<TutorialStateService>().SetHasSeenCafeReceivedDrinksTutorial();
+                Get<TutorialStateService>().SetHasSeenCafeGiftDrinksTutorial();
+                bar.State.DrinksSent = Get<CafeConfigService>().GetDrinksPerRefill();
+                bar.State.LastRefillAt = Get<IScheduler>().UtcNow;
+            });
+            Run(Get<PopupLoader>().Load<CafeRoot, CafeController>(true, controller => controller.Init(CafeScreenType.Bar, () => { })));
+            Engine.RunFrames(30);
+            Assert.False(bar.CanSendDrinks());
+            var diamonds = Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Diamonds);
+            var cost = Get<CafeConfigService>().GetDrinkCooldownSkipCost();
+
+            Run(injectionService.Inject(new SkipDrinkCooldownCommand(cost)).Execute());
+            Engine.RunFrames(30);
+
+            // The next start finds both the payment and the refill.
+            Assert.Equal(user, StartGame());
+            Assert.Equal(diamonds - cost.Amount, Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Diamonds));
+            Assert.True(Get<BarStateService>().CanSendDrinks());
+        }
+
+        [Fact]
         public void TheConnectReminderStartsTheFacebookLoginFromItsConnectButton()
         {
             FB.StandInReset();
