@@ -38,9 +38,9 @@ namespace Alsanor.Adv5.Clubs
             return
                 LoadInvitations(club.Id)
                     .ContinueWith<IEnumerable<ISocialUser>>(() => LoadInvitedUsersAndFriends())
-                    .ContinueWith<IEnumerable<ISocialUser>, IEnumerable<ISocialUser>>(allUsers => FilterUsersAlreadyInClubs(allUsers))
-                    .ContinueWith(allUsers => AssignInvitations(allUsers, club.Id))
-                    .ContinueWith(inviteViewDatas => SortInvites(inviteViewDatas))
+                    .ContinueWith<IEnumerable<ISocialUser>>(allUsers => FilterUsersAlreadyInClubs(allUsers))
+                    .ContinueWith<List<InvitationViewData>>(allUsers => AssignInvitations(allUsers, club.Id))
+                    .ContinueWith<List<InvitationViewData>>(inviteViewDatas => SortInvites(inviteViewDatas))
                     .ContinueWith(inviteViewDatas => { UpdateData(inviteViewDatas); });
         }
         

@@ -137,7 +137,12 @@ namespace Alsanor.Coroutines
 			return Then (routine, result => next ());
 		}
 
-		public static IEnumerator<TResult> ContinueWith<TResult> (this IEnumerator routine, Func<IEnumerator<TResult>> next)
+		public static Routine<TResult> ContinueWith<TResult> (this IEnumerator routine, Func<IEnumerator<TResult>> next)
+		{
+			return new Routine<TResult> (Then (routine, result => next ()));
+		}
+
+		public static Routine<TResult> ContinueWith<TResult> (this IEnumerator routine, Func<Routine<TResult>> next)
 		{
 			return new Routine<TResult> (Then (routine, result => next ()));
 		}
@@ -145,7 +150,7 @@ namespace Alsanor.Coroutines
 		/// <summary>
 		/// After the routine, the value made by next is the result (a wait instruction is waited for first).
 		/// </summary>
-		public static IEnumerator<TResult> ContinueWith<TResult> (this IEnumerator routine, Func<TResult> next)
+		public static Routine<TResult> ContinueWith<TResult> (this IEnumerator routine, Func<TResult> next)
 		{
 			return new Routine<TResult> (Then (routine, result => AsResult (next ())));
 		}
@@ -158,7 +163,7 @@ namespace Alsanor.Coroutines
 			return Then (routine, result => next);
 		}
 
-		public static IEnumerator<TResult> ContinueWith<TResult> (this IEnumerator routine, IEnumerator<TResult> next)
+		public static Routine<TResult> ContinueWith<TResult> (this IEnumerator routine, IEnumerator<TResult> next)
 		{
 			return new Routine<TResult> (Then (routine, result => next));
 		}
@@ -183,7 +188,12 @@ namespace Alsanor.Coroutines
 			return Then (routine, result => next (Results.As<T> (result)));
 		}
 
-		public static IEnumerator<TResult> ContinueWith<T, TResult> (this IEnumerator<T> routine, Func<T, IEnumerator<TResult>> next)
+		public static Routine<TResult> ContinueWith<T, TResult> (this IEnumerator<T> routine, Func<T, IEnumerator<TResult>> next)
+		{
+			return new Routine<TResult> (Then (routine, result => next (Results.As<T> (result))));
+		}
+
+		public static Routine<TResult> ContinueWith<T, TResult> (this IEnumerator<T> routine, Func<T, Routine<TResult>> next)
 		{
 			return new Routine<TResult> (Then (routine, result => next (Results.As<T> (result))));
 		}
@@ -191,7 +201,7 @@ namespace Alsanor.Coroutines
 		/// <summary>
 		/// Turns the result of the routine into a new result.
 		/// </summary>
-		public static IEnumerator<TResult> ContinueWith<T, TResult> (this IEnumerator<T> routine, Func<T, TResult> next)
+		public static Routine<TResult> ContinueWith<T, TResult> (this IEnumerator<T> routine, Func<T, TResult> next)
 		{
 			return new Routine<TResult> (Then (routine, result => AsResult (next (Results.As<T> (result)))));
 		}
