@@ -7,13 +7,15 @@ using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Loading;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
+using Alsanor.Foundation.Json;
 using NodeCanvas.Framework;
 
 namespace Alsanor.Adv5.Adventure
 {
     /// <summary>
     /// The play area of an adventure scene. Init loads the scene of the scene's id from its asset
-    /// bundle (SceneConfig.SceneAssetBundleName), reported to the loading screen.
+    /// bundle (SceneConfig.SceneAssetBundleName), reported to the loading screen, and the texts of
+    /// its lines from the chapter's locale bundle.
     /// SetupAdventureScene takes the loaded scene's root with its items and the node graph that its
     /// graph owner holds, then makes a component for every node, linked as the graph's connections
     /// say, and the feedback of the graph's feedback node; ExecuteStartCommands begins the graph's
@@ -90,7 +92,20 @@ namespace Alsanor.Adv5.Adventure
             var monitor = AssetBundleService.CreateDownloadMonitor(bundleName);
             LoadingController.RegisterLoadingProgressReporter(LoadingID.Adventure, monitor);
             return AssetBundleService.LoadScene(bundleName, config.SceneId, true, monitor)
+                .ContinueWith(() => DownloadLocales(config))
                 .ContinueWith(() => base.Init());
+        }
+
+        /// <summary>
+        /// The texts of the scene's lines, from the chapter's locale bundle; a round plays on
+        /// without them (their keys show).
+        /// </summary>
+        private IEnumerator DownloadLocales(SceneConfig config)
+        {
+            var assetName = config.LocalesAdventureSceneLineAssetName(LocalisationService.CurrentBundleLocale);
+            return AssetBundleService.LoadLocalisation(config.ChapterLocalesAssetBundleName(), assetName)
+                .ContinueWith((JSONNode json) => LocalisationService.ReplaceSceneLocales(json))
+                .Catch(e => Log.Warn("no line texts for {0}: {1}", config.SceneId, e.Message));
         }
 
         public override void Dispose()

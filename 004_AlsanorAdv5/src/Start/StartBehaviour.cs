@@ -21,7 +21,8 @@ namespace Alsanor.Adv5.Start
     /// reload opens again: builds the injector, sets the services going in the order their
     /// dependencies need, shows the loading screen, signs in, loads the config and the player's
     /// state, and opens the island (a new player's start opens the funnel's first round). A forced
-    /// update ends the start at the update popup, and the admin tool's commands may ask for a hard
+    /// update ends the start at the update popup, an optional one goes on once its popup is closed,
+    /// and the admin tool's commands may ask for a hard
     /// reload instead.
     /// </summary>
     public class StartBehaviour : MonoBehaviour
@@ -72,6 +73,8 @@ namespace Alsanor.Adv5.Start
                 // The texts that ship with the app (the loading screen's, the popups' before the
                 // island, the peer names that a new player's migration draws a name from).
                 .ContinueWith(() => InjectionService.Inject(new InitBundledLocalesCommand()).Execute())
+                // The game's texts from the CDN, in the language chosen above.
+                .ContinueWith(() => InjectionService.Inject(new InitGameLocalesCommand()).Execute())
                 .ContinueWith(() => SceneLoader.Load<LoadingController>(typeof(LoadingRoot), LoadSceneMode.Additive, false))
                 .ContinueWith((LoadingController loadingController) => loadingController.Display(false))
                 .ContinueWith(() =>
@@ -107,7 +110,8 @@ namespace Alsanor.Adv5.Start
                 })
                 // The consent is read from the loaded state (MetaStateService).
                 .ContinueWith(() => InjectionService.Inject(new CheckAndUpdateConsentCommand()).Execute())
-                .ContinueWith(() => SupportedVersionConfigService.NeedsUpdate() ? ShowUpdatePopup() : ApplyAdminToolCommands())
+                .ContinueWith(() => SupportedVersionConfigService.NeedsUpdate() ? ShowUpdatePopup()
+                    : SupportedVersionConfigService.CanUpdate() ? ShowOptionalUpdatePopup() : ApplyAdminToolCommands())
                 .StartAndCatch();
         }
 
@@ -118,6 +122,22 @@ namespace Alsanor.Adv5.Start
         {
             return SceneLoader.Load<UpdatePopupController>(typeof(UpdatePopupRoot), LoadSceneMode.Additive, false)
                 .ContinueWith(() => Run(new HideLoadingScreenCommand()));
+        }
+
+        /// <summary>
+        /// A newer version in the store is offered; once the popup is closed the start goes on.
+        /// </summary>
+        private IEnumerator ShowOptionalUpdatePopup()
+        {
+            return SceneLoader.Load<UpdatePopupController>(typeof(UpdatePopupRoot), LoadSceneMode.Additive, false)
+                .ContinueWith(popup =>
+                {
+                    Run(new HideLoadingScreenCommand());
+                    return popup.WaitForClose();
+                })
+                .ContinueWith(() => SceneLoader.UnloadAsync(typeof(UpdatePopupRoot)))
+                .ContinueWith(() => SceneLoader.GetLoadedController<LoadingController>().Display(false))
+                .ContinueWith(() => ApplyAdminToolCommands());
         }
 
         private IEnumerator ApplyAdminToolCommands()
