@@ -50,8 +50,9 @@ namespace Adv5.Tests
             Assert.True(EventSystem.Tap(Find("rope")));
             Assert.True(EventSystem.Tap(Find("hook")));
             Assert.True(Engine.RunUntil(() => Get<SlotsController>().GetCollectedPickups().Count == 2, 100));
-            Assert.True(ui.DropPickupOnPickup(Pickup("rope"), Pickup("hook")));
-            Assert.True(ui.DropPickup(Pickup("rope").CombinableResult, Find("door").transform.position));
+            var grapple = Pickup("rope").CombinableResult;
+            DragSlot(Pickup("rope"), SlotPoint(Pickup("hook")));
+            DragSlot(grapple, Find("door").transform.position);
 
             Assert.True(controller.IsCompleted);
             Assert.False(ui.IsUIVisible);

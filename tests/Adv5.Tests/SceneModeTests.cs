@@ -47,17 +47,21 @@ namespace Adv5.Tests
             Assert.True(Engine.RunUntil(() => rope.IsCompleted, 100));
             Assert.False(Find("rope").activeSelf);
             Assert.Equal("adv.line.rope", ui.CurrentLine.LocalizationKey);
-            Assert.False(ui.DropPickupOnPickup(rope, hook));
+            Assert.Equal("A sturdy rope.", ui.SceneRoot.NotesText.text);
             Assert.True(EventSystem.Tap(Find("hook")));
             Assert.True(Engine.RunUntil(() => hook.IsCompleted, 100));
 
+            // The rope dragged out of its slot beside every item is no use and shows as not valid;
+            // onto the hook it makes the grapple.
+            DragSlot(rope, new Vector2(Screen.width - 5, 5));
+            Assert.True(ui.SceneRoot.DragNotValidIcon.gameObject.activeSelf);
+            Assert.False(door.IsCompleted);
             var grapple = rope.CombinableResult;
-            Assert.True(ui.DropPickupOnPickup(rope, hook));
+            DragSlot(rope, SlotPoint(hook));
             Assert.Equal(new[] { grapple }, slots.GetCollectedPickups());
 
-            // The rope is used up; the grapple opens the door, and the door finishes the scene.
-            Assert.False(ui.DropPickup(rope, Find("door").transform.position));
-            Assert.True(ui.DropPickup(grapple, Find("door").transform.position));
+            // The grapple opens the door, and the door finishes the scene.
+            DragSlot(grapple, Find("door").transform.position);
             Assert.True(door.IsCompleted);
             Assert.Equal(1, completed);
             Assert.Equal(0, session.MissTaps);
@@ -179,6 +183,8 @@ namespace Adv5.Tests
         {
             StartGame();
             WriteAdventureScene(items ?? CombineItems, graph);
+            WriteBundleFile("chapters/001/chapter-001-locale", "Assets/Content/locales/en/chapter-001/jj-chapter-001-adventure.json",
+                "{\"adv.line.rope\": \"A sturdy rope.\"}");
             new AdventureContext().Bind(binder);
             // The adventure scene of chapter 1 (the bundled config lists its hidden-object scenes).
             var sceneState = new SceneState { Id = "001-06", Config = new SceneConfig { SceneId = "001-06", ChapterId = "001", ChapterNumber = 1 } };
@@ -210,6 +216,26 @@ namespace Adv5.Tests
         {
             return Get<AdventureSceneController>().SceneRoot.SceneParent
                 .GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;
+        }
+
+        /// <summary>
+        /// The finger drags the pickup's inventory slot to a point of the screen, as the player does.
+        /// </summary>
+        private void DragSlot(PickupComponent pickup, Vector2 to)
+        {
+            var press = EventSystem.Press(SlotOf(pickup), SlotPoint(pickup));
+            EventSystem.Move(press, to);
+            EventSystem.Release(press);
+        }
+
+        private Vector2 SlotPoint(PickupComponent pickup)
+        {
+            return EventSystem.ScreenPoint(SlotOf(pickup));
+        }
+
+        private GameObject SlotOf(PickupComponent pickup)
+        {
+            return Get<AdventureUIController>().SceneRoot.SingleSlots.First(view => Get<SlotsController>().GetController(view).Pickup == pickup).gameObject;
         }
 
         private PickupComponent Pickup(string name)
@@ -253,29 +279,6 @@ namespace Adv5.Tests
             Assert.True(door.IsCompleted);
             Assert.True(door.TrackingCheckpoint.IsTriggered);
             Assert.True(next.IsActive);
-        }
-
-        [Fact]
-        public void An_adventure_round_counts_its_misses_and_a_replay_of_a_finished_scene_earns_no_rewards()
-        {
-            SetupBinding();
-            var session = Get<AdventureSession>();
-            var scene = new global::Alsanor.Adv5.Services.SceneState { Id = "001-02", Config = new global::Alsanor.Adv5.Services.SceneConfig { SceneId = "001-02" } };
-
-            session.Start(scene);
-            session.CountMissTap();
-            session.AddReward(new global::Alsanor.Adv5.Services.RewardConfig());
-            session.Finish();
-            Assert.True(session.IsFinished);
-            Assert.Equal(1, session.MissTaps);
-            Assert.Single(session.Rewards());
-
-            scene.Clues = global::Alsanor.Adv5.Core.SceneConstants.AdventureSceneCompletedCluesValue;
-            session.Start(scene);
-            session.AddReward(new global::Alsanor.Adv5.Services.RewardConfig());
-            Assert.True(session.IsReplay);
-            Assert.Equal(0, session.MissTaps);
-            Assert.Empty(session.Rewards());
         }
 
         [Fact]

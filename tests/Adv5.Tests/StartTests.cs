@@ -240,6 +240,36 @@ namespace Adv5.Tests
         }
 
         [Fact]
+        public void AStoreVersionAboveTheAppsOffersTheUpdateWhoseCloseGoesOnToTheIsland()
+        {
+            PublishServerConfig("{\"supported_versions\": [{\"client\": {\"Android\": {\"min_version\": \"1.0.0\", \"store_version\": \"9.0.0\"}}}]}");
+            var previous = StartBehaviour.Binder;
+            Boot(wait: false);
+            UnityEngine.UI.Button Close() => UnityEngine.Object.FindObjectOfType<global::Alsanor.Adv5.ForceUpdate.UpdatePopupRoot>()?.CloseButton;
+            Assert.True(Engine.RunUntil(() =>
+            {
+                AcceptConsentIfAsked();
+                return Close() != null && Close().gameObject.activeInHierarchy;
+            }, 3000), "the update popup did not offer its close button");
+            Engine.RunFrames(90);
+            Assert.False(SceneManager.GetSceneByName("Island").isLoaded);
+
+            Assert.True(EventSystem.Tap(Close().gameObject));
+            AwaitFirstScene(previous);
+            Assert.False(SceneManager.GetSceneByName("UpdatePopup").isLoaded);
+        }
+
+        [Fact]
+        public void TheGameTextsComeFromTheCdnInTheLanguageChosen()
+        {
+            WriteBundleFile("locale/game-locale", "Assets/Content/locales/en/texts.json", "{\"popup.settings.title\": \"Settings\"}");
+            WriteBundleFile("locale/game-locale", "Assets/Content/locales/de/texts.json", "{\"popup.settings.title\": \"Einstellungen\"}");
+            PlayerPrefsUtil.SetString(PlayerPrefsConstants.LocalisationIsoCode, "de");
+            Boot();
+            Assert.Equal("Einstellungen", Get<LocalisationService>().GetText("popup.settings.title"));
+        }
+
+        [Fact]
         public void FacebookOnASecondDeviceMergesTheStatesAndReloadsAndLogsOut()
         {
             // The first player connects Facebook, which the game reloads for.

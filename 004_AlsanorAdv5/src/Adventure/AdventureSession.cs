@@ -12,7 +12,6 @@ namespace Alsanor.Adv5.Adventure
     /// </summary>
     public class AdventureSession
     {
-        private readonly List<RewardConfig> rewards = new List<RewardConfig>();
         private DateTime resumedAt;
         private TimeSpan playedBefore;
         private bool paused;
@@ -55,7 +54,6 @@ namespace Alsanor.Adv5.Adventure
             IsFinished = false;
             MissTaps = 0;
             HintsUsed = 0;
-            rewards.Clear();
             playedBefore = TimeSpan.Zero;
             paused = false;
             resumedAt = Scheduler.UtcNow;
@@ -123,17 +121,12 @@ namespace Alsanor.Adv5.Adventure
             onElapsed();
         }
 
-        public void AddReward(RewardConfig reward)
-        {
-            rewards.Add(reward);
-        }
-
         /// <summary>
-        /// The rewards the round has earned; a replay earns none.
+        /// The rewards the round has earned: nothing in the game gives an adventure round any.
         /// </summary>
         public IEnumerable<RewardConfig> Rewards()
         {
-            return IsReplay ? new List<RewardConfig>() : rewards;
+            return new List<RewardConfig>();
         }
 
         public void Finish()

@@ -1,6 +1,8 @@
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
@@ -10,8 +12,8 @@ namespace Alsanor.Adv5.Adventure
     /// <summary>
     /// The interface of an adventure scene: the inventory slots, the hint button, the note and
     /// the lines that the graph says (each shows for LineDuration seconds, then its step is done
-    /// and the next line follows), and a pickup dragged out of the inventory onto the scene or
-    /// onto another pickup. The interface's touch receiver lies over the scene: a tap on it is a
+    /// and the next line follows), and a pickup dragged out of the inventory (a drag of its slot,
+    /// or of the touch receiver from its slot) onto the scene or onto another pickup. The interface's touch receiver lies over the scene: a tap on it is a
     /// tap on the scene.
     /// </summary>
     public class AdventureUIController : SceneController<AdventureUIController, AdventureUIRoot>
@@ -23,6 +25,12 @@ namespace Alsanor.Adv5.Adventure
         private static readonly int InvalidTrigger = Animator.StringToHash("invalid");
 
         private Future<object> lineRoutine;
+        private List<SlotView> slotViews = new List<SlotView>();
+
+        /// <summary>
+        /// The pickup being dragged out of the inventory, null when none is.
+        /// </summary>
+        private PickupComponent dragged;
 
         [Inject]
         public SlotsController SlotsController { private get; set; }
@@ -51,11 +59,19 @@ namespace Alsanor.Adv5.Adventure
                 slots = slots.Concat(SceneRoot.CombinableSlotView.Slots);
             }
 
-            SlotsController.Init(slots);
+            slotViews = slots.ToList();
+            SlotsController.Init(slotViews);
             AdventureHintController.Init(SceneRoot.HintButtonView, SceneRoot.HintView, HintCooldown());
             SceneRoot.NotesText.text = string.Empty;
             SceneRoot.DragNotValidIcon.gameObject.SetActive(false);
             SceneRoot.TouchInteractionReceiver.OnPointerClickAction.AddListener(AdventureSceneController.OnPointerClick);
+            SceneRoot.TouchInteractionReceiver.OnBeginDragAction.AddListener(OnBeginDrag);
+            SceneRoot.TouchInteractionReceiver.OnEndDragAction.AddListener(OnEndDrag);
+            foreach (var view in slotViews)
+            {
+                view.OnBeginDragAction.AddListener(OnBeginDrag);
+                view.OnEndDragAction.AddListener(OnEndDrag);
+            }
             ShowUI();
             return base.Init();
         }
@@ -63,6 +79,8 @@ namespace Alsanor.Adv5.Adventure
         public override void Dispose()
         {
             SceneRoot.TouchInteractionReceiver.OnPointerClickAction.RemoveListener(AdventureSceneController.OnPointerClick);
+            SceneRoot.TouchInteractionReceiver.OnBeginDragAction.RemoveListener(OnBeginDrag);
+            SceneRoot.TouchInteractionReceiver.OnEndDragAction.RemoveListener(OnEndDrag);
             lineRoutine.SafeDispose();
             base.Dispose();
         }
@@ -106,26 +124,53 @@ namespace Alsanor.Adv5.Adventure
         }
 
         /// <summary>
-        /// A pickup dragged out of the inventory and dropped at a screen position of the scene;
-        /// when nothing there takes it, the drag is shown as not valid.
+        /// A drag that starts on a slot of a collected pickup (the slot's own drag, or the
+        /// receiver's over it) takes that pickup along; gestures stop until it is let go.
         /// </summary>
-        public bool DropPickup(PickupComponent pickup, Vector2 screenPosition)
+        private void OnBeginDrag(PointerEventData eventData)
         {
-            InjectionService.Inject(new BeginDragCommand()).Execute();
-            var used = SlotsController.GetCollectedPickups().Contains(pickup) && AdventureSceneController.UsePickup(pickup, screenPosition);
-            EndDrag(used, screenPosition);
-            return used;
+            var slot = SlotAt(eventData.pressPosition);
+            dragged = slot != null && slot.IsCollected ? slot.Pickup : null;
+            if (dragged != null)
+            {
+                InjectionService.Inject(new BeginDragCommand()).Execute();
+            }
         }
 
         /// <summary>
-        /// A pickup dropped on another one of the inventory: two that combine give their result.
+        /// The dragged pickup let go on another collected pickup is combined with it, anywhere
+        /// else it is used on the scene there.
         /// </summary>
-        public bool DropPickupOnPickup(PickupComponent pickup, PickupComponent target)
+        private void OnEndDrag(PointerEventData eventData)
         {
-            InjectionService.Inject(new BeginDragCommand()).Execute();
-            var combined = SlotsController.Combine(pickup, target);
-            EndDrag(combined, SlotsController.GetSlotPosition(target));
-            return combined;
+            var pickup = dragged;
+            dragged = null;
+            if (pickup == null)
+            {
+                return;
+            }
+
+            var target = SlotAt(eventData.position);
+            if (target != null && target.IsCollected && target.Pickup != pickup)
+            {
+                EndDrag(SlotsController.Combine(pickup, target.Pickup), SlotsController.GetSlotPosition(target.Pickup));
+                return;
+            }
+
+            EndDrag(AdventureSceneController.UsePickup(pickup, eventData.position), eventData.position);
+        }
+
+        private SlotViewController SlotAt(Vector2 screenPosition)
+        {
+            var view = slotViews.FirstOrDefault(slot => slot != null && slot.gameObject.activeInHierarchy
+                && RectTransformUtility.RectangleContainsScreenPoint((RectTransform)slot.transform, screenPosition, CanvasCamera(slot)));
+            return view != null ? SlotsController.GetController(view) : null;
+        }
+
+        private static Camera CanvasCamera(Component view)
+        {
+            var canvas = view.GetComponentInParent<Canvas>();
+            return canvas == null || canvas.renderMode == RenderMode.ScreenSpaceOverlay ? null : canvas.worldCamera;
         }
 
         private void EndDrag(bool accepted, Vector2 position)

@@ -53,7 +53,6 @@ namespace Alsanor.Adv5.Adventure
             {
                 return;
             }
-            View.Image.sprite = sprite;
             View.Image.color = new Color(1f, 1f, 1f, alpha);
         }
     }

@@ -12,6 +12,16 @@ namespace UnityEngine
             var planePoint = rect.position;
             if (cam == null)
             {
+                // An overlay canvas fills the screen: the screen's corner (0, 0) is its root's rect's bottom left, as
+                // EventSystem.ScreenPoint puts its objects on the screen.
+                var canvas = rect.GetComponentInParent<Canvas>();
+                if (canvas != null && canvas.rootCanvas.transform is RectTransform root)
+                {
+                    var r = root.rect;
+                    var onRoot = root.TransformPoint(new Vector3(r.xMin + screenPoint.x / Screen.width * r.width, r.yMin + screenPoint.y / Screen.height * r.height, 0f));
+                    worldPoint = new Vector3(onRoot.x, onRoot.y, planePoint.z);
+                    return true;
+                }
                 worldPoint = new Vector3(screenPoint.x, screenPoint.y, planePoint.z);
                 return true;
             }
