@@ -3,8 +3,10 @@ namespace UnityEngine
 {
     public static class RectTransformUtility
     {
+        // Without a camera (an overlay canvas) a world point is a point of the screen as the stand-in's root canvases
+        // lie: a canvas fills the screen with its centre at the world's origin, as EventSystem.ScreenPoint finds it.
         public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) =>
-            cam == null ? new Vector2(worldPoint.x, worldPoint.y) : (Vector2)cam.WorldToScreenPoint(worldPoint);
+            cam == null ? new Vector2(worldPoint.x + Screen.width / 2f, worldPoint.y + Screen.height / 2f) : (Vector2)cam.WorldToScreenPoint(worldPoint);
 
         // The world point under the screen point on the plane of the rect.
         static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
@@ -12,17 +14,7 @@ namespace UnityEngine
             var planePoint = rect.position;
             if (cam == null)
             {
-                // An overlay canvas fills the screen: the screen's corner (0, 0) is its root's rect's bottom left, as
-                // EventSystem.ScreenPoint puts its objects on the screen.
-                var canvas = rect.GetComponentInParent<Canvas>();
-                if (canvas != null && canvas.rootCanvas.transform is RectTransform root)
-                {
-                    var r = root.rect;
-                    var onRoot = root.TransformPoint(new Vector3(r.xMin + screenPoint.x / Screen.width * r.width, r.yMin + screenPoint.y / Screen.height * r.height, 0f));
-                    worldPoint = new Vector3(onRoot.x, onRoot.y, planePoint.z);
-                    return true;
-                }
-                worldPoint = new Vector3(screenPoint.x, screenPoint.y, planePoint.z);
+                worldPoint = new Vector3(screenPoint.x - Screen.width / 2f, screenPoint.y - Screen.height / 2f, planePoint.z);
                 return true;
             }
             var ray = cam.ScreenPointToRay(screenPoint);
