@@ -31,6 +31,11 @@ namespace Alsanor.Adv5.ForceUpdate
 			SceneRoot.SbsUserIdText.text = SBSUtil.FormattedUserId();
 			SceneRoot.CloseButton.gameObject.SetActive(!SupportedVersionConfigService.NeedsUpdate());
 			AddListeners();
+			if (!SupportedVersionConfigService.NeedsUpdate())
+			{
+				SceneRoot.CloseButton.onClick.AddListener(Close);
+				SceneRoot.Background.onClick.AddListener(OnBackgroundClick);
+			}
 			return base.Init();
 		}
 
@@ -48,8 +53,6 @@ namespace Alsanor.Adv5.ForceUpdate
 		protected override void AddListeners()
 		{
 			SceneRoot.ConfirmButton.onClick.AddListener(OpenStore);
-			SceneRoot.CloseButton.onClick.AddListener(Close);
-			SceneRoot.Background.onClick.AddListener(OnBackgroundClick);
 		}
 
 		protected override void RemoveListeners()
