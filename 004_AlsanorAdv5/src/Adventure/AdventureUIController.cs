@@ -13,8 +13,8 @@ namespace Alsanor.Adv5.Adventure
     /// The interface of an adventure scene: the inventory slots, the hint button, the note and
     /// the lines that the graph says (each shows for LineDuration seconds, then its step is done
     /// and the next line follows), and a pickup dragged out of the inventory (a drag of its slot,
-    /// or of the touch receiver from its slot) onto the scene or onto another pickup. The interface's touch receiver lies over the scene: a tap on it is a
-    /// tap on the scene.
+    /// or of the touch receiver from its slot) onto the scene or onto another pickup. The
+    /// interface's touch receiver lies over the scene: a tap on it is a tap on the scene.
     /// </summary>
     public class AdventureUIController : SceneController<AdventureUIController, AdventureUIRoot>
     {
@@ -160,11 +160,16 @@ namespace Alsanor.Adv5.Adventure
             EndDrag(AdventureSceneController.UsePickup(pickup, eventData.position), eventData.position);
         }
 
+        /// <summary>
+        /// The slot under a screen point, one holding a collected pickup first where slots overlap.
+        /// </summary>
         private SlotViewController SlotAt(Vector2 screenPosition)
         {
-            var view = slotViews.FirstOrDefault(slot => slot != null && slot.gameObject.activeInHierarchy
-                && RectTransformUtility.RectangleContainsScreenPoint((RectTransform)slot.transform, screenPosition, CanvasCamera(slot)));
-            return view != null ? SlotsController.GetController(view) : null;
+            return slotViews.Where(slot => slot != null && slot.gameObject.activeInHierarchy
+                    && RectTransformUtility.RectangleContainsScreenPoint((RectTransform)slot.transform, screenPosition, CanvasCamera(slot)))
+                .Select(slot => SlotsController.GetController(slot))
+                .OrderByDescending(slot => slot.IsCollected)
+                .FirstOrDefault();
         }
 
         private static Camera CanvasCamera(Component view)
