@@ -3,8 +3,10 @@ namespace UnityEngine
 {
     public static class RectTransformUtility
     {
+        // Without a camera (an overlay canvas) a world point is a point of the screen as the stand-in's root canvases
+        // lie: a canvas fills the screen with its centre at the world's origin, as EventSystem.ScreenPoint finds it.
         public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) =>
-            cam == null ? new Vector2(worldPoint.x, worldPoint.y) : (Vector2)cam.WorldToScreenPoint(worldPoint);
+            cam == null ? new Vector2(worldPoint.x + Screen.width / 2f, worldPoint.y + Screen.height / 2f) : (Vector2)cam.WorldToScreenPoint(worldPoint);
 
         // The world point under the screen point on the plane of the rect.
         static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
@@ -12,7 +14,7 @@ namespace UnityEngine
             var planePoint = rect.position;
             if (cam == null)
             {
-                worldPoint = new Vector3(screenPoint.x, screenPoint.y, planePoint.z);
+                worldPoint = new Vector3(screenPoint.x - Screen.width / 2f, screenPoint.y - Screen.height / 2f, planePoint.z);
                 return true;
             }
             var ray = cam.ScreenPointToRay(screenPoint);
