@@ -4,7 +4,7 @@
 //   dotnet run --project player                        the game's start (StartBehaviour)
 //   dotnet run --project player -- adventure <sceneId> the adventure test start (AdventureStartBehaviour)
 //   dotnet run --project player -- scene <Name>        opens the scene <Name> as the engine would
-// Lines: tap <name>, type <name> <text>, drag <name> <dx> <dy>, back, frames <n>, screen, quit. A name is an active object's
+// Lines: tap <name>, type <name> <text>, drag <name> <dx> <dy>, back, background, foreground, frames <n>, screen, quit. A name is an active object's
 // name, or a path of names (Parent/Child), with #n for the n-th of those of that name (Card#2), in the order screen lists them.
 using System;
 using System.Collections.Generic;
@@ -62,7 +62,7 @@ public static class Program
         }
 
         RunUntilIdle();
-        for (string line; (line = Console.ReadLine()) != null;)
+        for (string line; !Engine.HasQuit && (line = Console.ReadLine()) != null;)
         {
             var words = line.Trim().Split(' ', 2);
             if (words[0] == "quit") break;
@@ -72,9 +72,15 @@ public static class Program
                      && float.TryParse(dragged[^2], out var dx) && float.TryParse(dragged[^1], out var dy))
                 Drag(string.Join(" ", dragged[..^2]), new Vector2(dx, dy));
             else if (words[0] == "back") Back();
-            else if (words[0] == "frames" && words.Length == 2 && int.TryParse(words[1], out var n)) Engine.RunFrames(n);
+            else if (words[0] == "background" || words[0] == "foreground")
+            {
+                // The device sends the app to the background or brings it back.
+                Engine.Pause(words[0] == "background");
+                RunUntilIdle();
+            }
+            else if (words[0] == "frames" && words.Length == 2 && int.TryParse(words[1], out var n)) Engine.RunUntil(() => Engine.HasQuit, n);
             else if (words[0] == "screen") Console.Write(Screen());
-            else if (words[0] != "") Console.WriteLine("lines: tap <name>, type <name> <text>, drag <name> <dx> <dy>, back, frames <n>, screen, quit");
+            else if (words[0] != "") Console.WriteLine("lines: tap <name>, type <name> <text>, drag <name> <dx> <dy>, back, background, foreground, frames <n>, screen, quit");
         }
 
         // The adventure start's test scene is for that run only.
@@ -149,7 +155,7 @@ public static class Program
     }
 
     /// <summary>
-    /// Runs frames until the screen has not changed for three seconds of game time (at most ten minutes).
+    /// Runs frames until the screen has not changed for three seconds of game time (at most ten minutes), or the app quit.
     /// </summary>
     private static void RunUntilIdle()
     {
@@ -157,6 +163,7 @@ public static class Program
         var unchanged = 0;
         Engine.RunUntil(() =>
         {
+            if (Engine.HasQuit) return true;
             // A clock that counts (a round's time left, the energy's refill) changes its digits alone: it does not keep
             // the screen busy, or a timed round would run out before the next line.
             var now = Screen(true);

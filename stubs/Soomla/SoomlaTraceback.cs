@@ -1,5 +1,5 @@
 // Stand-in for the SOOMLA Traceback SDK: the host that finds the integrations in the loaded
-// assemblies and registers them. Nothing is sent anywhere.
+// assemblies and registers them, logging each with its version. Nothing is sent anywhere.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -43,6 +43,8 @@ namespace Soomla.Traceback
                     Version = integration.GetIntegrationVersion(),
                     Dependencies = integration.GetDependencies()
                 });
+                UnityEngine.Debug.Log("SoomlaTraceback: registered the integration " + integration.GetIntegrationDisplayName()
+                    + " (" + integration.GetIntegrationName() + ") " + integration.GetIntegrationVersion());
             }
             Initialized = true;
         }

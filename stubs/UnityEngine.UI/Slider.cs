@@ -1,10 +1,13 @@
-// Stands in for Unity uGUI's UnityEngine.UI.Slider: a value kept between min and max, raising onValueChanged when it changes.
+// Stands in for Unity uGUI's UnityEngine.UI.Slider: a value kept between min and max, raising onValueChanged when it changes,
+// set by the finger as the engine's slider sets it (left to right): a press puts the value under the finger, and a drag
+// moves it along the slider's area (the art's handle and fill are not at hand: the slider's own rect is that area).
 using System;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Slider : Selectable
+    public class Slider : Selectable, IDragHandler
     {
         [Serializable]
         public class SliderEvent : UnityEvent<float> { }
@@ -29,6 +32,28 @@ namespace UnityEngine.UI
                 m_Value = v;
                 m_OnValueChanged.Invoke(v);
             }
+        }
+
+        bool MayDrag(PointerEventData eventData) => IsActive() && IsInteractable() && eventData.button == PointerEventData.InputButton.Left;
+
+        public override void OnPointerDown(PointerEventData eventData)
+        {
+            if (!MayDrag(eventData)) return;
+            base.OnPointerDown(eventData);
+            UpdateDrag(eventData);
+        }
+
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            if (MayDrag(eventData)) UpdateDrag(eventData);
+        }
+
+        void UpdateDrag(PointerEventData eventData)
+        {
+            var area = transform as RectTransform;
+            if (area == null || area.rect.size.x <= 0f) return;
+            var local = EventSystem.ScreenToLocal(area, eventData.position) - area.rect.position;
+            value = Mathf.Lerp(minValue, maxValue, Mathf.Clamp01(local.x / area.rect.size.x));
         }
     }
 }

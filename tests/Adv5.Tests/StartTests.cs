@@ -205,6 +205,33 @@ namespace Adv5.Tests
         }
 
         [Fact]
+        public void TheQuitPopupsConfirmSavesSchedulesTheRemindersAndQuits()
+        {
+            PublishServerConfig("{\"local_notifications\": [{\"id\": \"dlb.collect_reward\", \"local_time\": 600}]}");
+            BootPastTheFunnel();
+            var revision = ((GameStateService) Get<IGameStateService>()).GameState.MetaState.Revision;
+
+            injectionService.Inject(new SaveAndQuitGameCommand()).Execute();
+            Assert.True(Engine.RunUntil(() => Engine.HasQuit, 300), "the app did not quit");
+            Assert.True(((GameStateService) Get<IGameStateService>()).GameState.MetaState.Revision > revision);
+            var reminder = Assert.Single(((DesktopNotificationService)Get<global::Alsanor.Notifications.INotificationService>()).Scheduled);
+            Assert.Equal("notification.local.dlb.collect_reward", reminder.Message);
+        }
+
+        [Fact]
+        public void TheRemindersAreScheduledInTheBackgroundAndCancelledBackInTheForeground()
+        {
+            PublishServerConfig("{\"local_notifications\": [{\"id\": \"dlb.collect_reward\", \"local_time\": 600}]}");
+            BootPastTheFunnel();
+            var notifications = (DesktopNotificationService)Get<global::Alsanor.Notifications.INotificationService>();
+
+            Engine.Pause(true);
+            Assert.Single(notifications.Scheduled);
+            Engine.Pause(false);
+            Assert.Empty(notifications.Scheduled);
+        }
+
+        [Fact]
         public void TheStartAndAnExceptionTheEngineCaughtReachTheErrorReports()
         {
             // A new process: no error handler is left from an earlier start.

@@ -93,6 +93,7 @@ namespace Alsanor.Adv5.Start
                 .ContinueWith((PersonalisationConfig personalisationConfig) =>
                 {
                     Run(new InitConfigServicesCommand(personalisationConfig));
+                    TrackingService.SetAbTestGroups(ConfigService.ABTestGroups());
                     Run(new UpdateLoggerCommand());
                     Run(new InitFrameRateCommand());
                 })

@@ -23,7 +23,7 @@ namespace UnityEngine
         public static bool isPlaying => true;
         public static SystemLanguage systemLanguage => SystemLanguage.English;
         public static int targetFrameRate { get; set; } = -1;
-        // Set by Quit; the player stops its loop when it sees it.
+        // Set by Quit; the frame ends with OnApplicationQuit (Engine.HasQuit), and the player then exits.
         public static bool isQuitting { get; private set; }
 
         public static void SetStackTraceLogType(LogType logType, StackTraceLogType stackTraceType) { }

@@ -43,8 +43,37 @@ namespace UnityEngine
             }
             gameObjects.RemoveAll(go => go.destroyed);
             behaviours.RemoveAll(b => b.destroyed);
+            // A quit asked for in this frame ends it: the behaviours hear OnApplicationQuit, and the host then exits.
+            if (Application.isQuitting && !HasQuit)
+            {
+                HasQuit = true;
+                SendToAll("OnApplicationQuit", null);
+            }
             Input.EndFrame();
             Time.Advance();
+        }
+
+        // Set once the behaviours have heard OnApplicationQuit: the host's loop ends there.
+        public static bool HasQuit { get; private set; }
+
+        // The device sends the app to the background (true) or brings it back (false), as Android does: focus is lost
+        // before the pause, and comes back after the resume.
+        public static void Pause(bool paused)
+        {
+            if (paused) SendToAll("OnApplicationFocus", false);
+            SendToAll("OnApplicationPause", paused);
+            if (!paused) SendToAll("OnApplicationFocus", true);
+        }
+
+        // An application message goes to every behaviour of an active object, as the engine sends it.
+        static void SendToAll(string method, object argument)
+        {
+            foreach (var b in behaviours.ToArray())
+            {
+                if (b.destroyed || !b.awoken || !b.gameObject.activeInHierarchy) continue;
+                var m = Lifecycle.FindMethod(b.GetType(), method, argument == null ? 0 : 1);
+                if (m != null) Lifecycle.Call(b, m, argument == null ? null : new[] { argument });
+            }
         }
 
         static void Each(string method)
@@ -85,6 +114,7 @@ namespace UnityEngine
             destroyQueue.Clear();
             Coroutines.running.Clear();
             Invokes.Clear();
+            HasQuit = false;
             SceneManager.Reset();
             Time.Reset();
             PlayerPrefs.Reset();
