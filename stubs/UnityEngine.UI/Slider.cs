@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Slider : Selectable, IDragHandler
+    public class Slider : Selectable, IDragHandler, IInitializePotentialDragHandler
     {
         [Serializable]
         public class SliderEvent : UnityEvent<float> { }
@@ -47,6 +47,9 @@ namespace UnityEngine.UI
         {
             if (MayDrag(eventData)) UpdateDrag(eventData);
         }
+
+        // A slider follows the finger at once: no drag threshold.
+        public virtual void OnInitializePotentialDrag(PointerEventData eventData) => eventData.useDragThreshold = false;
 
         void UpdateDrag(PointerEventData eventData)
         {

@@ -55,11 +55,14 @@ namespace Adv5.Tests
             Assert.True(EventSystem.Tap(ui.SceneRoot.SettingsButton.Button.gameObject));
             var settings = AwaitPopup<SettingsController>();
 
-            // Dragged to a new value, then released: the settings state has it, saved.
+            // Pressed in its middle, dragged a quarter of its width to the left, then released: the settings state has
+            // the value, saved.
             var slider = settings.SceneRoot.BasicPanel.SFXSlider;
-            slider.value = 0.25f;
+            var at = EventSystem.ScreenPoint(slider.gameObject);
+            var press = EventSystem.Press(slider.gameObject, at);
+            EventSystem.Move(press, at + new Vector2(-((RectTransform) slider.transform).rect.width / 4f, 0f));
             Assert.Equal(0.25f, Get<SettingsStateService>().SfxVolume);
-            EventSystem.Tap(slider.gameObject);
+            EventSystem.Release(press);
 
             StartGame(false);
             Assert.Equal(0.25f, Get<SettingsStateService>().SfxVolume);
