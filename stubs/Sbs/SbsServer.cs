@@ -279,6 +279,24 @@ namespace SbsStandIn
             lock (Lock) Store.Write(Store.UserFile("configs", gameId), JsonNode.Parse(json));
         }
 
+        /// <summary>
+        /// Deploys the values that the players of an A/B test's group get: config JSON laid over the published config
+        /// (objects key by key, any other value in place of the published one), for a config request whose abtests
+        /// names that group ("test=group", pairs separated by ',' or ';'). Kept in configs/{game}.abtests.json as
+        /// {"test": {"group": {...}}}.
+        /// </summary>
+        public static void PublishAbTestGroup(string gameId, string test, string group, string json)
+        {
+            lock (Lock)
+            {
+                var file = Store.UserFile("configs", gameId + ".abtests");
+                var groups = Store.Read(file);
+                if (!(groups[test] is JsonObject tested)) groups[test] = tested = new JsonObject();
+                tested[group] = JsonNode.Parse(json);
+                Store.Write(file, groups);
+            }
+        }
+
         /// <summary>The public key that config signatures are checked with: base64 DER (SubjectPublicKeyInfo).</summary>
         public static string ConfigPublicKey()
         {
@@ -306,6 +324,14 @@ namespace SbsStandIn
         {
             var stored = Store.ReadOrNull(Store.UserFile("configs", call.Parts[2]));
             if (stored == null) return SbsServerResponse.Of(HttpStatusCode.NotFound);
+            var abTests = call.Query.TryGetValue("abtests", out var named) ? named : string.Empty;
+            var groups = Store.ReadOrNull(Store.UserFile("configs", call.Parts[2] + ".abtests"));
+            foreach (var pair in abTests.Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                var separator = pair.IndexOfAny(new[] { '=', ':' });
+                if (separator > 0 && groups?[pair[..separator].Trim()]?[pair[(separator + 1)..].Trim()] is JsonObject values)
+                    LayOver(stored.AsObject(), values);
+            }
             var body = stored.ToJsonString();
             var etag = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(body))).ToLowerInvariant();
             if (Header(call.Headers, "if-none-match") == etag) return WithETag(SbsServerResponse.Of(HttpStatusCode.NotModified), etag);
@@ -315,9 +341,19 @@ namespace SbsStandIn
                 response.Headers["x-sbs-signature"] = Convert.ToBase64String(rsa.SignData(Encoding.UTF8.GetBytes(body), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1));
             }
             response.Headers["x-sbs-signature-algorithm"] = "SHA256withRSA";
-            response.Headers["x-sbs-abtests"] = call.Query.TryGetValue("abtests", out var abTests) ? abTests : string.Empty;
+            response.Headers["x-sbs-abtests"] = abTests;
             response.Headers["x-sbs-personalization"] = string.Empty;
             return response;
+        }
+
+        // A group's values over the config: objects key by key, any other value replaces.
+        private static void LayOver(JsonObject config, JsonObject values)
+        {
+            foreach (var (key, value) in values.ToList())
+            {
+                if (config[key] is JsonObject inner && value is JsonObject over) LayOver(inner, over);
+                else config[key] = value?.DeepClone();
+            }
         }
 
         // ---- message queue: POST /messagequeue/v1/queues/{queue}/users/{entity} pushes, GET /messagequeue/v1/queues/{queue}?since= reads the caller's

@@ -43,6 +43,24 @@ namespace Adv5.Tests
             Assert.Contains("signature is not valid", error.InnerException.ToString());
         }
 
+        [Fact]
+        public void APlayerOfAnABTestGroupGetsTheGroupsValuesAndOfNoGroupTheDefaults()
+        {
+            // The operator publishes group b's value of a section; the player is put in that group.
+            SbsStandIn.SbsServer.PublishAbTestGroup(AppEnvironment.GetCurrent().SBSGameId, "network", "b", "{\"constants\": {\"alsanor_network\": {\"stars\": 5}}}");
+            UnityEngine.PlayerPrefs.SetString("ABGroups", "network=b");
+            StartConfig();
+            Assert.Equal(5, Get<ConstantsConfigService>().AlsanorNetworkConfig.StarsRequired);
+            Assert.Equal("network=b", Get<IConfigService>().ABTestGroups());
+
+            // Out of the group again, the next start has the published value.
+            Get<IConfigService>().RevertABTestGroups();
+            UnityEngine.Engine.Reset();
+            SetupBinding();
+            StartConfig();
+            Assert.Equal(20, Get<ConstantsConfigService>().AlsanorNetworkConfig.StarsRequired);
+        }
+
         /// <summary>
         /// The start steps of AdventureStartBehaviour that concern the config, on the program's
         /// binder, after the sign-in and the server's config published.

@@ -232,6 +232,17 @@ namespace Adv5.Tests
         }
 
         [Fact]
+        public void TheEventsTrackedOnceTheConfigIsLoadedCarryThePlayersABTestGroups()
+        {
+            PlayerPrefs.SetString("ABGroups", "network=b");
+            Boot();
+
+            var tracked = File.ReadAllLines(Path.Combine(DataFolder, "tracking", "events.jsonl")).Select(line => JsonNode.Parse(line)).ToList();
+            Assert.NotEmpty(tracked);
+            Assert.Equal("network=b", (string) tracked.Last()["data"]["ab_groups"]);
+        }
+
+        [Fact]
         public void TheStartAndAnExceptionTheEngineCaughtReachTheErrorReports()
         {
             // A new process: no error handler is left from an earlier start.
