@@ -53,8 +53,8 @@ public static class Program
                     break;
                 }
                 OpenStart(typeof(StartBehaviour));
-                RunUntilIdle();
-                StartBehaviour.Binder.GetInstance<SceneLoader>().Load<ISceneController>(root).StartAndCatch();
+                tool = root;
+                Console.WriteLine($"the scene {args[1]} opens once the start has finished");
                 break;
             default:
                 Console.WriteLine("usage: [adventure <sceneId> | scene <Name>]");
@@ -62,6 +62,7 @@ public static class Program
         }
 
         RunUntilIdle();
+        OpenToolOnceStarted();
         for (string line; !Engine.HasQuit && (line = Console.ReadLine()) != null;)
         {
             var words = line.Trim().Split(' ', 2);
@@ -81,6 +82,7 @@ public static class Program
             else if (words[0] == "frames" && words.Length == 2 && int.TryParse(words[1], out var n)) Engine.RunUntil(() => Engine.HasQuit, n);
             else if (words[0] == "screen") Console.Write(Screen());
             else if (words[0] != "") Console.WriteLine("lines: tap <name>, type <name> <text>, drag <name> <dx> <dy>, back, background, foreground, frames <n>, screen, quit");
+            OpenToolOnceStarted();
         }
 
         // The adventure start's test scene is for that run only.
@@ -89,6 +91,24 @@ public static class Program
         SbsPubSubServer.Stop();
         SbsHttpServer.Stop();
         return 0;
+    }
+
+    // The tool's scene that opens once the start has finished (scene <Name>).
+    private static Type tool;
+
+    /// <summary>
+    /// The tool's scene opens through the game's SceneLoader once the start has finished: it has loaded the island, or a
+    /// new player's first round (the typed lines answer what the start asks first, such as the consent), and is idle.
+    /// </summary>
+    private static void OpenToolOnceStarted()
+    {
+        if (tool == null || StartBehaviour.Binder == null) return;
+        var loader = StartBehaviour.Binder.GetInstance<SceneLoader>();
+        if (loader.GetLoadedController<Alsanor.Adv5.Island.IslandController>() == null
+            && loader.GetLoadedController<Alsanor.Adv5.HiddenObject.HiddenObjectController>() == null) return;
+        loader.Load<ISceneController>(tool).StartAndCatch();
+        tool = null;
+        RunUntilIdle();
     }
 
     /// <summary>
