@@ -76,7 +76,15 @@ namespace SbsStandIn
             string body = null;
             if (request.HasEntityBody)
             {
-                using (var reader = new StreamReader(request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
+                try
+                {
+                    using (var reader = new StreamReader(request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
+                }
+                catch (Exception e) when (e is HttpListenerException || e is IOException || e is ObjectDisposedException)
+                {
+                    // The client went away before its request had arrived.
+                    return;
+                }
             }
             var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             foreach (string name in request.Headers.AllKeys) headers[name] = request.Headers[name];

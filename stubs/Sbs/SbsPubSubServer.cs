@@ -68,7 +68,16 @@ namespace SbsStandIn
         private string userId;
         private readonly ConcurrentDictionary<string, string> joinReferences = new ConcurrentDictionary<string, string>();
 
-        protected override void OnOpen()
+        public PubSubSession()
+        {
+            // The signature is checked in the handshake, so that the session is open at once when it is accepted: frames
+            // that the client sends while OnOpen still runs would be queued, and websocket-sharp hands that queue on with
+            // delegate BeginInvoke, which .NET does not support (the connection would be dropped).
+            OriginValidator = origin => (userId = SignedUser()) != null;
+        }
+
+        // The user whose signed headers the handshake's query carries; null when the signature is not valid.
+        private string SignedUser()
         {
             var query = Context.QueryString;
             var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -76,12 +85,11 @@ namespace SbsStandIn
             {
                 if (key != null) headers[key] = query[key];
             }
-            if (!SbsServer.VerifySignature("GET", SbsPubSubServer.ServicePath, headers))
-            {
-                Context.WebSocket.Close(CloseStatusCode.PolicyViolation, "invalid signature");
-                return;
-            }
-            userId = headers["x-sbs-user-id"];
+            return SbsServer.VerifySignature("GET", SbsPubSubServer.ServicePath, headers) ? headers["x-sbs-user-id"] : null;
+        }
+
+        protected override void OnOpen()
+        {
             SbsPubSubServer.Sessions[ID] = this;
         }
 
