@@ -102,7 +102,6 @@ namespace Adv5.Tests
             injectionService.Inject(new PlaceIsoItemCommand(building)).Execute();
             Assert.Equal(0, building.Level);
             Assert.True(building.IsUpgradeInProgress);
-            Assert.True(Get<IslandConstructionController>().HasConstruction(building));
             scheduler.Update(59);
             var early = injectionService.Inject(new AcceptUpgradeIsoItemCommand(building));
             early.Execute();
@@ -112,7 +111,6 @@ namespace Adv5.Tests
             injectionService.Inject(new AcceptUpgradeIsoItemCommand(building)).Execute();
             Assert.Equal(1, building.Level);
             Assert.False(building.IsUpgradeInProgress);
-            Assert.False(Get<IslandConstructionController>().HasConstruction(building));
             Assert.Equal(flowers + 10, flowerState.GetCurrentFlowers());
             // Its flowers reach the 10 that unlock scene 001-02, which its popup announces.
             Assert.True(Get<SceneStateService>().HasUnlocked("001-02"));
@@ -205,7 +203,7 @@ namespace Adv5.Tests
             Run(loader.Load<IslandConstructionController>(typeof(IslandConstructionRoot)));
             isometry = Run(loader.Load<IslandIsometryController>(typeof(IslandIsometryRoot)));
             Run(loader.Load<IslandContextMenuController>(typeof(IslandContextMenuRoot)));
-            injectionService.Inject(new InitGridmapCommand(IslandId.Island_1)).Execute();
+            InitGridmap();
             Run(isometry.CreateIsoItemViews());
         }
 

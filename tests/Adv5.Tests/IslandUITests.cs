@@ -324,7 +324,7 @@ namespace Adv5.Tests
             Run(loader.Load<IslandConstructionController>(typeof(IslandConstructionRoot)));
             var isometry = Run(loader.Load<IslandIsometryController>(typeof(IslandIsometryRoot)));
             Run(loader.Load<IslandContextMenuController>(typeof(IslandContextMenuRoot)));
-            injectionService.Inject(new InitGridmapCommand(IslandId.Island_1)).Execute();
+            InitGridmap();
             Run(isometry.CreateIsoItemViews());
         }
 

@@ -38,7 +38,7 @@ namespace Adv5.Tests
             // sent, saved with its sender, and the friend is recorded as a visitor.
             File.WriteAllText(CredentialsFile, playerCredentials);
             Assert.Equal(player, StartGame());
-            injectionService.Inject(new InitGridmapCommand(IslandId.Island_1)).Execute();
+            InitGridmap();
             Run(injectionService.Inject(new VisitFriendsMessageExecutionCommand()).Execute());
 
             var given = Assert.Single(Get<IsoItemStateService>().PlayerNonStaticIsoItems, item => item.Id == shrub.Id);

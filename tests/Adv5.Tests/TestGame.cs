@@ -89,6 +89,15 @@ namespace Adv5.Tests
         }
 
         /// <summary>
+        /// The first island's grid as IslandController sets it up, from the view config its root holds.
+        /// </summary>
+        protected void InitGridmap()
+        {
+            Get<IslandViewConfigService>().Init(JsonUtility.FromJson<IslandViewConfig>(Resources.Load<TextAsset>("island_view_config").text));
+            injectionService.Inject(new InitGridmapCommand(IslandId.Island_1)).Execute();
+        }
+
+        /// <summary>
         /// The loading screen as the start loads it (the island's scenery reports its download to it).
         /// </summary>
         protected void LoadTheLoadingScreen()

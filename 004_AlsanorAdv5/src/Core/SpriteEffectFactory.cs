@@ -15,33 +15,6 @@ namespace Alsanor.Adv5.Core
         public const string IsoItemHighlightShader = "Alsanor/Sprites/IsoItemHighlight";
 
         private static readonly Dictionary<Graphic, Material> highlightedGraphics = new Dictionary<Graphic, Material>();
-        private static readonly Dictionary<Renderer, Material> highlightedRenderers = new Dictionary<Renderer, Material>();
-
-        public static bool IsHighlighted(GameObject gameObject)
-        {
-            if (gameObject == null)
-            {
-                return false;
-            }
-
-            foreach (Graphic graphic in gameObject.GetComponents<Graphic>())
-            {
-                if (highlightedGraphics.ContainsKey(graphic))
-                {
-                    return true;
-                }
-            }
-
-            foreach (Renderer renderer in gameObject.GetComponentsInChildren<Renderer>(true))
-            {
-                if (highlightedRenderers.ContainsKey(renderer))
-                {
-                    return true;
-                }
-            }
-
-            return false;
-        }
 
         /// <summary>
         /// Highlights the UI images on the object itself; highlighting twice changes nothing.
@@ -96,31 +69,8 @@ namespace Alsanor.Adv5.Core
             var material = new Material(Shader.Find(IsoItemHighlightShader));
             foreach (Renderer renderer in gameObject.GetComponentsInChildren<Renderer>(true))
             {
-                if (!highlightedRenderers.ContainsKey(renderer))
-                {
-                    highlightedRenderers.Add(renderer, renderer.sharedMaterial);
-                    renderer.sharedMaterial = material;
-                }
+                renderer.sharedMaterial = material;
             }
-        }
-
-        public static void RemoveIsoItemHighlight(this GameObject gameObject)
-        {
-            if (gameObject == null)
-            {
-                return;
-            }
-
-            foreach (Renderer renderer in gameObject.GetComponentsInChildren<Renderer>(true))
-            {
-                Material original;
-                if (highlightedRenderers.TryGetValue(renderer, out original))
-                {
-                    renderer.sharedMaterial = original;
-                    highlightedRenderers.Remove(renderer);
-                }
-            }
-            ForgetDestroyed();
         }
 
         /// <summary>
@@ -137,16 +87,6 @@ namespace Alsanor.Adv5.Core
                 }
             }
             deadGraphics.ForEach(graphic => highlightedGraphics.Remove(graphic));
-
-            var deadRenderers = new List<Renderer>();
-            foreach (Renderer renderer in highlightedRenderers.Keys)
-            {
-                if (renderer == null)
-                {
-                    deadRenderers.Add(renderer);
-                }
-            }
-            deadRenderers.ForEach(renderer => highlightedRenderers.Remove(renderer));
         }
     }
 }

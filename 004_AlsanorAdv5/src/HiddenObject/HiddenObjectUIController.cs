@@ -75,17 +75,6 @@ namespace Alsanor.Adv5.HiddenObject
 		}
 
 		/// <summary>
-		/// The names of the items still to find, in the list's order.
-		/// </summary>
-		public IEnumerable<string> GetDisplayedItemNames()
-		{
-			foreach (var pair in itemNames)
-			{
-				yield return pair.Value.NameText.text;
-			}
-		}
-
-		/// <summary>
 		/// A found item's name leaves the list and its score shows where the item was.
 		/// </summary>
 		public void CollectItem(SceneItem item, int score)

@@ -46,7 +46,7 @@ namespace Alsanor.Adv5.Island
             {
                 CurrencyStateService.RemoveCurrency(isoItem.Config.Cost);
                 IsoItemStateService.Remove(isoItem);
-                foreach (var reward in ObstacleRewards())
+                foreach (var reward in ConfigService.GetConfig().ObstacleRewards)
                 {
                     if (reward.Diamonds > 0 && RandomService.NextFloat() < reward.Probability)
                     {
@@ -68,26 +68,6 @@ namespace Alsanor.Adv5.Island
                 {
                     new DooberResource { Type = ResourceType.Diamond, Amount = Diamonds }
                 }, isoItem)).Execute();
-            }
-        }
-
-        /// <summary>
-        /// The config's obstacle rewards; none when the config has no such section.
-        /// </summary>
-        private IEnumerable<ObstacleRewardConfig> ObstacleRewards()
-        {
-            var config = ConfigService.GetConfig();
-            try
-            {
-                return config != null && config.ObstacleRewards != null ? config.ObstacleRewards : new List<ObstacleRewardConfig>();
-            }
-            catch (System.NullReferenceException)
-            {
-                return new List<ObstacleRewardConfig>();
-            }
-            catch (System.IndexOutOfRangeException)
-            {
-                return new List<ObstacleRewardConfig>();
             }
         }
     }

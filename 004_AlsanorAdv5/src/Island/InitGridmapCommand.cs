@@ -31,10 +31,6 @@ namespace Alsanor.Adv5.Island
                 // No view parameters for the island: the grid starts at the world's origin.
                 Grid.SetWorldToGridOffset(UnityEngine.Vector2.zero);
             }
-            catch (System.NullReferenceException)
-            {
-                Grid.SetWorldToGridOffset(UnityEngine.Vector2.zero);
-            }
             GridMap.Init();
         }
     }

@@ -29,11 +29,6 @@ namespace Alsanor.Adv5.Island
             }
         }
 
-        public bool HasConstruction(IsoItemState isoItem)
-        {
-            return constructions.ContainsKey(isoItem);
-        }
-
         public void AddConstruction(IsoItemState isoItem)
         {
             Add(isoItem, PrefabsFor(isoItem), false);

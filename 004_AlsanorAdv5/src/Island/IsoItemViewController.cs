@@ -1,4 +1,5 @@
 using System;
+using DG.Tweening;
 using UnityEngine;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
@@ -127,10 +128,15 @@ namespace Alsanor.Adv5.Island
         }
 
         /// <summary>
-        /// Shakes an item that can't be selected; without rendering nothing is shown.
+        /// Shakes an item that can't be selected: its sprite punches out and back.
         /// </summary>
         public virtual void ShowUnselectable()
         {
+            if (View.Item != null)
+            {
+                View.Item.transform.DOKill(true);
+                View.Item.transform.DOPunchScale(Vector3.one * 0.1f, 0.3f);
+            }
         }
 
         public virtual Vector3 GetViewCenterPosition()

@@ -1,4 +1,3 @@
-using System;
 using Alsanor.Adv5.Core;
 
 namespace Alsanor.Adv5.Services
@@ -20,14 +19,6 @@ namespace Alsanor.Adv5.Services
         public bool IsAvailable()
         {
             return scheduler.UtcNow >= state.NextAvailableIn;
-        }
-
-        /// <summary>
-        /// Hides the offer for the given time, from now.
-        /// </summary>
-        public void SetUnavailableFor(TimeSpan waitTime)
-        {
-            state.NextAvailableIn = scheduler.UtcNow + waitTime;
         }
     }
 }

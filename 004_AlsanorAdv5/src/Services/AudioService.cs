@@ -78,11 +78,6 @@ namespace Alsanor.Adv5.Services
             sfxClips[id] = clip;
         }
 
-        public bool HasSFX(AudioId id)
-        {
-            return sfxClips.ContainsKey(id);
-        }
-
         public void SetMusicVolume(float volume)
         {
             PlayerPrefs.SetFloat(PlayerPrefsConstants.MusicVolume, Mathf.Clamp01(volume));

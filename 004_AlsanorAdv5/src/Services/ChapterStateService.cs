@@ -49,21 +49,6 @@ namespace Alsanor.Adv5.Services
         }
 
         /// <summary>
-        /// Scene numbers are 1-based; unknown chapters and scenes give 0.
-        /// </summary>
-        public long GetHighscore(string chapterId, int sceneNumber)
-        {
-            var highscores = GetOrCreate(chapterId).Highscores;
-            var index = sceneNumber - 1;
-            return index >= 0 && index < highscores.Length ? highscores[index] : 0;
-        }
-
-        public ChapterState GetChapterState(string chapterId)
-        {
-            return GetOrCreate(chapterId);
-        }
-
-        /// <summary>
         /// Hands each friend the chapter state of their bucket of the chapter, in the server's
         /// response form (ChapterStateResponse); a friend without one, or whose read fails, keeps
         /// no highscores of the chapter.

@@ -13,11 +13,6 @@ namespace Alsanor.Adv5.Services
 
         readonly List<NotificationSettings> scheduled = new List<NotificationSettings>();
 
-        public IList<NotificationSettings> Scheduled
-        {
-            get { return scheduled.AsReadOnly(); }
-        }
-
         public void Schedule(NotificationSettings settings)
         {
             scheduled.RemoveAll(notification => notification.Id == settings.Id);

@@ -35,18 +35,5 @@ namespace Alsanor.Adv5.Services
         {
             return configs.Where(config => !config.IsEnergyExtension()).ToList();
         }
-
-        /// <summary>
-        /// The extensions that can be bought after the one bought last (null: none bought yet).
-        /// </summary>
-        public List<EnergyOfferConfig> GetNextExtensionConfigs(string lastExtensionId)
-        {
-            return configs
-                .Where(config => config.IsEnergyExtension())
-                .Where(config => string.IsNullOrEmpty(lastExtensionId)
-                    ? !config.RequiresEnergyExtension()
-                    : config.RequiredExtensionId == lastExtensionId)
-                .ToList();
-        }
     }
 }

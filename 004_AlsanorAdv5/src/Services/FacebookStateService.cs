@@ -46,10 +46,5 @@ namespace Alsanor.Adv5.Services
         {
             state.FbRewardAvailable = false;
         }
-
-        public void SetFacebookUserId(string facebookUserId)
-        {
-            state.FbUserId = facebookUserId ?? string.Empty;
-        }
     }
 }

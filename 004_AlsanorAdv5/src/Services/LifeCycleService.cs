@@ -60,11 +60,6 @@ namespace Alsanor.Adv5.Services
             }
         }
 
-        public void UnregisterService(ILifeCycleUpdate service)
-        {
-            services.Remove(service);
-        }
-
         public void EnableHardReload()
         {
             IsHardReloadEnabled = true;
@@ -85,7 +80,6 @@ namespace Alsanor.Adv5.Services
 
         private void Update(float deltaTime)
         {
-            // A service may unregister itself while it updates.
             foreach (var service in services.ToArray())
             {
                 try

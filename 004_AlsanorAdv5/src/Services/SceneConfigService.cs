@@ -42,11 +42,6 @@ namespace Alsanor.Adv5.Services
             return sceneId != null && configsById.TryGetValue(sceneId, out config) ? config : null;
         }
 
-        public bool HasConfig(string sceneId)
-        {
-            return GetConfig(sceneId) != null;
-        }
-
         /// <summary>
         /// The position of the scene in the config (0 for the first scene), -1 for a scene the
         /// config does not hold.

@@ -55,13 +55,9 @@ namespace Alsanor.Adv5.Services
 
         public FunnelEnergyDiscountState GetEnergyDiscountState() => state.EnergyDiscountState;
 
-        public void SetEnergyDiscountState(FunnelEnergyDiscountState discountState) => state.EnergyDiscountState = discountState;
-
         public PlayerProfileTutorialState GetPlayerProfileTutorialState() => (PlayerProfileTutorialState) state.PlayerProfileTutorial;
 
         public void SetPlayerProfileTutorialState(PlayerProfileTutorialState tutorialState) => state.PlayerProfileTutorial = (int) tutorialState;
-
-        public int GetSeenVolumeTransitions() => state.SeenVolumeTransitions;
 
         /// <summary>
         /// Keeps the highest volume whose transition was shown.
@@ -88,8 +84,6 @@ namespace Alsanor.Adv5.Services
 
         public bool HasSeenPhotobookTutorial() => state.HasSeenPhotobookTutorial;
 
-        public void SetHasSeenPhotobookTutorial() => state.HasSeenPhotobookTutorial = true;
-
         public bool HasSeenChallengesTutorial() => state.HasSeenChallengesTutorial;
 
         public void SetHasSeenChallengesTutorial() => state.HasSeenChallengesTutorial = true;
@@ -105,8 +99,6 @@ namespace Alsanor.Adv5.Services
         public bool HasSeenHOPenaltyTutorial() => state.HasSeenHOPenaltyTutorial;
 
         public void SetHasSeenHOPenaltyTutorial() => state.HasSeenHOPenaltyTutorial = true;
-
-        public bool HasSeenStarBoostTutorial() => state.HasSeenStarBoostSceneBrowserTutorial;
 
         public void SetHasSeenStarBoostTutorial() => state.HasSeenStarBoostSceneBrowserTutorial = true;
 

@@ -11,21 +11,6 @@ namespace Alsanor.Adv5.Services
     {
         private const string KeyFormat = "volume_last_played_{0}";
 
-        public void SetLastPlayedScene(int volume, string sceneId)
-        {
-            var key = string.Format(KeyFormat, volume);
-            if (string.IsNullOrEmpty(sceneId))
-            {
-                PlayerPrefs.DeleteKey(key);
-            }
-            else
-            {
-                PlayerPrefs.SetString(key, sceneId);
-            }
-
-            PlayerPrefs.Save();
-        }
-
         public OptionalResult<string> GetLastPlayedSceneIdForVolume(int volume)
         {
             var sceneId = PlayerPrefs.GetString(string.Format(KeyFormat, volume), string.Empty);

@@ -217,8 +217,6 @@ namespace Alsanor.Adv5.Start
 			binder.Bind<Alsanor.Adv5.Mailbox.MailboxDownloader>().ToSingleton();
 			binder.Bind<FloatingFriendController>().ToSingleton();
 
-			// Store, rewards, sales, events, settings
-
 			// Tools
 			binder.Bind<Alsanor.Adv5.Tools.Service.ConfigService>().ToSingleton();
 			binder.Bind<Alsanor.Adv5.Tools.IsoItemFactory>().ToSingleton();

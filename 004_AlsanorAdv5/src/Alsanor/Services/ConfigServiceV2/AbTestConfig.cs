@@ -20,15 +20,6 @@ namespace Alsanor.Services.ConfigServiceV2
 		public IDictionary<string, string> Groups { get; private set; }
 
 		/// <summary>
-		/// The group of the test, or null if the player is in none.
-		/// </summary>
-		public string GetGroup (string test)
-		{
-			string group;
-			return Groups.TryGetValue (test, out group) ? group : null;
-		}
-
-		/// <summary>
 		/// Pairs are separated by ',' or ';', test and group by '=' or ':'; a test without a group is left out.
 		/// </summary>
 		private static IDictionary<string, string> Parse (string abTests)
