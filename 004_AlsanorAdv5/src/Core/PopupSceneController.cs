@@ -6,6 +6,7 @@ namespace Alsanor.Adv5.Core
     using Alsanor.Adv5.Services;
     using Alsanor.Coroutines;
     using UnityEngine;
+    using UnityEngine.EventSystems;
     using UnityEngine.UI;
 
     /// <summary>
@@ -30,6 +31,7 @@ namespace Alsanor.Adv5.Core
         protected bool isCloseButtonActive = true;
 
         private readonly List<Button> closeButtons = new List<Button>();
+        private PointerListener closeBackground;
 
         /// <summary>
         /// Set by the PopupLoader: the scene is unloaded once the popup has been hidden.
@@ -129,8 +131,23 @@ namespace Alsanor.Adv5.Core
             }
         }
 
+        /// <summary>
+        /// Makes a tap on the popup's blocking background close it, as a close button does.
+        /// </summary>
+        protected void AddListeners(PointerListener blockingBackground)
+        {
+            closeBackground = blockingBackground;
+            closeBackground.onClick.AddListener(OnCloseBackground);
+        }
+
         protected override void RemoveListeners()
         {
+            if (closeBackground != null)
+            {
+                closeBackground.onClick.RemoveListener(OnCloseBackground);
+                closeBackground = null;
+            }
+
             foreach (var button in closeButtons)
             {
                 if (button != null)
@@ -204,6 +221,11 @@ namespace Alsanor.Adv5.Core
             {
                 OnCloseAction();
             }
+        }
+
+        private void OnCloseBackground(PointerEventData eventData)
+        {
+            OnCloseButton();
         }
 
         private void OnHidden()

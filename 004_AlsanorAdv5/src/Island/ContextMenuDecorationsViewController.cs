@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
@@ -11,76 +10,27 @@ namespace Alsanor.Adv5.Island
     /// storage is enabled), sell asks in its popup whether to sell it (where it can be sold), close
     /// deselects it. The buttons answer only while the menu is shown.
     /// </summary>
-    public class ContextMenuDecorationsViewController : IContextMenuStateController, IDisposable
+    public class ContextMenuDecorationsViewController : ContextMenuViewController<ContextMenuDecorationsView>
     {
-        private readonly ContextMenuDecorationsView view;
-        private IsoItemState isoItem;
-        private bool isBackButtonActive;
-
-        [Inject] public InjectionService InjectionService { private get; set; }
-        [Inject] public LocalisationService LocalisationService { private get; set; }
         [Inject] public PopupLoader PopupLoader { private get; set; }
         [Inject] public StorageStateService StorageStateService { private get; set; }
 
-        public ContextMenuDecorationsViewController(ContextMenuDecorationsView view)
+        public ContextMenuDecorationsViewController(ContextMenuDecorationsView view) : base(view, view.TitleText)
         {
-            this.view = view;
         }
 
-        public void Display(IsoItemState isoItem)
+        public override void Update()
         {
-            this.isoItem = isoItem;
-            view.gameObject.SetActive(true);
-            view.TitleText.text = LocalisationService.ToUpper(LocalisationService.GetIsoItemName(isoItem.Id));
-            Update();
-            AddListeners();
-        }
-
-        public void Hide()
-        {
-            view.gameObject.SetActive(false);
-            Dispose();
-        }
-
-        public void Update()
-        {
-            view.FlowersText.text = LocalisationService.GetText("iso.context.flowers",
-                "icon_flowers", TextMeshProConstants.FlowersContext.ToFormattedString(), "amount", isoItem.GetFlowers(true));
+            view.FlowersText.text = FlowersText();
             view.StorageButton.gameObject.SetActive(StorageStateService.IsStorageEnabled() && isoItem.IsStorable());
             view.SellButton.gameObject.SetActive(isoItem.Config.Behaviour.CanBeSold);
         }
 
-        public void OnBackButton()
+        protected override void AddButtonListeners()
         {
-            if (isBackButtonActive)
-            {
-                OnClose();
-            }
-        }
-
-        public void Dispose()
-        {
-            RemoveListeners();
-        }
-
-        private void AddListeners()
-        {
-            view.CloseButton.onClick.AddListener(OnClose);
+            view.CloseButton.onClick.AddListener(OnCancel);
             view.StorageButton.onClick.AddListener(OnStore);
             view.SellButton.onClick.AddListener(OnSell);
-            isBackButtonActive = true;
-        }
-
-        private void RemoveListeners()
-        {
-            view.RemoveAllButtonListeners();
-            isBackButtonActive = false;
-        }
-
-        private void OnClose()
-        {
-            RemoveListeners();
-            InjectionService.Inject(new DeselectionCommand()).Execute();
         }
 
         /// <summary>
@@ -94,9 +44,8 @@ namespace Alsanor.Adv5.Island
 
         private void OnSell()
         {
-            RemoveListeners();
             var origin = (RectTransform) view.SellButton.transform;
-            InjectionService.Inject(new DeselectionCommand()).Execute();
+            Deselect();
             PopupLoader.Load<SellIsoItemPopupRoot, SellIsoItemPopupController>(true, controller => controller.Init(isoItem, origin)).StartAndCatch();
         }
     }

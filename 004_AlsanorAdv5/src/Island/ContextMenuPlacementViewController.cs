@@ -1,4 +1,3 @@
-using System;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
 
@@ -9,53 +8,29 @@ namespace Alsanor.Adv5.Island
     /// item fits at its temporary position; confirm places (and pays) it, cancel drops it. The back
     /// button cancels only while the listeners are on. A subclass changes what confirm does.
     /// </summary>
-    public class ContextMenuPlacementViewController : IContextMenuStateController, IDisposable
+    public class ContextMenuPlacementViewController : ContextMenuViewController<ContextMenuPlacementView>
     {
-        protected readonly ContextMenuPlacementView view;
-        protected IsoItemState isoItem;
-        private bool isBackButtonActive;
-
         [Inject] public GridMap GridMap { protected get; set; }
-        [Inject] public InjectionService InjectionService { protected get; set; }
-        [Inject] public LocalisationService LocalisationService { protected get; set; }
 
-        public ContextMenuPlacementViewController(ContextMenuPlacementView view)
+        public ContextMenuPlacementViewController(ContextMenuPlacementView view) : base(view, view.TitleText)
         {
-            this.view = view;
         }
 
-        public void Display(IsoItemState isoItem)
+        public override void Display(IsoItemState isoItem)
         {
-            this.isoItem = isoItem;
-            view.gameObject.SetActive(true);
             view.CancelButton.gameObject.SetActive(true);
-            view.TitleText.text = LocalisationService.ToUpper(LocalisationService.GetIsoItemName(isoItem.Id));
-            Update();
-            AddListeners();
+            base.Display(isoItem);
         }
 
-        public void Hide()
-        {
-            view.gameObject.SetActive(false);
-            Dispose();
-        }
-
-        public void Update()
+        public override void Update()
         {
             view.ConfirmButton.interactable = GridMap.CanPlace(isoItem.TempPosition, isoItem.Config.Size, isoItem);
         }
 
-        public void OnBackButton()
+        protected override void AddButtonListeners()
         {
-            if (isBackButtonActive)
-            {
-                OnCancel();
-            }
-        }
-
-        public void Dispose()
-        {
-            RemoveListeners();
+            view.ConfirmButton.onClick.AddListener(OnConfirm);
+            view.CancelButton.onClick.AddListener(OnCancel);
         }
 
         /// <summary>
@@ -68,23 +43,10 @@ namespace Alsanor.Adv5.Island
             InjectionService.Inject(new ConfirmPlacementModeCommand(AddListeners)).Execute();
         }
 
-        protected virtual void OnCancel()
+        protected override void OnCancel()
         {
             RemoveListeners();
             InjectionService.Inject(new CancelPlacementModeCommand()).Execute();
-        }
-
-        protected void AddListeners()
-        {
-            view.ConfirmButton.onClick.AddListener(OnConfirm);
-            view.CancelButton.onClick.AddListener(OnCancel);
-            isBackButtonActive = true;
-        }
-
-        protected void RemoveListeners()
-        {
-            view.RemoveAllButtonListeners();
-            isBackButtonActive = false;
         }
     }
 }

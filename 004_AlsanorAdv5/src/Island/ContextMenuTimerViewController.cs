@@ -1,4 +1,3 @@
-using System;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
 
@@ -10,99 +9,31 @@ namespace Alsanor.Adv5.Island
     /// the upgrade (an instant finish has no price in the config); collect takes the coins the
     /// building has made; cancel deselects it.
     /// </summary>
-    public class ContextMenuTimerViewController : IContextMenuStateController, IDisposable
+    public class ContextMenuTimerViewController : ContextMenuViewController<ContextMenuTimerView>
     {
-        private readonly ContextMenuTimerView view;
-        private IsoItemState isoItem;
-        private IDisposable scheduledUpdateAction;
-        private bool isBackButtonActive;
-
-        [Inject] public InjectionService InjectionService { private get; set; }
-        [Inject] public LocalisationService LocalisationService { private get; set; }
-        [Inject] public IScheduler Scheduler { private get; set; }
-
-        public ContextMenuTimerViewController(ContextMenuTimerView view)
+        public ContextMenuTimerViewController(ContextMenuTimerView view) : base(view, view.TitleText)
         {
-            this.view = view;
         }
 
-        public void Display(IsoItemState isoItem)
+        public override void Display(IsoItemState isoItem)
         {
-            this.isoItem = isoItem;
-            view.gameObject.SetActive(true);
-            view.TitleText.text = LocalisationService.ToUpper(LocalisationService.GetIsoItemName(isoItem.Id));
-            view.LevelText.text = LocalisationService.GetText("iso.context.upgrade_level",
-                "icon_level", TextMeshProConstants.LevelContext.ToFormattedString(),
-                "currentlevel", isoItem.Level.ToString(),
-                "nextlevel", isoItem.Config.MaxDisplayedLevel().ToString());
-            view.FlowersText.text = LocalisationService.GetText("iso.context.flowers",
-                "icon_flowers", TextMeshProConstants.FlowersContext.ToFormattedString(), "amount", isoItem.GetFlowers(true));
-            Update();
-            AddListeners();
-            scheduledUpdateAction = Scheduler.ScheduleSecond(GetType().ToString(), Update);
+            base.Display(isoItem);
+            view.LevelText.text = LevelText();
+            view.FlowersText.text = FlowersText();
+            StartTimer();
         }
 
-        public void Hide()
-        {
-            view.gameObject.SetActive(false);
-            Dispose();
-        }
-
-        public void Update()
+        public override void Update()
         {
             view.CollectCoinsButton.gameObject.SetActive(isoItem.HasGeneratedEnoughCoins(Scheduler.UtcNow));
-
-            var ready = isoItem.IsUpgradeReadyToBeFinished(Scheduler.UtcNow);
-            view.TimerPanel.SetActive(!ready);
-            view.TimerText.text = LocalisationService.GetShortLocalizedTimeSpan(isoItem.GetCurrentUpgradeProgressAsTimeSpan(Scheduler.UtcNow));
-            view.SpeedupButton.interactable = ready;
+            UpdateUpgradeTimer(view.TimerPanel, view.TimerText, view.SpeedupButton);
         }
 
-        public void OnBackButton()
-        {
-            if (isBackButtonActive)
-            {
-                OnCancel();
-            }
-        }
-
-        public void Dispose()
-        {
-            scheduledUpdateAction.SafeDispose();
-            scheduledUpdateAction = null;
-            RemoveListeners();
-        }
-
-        private void AddListeners()
+        protected override void AddButtonListeners()
         {
             view.CancelButton.onClick.AddListener(OnCancel);
             view.SpeedupButton.onClick.AddListener(OnSpeedup);
             view.CollectCoinsButton.onClick.AddListener(OnCollectCoins);
-            isBackButtonActive = true;
-        }
-
-        private void RemoveListeners()
-        {
-            view.RemoveAllButtonListeners();
-            isBackButtonActive = false;
-        }
-
-        private void OnCancel()
-        {
-            RemoveListeners();
-            InjectionService.Inject(new DeselectionCommand()).Execute();
-        }
-
-        private void OnSpeedup()
-        {
-            if (!isoItem.IsUpgradeReadyToBeFinished(Scheduler.UtcNow))
-            {
-                return;
-            }
-            RemoveListeners();
-            InjectionService.Inject(new DeselectionCommand()).Execute();
-            InjectionService.Inject(new AcceptUpgradeIsoItemCommand(isoItem)).Execute();
-            InjectionService.Inject(new TrackBuildingStepCommand(isoItem, 0, false)).Execute();
         }
 
         private void OnCollectCoins()

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
 
@@ -25,7 +24,7 @@ namespace Alsanor.Adv5.Island
         {
             this.isoItem = isoItem;
             AddListeners(SceneRoot.CloseButton);
-            SceneRoot.BlockingBackground.onClick.AddListener(OnBackground);
+            AddListeners(SceneRoot.BlockingBackground);
             SceneRoot.GoldifyButton.onClick.AddListener(OnGoldify);
             UpdateView();
             return Display(origin);
@@ -62,7 +61,6 @@ namespace Alsanor.Adv5.Island
 
         protected override void RemoveListeners()
         {
-            SceneRoot.BlockingBackground.onClick.RemoveListener(OnBackground);
             SceneRoot.GoldifyButton.onClick.RemoveListener(OnGoldify);
             base.RemoveListeners();
         }
@@ -83,14 +81,6 @@ namespace Alsanor.Adv5.Island
         private void OnGoldify()
         {
             Goldify();
-        }
-
-        private void OnBackground(PointerEventData eventData)
-        {
-            if (isCloseButtonActive)
-            {
-                OnCloseAction();
-            }
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections;
-using UnityEngine.EventSystems;
 using Alsanor.Adv5.Core;
 
 namespace Alsanor.Adv5.Island
@@ -22,14 +21,13 @@ namespace Alsanor.Adv5.Island
 
             AddListeners(new[] { SceneRoot.CloseButton, SceneRoot.CancelButton });
             SceneRoot.ConfirmButton.onClick.AddListener(OnConfirm);
-            SceneRoot.BlockingBackground.onClick.AddListener(OnBackground);
+            AddListeners(SceneRoot.BlockingBackground);
             return Display();
         }
 
         protected override void RemoveListeners()
         {
             SceneRoot.ConfirmButton.onClick.RemoveListener(OnConfirm);
-            SceneRoot.BlockingBackground.onClick.RemoveListener(OnBackground);
             base.RemoveListeners();
         }
 
@@ -40,14 +38,6 @@ namespace Alsanor.Adv5.Island
             SceneRoot.LoadingIndicator.text = LocalisationService.GetText("popup.quit.saving");
             SceneRoot.LoadingIndicator.gameObject.SetActive(true);
             InjectionService.Inject(new SaveAndQuitGameCommand()).Execute();
-        }
-
-        private void OnBackground(PointerEventData eventData)
-        {
-            if (isCloseButtonActive)
-            {
-                OnCloseAction();
-            }
         }
     }
 }

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Shared;
@@ -34,7 +33,7 @@ namespace Alsanor.Adv5.Island
 
             AddListeners(SceneRoot.CancelButton);
             SceneRoot.InvestigateButton.onClick.AddListener(OnInvestigate);
-            SceneRoot.BlockingBackground.onClick.AddListener(OnBackground);
+            AddListeners(SceneRoot.BlockingBackground);
             return Display(origin);
         }
 
@@ -64,7 +63,6 @@ namespace Alsanor.Adv5.Island
         protected override void RemoveListeners()
         {
             SceneRoot.InvestigateButton.onClick.RemoveListener(OnInvestigate);
-            SceneRoot.BlockingBackground.onClick.RemoveListener(OnBackground);
             base.RemoveListeners();
         }
 
@@ -72,14 +70,6 @@ namespace Alsanor.Adv5.Island
         {
             Close();
             InjectionService.Inject(new OpenSceneBrowserFromIslandCommand((RectTransform) SceneRoot.InvestigateButton.transform)).Execute();
-        }
-
-        private void OnBackground(PointerEventData eventData)
-        {
-            if (isCloseButtonActive)
-            {
-                OnCloseAction();
-            }
         }
     }
 }

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
 
@@ -34,7 +33,7 @@ namespace Alsanor.Adv5.Island
 
             AddListeners(SceneRoot.CancelButton);
             SceneRoot.SellButton.onClick.AddListener(OnSell);
-            SceneRoot.BlockingBackground.onClick.AddListener(OnBackground);
+            AddListeners(SceneRoot.BlockingBackground);
             return Display(origin);
         }
 
@@ -82,21 +81,12 @@ namespace Alsanor.Adv5.Island
         protected override void RemoveListeners()
         {
             SceneRoot.SellButton.onClick.RemoveListener(OnSell);
-            SceneRoot.BlockingBackground.onClick.RemoveListener(OnBackground);
             base.RemoveListeners();
         }
 
         private void OnSell()
         {
             Sell();
-        }
-
-        private void OnBackground(PointerEventData eventData)
-        {
-            if (isCloseButtonActive)
-            {
-                OnCloseAction();
-            }
         }
     }
 }

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
 
@@ -26,7 +25,7 @@ namespace Alsanor.Adv5.Island
         {
             this.isoItem = isoItem;
             AddListeners(SceneRoot.CloseButton);
-            SceneRoot.BlockingBackground.onClick.AddListener(OnBackground);
+            AddListeners(SceneRoot.BlockingBackground);
             SceneRoot.StartConstructionButton.onClick.AddListener(OnStartConstruction);
             UpdateView();
             return Display(origin);
@@ -55,7 +54,6 @@ namespace Alsanor.Adv5.Island
 
         protected override void RemoveListeners()
         {
-            SceneRoot.BlockingBackground.onClick.RemoveListener(OnBackground);
             SceneRoot.StartConstructionButton.onClick.RemoveListener(OnStartConstruction);
             base.RemoveListeners();
         }
@@ -97,14 +95,6 @@ namespace Alsanor.Adv5.Island
         private void OnStartConstruction()
         {
             StartConstruction();
-        }
-
-        private void OnBackground(PointerEventData eventData)
-        {
-            if (isCloseButtonActive)
-            {
-                OnCloseAction();
-            }
         }
     }
 }
