@@ -1,8 +1,8 @@
 // Stand-in for the Facebook Unity SDK: FB, its login and its Canvas payments. Nothing reaches Facebook: calls are
-// recorded in Calls. A login signs in the stand-in's own user (its id made once and kept in
+// logged. A login signs in the stand-in's own user (its id made once and kept in
 // ADV5_DATA/facebook/user.json), as a user who accepts the login dialog; the session stays on the device
 // (ADV5_DATA/facebook/session.json, restored by Init) until LogOut. A login fails only where a test's own call set
-// StandInLoginError. A payment dialog answers "cancelled" unless a test sets Canvas.PayAnswer.
+// StandInLoginError. A payment dialog answers "cancelled".
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,8 +17,6 @@ namespace Facebook.Unity
 
     public static class FB
     {
-        public static readonly List<string> Calls = new List<string>();
-
         /// <summary>Stand-in only: a test's own call makes every login fail with this error until it is reset.</summary>
         public static string StandInLoginError;
 
@@ -29,13 +27,11 @@ namespace Facebook.Unity
             get { return AccessToken.CurrentAccessToken != null; }
         }
 
-        /// <summary>Stand-in only: forgets the logged-in user, the set error and the recorded calls.</summary>
+        /// <summary>Stand-in only: forgets the logged-in user and the set error.</summary>
         public static void StandInReset()
         {
             AccessToken.CurrentAccessToken = null;
             StandInLoginError = null;
-            Canvas.PayAnswer = null;
-            Calls.Clear();
             IsInitialized = false;
         }
 
@@ -76,7 +72,6 @@ namespace Facebook.Unity
 
         internal static void Record(string call)
         {
-            Calls.Add(call);
             Console.WriteLine("[Facebook] " + call);
         }
 
@@ -108,17 +103,12 @@ namespace Facebook.Unity
 
         public static class Canvas
         {
-            /// <summary>Stand-in only: answers a payment request (product, action, quantity); null answers cancelled.</summary>
-            public static Func<string, string, int, IPayResult> PayAnswer;
-
             public static void Pay(string product, string action = "purchaseitem", int quantity = 1, int? quantityMin = null,
                 int? quantityMax = null, string requestId = null, string pricepointId = null, string testCurrency = null,
                 FacebookDelegate<IPayResult> callback = null)
             {
                 Record($"Canvas.Pay {product} {action} x{quantity}");
-                var result = PayAnswer != null
-                    ? PayAnswer(product, action, quantity)
-                    : new PayResult("{\"error_code\":1383010,\"error_message\":\"User canceled the order.\"}", "User canceled the order.", 1383010);
+                var result = new PayResult("{\"error_code\":1383010,\"error_message\":\"User canceled the order.\"}", "User canceled the order.", 1383010);
                 callback?.Invoke(result);
             }
         }

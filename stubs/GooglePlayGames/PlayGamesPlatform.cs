@@ -1,4 +1,4 @@
-// Stand-in for the Google Play Games plug-in: PlayGamesPlatform. Calls are recorded in Calls and
+// Stand-in for the Google Play Games plug-in: PlayGamesPlatform. Calls are logged while DebugLogEnabled and
 // incremental achievement steps are kept in Steps; nothing reaches Google.
 using System;
 using System.Collections.Generic;
@@ -7,8 +7,6 @@ namespace GooglePlayGames
 {
     public class PlayGamesPlatform
     {
-        public static readonly List<string> Calls = new List<string>();
-
         public static bool DebugLogEnabled { get; set; }
 
         private static PlayGamesPlatform instance;
@@ -40,7 +38,6 @@ namespace GooglePlayGames
 
         private static void Record(string call)
         {
-            Calls.Add(call);
             if (DebugLogEnabled)
                 Console.WriteLine("[PlayGamesPlatform] " + call);
         }

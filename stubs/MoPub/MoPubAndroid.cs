@@ -1,13 +1,11 @@
 // Stand-in for the MoPub Unity SDK (global namespace): the SDK start and the rewarded-video calls of MoPubAndroid.
-// Calls are recorded in Calls. Every ad unit answers as a MoPub test ad unit does: a request loads a video, and a
+// Calls are logged. Every ad unit answers as a MoPub test ad unit does: a request loads a video, and a
 // loaded video plays to its end and gives its reward; the callbacks come through MoPubManager's events.
 using System;
 using System.Collections.Generic;
 
 public static class MoPubAndroid
 {
-    public static readonly List<string> Calls = new List<string>();
-
     private static readonly HashSet<string> loaded = new HashSet<string>();
 
     public static void InitializeSdk(string anyAdUnitId)
@@ -50,7 +48,6 @@ public static class MoPubAndroid
 
     private static void Record(string call)
     {
-        Calls.Add(call);
         Console.WriteLine("[MoPub] " + call);
     }
 }

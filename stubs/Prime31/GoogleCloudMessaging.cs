@@ -1,6 +1,5 @@
-// Stand-in for Prime31's Google Cloud Messaging plug-in: register is recorded in Calls and succeeds with the
-// device's push token, as the plug-in reports it; tests hand another token or a notification to the subscribers
-// with the StandIn methods.
+// Stand-in for Prime31's Google Cloud Messaging plug-in: register is logged and succeeds with the
+// device's push token, as the plug-in reports it; no notification comes to a device that isn't there.
 using System;
 using System.Collections.Generic;
 
@@ -8,11 +7,8 @@ namespace Prime31
 {
     public static class GoogleCloudMessaging
     {
-        public static readonly List<string> Calls = new List<string>();
-
         public static void register(string gcmSenderId)
         {
-            Calls.Add("register " + gcmSenderId);
             Console.WriteLine("[GoogleCloudMessaging] register " + gcmSenderId);
             GoogleCloudMessagingManager.StandInRegistrationSucceeded(Firebase.Messaging.DevicePushToken.Get());
         }
@@ -22,18 +18,16 @@ namespace Prime31
     {
         public static event Action<string> registrationSucceededEvent;
 
-        public static event Action<Dictionary<string, object>> notificationReceivedEvent;
+        public static event Action<Dictionary<string, object>> notificationReceivedEvent
+        {
+            add { }
+            remove { }
+        }
 
         /// <summary>Stand-in only: reports a successful registration with the given token.</summary>
         public static void StandInRegistrationSucceeded(string registrationId)
         {
             registrationSucceededEvent?.Invoke(registrationId);
-        }
-
-        /// <summary>Stand-in only: delivers a notification's payload.</summary>
-        public static void StandInNotificationReceived(Dictionary<string, object> data)
-        {
-            notificationReceivedEvent?.Invoke(data);
         }
     }
 }

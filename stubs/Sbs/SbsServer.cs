@@ -54,9 +54,6 @@ namespace SbsStandIn
 
     public static class SbsServer
     {
-        /// <summary>The web store's purchases are paid only when a test sets this; off by default.</summary>
-        public static bool WebStorePurchasesPaid;
-
         /// <summary>The payment validation server finds receipts valid only when a test sets this; off by default.</summary>
         public static bool PaymentReceiptsValid;
 
@@ -92,7 +89,6 @@ namespace SbsStandIn
             if (call.Is("POST", "pushy", "v1", "send_message")) return SendPush(call);
             if (call.Parts.Length >= 3 && call.Parts[0] == "messagequeue") return MessageQueueRoute(call);
             if (call.Parts.Length >= 3 && call.Parts[0] == "social" && call.Parts[2] == "clubs") return SbsClubs.Route(call);
-            if (call.Parts.Length >= 2 && call.Parts[0] == "user") return SbsWebStore.Route(call);
             if (call.Parts.Length >= 3 && call.Parts[0] == "peergroups") return SbsPeerGroups.Route(call);
             if (call.Parts.Length >= 3 && call.Parts[0] == "admintool") return SbsAdminTool.Route(call);
             if (call.Parts.Length >= 3 && call.Parts[0] == "identity") return SbsIdentity.Route(call);
