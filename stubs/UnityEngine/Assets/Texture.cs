@@ -1,6 +1,9 @@
-// Stands in for the Unity engine's textures: Texture, Texture2D (a real pixel array, PNG load/encode) and
-// RenderTexture (pixels that Graphics.Blit copies); nothing is drawn.
+// Stands in for the Unity engine's textures: Texture, Texture2D (a real pixel array; images decoded by StbImageSharp,
+// PNG encoded by StbImageWriteSharp) and RenderTexture (pixels that Graphics.Blit copies); nothing is drawn.
 using System;
+using System.IO;
+using StbImageSharp;
+using StbImageWriteSharp;
 
 namespace UnityEngine
 {
@@ -77,16 +80,34 @@ namespace UnityEngine
                 }
         }
 
-        // PNG data is decoded; other images (JPEG) are not: the texture keeps its size and pixels and the call fails.
+        // PNG and JPEG data are decoded; on other data the texture keeps its size and pixels and the call fails.
         public bool LoadImage(byte[] data) => LoadImage(data, false);
         public bool LoadImage(byte[] data, bool markNonReadable)
         {
-            if (!Png.TryDecode(data, out int width, out int height, out var decoded)) return false;
-            w = width; h = height; pixels = decoded;
+            ImageResult image;
+            try { image = ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha); }
+            catch (Exception) { return false; }
+            Resize(image.Width, image.Height);
+            for (int i = 0; i < pixels.Length; i++)
+            {
+                int at = ((h - 1 - i / w) * w + i % w) * 4; // the image's rows top first, the engine's bottom first
+                pixels[i] = new Color32(image.Data[at], image.Data[at + 1], image.Data[at + 2], image.Data[at + 3]);
+            }
             return true;
         }
 
-        public byte[] EncodeToPNG() => Png.Encode(w, h, pixels);
+        public byte[] EncodeToPNG()
+        {
+            var data = new byte[pixels.Length * 4];
+            for (int i = 0; i < pixels.Length; i++)
+            {
+                var p = pixels[(h - 1 - i / w) * w + i % w];
+                data[i * 4] = p.r; data[i * 4 + 1] = p.g; data[i * 4 + 2] = p.b; data[i * 4 + 3] = p.a;
+            }
+            var png = new MemoryStream();
+            new ImageWriter().WritePng(data, w, h, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, png);
+            return png.ToArray();
+        }
 
         public static Texture2D whiteTexture { get { var t = new Texture2D(4, 4); t.SetPixels32(Array.ConvertAll(t.pixels, _ => (Color32)Color.white)); return t; } }
         public static Texture2D blackTexture { get { var t = new Texture2D(4, 4); t.SetPixels32(Array.ConvertAll(t.pixels, _ => new Color32(0, 0, 0, 255))); return t; } }
