@@ -34,19 +34,12 @@ public static class Program
                 OpenStart(typeof(StartBehaviour));
                 break;
             case "adventure" when args.Length > 1:
-                var behaviour = typeof(StartBehaviour).Assembly.GetType("AdventureStartBehaviour");
-                if (behaviour == null)
-                {
-                    Console.WriteLine("the adventure start is not in the build yet");
-                    return 1;
-                }
                 PlayerPrefs.SetString(TestContentUtils.TestSceneKey, args[1]);
-                OpenStart(behaviour);
+                OpenStart(typeof(AdventureStartBehaviour));
                 break;
             case "scene" when args.Length > 1:
                 // A scene with a controller (a tool's) opens as the game opens it: after the start, by the scene loader.
-                var root = typeof(StartBehaviour).Assembly.GetType("Alsanor.Adv5.Core.SceneRoot`2") is Type generic
-                    ? typeof(StartBehaviour).Assembly.GetTypes().FirstOrDefault(t => t.Name == args[1] + "Root" && IsA(t, generic)) : null;
+                var root = typeof(StartBehaviour).Assembly.GetTypes().FirstOrDefault(t => t.Name == args[1] + "Root" && IsA(t, typeof(SceneRoot<,>)));
                 if (root == null)
                 {
                     SceneManager.LoadScene(args[1]);
