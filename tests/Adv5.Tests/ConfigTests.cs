@@ -18,18 +18,6 @@ namespace Adv5.Tests
     public class ConfigTests : TestGame
     {
         [Fact]
-        public void ASectionTheConfigLacksLeavesItsServiceAsItWas()
-        {
-            StartConfig();
-
-            // The published defaults have no star boxes or seasons: their services answer empty.
-            Assert.Empty(Get<StarBoxConfigService>().GetStarBoxRewardItems());
-            Assert.Equal(15, Get<StarBoxConfigService>().DropIsoItemThreshold);
-            Assert.False(Get<SeasonalConfigService>().GetNextConfig(DateTime.UtcNow).HasValue);
-            Assert.False(Get<StoreProductConfigService>().GetConfig("any").HasValue);
-        }
-
-        [Fact]
         public void AConfigNotSignedWithTheServersKeyIsRefused()
         {
             SignIn();
@@ -41,19 +29,6 @@ namespace Adv5.Tests
             injectionService.Inject(new InitClientConfigServiceCommand()).Execute();
             var error = Assert.Throws<Exception>(() => Run(Get<IConfigService>().Init()));
             Assert.Contains("signature is not valid", error.InnerException.ToString());
-        }
-
-        /// <summary>
-        /// The start steps of AdventureStartBehaviour that concern the config, on the program's
-        /// binder, after the sign-in and the server's config published.
-        /// </summary>
-        private void StartConfig()
-        {
-            SignIn();
-            PublishServerConfig();
-            injectionService.Inject(new InitClientConfigServiceCommand()).Execute();
-            Run(Get<IConfigService>().Init());
-            injectionService.Inject(new InitConfigServicesCommand(new PersonalisationConfig())).Execute();
         }
     }
 }

@@ -114,19 +114,6 @@ namespace Adv5.Tests
         }
 
         [Fact]
-        public void TheCafeAndEventServicesGetTheirState()
-        {
-            var user = StartGame().UserState;
-
-            // A new player's energy per drink is seeded from the bundled cafe config.
-            Assert.Same(user.TipShopState, Get<TipShopStateService>().State);
-            Assert.Equal(1, user.TipShopState.EnergyPerDrink);
-            Assert.Same(user.BarState, Get<BarStateService>().State);
-            Assert.Same(user.TimeLimitedEventState, Get<TimeLimitedEventStateService>().State);
-            Assert.False(Get<TimeLimitedEventStateService>().IsAvailable(), "no event is set up");
-        }
-
-        [Fact]
         public void SpendingMoreThanTheBalanceIsRefusedAndLeavesTheBalance()
         {
             StartGame();

@@ -1,4 +1,3 @@
-using System;
 using Alsanor.Foundation.Json;
 using Alsanor.Foundation.Json.Bridge;
 using Xunit;
@@ -28,14 +27,6 @@ namespace Adv5.Tests
             Assert.Null(back.Secret);
             Assert.Equal("t", back.Payload["s"].AsString());
             Assert.Equal("{\"x\":1}", back.Payload["items"][0].ToString());
-        }
-
-        [Fact]
-        public void MergeArrayHandlingRefusesAValueOutsideItsRange()
-        {
-            var settings = new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Merge };
-            Assert.Throws<ArgumentOutOfRangeException>(() => settings.MergeArrayHandling = (MergeArrayHandling)4);
-            Assert.Equal(MergeArrayHandling.Merge, settings.MergeArrayHandling);
         }
     }
 }

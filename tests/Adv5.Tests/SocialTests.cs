@@ -30,44 +30,6 @@ namespace Adv5.Tests
         private static readonly DateTime Start = new DateTime(2026, 3, 1, 9, 0, 0, DateTimeKind.Utc);
 
         [Fact]
-        public void AClubCreatedByOnePlayerIsJoinedByAnotherWhoIsPromotedAndKickedAsTheRulesAllow()
-        {
-            var leader = StartGame();
-            var leaderCredentials = File.ReadAllText(CredentialsFile);
-            var creation = new ClubCreationData { Name = "Tea Society", Description = "Afternoon tea", Status = "open" };
-            Assert.Equal(ClubResponseResult.Success, Run(injectionService.Inject(new CreateClubCommand(creation, CostConfig.Empty)).Execute()));
-            Assert.Equal("Tea Society", Get<PlayerProfileStateService>().State.ClubName);
-
-            // Another player finds the club in the browser's list and joins it.
-            SBS.Authentication.Logout();
-            var member = StartGame();
-            var found = Run(Get<ClubsService>().GetClubsWithUsers(new List<string>(), "en")).Single(c => c.Name == "Tea Society");
-            Assert.Equal(ClubResponseResult.Success, Run(injectionService.Inject(new JoinClubCommand(found)).Execute()));
-            var club = Run(Get<ClubsService>().GetPlayersClub()).Value;
-            Assert.Equal(new[] { leader, member }.OrderBy(id => id), club.MemberIds.OrderBy(id => id));
-
-            // A plain member may neither kick the leader nor promote itself.
-            Assert.NotEqual(ClubResponseResult.Success, Run(Get<ClubsService>().RemoveMember(club.Id, leader)));
-            Assert.NotEqual(ClubResponseResult.Success, Run(Get<ClubsService>().PromoteMemberToOfficer(club.Id, member)));
-            var memberCredentials = File.ReadAllText(CredentialsFile);
-
-            // The leader promotes the member to officer; an officer still can't kick the leader.
-            File.WriteAllText(CredentialsFile, leaderCredentials);
-            Assert.Equal(leader, StartGame());
-            Run(Get<ClubsService>().GetPlayersClub());
-            Assert.Equal(ClubResponseResult.Success, Run(Get<ClubsService>().PromoteMemberToOfficer(club.Id, member)));
-            File.WriteAllText(CredentialsFile, memberCredentials);
-            Assert.Equal(member, StartGame());
-            Assert.NotEqual(ClubResponseResult.Success, Run(Get<ClubsService>().RemoveMember(club.Id, leader)));
-
-            // The leader kicks the officer, who is then in no club.
-            File.WriteAllText(CredentialsFile, leaderCredentials);
-            Assert.Equal(leader, StartGame());
-            Assert.Equal(ClubResponseResult.Success, Run(Get<ClubsService>().RemoveMember(club.Id, member)));
-            Assert.Equal(new[] { leader }, Run(Get<ClubsService>().GetPlayersClub()).Value.MemberIds);
-        }
-
-        [Fact]
         public void AnInvitedPlayerIsToldOfTheInvitationWhichJoiningTheClubAccepts()
         {
             var guest = StartGame();

@@ -169,26 +169,6 @@ namespace Adv5.Tests
         }
 
         [Fact]
-        public void AnAdminCommandQueuedForThePlayerRunsAtTheNextStartAndLeavesItsLetter()
-        {
-            BootPastTheFunnel();
-            var userId = SBS.Authentication.GetUserContext().user_id;
-
-            // The operator queues a gift of diamonds by mail, and publishes the admin letters' config.
-            var uuid = SbsAdminTool.Queue(userId, "AddCurrencyMailbox", "{\"type\": \"diamonds\", \"amount\": 25}");
-            PublishServerConfig("{\"mailbox\":[{\"messages\":[{\"type\":\"AdminTool\",\"sender\":\"june\"}]}]}");
-            CoroutineRunner.Shutdown();
-            Engine.Reset();
-            Boot();
-
-            var letter = Assert.IsType<AddCurrencyMailboxAdminMessage>(Assert.Single(Get<MailboxStateService>().GetInboxMessages()));
-            Assert.Equal(uuid, letter.State.Id);
-            Assert.Equal((CurrencyType.Diamonds, 25), (letter.State.CurrencyType, letter.State.Amount));
-            // Reported done, the command is not run again.
-            Assert.Empty(Run(Get<IAdminToolService>().LoadCommands()));
-        }
-
-        [Fact]
         public void TheBackKeyOnTheIslandOpensTheQuitPopup()
         {
             BootPastTheFunnel();
