@@ -51,13 +51,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween
-        {
-            if (t != null)
-                t.onStart = action;
-            return t;
-        }
-
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
         {
             if (t != null)
@@ -69,13 +62,6 @@ namespace DG.Tweening
         {
             if (t != null)
                 t.onComplete = action;
-            return t;
-        }
-
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween
-        {
-            if (t != null)
-                t.onKill = action;
             return t;
         }
 

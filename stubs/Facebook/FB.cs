@@ -22,11 +22,6 @@ namespace Facebook.Unity
 
         public static bool IsInitialized { get; private set; }
 
-        public static bool IsLoggedIn
-        {
-            get { return AccessToken.CurrentAccessToken != null; }
-        }
-
         /// <summary>Stand-in only: forgets the logged-in user and the set error.</summary>
         public static void StandInReset()
         {

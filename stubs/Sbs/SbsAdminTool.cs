@@ -10,24 +10,6 @@ namespace SbsStandIn
 {
     public static class SbsAdminTool
     {
-        /// <summary>The operator queues a command by name with its argument (JSON) for a user; gives its uuid.</summary>
-        public static string Queue(string userId, string name, string argumentJson)
-        {
-            lock (SbsServer.Lock)
-            {
-                var file = Store.UserFile("admintool", userId);
-                var commands = Store.ReadOrNull(file) as JsonArray ?? new JsonArray();
-                var uuid = Guid.NewGuid().ToString("N");
-                commands.Add(new JsonObject
-                {
-                    ["uuid"] = uuid, ["name"] = name, ["argument"] = JsonNode.Parse(argumentJson),
-                    ["created_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds()
-                });
-                Store.Write(file, commands);
-                return uuid;
-            }
-        }
-
         internal static SbsServerResponse Route(SbsCall call)
         {
             var file = Store.UserFile("admintool", call.UserId);

@@ -60,22 +60,6 @@ namespace UnityEngine.UI
         public virtual void SetVerticesDirty() => m_VertsDirty = true;
         public virtual void SetMaterialDirty() => m_MaterialDirty = true;
 
-        // What the canvas does before drawing: rebuild the mesh and the material where they changed.
-        public virtual void Rebuild(CanvasUpdate update)
-        {
-            if (update != CanvasUpdate.PreRender) return;
-            if (m_VertsDirty)
-            {
-                OnPopulateMesh(new VertexHelper());
-                m_VertsDirty = false;
-            }
-            if (m_MaterialDirty)
-            {
-                UpdateMaterial();
-                m_MaterialDirty = false;
-            }
-        }
-
         // The engine hands the material and mainTexture to the renderer; nothing is drawn here.
         protected virtual void UpdateMaterial() { }
 

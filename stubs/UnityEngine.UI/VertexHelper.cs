@@ -9,16 +9,11 @@ namespace UnityEngine.UI
         private readonly List<UIVertex> m_Vertices = new List<UIVertex>();
         private readonly List<int> m_Indices = new List<int>();
 
-        public int currentVertCount => m_Vertices.Count;
-        public int currentIndexCount => m_Indices.Count;
-
         public void Clear()
         {
             m_Vertices.Clear();
             m_Indices.Clear();
         }
-
-        public void AddVert(UIVertex v) => m_Vertices.Add(v);
 
         public void AddVert(Vector3 position, Color32 color, Vector2 uv0)
         {

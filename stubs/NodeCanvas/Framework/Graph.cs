@@ -18,8 +18,6 @@ namespace NodeCanvas.Framework
         /// <summary>The node that the graph starts from: the first node added that allows it.</summary>
         public Node primeNode { get; private set; }
 
-        public T AddNode<T>() where T : Node, new() => (T)AddNode(new T());
-
         public Node AddNode(Node node)
         {
             node.graph = this;

@@ -12,20 +12,5 @@ namespace UnityEngine.Assertions
 
     public static class Assert
     {
-        public static void IsTrue(bool condition, string message = null)
-        {
-            if (!condition) throw new AssertionException("Value was False", message);
-        }
-
-        public static void IsNotNull(object value, string message = null)
-        {
-            if (value == null || value is Object o && o == null) throw new AssertionException("Value was Null", message);
-        }
-
-        public static void AreEqual<T>(T expected, T actual, string message = null)
-        {
-            if (!EqualityComparer<T>.Default.Equals(expected, actual))
-                throw new AssertionException($"Values are not equal.\nExpected: {expected} == {actual}", message);
-        }
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public AndroidJavaObject(string className, params object[] args) => throw new Exception("JNI: Init'd AndroidJavaObject with null ptr! (" + className + ": no Java VM off Android)");
         public T Call<T>(string methodName, params object[] args) => default;
-        public void Call(string methodName, params object[] args) { }
         public T GetStatic<T>(string fieldName) => default;
         public void Dispose() { }
     }

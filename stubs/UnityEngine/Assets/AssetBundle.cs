@@ -33,9 +33,6 @@ namespace UnityEngine
 
         AssetBundle() { }
 
-        public bool isStreamedSceneAssetBundle => scenes.Count > 0;
-
-        public static AssetBundle LoadFromFile(string path) => LoadFromFile(path, 0u, 0ul);
         public static AssetBundle LoadFromFile(string path, uint crc, ulong offset = 0)
         {
             AssetBundle bundle;
@@ -55,7 +52,6 @@ namespace UnityEngine
         }
 
         public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc = 0, ulong offset = 0) => new AssetBundleCreateRequest(LoadFromFile(path, crc, offset));
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary, uint crc = 0) => new AssetBundleCreateRequest(LoadFromMemory(binary, crc));
 
         public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles() { loaded.RemoveAll(b => b == null); return loaded.ToArray(); }
         public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (var b in loaded.ToArray()) if (b != null) b.Unload(unloadAllObjects); }
@@ -98,7 +94,6 @@ namespace UnityEngine
             else entries[rel.ToLowerInvariant()] = content;
         }
 
-        public string[] GetAllAssetNames() => entries.Keys.ToArray();
         public string[] GetAllScenePaths() => scenes.Keys.ToArray();
 
         // The scene file of the scene of that name (a path's file name without ".unity"); null where the bundle has none.
@@ -130,12 +125,6 @@ namespace UnityEngine
         public T[] LoadAllAssets<T>() where T : Object => LoadAllAssets(typeof(T)).Cast<T>().ToArray();
         public Object[] LoadAllAssets() => LoadAllAssets(typeof(Object));
         public Object[] LoadAllAssets(Type type) => entries.Keys.Select(k => Make(k, type)).Where(o => o != null).ToArray();
-
-        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object => LoadAssetAsync(name, typeof(T));
-        public AssetBundleRequest LoadAssetAsync(string name) => LoadAssetAsync(name, typeof(Object));
-        public AssetBundleRequest LoadAssetAsync(string name, Type type) { var a = LoadAsset(name, type); return new AssetBundleRequest(a == null ? new Object[0] : new[] { a }); }
-        public AssetBundleRequest LoadAllAssetsAsync<T>() where T : Object => new AssetBundleRequest(LoadAllAssets(typeof(T)));
-        public AssetBundleRequest LoadAllAssetsAsync(Type type) => new AssetBundleRequest(LoadAllAssets(type));
 
         public void Unload(bool unloadAllLoadedObjects)
         {

@@ -20,23 +20,8 @@ namespace UnityEngine
         readonly string folder;
         internal Cache(string folder) { this.folder = folder; }
 
-        public string path => folder;
         public bool valid => folder != null;
-        public bool ready => true;
-        public bool readOnly => false;
         public long maximumAvailableStorageSpace { get => maxSpace.TryGetValue(folder, out var v) ? v : long.MaxValue; set => maxSpace[folder] = value; }
-        public int expirationDelay { get; set; }
-        public long spaceFree => maximumAvailableStorageSpace - spaceOccupied;
-        public long spaceOccupied
-        {
-            get
-            {
-                if (!Directory.Exists(folder)) return 0;
-                long total = 0;
-                foreach (var f in Directory.GetFiles(folder, "*", SearchOption.AllDirectories)) total += new FileInfo(f).Length;
-                return total;
-            }
-        }
 
         public bool ClearCache()
         {
@@ -50,38 +35,8 @@ namespace UnityEngine
         static string Root => Path.Combine(Application.persistentDataPath, "UnityCache");
 
         public static Cache defaultCache => new Cache(Root);
-        public static Cache currentCacheForWriting { get => defaultCache; set { } }
-        public static bool ready => true;
-        public static bool compressionEnabled { get; set; }
 
         public static bool ClearCache() => defaultCache.ClearCache();
-        public static bool ClearCache(int expiration) => ClearCache();
-        public static bool IsVersionCached(string url, Hash128 hash) => File.Exists(FileOf(NameOf(url), hash));
-        public static bool IsVersionCached(string url, int version) => IsVersionCached(url, new Hash128(0, (ulong)version));
-        public static bool IsVersionCached(CachedAssetBundle bundle) => File.Exists(FileOf(bundle.name, bundle.hash));
-        public static bool ClearCachedVersion(string assetBundleName, Hash128 hash) => Delete(Path.GetDirectoryName(FileOf(assetBundleName, hash)));
-        public static bool ClearAllCachedVersions(string assetBundleName) => Delete(Path.Combine(Root, assetBundleName));
-
-        public static bool ClearOtherCachedVersions(string assetBundleName, Hash128 hash)
-        {
-            string dir = Path.Combine(Root, assetBundleName);
-            if (!Directory.Exists(dir)) return true;
-            foreach (var d in Directory.GetDirectories(dir)) if (Path.GetFileName(d) != hash.ToString()) Directory.Delete(d, true);
-            return true;
-        }
-
-        public static void GetCachedVersions(string assetBundleName, List<Hash128> outCachedVersions)
-        {
-            outCachedVersions.Clear();
-            string dir = Path.Combine(Root, assetBundleName);
-            if (Directory.Exists(dir)) foreach (var d in Directory.GetDirectories(dir)) outCachedVersions.Add(Hash128.Parse(Path.GetFileName(d)));
-        }
-
-        static bool Delete(string dir)
-        {
-            if (Directory.Exists(dir)) Directory.Delete(dir, true);
-            return true;
-        }
 
         // The engine names a cached bundle after the last part of its URL.
         internal static string NameOf(string url)

@@ -21,13 +21,8 @@ namespace UnityEngine
         Vector2[] GetUV2(int channel) => uvs.TryGetValue(channel, out var v) ? System.Array.ConvertAll(v, p => new Vector2(p.x, p.y)) : new Vector2[0];
         void SetUV2(int channel, Vector2[] value) => uvs[channel] = System.Array.ConvertAll(value ?? new Vector2[0], p => new Vector4(p.x, p.y, 0f, 0f));
 
-        public void SetUVs(int channel, List<Vector2> uvs) => SetUV2(channel, uvs.ToArray());
         public void SetUVs(int channel, List<Vector4> uvs) => this.uvs[channel] = uvs.ToArray();
-        public void GetUVs(int channel, List<Vector4> uvs) { uvs.Clear(); if (this.uvs.TryGetValue(channel, out var v)) uvs.AddRange(v); }
-        public void SetVertices(List<Vector3> vertices) => this.vertices = vertices.ToArray();
-        public void SetTriangles(int[] triangles, int submesh) => this.triangles = triangles;
         public void Clear() { verts = new Vector3[0]; triangles = new int[0]; normals = new Vector3[0]; colors = new Color[0]; uvs.Clear(); bounds = new Bounds(); }
-        public void RecalculateNormals() { normals = new Vector3[verts.Length]; for (int i = 0; i < normals.Length; i++) normals[i] = new Vector3(0f, 0f, -1f); }
 
         public void RecalculateBounds()
         {

@@ -16,7 +16,6 @@ namespace UnityEngine
         public virtual int height { get => h; set => Resize(w, value); }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; } = 1;
 
         internal void Resize(int width, int height)
         {
@@ -42,43 +41,9 @@ namespace UnityEngine
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) : this(width, height, textureFormat, mipChain) { }
 
         public TextureFormat format { get; private set; }
-        public bool isReadable => true;
 
-        public Color GetPixel(int x, int y) => w == 0 || h == 0 ? Color.clear : (Color)pixels[Mathf.Clamp(y, 0, h - 1) * w + Mathf.Clamp(x, 0, w - 1)];
-        public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = color; }
-        public Color[] GetPixels() => Array.ConvertAll(pixels, p => (Color)p);
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            var block = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++) block[j * blockWidth + i] = GetPixel(x + i, y + j);
-            return block;
-        }
-        public void SetPixels(Color[] colors) { for (int i = 0; i < pixels.Length && i < colors.Length; i++) pixels[i] = colors[i]; }
-        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-        {
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-        }
         public Color32[] GetPixels32() => (Color32[])pixels.Clone();
         public void SetPixels32(Color32[] colors) { for (int i = 0; i < pixels.Length && i < colors.Length; i++) pixels[i] = colors[i]; }
-        public void Apply() { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { this.format = format; Resize(width, height); return true; }
-        public bool Reinitialize(int width, int height) { Resize(width, height); return true; }
-
-        // Reads the pixels from the active RenderTexture into the given place.
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
-        {
-            var from = RenderTexture.active;
-            if (from == null) return;
-            for (int j = 0; j < (int)source.height; j++)
-                for (int i = 0; i < (int)source.width; i++)
-                {
-                    int sx = (int)source.x + i, sy = (int)source.y + j;
-                    if (sx >= 0 && sy >= 0 && sx < from.w && sy < from.h) SetPixel(destX + i, destY + j, from.pixels[sy * from.w + sx]);
-                }
-        }
 
         // PNG and JPEG data are decoded; on other data the texture keeps its size and pixels and the call fails.
         public bool LoadImage(byte[] data) => LoadImage(data, false);
@@ -108,9 +73,6 @@ namespace UnityEngine
             new ImageWriter().WritePng(data, w, h, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, png);
             return png.ToArray();
         }
-
-        public static Texture2D whiteTexture { get { var t = new Texture2D(4, 4); t.SetPixels32(Array.ConvertAll(t.pixels, _ => (Color32)Color.white)); return t; } }
-        public static Texture2D blackTexture { get { var t = new Texture2D(4, 4); t.SetPixels32(Array.ConvertAll(t.pixels, _ => new Color32(0, 0, 0, 255))); return t; } }
     }
 
     public class RenderTexture : Texture
@@ -123,12 +85,9 @@ namespace UnityEngine
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
         public bool autoGenerateMips { get; set; } = true;
-        public bool useMipMap { get; set; }
-        public int antiAliasing { get; set; } = 1;
         bool created;
 
         public bool Create() { created = true; return true; }
-        public bool IsCreated() => created;
         public void Release() { created = false; }
         public void DiscardContents() { }
 

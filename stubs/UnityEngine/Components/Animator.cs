@@ -10,7 +10,6 @@ namespace UnityEngine
 {
     public class Animator : Behaviour
     {
-        readonly Dictionary<int, float> floats = new Dictionary<int, float>();
         readonly Dictionary<int, int> ints = new Dictionary<int, int>();
         readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
         readonly Dictionary<int, AnimatorControllerParameter> known = new Dictionary<int, AnimatorControllerParameter>();
@@ -27,7 +26,6 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public bool isInitialized => gameObject != null && gameObject.activeInHierarchy;
-        public bool keepAnimatorControllerStateOnDisable { get; set; }
 
         // A stable hash per name (FNV-1a), the same in every run.
         public static int StringToHash(string name)
@@ -42,7 +40,6 @@ namespace UnityEngine
 
         // No controller asset is at hand: the parameters are those the game has set, by name where it gave one.
         public AnimatorControllerParameter[] parameters => new List<AnimatorControllerParameter>(known.Values).ToArray();
-        public int parameterCount => known.Count;
 
         int Param(string name, AnimatorControllerParameterType type) { int id = StringToHash(name); Param(id, type).name = name; return id; }
         AnimatorControllerParameter Param(int id, AnimatorControllerParameterType type)
@@ -95,21 +92,12 @@ namespace UnityEngine
             try { method?.Invoke(behaviour, args); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         }
-        public void ResetTrigger(string name) => bools[Param(name, AnimatorControllerParameterType.Trigger)] = false;
         public void ResetTrigger(int id) { Param(id, AnimatorControllerParameterType.Trigger); bools[id] = false; }
-        public void SetBool(string name, bool value) => bools[Param(name, AnimatorControllerParameterType.Bool)] = value;
         public void SetBool(int id, bool value) { Param(id, AnimatorControllerParameterType.Bool); bools[id] = value; awaits = true; }
         public bool GetBool(string name) => GetBool(StringToHash(name));
         public bool GetBool(int id) => bools.TryGetValue(id, out var v) && v;
-        public void SetInteger(string name, int value) => ints[Param(name, AnimatorControllerParameterType.Int)] = value;
         public void SetInteger(int id, int value) { Param(id, AnimatorControllerParameterType.Int); ints[id] = value; awaits = true; }
-        public int GetInteger(string name) => GetInteger(StringToHash(name));
         public int GetInteger(int id) => ints.TryGetValue(id, out var v) ? v : 0;
-        public void SetFloat(string name, float value) => floats[Param(name, AnimatorControllerParameterType.Float)] = value;
-        public void SetFloat(int id, float value) { Param(id, AnimatorControllerParameterType.Float); floats[id] = value; awaits = true; }
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) => SetFloat(name, value);
-        public float GetFloat(string name) => GetFloat(StringToHash(name));
-        public float GetFloat(int id) => floats.TryGetValue(id, out var v) ? v : 0f;
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
@@ -124,12 +112,6 @@ namespace UnityEngine
             stateHash = stateNameHash;
             stateStart = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
             stateStartTime = Time.time;
-        }
-
-        public void Rebind()
-        {
-            floats.Clear(); ints.Clear(); bools.Clear(); known.Clear();
-            stateName = null; stateHash = 0; stateStart = 0f; stateStartTime = Time.time; awaits = true;
         }
 
         // No clips play, so a state has no length: it counts as finished once a frame has passed since it began.
@@ -157,9 +139,6 @@ namespace UnityEngine
         public string name { get; set; } = "";
         public int nameHash { get; set; }
         public AnimatorControllerParameterType type { get; set; }
-        public float defaultFloat { get; set; }
-        public int defaultInt { get; set; }
-        public bool defaultBool { get; set; }
     }
 
     public struct AnimatorStateInfo
@@ -176,10 +155,6 @@ namespace UnityEngine
         public float normalizedTime { get; }
         public float length { get; }
         public float speed { get; }
-        public int shortNameHash => shortHash;
-        public int fullPathHash => fullHash;
-        public bool loop => false;
         public bool IsName(string name) { int h = Animator.StringToHash(name); return h == shortHash || h == fullHash || animator != null && animator.Awaits(name); }
-        public bool IsTag(string tag) => false;
     }
 }

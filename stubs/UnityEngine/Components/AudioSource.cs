@@ -13,7 +13,6 @@ namespace UnityEngine
         public bool mute { get; set; }
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public float spatialBlend { get; set; }
         public int priority { get; set; } = 128;
 
         public bool isPlaying { get { Advance(); return playing && !paused; } }
@@ -33,11 +32,9 @@ namespace UnityEngine
 
         public void Play() { Advance(); playing = clip != null; paused = false; position = 0f; }
         public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) => Play();
         public void Stop() { Advance(); playing = false; paused = false; position = 0f; }
         public void Pause() { Advance(); paused = true; }
         public void UnPause() { Advance(); paused = false; }
-        public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 }

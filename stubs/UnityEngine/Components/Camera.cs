@@ -37,8 +37,6 @@ namespace UnityEngine
         public int pixelHeight => targetTexture != null ? targetTexture.height : (int)(Screen.height * rect.height);
         public float aspect { get => pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight; set { } }
 
-        public void Render() { }
-
         // Half the height of the view in world units at the given distance in front of the camera.
         float HalfHeight(float distance) => orthographic ? orthographicSize : distance * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 
@@ -72,7 +70,5 @@ namespace UnityEngine
             Vector3 direction = orthographic ? new Vector3(0f, 0f, 1f) : origin - transform.position;
             return new Ray(origin, direction);
         }
-
-        public Ray ViewportPointToRay(Vector3 p) => ScreenPointToRay(ViewportToScreenPoint(p));
     }
 }

@@ -10,12 +10,8 @@ namespace UnityEngine
         public Camera worldCamera { get; set; }
         public float planeDistance { get; set; } = 100f;
         public float scaleFactor { get; set; } = 1f;
-        public float referencePixelsPerUnit { get; set; } = 100f;
         public bool overrideSorting { get; set; }
-        public bool pixelPerfect { get; set; }
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get => SortingLayer.NameToID(sortingLayerName); set => sortingLayerName = SortingLayer.IDToName(value); }
         public AdditionalCanvasShaderChannels additionalShaderChannels { get; set; }
 
         public bool isRootCanvas => transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null;
@@ -56,12 +52,8 @@ namespace UnityEngine
     {
         Color color = Color.white;
         Material[] materials = new Material[0];
-        public bool cull { get; set; }
         public int materialCount { get => materials.Length; set => System.Array.Resize(ref materials, value); }
         public void SetMaterial(Material material, int index) => materials[index] = material;
-        public Material GetMaterial(int index) => materials[index];
-        public void SetColor(Color color) => this.color = color;
-        public Color GetColor() => color;
         public void SetAlpha(float alpha) => color.a = alpha;
         public float GetAlpha() => color.a;
         public void Clear() { }

@@ -10,7 +10,6 @@ namespace UnityEngine
         public Collider() { all.Add(this); }
 
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
         internal bool Active => this != null && enabled && gameObject != null && gameObject.activeInHierarchy;
         internal virtual Bounds LocalBounds => new Bounds(Vector3.zero, Vector3.zero);
         public Bounds bounds => Renderer.WorldBounds(transform, LocalBounds);
@@ -25,7 +24,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
         internal override Bounds LocalBounds => sharedMesh != null ? sharedMesh.bounds : new Bounds();
     }
 
@@ -35,7 +33,6 @@ namespace UnityEngine
         public Collider2D() { all.Add(this); }
 
         public Vector2 offset { get; set; }
-        public bool isTrigger { get; set; }
         internal bool Active => this != null && isActiveAndEnabled;
 
         // The shape in local space, as one or more closed paths.
@@ -95,9 +92,6 @@ namespace UnityEngine
         readonly List<Vector2[]> paths = new List<Vector2[]> { new Vector2[0] };
 
         public Vector2[] points { get => (Vector2[])paths[0].Clone(); set => paths[0] = (Vector2[])(value ?? new Vector2[0]).Clone(); }
-        public int pathCount { get => paths.Count; set { while (paths.Count < value) paths.Add(new Vector2[0]); if (value >= 1 && paths.Count > value) paths.RemoveRange(value, paths.Count - value); } }
-        public Vector2[] GetPath(int index) => (Vector2[])paths[index].Clone();
-        public void SetPath(int index, Vector2[] points) { pathCount = Mathf.Max(pathCount, index + 1); paths[index] = (Vector2[])points.Clone(); }
         internal override IEnumerable<Vector2[]> LocalPaths => paths;
     }
 }

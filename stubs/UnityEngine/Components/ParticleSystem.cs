@@ -12,10 +12,10 @@ namespace UnityEngine
         bool playing, paused;
         float elapsed, last = float.NaN;
 
-        internal float duration = 5f, simulationSpeed = 1f, gravityMultiplier;
-        internal bool loop = true, playOnAwake = true, emissionEnabled = true, collisionEnabled, colorOverLifetimeEnabled;
+        internal float duration = 5f, simulationSpeed = 1f;
+        internal bool loop = true, emissionEnabled = true, collisionEnabled, colorOverLifetimeEnabled;
         internal int maxParticles = 1000;
-        internal MinMaxCurve startLifetime = 5f, startSpeed = 5f, startSize = 1f, startDelay = 0f, gravityModifier = 0f, rateOverTime = 10f;
+        internal MinMaxCurve startLifetime = 5f, startSize = 1f, gravityModifier = 0f;
         internal MinMaxGradient startColor = Color.white, lifetimeColor = Color.white;
         internal ParticleSystemSimulationSpace space = ParticleSystemSimulationSpace.Local;
 
@@ -24,11 +24,7 @@ namespace UnityEngine
         public CollisionModule collision => new CollisionModule(this);
         public ColorOverLifetimeModule colorOverLifetime => new ColorOverLifetimeModule(this);
 
-        public bool isPlaying { get { Advance(); return playing && !paused; } }
-        public bool isPaused { get { Advance(); return paused; } }
-        public bool isStopped { get { Advance(); return !playing && !paused && particles.Count == 0; } }
         public bool isEmitting { get { Advance(); return playing && !paused && emissionEnabled && (loop || elapsed < duration); } }
-        public int particleCount { get { Advance(); return particles.Count; } }
         public float time { get { Advance(); return elapsed; } set { Advance(); elapsed = value; } }
 
         IEnumerable<ParticleSystem> Systems(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
@@ -45,7 +41,6 @@ namespace UnityEngine
         }
 
         public void Stop() => Stop(true, ParticleSystemStopBehavior.StopEmitting);
-        public void Stop(bool withChildren) => Stop(withChildren, ParticleSystemStopBehavior.StopEmitting);
         public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior)
         {
             foreach (var ps in Systems(withChildren))
@@ -55,9 +50,6 @@ namespace UnityEngine
                 if (stopBehavior == ParticleSystemStopBehavior.StopEmittingAndClear) ps.particles.Clear();
             }
         }
-
-        public void Pause() => Pause(true);
-        public void Pause(bool withChildren) { foreach (var ps in Systems(withChildren)) { ps.Advance(); ps.paused = true; } }
 
         public void Clear() => Clear(true);
         public void Clear(bool withChildren) { foreach (var ps in Systems(withChildren)) ps.particles.Clear(); }
@@ -71,19 +63,6 @@ namespace UnityEngine
                 if (ps.particles.Count > 0 || ps.playing && (ps.loop || ps.elapsed < ps.duration)) return true;
             }
             return false;
-        }
-
-        // Runs the system forward by t seconds and leaves it paused, as the engine does.
-        public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true)
-        {
-            foreach (var ps in Systems(withChildren))
-            {
-                ps.Advance();
-                if (restart) { ps.particles.Clear(); ps.elapsed = 0f; }
-                ps.playing = true; ps.paused = false;
-                ps.Step(t);
-                ps.paused = true;
-            }
         }
 
         public void Emit(int count)
@@ -105,7 +84,6 @@ namespace UnityEngine
             return n;
         }
 
-        public void SetParticles(Particle[] buffer) => SetParticles(buffer, buffer.Length);
         public void SetParticles(Particle[] buffer, int size)
         {
             Advance();
@@ -146,7 +124,6 @@ namespace UnityEngine
             public float startLifetime { get; set; }
             public float startSize { get; set; }
             public Color32 startColor { get; set; }
-            public float rotation { get; set; }
         }
 
         public struct MinMaxCurve
@@ -156,10 +133,7 @@ namespace UnityEngine
             public float constant { get => constantMax; set => constantMin = constantMax = value; }
             public float constantMin { get; set; }
             public float constantMax { get; set; }
-            // As in the engine, the multiplier shares its storage with constantMax.
-            public float curveMultiplier { get => constantMax; set => constantMax = value; }
             internal float Value => constantMin == constantMax ? constantMax : Random.Range(constantMin, constantMax);
-            public float Evaluate(float time) => constantMax;
             public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
         }
 
@@ -169,7 +143,6 @@ namespace UnityEngine
             public MinMaxGradient(Gradient gradient) { this.gradient = gradient; color = gradient != null ? gradient.Evaluate(0f) : Color.white; }
             public Color color { get; set; }
             public Gradient gradient { get; set; }
-            public Color Evaluate(float time) => gradient != null ? gradient.Evaluate(time) : color;
             public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
             public static implicit operator MinMaxGradient(Gradient gradient) => new MinMaxGradient(gradient);
         }
@@ -180,15 +153,8 @@ namespace UnityEngine
             readonly ParticleSystem ps;
             internal MainModule(ParticleSystem ps) { this.ps = ps; }
             public float duration { get => ps.duration; set => ps.duration = value; }
-            public bool loop { get => ps.loop; set => ps.loop = value; }
-            public bool playOnAwake { get => ps.playOnAwake; set => ps.playOnAwake = value; }
             public int maxParticles { get => ps.maxParticles; set => ps.maxParticles = value; }
-            public float simulationSpeed { get => ps.simulationSpeed; set => ps.simulationSpeed = value; }
             public ParticleSystemSimulationSpace simulationSpace { get => ps.space; set => ps.space = value; }
-            public MinMaxCurve startLifetime { get => ps.startLifetime; set => ps.startLifetime = value; }
-            public MinMaxCurve startSpeed { get => ps.startSpeed; set => ps.startSpeed = value; }
-            public MinMaxCurve startSize { get => ps.startSize; set => ps.startSize = value; }
-            public MinMaxCurve startDelay { get => ps.startDelay; set => ps.startDelay = value; }
             public MinMaxGradient startColor { get => ps.startColor; set => ps.startColor = value; }
             public MinMaxCurve gravityModifier { get => ps.gravityModifier; set => ps.gravityModifier = value; }
             public float gravityModifierMultiplier { get => ps.gravityModifier.constantMax; set => ps.gravityModifier = value; }
@@ -199,7 +165,6 @@ namespace UnityEngine
             readonly ParticleSystem ps;
             internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
             public bool enabled { get => ps.emissionEnabled; set => ps.emissionEnabled = value; }
-            public MinMaxCurve rateOverTime { get => ps.rateOverTime; set => ps.rateOverTime = value; }
         }
 
         public struct CollisionModule

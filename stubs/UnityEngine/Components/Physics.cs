@@ -42,13 +42,6 @@ namespace UnityEngine
             distance = near <= 0f && far >= 0f ? 0f : near;
             return near <= far;
         }
-
-        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = float.PositiveInfinity, int layerMask = -1)
-        {
-            var hits = RaycastAll(ray, maxDistance, layerMask);
-            hit = hits.Length > 0 ? hits[0] : default;
-            return hits.Length > 0;
-        }
     }
 
     public struct RaycastHit
@@ -75,12 +68,6 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = -1)
-        {
-            var all = OverlapPointAll(point, layerMask);
-            return all.Length > 0 ? all[0] : null;
-        }
-
         // Every active collider whose shape holds the point where the ray's line crosses the collider's plane (z), nearest first.
         public static RaycastHit2D[] GetRayIntersectionAll(Ray ray, float distance = float.PositiveInfinity, int layerMask = -1)
         {
@@ -95,12 +82,6 @@ namespace UnityEngine
                 if (c.OverlapPoint(point)) hits.Add(new RaycastHit2D(c, point, Mathf.Abs(along)));
             }
             return hits.OrderBy(hit => hit.distance).ToArray();
-        }
-
-        public static RaycastHit2D GetRayIntersection(Ray ray, float distance = float.PositiveInfinity, int layerMask = -1)
-        {
-            var all = GetRayIntersectionAll(ray, distance, layerMask);
-            return all.Length > 0 ? all[0] : default;
         }
     }
 

@@ -16,7 +16,6 @@ namespace UnityEngine
         public int sortingOrder { get; set; }
         public string sortingLayerName { get => layerName; set => layerName = SortingLayer.Register(value); }
         public int sortingLayerID { get => SortingLayer.NameToID(layerName); set => layerName = SortingLayer.IDToName(value); }
-        public bool receiveShadows { get; set; }
 
         public Material sharedMaterial { get => shared.Length > 0 ? shared[0] : null; set { shared = new[] { value }; copied = false; } }
         public Material[] sharedMaterials { get => (Material[])shared.Clone(); set { shared = value ?? new Material[0]; copied = false; } }
@@ -26,12 +25,6 @@ namespace UnityEngine
         {
             get { OwnMaterials(); return sharedMaterial; }
             set => sharedMaterial = value;
-        }
-
-        public Material[] materials
-        {
-            get { OwnMaterials(); return sharedMaterials; }
-            set => sharedMaterials = value;
         }
 
         void OwnMaterials()
@@ -65,8 +58,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
         public Vector2 size { get; set; }
         internal override Bounds LocalBounds => sprite != null ? sprite.bounds : new Bounds();
     }
@@ -76,7 +67,6 @@ namespace UnityEngine
     public class TrailRenderer : Renderer
     {
         public float time { get; set; } = 5f;
-        public bool emitting { get; set; } = true;
         public void Clear() { }
     }
 
@@ -113,7 +103,6 @@ namespace UnityEngine
         public static SortingLayer[] layers => names.ConvertAll(n => new SortingLayer { name = n }).ToArray();
         public static int NameToID(string name) => name == "Default" ? 0 : Animator.StringToHash(name);
         public static string IDToName(int id) => names.Find(n => NameToID(n) == id) ?? "";
-        public static int GetLayerValueFromName(string name) => names.IndexOf(name);
 
         // The project's layer list is not at hand: a layer exists once the game names it.
         internal static string Register(string name)

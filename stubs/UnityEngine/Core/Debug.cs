@@ -16,10 +16,8 @@ namespace UnityEngine
         public static void Log(object message, Object context) => Write(null, message);
         public static void LogFormat(string format, params object[] args) => Write(null, string.Format(format, args));
         public static void LogWarning(object message) => Write("Warning", message);
-        public static void LogWarning(object message, Object context) => Write("Warning", message);
         public static void LogWarningFormat(string format, params object[] args) => Write("Warning", string.Format(format, args));
         public static void LogError(object message) => Error(message);
-        public static void LogError(object message, Object context) => Error(message);
         public static void LogErrorFormat(string format, params object[] args) => Error(string.Format(format, args));
         public static void LogException(Exception exception) => LogException(exception, null);
 

@@ -11,8 +11,6 @@ namespace UnityEngine
         public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(string name, byte[] bytes) { this.name = name; data = bytes; }
 
-        public byte[] bytes => (byte[])data.Clone();
-
         public string text
         {
             get

@@ -35,7 +35,6 @@ namespace UnityEngine
         public Vector3 localPosition { get => GetLocalPosition(); set => SetLocalPosition(value); }
         public Quaternion localRotation { get => lr; set => lr = value; }
         public Vector3 localScale { get => ls; set => ls = value; }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
 
         public Vector3 position
         {
@@ -49,7 +48,6 @@ namespace UnityEngine
             set => lr = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentTransform == null ? ls : Vector3.Scale(parentTransform.lossyScale, ls);
         public Vector3 forward => rotation * Vector3.forward;
 

@@ -23,7 +23,6 @@ namespace UnityEngine.Networking
             var bytes = GetData();
             return bytes == null ? null : Encoding.UTF8.GetString(bytes);
         }
-        protected virtual float GetProgress() => isDone ? 1f : expectedLength > 0 ? Mathf.Clamp01((float)received.Length / expectedLength) : 0f;
         protected virtual bool ReceiveData(byte[] data, int dataLength)
         {
             received.Write(data, 0, dataLength);
@@ -50,7 +49,6 @@ namespace UnityEngine.Networking
 
     public class DownloadHandlerBuffer : DownloadHandler
     {
-        public static string GetContent(UnityWebRequest www) => www.downloadHandler?.text;
     }
 
     public class DownloadHandlerScript : DownloadHandler
@@ -91,14 +89,11 @@ namespace UnityEngine.Networking
         Texture2D made;
         public DownloadHandlerTexture() : this(true) { }
         public DownloadHandlerTexture(bool readable) { }
-        // A PNG body is decoded; other images leave a blank 2x2 texture.
-        public Texture2D texture => made;
         internal override void Made()
         {
             made = new Texture2D(2, 2);
             made.LoadImage(Received);
         }
-        public static Texture2D GetContent(UnityWebRequest www) => (www.downloadHandler as DownloadHandlerTexture)?.texture;
     }
 
     public class DownloadHandlerAudioClip : DownloadHandler
@@ -106,8 +101,6 @@ namespace UnityEngine.Networking
         readonly string url;
         public DownloadHandlerAudioClip(string url, AudioType audioType) { this.url = url; }
         public DownloadHandlerAudioClip(Uri uri, AudioType audioType) : this(uri.AbsoluteUri, audioType) { }
-        public bool streamAudio { get; set; }
-        public bool compressed { get; set; }
         // A blank clip named after the file: no audio is decoded.
         public AudioClip audioClip { get; private set; }
         internal override void Made() => audioClip = AudioClip.Create(Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath), 0, 1, 44100, false);

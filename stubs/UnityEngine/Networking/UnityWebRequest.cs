@@ -9,7 +9,7 @@ namespace UnityEngine.Networking
 {
     public class UnityWebRequest : IDisposable
     {
-        public const string kHttpVerbGET = "GET", kHttpVerbPOST = "POST", kHttpVerbPUT = "PUT", kHttpVerbDELETE = "DELETE", kHttpVerbHEAD = "HEAD";
+        public const string kHttpVerbGET = "GET", kHttpVerbPOST = "POST";
 
         public enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3, DataProcessingError = 4 }
 
@@ -29,12 +29,8 @@ namespace UnityEngine.Networking
         }
 
         public string url { get; set; }
-        public Uri uri { get => new Uri(url); set => url = value.AbsoluteUri; }
         public string method { get; set; }
         public int timeout { get; set; }
-        public int redirectLimit { get; set; } = 32;
-        public bool chunkedTransfer { get; set; }
-        public bool useHttpContinue { get; set; } = true;
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
         public bool disposeDownloadHandlerOnDispose { get; set; } = true;
@@ -48,28 +44,11 @@ namespace UnityEngine.Networking
         public bool isNetworkError => result == Result.ConnectionError;
         public bool isHttpError => result == Result.ProtocolError;
         public ulong downloadedBytes { get; private set; }
-        public ulong uploadedBytes => isDone && uploadHandler != null ? (ulong)uploadHandler.data.Length : 0;
-        public float uploadProgress => isDone ? 1f : transfer != null ? 0.5f : 0f;
         public float downloadProgress => isDone ? 1f : transfer != null && transfer.contentLength > 0 ? Mathf.Clamp01((float)downloadedBytes / transfer.contentLength) : 0f;
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
-        public static UnityWebRequest Delete(string uri) => new UnityWebRequest(uri, kHttpVerbDELETE);
-        public static UnityWebRequest Head(string uri) => new UnityWebRequest(uri, kHttpVerbHEAD);
-        public static UnityWebRequest Put(string uri, byte[] bodyData) =>
-            new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData) { contentType = "application/octet-stream" });
-        public static UnityWebRequest Put(string uri, string bodyData) => Put(uri, Encoding.UTF8.GetBytes(bodyData ?? ""));
-        public static UnityWebRequest Post(string uri, string postData) => Post(uri, postData, "application/x-www-form-urlencoded");
-        public static UnityWebRequest Post(string uri, string postData, string contentType) =>
-            new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(Encoding.UTF8.GetBytes(postData ?? "")) { contentType = contentType });
-        public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields)
-        {
-            var body = new StringBuilder();
-            foreach (var f in formFields) body.Append(body.Length > 0 ? "&" : "").Append(EscapeURL(f.Key)).Append('=').Append(EscapeURL(f.Value));
-            return Post(uri, body.ToString());
-        }
 
         public static string EscapeURL(string s) => s == null ? null : Uri.EscapeDataString(s).Replace("%20", "+");
-        public static string UnEscapeURL(string s) => s == null ? null : Uri.UnescapeDataString(s.Replace('+', ' '));
 
         public void SetRequestHeader(string name, string value)
         {
@@ -77,8 +56,6 @@ namespace UnityEngine.Networking
             requestHeaders[name] = value;
         }
 
-        public string GetRequestHeader(string name) => requestHeaders.TryGetValue(name, out var v) ? v : null;
-        public string GetResponseHeader(string name) => transfer != null && isDone && transfer.responseHeaders.TryGetValue(name, out var v) ? v : null;
         public Dictionary<string, string> GetResponseHeaders() => transfer != null && isDone ? new Dictionary<string, string>(transfer.responseHeaders) : null;
 
         public AsyncOperation Send() => SendWebRequest();
@@ -157,17 +134,11 @@ namespace UnityEngine.Networking
     public static class UnityWebRequestAssetBundle
     {
         public static UnityWebRequest GetAssetBundle(string uri, uint crc = 0) => Make(uri, new DownloadHandlerAssetBundle(uri, crc));
-        public static UnityWebRequest GetAssetBundle(string uri, uint version, uint crc) => Make(uri, new DownloadHandlerAssetBundle(uri, version, crc));
-        public static UnityWebRequest GetAssetBundle(string uri, Hash128 hash, uint crc = 0) => Make(uri, new DownloadHandlerAssetBundle(uri, hash, crc));
-        public static UnityWebRequest GetAssetBundle(string uri, CachedAssetBundle cachedAssetBundle, uint crc = 0) => Make(uri, new DownloadHandlerAssetBundle(uri, cachedAssetBundle, crc));
-        public static UnityWebRequest GetAssetBundle(Uri uri, Hash128 hash, uint crc = 0) => GetAssetBundle(uri.AbsoluteUri, hash, crc);
         static UnityWebRequest Make(string uri, DownloadHandler handler) => new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, handler, null);
     }
 
     public static class UnityWebRequestTexture
     {
-        public static UnityWebRequest GetTexture(string uri) => GetTexture(uri, false);
-        public static UnityWebRequest GetTexture(string uri, bool nonReadable) => new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerTexture(!nonReadable), null);
     }
 
     public static class UnityWebRequestMultimedia

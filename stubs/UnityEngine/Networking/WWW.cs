@@ -24,21 +24,14 @@ namespace UnityEngine
 
         WWW(UnityWebRequest request) { this.request = request; request.SendWebRequest(); }
 
-        // Hash or version: a bundle already in the cache is read from there.
-        public static WWW LoadFromCacheOrDownload(string url, int version, uint crc = 0) => new WWW(UnityWebRequestAssetBundle.GetAssetBundle(url, (uint)version, crc));
-        public static WWW LoadFromCacheOrDownload(string url, Hash128 hash, uint crc = 0) => new WWW(UnityWebRequestAssetBundle.GetAssetBundle(url, hash, crc));
-
         public override bool keepWaiting => !request.isDone;
         public string url => request.url;
         public bool isDone => request.isDone;
         public float progress => request.downloadProgress;
-        public float uploadProgress => request.uploadProgress;
-        public int bytesDownloaded => (int)request.downloadedBytes;
         // As the engine's WWW reports it: "404 Not Found" for an HTTP error.
         public string error => request.error == null ? null : request.result == UnityWebRequest.Result.ProtocolError ? request.error.Replace("HTTP/1.1 ", "") : request.error;
         public byte[] bytes => request.downloadHandler is DownloadHandlerAssetBundle ? new byte[0] : request.downloadHandler?.data ?? new byte[0];
         public string text => request.downloadHandler is DownloadHandlerAssetBundle ? "" : request.downloadHandler?.text ?? "";
-        public Dictionary<string, string> responseHeaders => request.GetResponseHeaders() ?? new Dictionary<string, string>();
 
         public Texture2D texture
         {
@@ -49,8 +42,6 @@ namespace UnityEngine
                 return madeTexture;
             }
         }
-
-        public Texture2D textureNonReadable => texture;
 
         public void LoadImageIntoTexture(Texture2D tex)
         {
@@ -67,10 +58,7 @@ namespace UnityEngine
             }
         }
 
-        public AudioClip GetAudioClip() => AudioClip.Create(System.IO.Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath), 0, 1, 44100, false);
-
         public static string EscapeURL(string s) => UnityWebRequest.EscapeURL(s);
-        public static string UnEscapeURL(string s) => UnityWebRequest.UnEscapeURL(s);
 
         public void Dispose() => request.Dispose();
     }

@@ -22,8 +22,6 @@ namespace UnityEngine.Networking
         internal long status, contentLength = -1;
         internal string reason, error;
 
-        internal bool Done => finished.IsSet;
-
         internal static WebTransfer Start(string method, string url, IDictionary<string, string> headers, byte[] body, string contentType, int timeoutSeconds)
         {
             var t = new WebTransfer();

@@ -27,14 +27,12 @@ namespace UnityEngine.Playables
         public PlayableAsset playableAsset { get; set; }
         public DirectorWrapMode extrapolationMode { get; set; } = DirectorWrapMode.None;
         public DirectorUpdateMode timeUpdateMode { get; set; } = DirectorUpdateMode.GameTime;
-        public bool playOnAwake { get; set; } = true;
         public double initialTime { get; set; }
         public double duration => playableAsset != null ? playableAsset.duration : 0;
         public PlayState state => playing ? PlayState.Playing : PlayState.Paused;
         public double time { get { Advance(); return position; } set { Advance(); position = value; } }
 
         public void Evaluate() => Advance();
-        public void RebuildGraph() { }
 
         public void Play()
         {
@@ -59,15 +57,6 @@ namespace UnityEngine.Playables
             if (!playing) return;
             playing = false;
             paused?.Invoke(this);
-        }
-
-        public void Stop()
-        {
-            Advance();
-            bool was = playing;
-            playing = false;
-            position = initialTime;
-            if (was) stopped?.Invoke(this);
         }
 
         void Advance()

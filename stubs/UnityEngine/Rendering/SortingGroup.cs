@@ -3,9 +3,6 @@ namespace UnityEngine.Rendering
 {
     public class SortingGroup : Behaviour
     {
-        string layerName = "Default";
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get => layerName; set => layerName = SortingLayer.Register(value); }
-        public int sortingLayerID { get => SortingLayer.NameToID(layerName); set => layerName = SortingLayer.IDToName(value); }
     }
 }

@@ -29,7 +29,6 @@ namespace UnityEngine.SceneManagement
         public string name => data?.name;
         public bool isLoaded => data != null && data.isLoaded;
         public int handle => data?.handle ?? 0;
-        public int rootCount => data?.roots.Count ?? 0;
         public bool IsValid() => data != null;
         public GameObject[] GetRootGameObjects() => data == null ? new GameObject[0] : data.roots.FindAll(go => !go.destroyed).ToArray();
 

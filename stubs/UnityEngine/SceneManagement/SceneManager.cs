@@ -22,14 +22,6 @@ namespace UnityEngine.SceneManagement
 
         public static int sceneCount => scenes.Count;
         public static Scene GetSceneAt(int index) => new Scene(scenes[index]);
-        public static Scene GetActiveScene() => new Scene(ActiveScene);
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (scene.data == null || !scene.data.isLoaded || !scenes.Contains(scene.data)) return false;
-            active = scene.data;
-            return true;
-        }
 
         public static Scene GetSceneByName(string name) => new Scene(scenes.Find(s => s.name == name));
 
@@ -59,9 +51,6 @@ namespace UnityEngine.SceneManagement
 
         // As in the engine, the load takes place on the next frame (at its start).
         public static void LoadScene(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadSceneAsync(sceneName, mode);
-
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
@@ -81,8 +70,6 @@ namespace UnityEngine.SceneManagement
             });
             return op;
         }
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
 
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {

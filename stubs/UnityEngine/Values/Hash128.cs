@@ -12,8 +12,6 @@ namespace UnityEngine
 
         public Hash128(ulong u64_0, ulong u64_1) { this.u64_0 = u64_0; this.u64_1 = u64_1; }
 
-        public bool isValid => u64_0 != 0 || u64_1 != 0;
-
         // Reads up to 32 hex digits, two to a byte, first byte lowest; missing digits count as zero,
         // and a null or empty text gives the all-zero (invalid) hash.
         public static Hash128 Parse(string hashString)

@@ -15,8 +15,6 @@ namespace UnityEngine
 
         public static State state { get => current; set => current = value; }
 
-        public static void InitState(int seed) => current = Seeded(seed);
-
         private static State Seeded(int seed)
         {
             var s = new State { s0 = (uint)seed };
@@ -48,7 +46,6 @@ namespace UnityEngine
             return min + (int)(Next() % (uint)(max - min));
         }
 
-
         public static Vector3 onUnitSphere
         {
             get
@@ -57,6 +54,5 @@ namespace UnityEngine
                 return new Vector3(Mathf.Cos(a) * r, Mathf.Sin(a) * r, z);
             }
         }
-
     }
 }

@@ -11,11 +11,9 @@ namespace UnityEngine.Video
     public class VideoClip : Object
     {
         public double length { get; set; }
-        public ulong frameCount { get; set; }
         public double frameRate { get; set; } = 30;
         public uint width { get; set; }
         public uint height { get; set; }
-        public string originalPath { get; set; }
     }
 
     public class VideoPlayer : Behaviour
@@ -41,25 +39,15 @@ namespace UnityEngine.Video
         string videoUrl;
 
         public bool isPrepared { get; private set; }
-        public bool isPlaying => playing && !paused;
-        public bool isPaused => paused;
         public bool isLooping { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public bool waitForFirstFrame { get; set; } = true;
-        public bool skipOnDrop { get; set; } = true;
         public bool sendFrameReadyEvents { get; set; }
         public float playbackSpeed { get; set; } = 1f;
         public VideoAudioOutputMode audioOutputMode { get; set; } = VideoAudioOutputMode.AudioSource;
-        public VideoRenderMode renderMode { get; set; }
         public VideoAspectRatio aspectRatio { get; set; } = VideoAspectRatio.FitVertically;
-        public Camera targetCamera { get; set; }
-        public RenderTexture targetTexture { get; set; }
-        public float targetCameraAlpha { get; set; } = 1f;
-        public Texture texture => isPrepared ? targetTexture : null;
         public double length => source == VideoSource.VideoClip && clip != null ? clip.length : 0;
         public double time { get => position; set => position = value; }
         public long frame => (long)(position * (clip != null ? clip.frameRate : 30));
-        public ulong frameCount => clip != null ? clip.frameCount : 0;
 
         bool HasSource => source == VideoSource.VideoClip ? clip != null : !string.IsNullOrEmpty(url);
 
@@ -119,8 +107,6 @@ namespace UnityEngine.Video
             });
         }
 
-        public void Pause() => paused = true;
-
         public void Stop()
         {
             playing = false;
@@ -128,9 +114,5 @@ namespace UnityEngine.Video
             position = 0;
             isPrepared = false;
         }
-
-        public void SetDirectAudioMute(ushort trackIndex, bool mute) { }
-        public void SetDirectAudioVolume(ushort trackIndex, float volume) { }
-        public void SetTargetAudioSource(ushort trackIndex, AudioSource source) { }
     }
 }
