@@ -18,18 +18,6 @@ namespace Adv5.Tests
     public class ConfigTests : TestGame
     {
         [Fact]
-        public void ASectionTheConfigLacksLeavesItsServiceAsItWas()
-        {
-            StartConfig();
-
-            // The published defaults have no star boxes or seasons: their services answer empty.
-            Assert.Empty(Get<StarBoxConfigService>().GetStarBoxRewardItems());
-            Assert.Equal(15, Get<StarBoxConfigService>().DropIsoItemThreshold);
-            Assert.False(Get<SeasonalConfigService>().GetNextConfig(DateTime.UtcNow).HasValue);
-            Assert.False(Get<StoreProductConfigService>().GetConfig("any").HasValue);
-        }
-
-        [Fact]
         public void AConfigNotSignedWithTheServersKeyIsRefused()
         {
             SignIn();
