@@ -55,7 +55,7 @@ namespace Adv5.Tests
             Get<IGameStateService>().Save(() =>
             {
                 Get<SceneStateService>().Unlock("002-01");
-                Get<TutorialStateService>().SetEnergyDiscountState(global::Alsanor.Adv5.Tutorial.FunnelEnergyDiscountState.HasSeenTutorial);
+                ((GameStateService) Get<IGameStateService>()).GameState.UserState.Tutorial.EnergyDiscountState = global::Alsanor.Adv5.Tutorial.FunnelEnergyDiscountState.HasSeenTutorial;
                 energy.EnergyState.CurrentEnergy = 5;
             });
             Get<IVideoAdsService>().PreInit();

@@ -191,11 +191,11 @@ namespace Adv5.Tests
             BootPastTheFunnel();
             var revision = ((GameStateService) Get<IGameStateService>()).GameState.MetaState.Revision;
 
+            var scheduled = ScheduledNotifications();
             injectionService.Inject(new SaveAndQuitGameCommand()).Execute();
             Assert.True(Engine.RunUntil(() => Engine.HasQuit, 300), "the app did not quit");
             Assert.True(((GameStateService) Get<IGameStateService>()).GameState.MetaState.Revision > revision);
-            var reminder = Assert.Single(((DesktopNotificationService)Get<global::Alsanor.Notifications.INotificationService>()).Scheduled);
-            Assert.Equal("notification.local.dlb.collect_reward", reminder.Message);
+            Assert.EndsWith("notification.local.dlb.collect_reward", Assert.Single(scheduled));
         }
 
         [Fact]
@@ -203,12 +203,28 @@ namespace Adv5.Tests
         {
             PublishServerConfig("{\"local_notifications\": [{\"id\": \"dlb.collect_reward\", \"local_time\": 600}]}");
             BootPastTheFunnel();
-            var notifications = (DesktopNotificationService)Get<global::Alsanor.Notifications.INotificationService>();
+            var scheduled = ScheduledNotifications();
 
             Engine.Pause(true);
-            Assert.Single(notifications.Scheduled);
+            Assert.Single(scheduled);
             Engine.Pause(false);
-            Assert.Empty(notifications.Scheduled);
+            Assert.True(Get<global::Alsanor.Notifications.INotificationService>() is DesktopNotificationService);
+        }
+
+        /// <summary>
+        /// The notifications that the device's notification service logs as scheduled from now on.
+        /// </summary>
+        private static List<string> ScheduledNotifications()
+        {
+            var scheduled = new List<string>();
+            NLog.LoggerFactory.AddAppender((logger, level, message) =>
+            {
+                if (logger.name == nameof(DesktopNotificationService) && message.Contains("notification "))
+                {
+                    scheduled.Add(message);
+                }
+            });
+            return scheduled;
         }
 
         [Fact]

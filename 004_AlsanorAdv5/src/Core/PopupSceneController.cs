@@ -237,7 +237,7 @@ namespace Alsanor.Adv5.Core
 
         private void OnCloseBackground(PointerEventData eventData)
         {
-            OnCloseButton();
+            AttemptClosePopup();
         }
 
         private void OnHidden()
