@@ -92,17 +92,6 @@ namespace Adv5.Tests
         {
             // Running for three days from now; 10 tokens for 100 coins, 30 for 5 diamonds.
             var start = new DateTimeOffset(Start).ToUnixTimeSeconds();
-            // The event button's badge is a check-mark badge, which the blank scene's is not.
-            UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
-            {
-                foreach (var root in scene.GetRootGameObjects().Select(go => go.GetComponent<IslandUIRoot>()).Where(r => r != null))
-                {
-                    var badge = new GameObject("NotificationBadge").AddComponent<global::Alsanor.Adv5.ExtraChallenge.CheckMarkBadgeView>();
-                    badge.Text = new GameObject("Text").AddComponent<TMPro.TextMeshProUGUI>();
-                    badge.CheckMark = new GameObject("CheckMark").AddComponent<UnityEngine.UI.Image>();
-                    root.TimeLimitedEventButtonView.NotificationBadge = badge;
-                }
-            };
             var ui = StartOnTheIslandWith("{\"tle_events\": [{\"events\": [{\"uid\": \"spring_tokens\", \"type\": \"token_event\", " +
                 "\"variant\": \"tokens\", \"start\": " + start + ", \"end\": " + (start + 3 * 86400) + ", \"cooldown\": 24}], " +
                 "\"token_event\": {\"tokens\": {\"ho\": true, \"rate\": 1, \"amount\": 5, \"milestones\": [10, 30], \"rewards\": {" +

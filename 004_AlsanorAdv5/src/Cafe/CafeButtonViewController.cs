@@ -4,6 +4,7 @@ using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Hud;
 using Alsanor.Adv5.Island;
 using Alsanor.Adv5.Services;
+using NotificationButtonView = Alsanor.Adv5.IslandUI.NotificationIslandButtonView;
 using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.Cafe

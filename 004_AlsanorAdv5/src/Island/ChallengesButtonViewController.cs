@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
+using NotificationButtonView = Alsanor.Adv5.IslandUI.NotificationIslandButtonView;
 using Alsanor.Coroutines;
 using Alsanor.UnityFramework;
 

@@ -4,8 +4,8 @@ using Alsanor.Adv5.IslandUI;
 namespace Alsanor.Adv5.Island
 {
     /// <summary>
-    /// Base of the older island buttons (cafe, challenges) that take a NotificationButtonView and
-    /// keep their badge up to date themselves, on their own schedule.
+    /// Base of the older island buttons (cafe, challenges), which name the island button view
+    /// NotificationButtonView, and keep their badge up to date themselves, on their own schedule.
     /// </summary>
     public abstract class NotificationButtonViewController : NotificationIslandButtonController
     {
@@ -29,7 +29,7 @@ namespace Alsanor.Adv5.Island
         /// <summary>
         /// Wires the button and badge, then shows the button.
         /// </summary>
-        public virtual void Init(NotificationButtonView view)
+        public override void Init(NotificationIslandButtonView view)
         {
             base.Init(view);
             SetEnabled(true);

@@ -1,4 +1,5 @@
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Island;
 using UnityEngine;
 
 namespace Alsanor.Adv5.IslandUI
@@ -21,16 +22,16 @@ namespace Alsanor.Adv5.IslandUI
         /// Used for the PhotoBook button controller.
         /// </summary>
         public NotificationIslandButtonView JournalButton;
-        public Island.NotificationButtonView ChallengesButton;
+        public NotificationIslandButtonView ChallengesButton;
         /// <summary>
         /// Used for the Cafe button controller.
         /// </summary>
-        public Island.NotificationButtonView SocialButton;
+        public NotificationIslandButtonView SocialButton;
         public NotificationIslandButtonView IslandMapButton;
         public Island.FloatingTextView FloatingTextView;
         public RectTransform FloatingAvatarContainer;
         public PlayerProfiles.PlayerProfileAvatarView FloatingAvatarView;
-        public Island.FullscreenButtonView FullscreenButton;
+        public FullscreenButtonView FullscreenButton;
         public StorageHoldIndicatorView StorageHoldIndicatorView;
         public TimeLimitedEventButtonView TimeLimitedEventButtonView;
     }

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.Island;
+using NotificationButtonView = Alsanor.Adv5.IslandUI.NotificationIslandButtonView;
 
 namespace Alsanor.Adv5.TimeLimitedEvent
 {

@@ -84,6 +84,7 @@ namespace UnityEngine.SceneManagement
                 {
                     var current = f.GetValue(target);
                     var value = Shared(f, current) ?? Blank(f.FieldType, f.Name, current, holder, depth);
+                    if (SceneArt.Values.TryGetValue(SceneArt.PathOf(holder, f.Name), out var fact)) value = fact;
                     if (!ReferenceEquals(value, current)) f.SetValue(target, value);
                 }
                 Arrange(target);
@@ -159,6 +160,8 @@ namespace UnityEngine.SceneManagement
                 // parts (a flock's target: the spline, not the point).
                 if (type.IsAbstract && Serialized.IsGameType(type)) type = FullestKind(type);
                 if (type.IsAbstract) return current;
+                if (SceneArt.Kinds.TryGetValue(SceneArt.PathOf(holder, name), out var kindName))
+                    type = Array.Find(type.Assembly.GetTypes(), t => t.Name == kindName && type.IsAssignableFrom(t)) ?? type;
                 var child = Child(holder, name);
                 var c = typeof(Transform).IsAssignableFrom(type) ? child.transform : child.AddComponent(type);
                 if (c is Canvas) Stretch((RectTransform)child.transform);
@@ -265,6 +268,8 @@ namespace UnityEngine.SceneManagement
                 }
             }
             else return null;
+            if (items.Count > 0 && SceneArt.Extra.TryGetValue(SceneArt.PathOf(holder, name), out var extra))
+                items.Add(Beside(Blank(items[0].GetType(), extra, null, holder, depth), items.Count));
             return ListOf(type, items);
         }
 
@@ -278,7 +283,8 @@ namespace UnityEngine.SceneManagement
         {
             var element = Serialized.ListElement(type);
             var items = new List<object>();
-            for (var i = 0; i < ListLength; i++)
+            if (!SceneArt.Lengths.TryGetValue(SceneArt.PathOf(holder, name), out var length)) length = ListLength;
+            for (var i = 0; i < length; i++)
             {
                 if (element == typeof(Color)) items.Add(Color.white);
                 else if (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element) && !element.IsAbstract) items.Add(Beside(Blank(element, name + i, null, holder, depth), i));
