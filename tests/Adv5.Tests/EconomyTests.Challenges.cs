@@ -70,6 +70,17 @@ namespace Adv5.Tests
         }
 
         [Fact]
+        public void TheChallengesButtonsBadgeMarksTheNewTasks()
+        {
+            // Refreshed each second: the tutorial's tasks are new, which the badge marks with its "!".
+            var badge = StartOnTheIslandAfterTheChallengesTutorial().SceneRoot.ChallengesButton.NotificationBadge;
+            scheduler.Update(2);
+            Engine.RunFrames(60);
+            Assert.Equal("!", badge.Text.text);
+            Assert.Equal(Vector3.one, badge.transform.localScale);
+        }
+
+        [Fact]
         public void TheClaimThatFillsTheChallengesPipsPaysItsPrizeAndStartsTheNextChallenge()
         {
             var ui = StartOnTheIslandAfterTheChallengesTutorial();

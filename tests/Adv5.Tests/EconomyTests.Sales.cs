@@ -88,6 +88,33 @@ namespace Adv5.Tests
         }
 
         [Fact]
+        public void ALifeCyclePackagesDiamondOfferGivesItsRewardAndItsMoneyOfferIsDeclinedUnpaid()
+        {
+            // Three offers, a card each: the bundled sale_pack for money, 300 coins for 5 diamonds, 2 diamonds' worth of energy.
+            StartOnTheIslandWith("{\"lifecycle_packages\": [{\"id\": \"welcome\", \"req\": {}, \"dur\": 3600, " +
+                "\"segments\": {\"fallback\": {\"offers\": [\"money\", \"coins\", \"energy\"]}}}], \"lifecycle_offers\": [" +
+                "{\"offer_id\": \"money\", \"prod_id\": \"sale_pack\", \"rewards\": [{\"type\": \"currency\", \"id\": \"diamonds\", \"amount\": 50}]}, " +
+                "{\"offer_id\": \"coins\", \"cost\": {\"diamonds\": 5}, \"rewards\": [{\"type\": \"currency\", \"id\": \"coins\", \"amount\": 300}]}, " +
+                "{\"offer_id\": \"energy\", \"cost\": {\"diamonds\": 2}, \"rewards\": [{\"type\": \"energy\", \"amount\": 10}]}]}");
+            var popup = AwaitPopup<global::Alsanor.Adv5.LifeCycleSales.LifeCycleSalesPopupController>();
+            var cards = popup.SceneRoot.Cards;
+            Assert.True(Engine.RunUntil(() => cards.All(card => card.BuyButtonText.text != ""), 300));
+            var currency = Get<CurrencyStateService>();
+            var coins = currency.GetUsersAmountOfType(CurrencyType.Coins);
+            var diamonds = currency.GetUsersAmountOfType(CurrencyType.Diamonds);
+
+            Assert.True(EventSystem.Tap(cards[1].BuyButton.gameObject));
+            Assert.True(Engine.RunUntil(() => currency.GetUsersAmountOfType(CurrencyType.Coins) == coins + 300, 300));
+            Assert.Equal(diamonds - 5, currency.GetUsersAmountOfType(CurrencyType.Diamonds));
+
+            // The store's answer, unpaid: nothing given, the card can be tapped again.
+            Assert.True(EventSystem.Tap(cards[0].BuyButton.gameObject));
+            Assert.False(cards[0].BuyButton.interactable);
+            Assert.True(Engine.RunUntil(() => cards[0].BuyButton.interactable, 300));
+            Assert.Equal(diamonds - 5, currency.GetUsersAmountOfType(CurrencyType.Diamonds));
+        }
+
+        [Fact]
         public void TheTokenEventButtonOpensTheEventWhoseReachedMilestoneGivesItsReward()
         {
             // Running for three days from now; 10 tokens for 100 coins, 30 for 5 diamonds.

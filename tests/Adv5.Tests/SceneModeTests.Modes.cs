@@ -124,23 +124,11 @@ namespace Adv5.Tests
         [Fact]
         public void A_time_attack_round_started_by_its_command_ends_on_time_and_returns_to_the_island()
         {
-            // The time attack config as the server sends it: a ten-second round, six items of
-            // star levels 0 to 2 to find, the streak draining after three seconds.
+            // The time attack config as the server sends it: a ten-second round, nine items of
+            // star levels 0 to 4 to find, the streak draining after a minute.
             var loader = StartModeGame("013-02", ScreenPicture, "{\"time_attack\": [{\"general\": {\"round_duration\": 10}, " +
-                "\"boni\": {\"item_scores\": [100, 200, 300], \"chain\": {\"times\": [3000, 3000, 3000, 3000, 3000, 3000]}}, " +
-                "\"difficulties\": [{\"tier\": 0, \"items\": [0, 0, 1, 1, 2, 2]}]}]}");
-            // The bonus bar's six segments, art that the blank scene lacks.
-            UnityEngine.SceneManagement.SceneManager.sceneLoaded += (loaded, mode) =>
-            {
-                foreach (var ui in loaded.GetRootGameObjects().Select(go => go.GetComponent<global::Alsanor.Adv5.TimeAttack.TimeAttackUIRoot>()).Where(root => root != null))
-                    ui.BonusBarView.Segments = Enumerable.Range(0, 6).Select(i =>
-                    {
-                        var segment = new GameObject("Segment" + i).AddComponent<global::Alsanor.Adv5.TimeAttack.BonusBarSegmentView>();
-                        segment.Animator = segment.gameObject.AddComponent<Animator>();
-                        segment.Fill = segment.gameObject.AddComponent<UnityEngine.UI.Image>();
-                        return segment;
-                    }).ToArray();
-            };
+                "\"boni\": {\"item_scores\": [100, 200, 300, 400, 500], \"chain\": {\"times\": [60000, 60000, 60000, 60000, 60000, 60000]}}, " +
+                "\"difficulties\": [{\"tier\": 0, \"items\": [0, 0, 1, 1, 2, 2, 3, 3, 4]}]}]}");
             // The round's scene, which the bundled config (chapter 1 only) does not list, and its
             // items' names in the chapter's locale bundle.
             var scenes = Get<SceneConfigService>();
@@ -163,7 +151,7 @@ namespace Adv5.Tests
             foreach (var item in found)
                 receiver.OnPointerClick(new PointerEventData(null) { position = item.transform.position });
             var scoring = Get<global::Alsanor.Adv5.TimeAttack.SceneScoring>();
-            Assert.Equal(new[] { 100, 200, 300 }[found[0].Difficulty] + 2 * new[] { 100, 200, 300 }[found[1].Difficulty], scoring.GetBaseScore());
+            Assert.Equal(new[] { 100, 200, 300, 400, 500 }[found[0].Difficulty] + 2 * new[] { 100, 200, 300, 400, 500 }[found[1].Difficulty], scoring.GetBaseScore());
             Assert.Equal(3, Get<global::Alsanor.Adv5.TimeAttack.BonusBarViewController>().CurrentBonus);
             // The third find brings the next three, whose names the names bar shows once its swap has run.
             var third = session.CurrentItems.Cast<HiddenObjectSceneItem>().Except(found).Single();
@@ -171,6 +159,14 @@ namespace Adv5.Tests
             var names = loader.GetLoadedController<global::Alsanor.Adv5.TimeAttack.TimeAttackUIController>().SceneRoot.ItemNameBarView;
             Assert.DoesNotContain(third, session.CurrentItems);
             Assert.True(Engine.RunUntil(() => names.LeftItemNameView.ItemName.text == Get<LocalisationService>().GetHOItemName(session.CurrentItems[0].name), 100));
+            // Four finds more in a row: the streak's six steps (the bar's six segments) reach its top, 7.
+            for (var find = 4; find <= 7; find++)
+            {
+                receiver.OnPointerClick(new PointerEventData(null) { position = session.CurrentItems[0].transform.position });
+                Engine.RunFrames(30);
+            }
+            Assert.Equal(7, Get<global::Alsanor.Adv5.TimeAttack.BonusBarViewController>().CurrentBonus);
+            Assert.Equal(2, session.CurrentItems.Count);
 
             // The round ends when its ten seconds are up: the popup, confirmed, leads back to the island.
             var scheduler = Get<IScheduler>();
