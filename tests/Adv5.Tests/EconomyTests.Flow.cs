@@ -29,9 +29,14 @@ namespace Adv5.Tests
             var currency = StartWithDiamonds(50);
             var coins = currency.GetUsersAmountOfType(CurrencyType.Coins);
             var purchasing = StartStore();
-            var coinsView = ShowCurrenciesInTheHud();
+            // The island's HUD shows the coins' add button, the way into the store.
+            var hud = Get<SceneLoader>().GetLoadedController<HudController>();
+            hud.Display(HudGroupType.Island);
+            Engine.RunFrames(30);
+            var coinsView = hud.SceneRoot.Groups.First(group => group.Type == HudGroupType.Island).CoinsHud;
+            Assert.True(coinsView.AddButton.gameObject.activeInHierarchy);
 
-            EventSystem.Tap(coinsView.AddButton.gameObject);
+            Assert.True(EventSystem.Tap(coinsView.AddButton.gameObject));
             var store = AwaitPopup<StorePopupController>();
             Assert.Equal(StoreCategory.Coins, store.Category);
 
@@ -110,18 +115,6 @@ namespace Adv5.Tests
         /// The coins and diamonds counters of the HUD, with their add buttons (the stand-in
         /// scene's HUD has no groups); gives the coins counter.
         /// </summary>
-        private CoinsHudView ShowCurrenciesInTheHud()
-        {
-            var hud = Get<HudViewControllerService>();
-            var coins = new GameObject("CoinsHud").AddComponent<CoinsHudView>();
-            coins.AddButton = new GameObject("CoinsAddButton").AddComponent<Button>();
-            coins.ShowAddButton = true;
-            hud.RegisterController(ResourceType.Coin, injectionService.Inject(new CurrencyHudViewController(CurrencyType.Coins)), coins, HudGroupType.Store);
-            var diamonds = new GameObject("DiamondsHud").AddComponent<DiamondsHudView>();
-            hud.RegisterController(ResourceType.Diamond, injectionService.Inject(new CurrencyHudViewController(CurrencyType.Diamonds)), diamonds, HudGroupType.Store);
-            return coins;
-        }
-
         private InAppPurchasingService StartStore()
         {
             var purchasing = Get<InAppPurchasingService>();

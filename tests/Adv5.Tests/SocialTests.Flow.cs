@@ -67,6 +67,31 @@ namespace Adv5.Tests
         }
 
         [Fact]
+        public void AFriendsHeartsForADrinkAreCollectedAndTheHudsHeartsCountShowsThem()
+        {
+            // The player's gifted drink, which a friend has thanked with 3 hearts.
+            var player = StartGame();
+            injectionService.Inject(new InitUICameraCommand(new GameObject("UICamera").AddComponent<Camera>())).Execute();
+            Run(Get<SceneLoader>().Load<HudController>(typeof(HudRoot)));
+            Run(Get<SceneLoader>().Load<DooberUIController>(typeof(DooberUIRoot), UnityEngine.SceneManagement.LoadSceneMode.Additive));
+            var hud = Get<SceneLoader>().GetLoadedController<HudController>();
+            hud.Display(HudGroupType.Cafe);
+            var bar = Get<BarStateService>();
+            Get<IGameStateService>().Save(() =>
+            {
+                bar.AddGiftedDrink(player, new DrinkMessageData { Id = "drink-7", DrinkType = "1", ExpirationDate = Start.AddDays(1) });
+                bar.AddReceivedHeart("friend", new HeartMessageData { Id = "drink-7", Amount = 3 });
+            });
+            var hearts = Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Tips);
+
+            // The hearts fly to the HUD's counter, which shows them on their arrival.
+            injectionService.Inject(new CollectHeartsCommand(Vector3.zero)).Execute();
+            Assert.Equal(hearts + 3, Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Tips));
+            var counter = hud.SceneRoot.Groups.First(group => group.Type == HudGroupType.Cafe).HeartsHud.AmountText;
+            Assert.True(Engine.RunUntil(() => counter.text == (hearts + 3).ToString(), 300));
+        }
+
+        [Fact]
         public void TheConnectReminderStartsTheFacebookLoginFromItsConnectButton()
         {
             FB.StandInReset();
