@@ -45,9 +45,12 @@ namespace Adv5.Tests
             Assert.Equal(coins + 250, currency.GetUsersAmountOfType(CurrencyType.Coins));
             Assert.Equal(40, currency.GetUsersAmountOfType(CurrencyType.Diamonds));
 
-            // Paid with money: refused, nothing granted, and the failure is shown over the store.
+            // Paid with money, from the diamonds' tab: refused, nothing granted, and the failure is shown over the store.
             Engine.RunFrames(60);
-            store.BuyProduct(purchasing.GetStoreProduct("diamonds_small").Value);
+            Assert.True(EventSystem.Tap(store.SceneRoot.DiamondsTab.Button.gameObject));
+            Engine.RunFrames(30);
+            var card = store.SceneRoot.StoreListView.ScrollRect.content.GetComponentsInChildren<SpecialOfferStoreCardView>().First();
+            Assert.True(EventSystem.Tap(card.BuyButton.gameObject));
             Assert.True(Engine.RunUntil(() => Get<PopupLoader>().GetTopControllerType() == typeof(PurchaseFailedPopupController), 300));
             Assert.Equal(40, currency.GetUsersAmountOfType(CurrencyType.Diamonds));
             Assert.Equal(0, Get<PaymentStateService>().TotalPurchases());

@@ -25,6 +25,8 @@ namespace UnityEngine.SceneManagement
             ["IslandUI/ChallengesButton/NotificationBadge"] = "ChallengesNotificationBadgeView",
             // ExtraChallenge/CheckMarkBadgeViewController: "badgeView as CheckMarkBadgeView".
             ["IslandUI/TimeLimitedEventButtonView/NotificationBadge"] = "CheckMarkBadgeView",
+            // Store/DiamondsStoreCardViewController.InitIcon: "((SpecialOfferStoreCardView)View).Icon".
+            ["StorePopup/StoreListView/DiamondsCard"] = "SpecialOfferStoreCardView",
         };
 
         // Serialized values that the art sets, by the path of their object and the field's name.
