@@ -84,52 +84,70 @@ namespace Adv5.Tests
         }
 
         [Fact]
-        public void AnAdminLettersRewardReachesThePlayerOnce()
+        public void TwoAdminLettersAreOpenedOneAfterTheOtherAndTheirRewardsReachThePlayerOnce()
         {
             StartGame();
             var currency = Get<CurrencyStateService>();
             var coins = currency.GetUsersAmountOfType(CurrencyType.Coins);
 
-            // The admin tool's command, as the start applies it, leaves a letter in the mailbox.
-            var command = injectionService.Inject(new AddCurrencyMailboxAdminCommand
+            // The admin tool's commands, as the start applies them, leave two letters in the mailbox.
+            foreach (var (uuid, amount) in new[] { ("gift-1", 500), ("gift-2", 300) })
             {
-                Name = "AddCurrencyMailbox", Uuid = "gift-1", Type = CurrencyType.Coins, Amount = 500
-            });
-            command.Execute();
-            Assert.True(command.Success);
+                var command = injectionService.Inject(new AddCurrencyMailboxAdminCommand
+                {
+                    Name = "AddCurrencyMailbox", Uuid = uuid, Type = CurrencyType.Coins, Amount = amount
+                });
+                command.Execute();
+                Assert.True(command.Success);
+            }
 
-            // The island's load fetches the mail: the letter is in the mailbox.
+            // The island's load fetches the mail: the letters are in the mailbox.
             var loader = Get<SceneLoader>();
             LoadIsland();
             var mailbox = Get<MailboxStateService>();
-            var letter = Assert.Single(mailbox.GetInboxMessages());
-            Assert.IsType<AddCurrencyMailboxAdminMessage>(letter);
-            Assert.True(mailbox.HasUnreadMessages());
+            var letters = mailbox.GetInboxMessages();
+            Assert.Equal(2, letters.Count);
+            Assert.All(letters, letter => Assert.IsType<AddCurrencyMailboxAdminMessage>(letter));
 
-            // The mailbox opened from the island (the tooltip of its unread letters), the letter's
-            // envelope tapped (the list's raycast finds it before the island's objects at that
-            // point) and the letter's button pressed.
+            // The mailbox opened from the island (the tooltip of its unread letters).
             var tooltip = Object.FindObjectsOfType<MailboxTooltipView>()
                 .Single(view => view.GetType() == typeof(MailboxTooltipView) && view.name.EndsWith("(Clone)") && view.gameObject.activeInHierarchy);
             Assert.True(UnityEngine.EventSystems.EventSystem.Tap(tooltip.MessageButton.gameObject));
             Assert.True(Engine.RunUntil(() => loader.GetLoadedController<MailboxController>() != null
                 && loader.GetLoadedController<MailboxController>().IsInitialized, 600));
             var mailboxController = loader.GetLoadedController<MailboxController>();
+            var receiver = mailboxController.SceneRoot.TouchInteractionReceiver;
             Engine.RunFrames(90); // the stack slides in first, and a tap while it scrolls is none
-            var envelope = Object.FindObjectsOfType<MailboxEnvelopeView>().Single(view => view.gameObject.activeInHierarchy && view.transform.parent.name.StartsWith("ScrollContainer"));
-            var at = Get<UICameraService>().UICamera.WorldToScreenPoint(envelope.transform.position);
-            mailboxController.SceneRoot.TouchInteractionReceiver.OnPointerUp(new UnityEngine.EventSystems.PointerEventData(null) { position = at });
-            Assert.True(Engine.RunUntil(() => mailboxController.GetCurrentMessage() == letter, 60));
-            Run(letter.OnConfirmCallback(Vector3.zero));
 
-            // Paid once, and the letter is gone: from the inbox and from the saved state, so the
-            // next reading of the admin letters finds nothing to claim.
-            Assert.Equal(coins + 500, currency.GetUsersAmountOfType(CurrencyType.Coins));
+            // A drag up brings the second envelope to the stack's front (a step of the stack is 0.19 of its clip's 2.82 s,
+            // times the scale, 1.25, and a scroll unit 2463 world units of drag: some 160000 pixels through the blank UI
+            // camera, which shows ten units over the screen), and a tap there opens its letter (the list's raycast finds the
+            // front envelope before the others behind it and the island's objects).
+            var front = Get<UICameraService>().UICamera.WorldToScreenPoint(Vector3.zero);
+            receiver.OnBeginDrag(new UnityEngine.EventSystems.PointerEventData(null) { position = front });
+            receiver.OnDrag(new UnityEngine.EventSystems.PointerEventData(null) { position = front, delta = new Vector2(0, 160000) });
+            receiver.OnEndDrag(new UnityEngine.EventSystems.PointerEventData(null) { position = front });
+            Engine.RunFrames(90);
+            receiver.OnPointerUp(new UnityEngine.EventSystems.PointerEventData(null) { position = front });
+            Assert.True(Engine.RunUntil(() => mailboxController.GetCurrentMessage() == letters[1], 60));
+            Run(letters[1].OnConfirmCallback(Vector3.zero));
+            Assert.Equal(coins + 300, currency.GetUsersAmountOfType(CurrencyType.Coins));
+
+            // Back at the stack, the first letter is at its front, and opened in turn.
+            Assert.True(Engine.RunUntil(() => mailbox.GetInboxMessages().Count == 1, 300));
+            Engine.RunFrames(90);
+            receiver.OnPointerUp(new UnityEngine.EventSystems.PointerEventData(null) { position = front });
+            Assert.True(Engine.RunUntil(() => mailboxController.GetCurrentMessage() == letters[0], 60));
+            Run(letters[0].OnConfirmCallback(Vector3.zero));
+
+            // Each paid once, and the letters are gone: from the inbox and from the saved state, so the next reading of
+            // the admin letters finds nothing to claim.
+            Assert.Equal(coins + 800, currency.GetUsersAmountOfType(CurrencyType.Coins));
             Assert.False(mailbox.HasUnreadMessages());
-            Assert.DoesNotContain(mailbox.State.Messages, message => message.Id == "gift-1");
+            Assert.DoesNotContain(mailbox.State.Messages, message => message.Id.StartsWith("gift-"));
             mailbox.FetchAdminMessages();
             Assert.Empty(mailbox.GetInboxMessages());
-            Assert.Equal(coins + 500, currency.GetUsersAmountOfType(CurrencyType.Coins));
+            Assert.Equal(coins + 800, currency.GetUsersAmountOfType(CurrencyType.Coins));
         }
 
         [Fact]

@@ -1,6 +1,6 @@
 // Stands in for the Unity engine's timeline player: keeps its time and state; while playing, its time runs on
 // the game clock (Time.time) up to the duration of its asset, then it holds, loops or stops as its wrap mode says.
-// No timeline tracks are evaluated.
+// No timeline tracks are evaluated; an asset that moves its director's object (the art's, SceneArt) is set to each new time.
 using System;
 
 namespace UnityEngine.Playables
@@ -12,6 +12,9 @@ namespace UnityEngine.Playables
     public class PlayableAsset : ScriptableObject
     {
         public virtual double duration { get; set; }
+
+        // Puts the director's object where the asset has it at the time.
+        internal virtual void Animate(PlayableDirector director, double time) { }
     }
 
     public class PlayableDirector : Behaviour
@@ -31,7 +34,13 @@ namespace UnityEngine.Playables
         public double initialTime { get; set; }
         public double duration => playableAsset != null ? playableAsset.duration : 0;
         public PlayState state => playing ? PlayState.Playing : PlayState.Paused;
-        public double time { get { Advance(); return position; } set { Advance(); position = value; } }
+        public double time { get { Advance(); return position; } set { Advance(); Seek(value); } }
+
+        void Seek(double value)
+        {
+            position = value;
+            playableAsset?.Animate(this, position);
+        }
 
         public void Evaluate() => Advance();
         public void RebuildGraph() { }
@@ -76,15 +85,14 @@ namespace UnityEngine.Playables
             float dt = now - last;
             last = now;
             if (!playing || dt <= 0f || timeUpdateMode == DirectorUpdateMode.Manual) return;
-            position += dt;
             double d = duration;
-            if (position < d) return;
+            if (position + dt < d) { Seek(position + dt); return; }
             switch (extrapolationMode)
             {
-                case DirectorWrapMode.Loop: position = d > 0 ? position % d : 0; break;
-                case DirectorWrapMode.Hold: position = d; break;
+                case DirectorWrapMode.Loop: Seek(d > 0 ? (position + dt) % d : 0); break;
+                case DirectorWrapMode.Hold: Seek(d); break;
                 default:
-                    playing = false; ticking = false; position = initialTime;
+                    playing = false; ticking = false; Seek(initialTime);
                     stopped?.Invoke(this);
                     break;
             }

@@ -50,6 +50,49 @@ namespace UnityEngine.SceneManagement
             ["DooberUI/Doobers"] = "HeartDoober",
         };
 
+        // The mailbox's stack (Mailbox/AnimatedScrollBehaviourController): each envelope's container is placed by its director,
+        // whose time is "this.view.ScrollPos + (pos * this.view.Clip.length)", clamped to the clip; the front envelope's time is
+        // "MaxPos = 1.41f" and each next one's 0.19 of the clip (times the scale) later. So the container carries a director of
+        // the clip's timeline ("this.view.GetComponentsInChildren<PlayableDirector>()"), holding at its end, and the clip runs
+        // past the front: 2.82 s, the front at its middle. The container's prefab is inactive, not one of the stack
+        // (AnimatedScrollBinderController.SpawnViewContainer: "containerTransform.gameObject.SetActive(true)").
+        // The stacks lie beside their lists, on the scene's root: Mailbox/MailboxController.DisplayInbox hides the list shown
+        // ("this.view.gameObject.SetActive(false)", MailboxListController.Hide) before its DisplayWithBounce sets the stack up,
+        // whose "GetComponentsInChildren<PlayableDirector>()" finds only directors of active objects.
+        internal static readonly HashSet<string> OnRoot = new HashSet<string>
+        {
+            "Mailbox/MailboxInbox/AnimatedScrollBehaviour",
+            "Mailbox/MailboxMemoryBox/AnimatedScrollBehaviour",
+        };
+
+        internal static readonly Dictionary<string, float> ClipLengths = new Dictionary<string, float>
+        {
+            ["Mailbox/MailboxInbox/AnimatedScrollBehaviour/Clip"] = 2.82f,
+            ["Mailbox/MailboxMemoryBox/AnimatedScrollBehaviour/Clip"] = 2.82f,
+        };
+
+        internal static readonly Dictionary<string, Playables.PlayableAsset> Timelines = new Dictionary<string, Playables.PlayableAsset>
+        {
+            ["Mailbox/MailboxInbox/AnimatedScrollBehaviour/ScrollContainerPrefab"] = new StackTimeline(),
+            ["Mailbox/MailboxMemoryBox/AnimatedScrollBehaviour/ScrollContainerPrefab"] = new StackTimeline(),
+        };
+
+        // The stack's timeline: an envelope at the front's time (held a moment) lies at the stack's front; one later lies behind
+        // it, the further the later (a hundred units a second), and one earlier has left the stack upwards, off the screen.
+        sealed class StackTimeline : Playables.PlayableAsset
+        {
+            const double Front = 1.41;
+
+            internal StackTimeline() { duration = 2.82; }
+
+            internal override void Animate(Playables.PlayableDirector director, double time)
+            {
+                var behind = time > Front + 0.1 ? (float)(time - Front) * 100f : 0f;
+                var above = time < Front - 0.05 ? (float)(Front - time) * 4000f : 0f;
+                director.transform.localPosition = new Vector3(0f, above, behind);
+            }
+        }
+
         internal static string PathOf(GameObject holder, string name)
         {
             var path = name;

@@ -146,6 +146,13 @@ namespace UnityEngine.SceneManagement
                 // A prefab's art carries its animator, as a view's does.
                 var go = Child(holder, name);
                 if (name.EndsWith("Prefab")) go.AddComponent<Animator>();
+                if (SceneArt.Timelines.TryGetValue(SceneArt.PathOf(holder, name), out var timeline))
+                {
+                    var director = go.AddComponent<Playables.PlayableDirector>();
+                    director.playableAsset = timeline;
+                    director.extrapolationMode = Playables.DirectorWrapMode.Hold;
+                    go.SetActive(false);
+                }
                 return go;
             }
             if (typeof(Component).IsAssignableFrom(type))
@@ -186,6 +193,7 @@ namespace UnityEngine.SceneManagement
                 // A mask made in the editor clips to the Image on its object.
                 if (c is UnityEngine.UI.Mask && child.GetComponent<UnityEngine.UI.Image>() == null) child.AddComponent<UnityEngine.UI.Image>();
                 if (c is MonoBehaviour && Serialized.IsGameType(type) && depth < MaxDepth) Fill(c, child, depth + 1);
+                if (SceneArt.OnRoot.Contains(SceneArt.PathOf(holder, name))) child.transform.SetParent(holder.transform.root, false);
                 // A view's prefab carries its art's animator.
                 if (c is MonoBehaviour && Serialized.IsGameType(type) && type.Name.EndsWith("View") && child.GetComponent<Animator>() == null) child.AddComponent<Animator>();
                 // A view drawn in the world (its parts are renderers, not UI graphics) is touched through its collider, as the
@@ -204,6 +212,8 @@ namespace UnityEngine.SceneManagement
             }
             // A scene's text asset (a word or character list) is the Resources text of the field's name, where the game ships one.
             if (type == typeof(TextAsset) && Resources.Load<TextAsset>(name) is TextAsset text) return text;
+            if (type == typeof(AnimationClip) && SceneArt.ClipLengths.TryGetValue(SceneArt.PathOf(holder, name), out var length))
+                return new AnimationClip { name = name, length = length };
             if (typeof(Object).IsAssignableFrom(type)) return Placeholder(type, name) ?? current;
             if (type.IsClass && (Serialized.IsSerializableClass(type) || type.Namespace == "UnityEngine.Events"))
             {
