@@ -29,9 +29,14 @@ namespace Adv5.Tests
             var currency = StartWithDiamonds(50);
             var coins = currency.GetUsersAmountOfType(CurrencyType.Coins);
             var purchasing = StartStore();
-            var coinsView = ShowCurrenciesInTheHud();
+            // The island's HUD shows the coins' add button, the way into the store.
+            var hud = Get<SceneLoader>().GetLoadedController<HudController>();
+            hud.Display(HudGroupType.Island);
+            Engine.RunFrames(30);
+            var coinsView = hud.SceneRoot.Groups.First(group => group.Type == HudGroupType.Island).CoinsHud;
+            Assert.True(coinsView.AddButton.gameObject.activeInHierarchy);
 
-            EventSystem.Tap(coinsView.AddButton.gameObject);
+            Assert.True(EventSystem.Tap(coinsView.AddButton.gameObject));
             var store = AwaitPopup<StorePopupController>();
             Assert.Equal(StoreCategory.Coins, store.Category);
 
@@ -40,9 +45,12 @@ namespace Adv5.Tests
             Assert.Equal(coins + 250, currency.GetUsersAmountOfType(CurrencyType.Coins));
             Assert.Equal(40, currency.GetUsersAmountOfType(CurrencyType.Diamonds));
 
-            // Paid with money: refused, nothing granted, and the failure is shown over the store.
+            // Paid with money, from the diamonds' tab: refused, nothing granted, and the failure is shown over the store.
             Engine.RunFrames(60);
-            store.BuyProduct(purchasing.GetStoreProduct("diamonds_small").Value);
+            Assert.True(EventSystem.Tap(store.SceneRoot.DiamondsTab.Button.gameObject));
+            Engine.RunFrames(30);
+            var card = store.SceneRoot.StoreListView.ScrollRect.content.GetComponentsInChildren<SpecialOfferStoreCardView>().First();
+            Assert.True(EventSystem.Tap(card.BuyButton.gameObject));
             Assert.True(Engine.RunUntil(() => Get<PopupLoader>().GetTopControllerType() == typeof(PurchaseFailedPopupController), 300));
             Assert.Equal(40, currency.GetUsersAmountOfType(CurrencyType.Diamonds));
             Assert.Equal(0, Get<PaymentStateService>().TotalPurchases());
@@ -137,18 +145,6 @@ namespace Adv5.Tests
         /// The coins and diamonds counters of the HUD, with their add buttons (the stand-in
         /// scene's HUD has no groups); gives the coins counter.
         /// </summary>
-        private CoinsHudView ShowCurrenciesInTheHud()
-        {
-            var hud = Get<HudViewControllerService>();
-            var coins = new GameObject("CoinsHud").AddComponent<CoinsHudView>();
-            coins.AddButton = new GameObject("CoinsAddButton").AddComponent<Button>();
-            coins.ShowAddButton = true;
-            hud.RegisterController(ResourceType.Coin, injectionService.Inject(new CurrencyHudViewController(CurrencyType.Coins)), coins, HudGroupType.Store);
-            var diamonds = new GameObject("DiamondsHud").AddComponent<DiamondsHudView>();
-            hud.RegisterController(ResourceType.Diamond, injectionService.Inject(new CurrencyHudViewController(CurrencyType.Diamonds)), diamonds, HudGroupType.Store);
-            return coins;
-        }
-
         private InAppPurchasingService StartStore()
         {
             var purchasing = Get<InAppPurchasingService>();

@@ -84,6 +84,7 @@ namespace UnityEngine.SceneManagement
                 {
                     var current = f.GetValue(target);
                     var value = Shared(f, current) ?? Blank(f.FieldType, f.Name, current, holder, depth);
+                    if (SceneArt.Values.TryGetValue(SceneArt.PathOf(holder, f.Name), out var fact)) value = fact;
                     if (!ReferenceEquals(value, current)) f.SetValue(target, value);
                 }
                 Arrange(target);
@@ -145,6 +146,13 @@ namespace UnityEngine.SceneManagement
                 // A prefab's art carries its animator, as a view's does.
                 var go = Child(holder, name);
                 if (name.EndsWith("Prefab")) go.AddComponent<Animator>();
+                if (SceneArt.Timelines.TryGetValue(SceneArt.PathOf(holder, name), out var timeline))
+                {
+                    var director = go.AddComponent<Playables.PlayableDirector>();
+                    director.playableAsset = timeline;
+                    director.extrapolationMode = Playables.DirectorWrapMode.Hold;
+                    go.SetActive(false);
+                }
                 return go;
             }
             if (typeof(Component).IsAssignableFrom(type))
@@ -159,6 +167,8 @@ namespace UnityEngine.SceneManagement
                 // parts (a flock's target: the spline, not the point).
                 if (type.IsAbstract && Serialized.IsGameType(type)) type = FullestKind(type);
                 if (type.IsAbstract) return current;
+                if (SceneArt.Kinds.TryGetValue(SceneArt.PathOf(holder, name), out var kindName))
+                    type = Array.Find(type.Assembly.GetTypes(), t => t.Name == kindName && type.IsAssignableFrom(t)) ?? type;
                 var child = Child(holder, name);
                 var c = typeof(Transform).IsAssignableFrom(type) ? child.transform : child.AddComponent(type);
                 if (c is Canvas) Stretch((RectTransform)child.transform);
@@ -183,6 +193,7 @@ namespace UnityEngine.SceneManagement
                 // A mask made in the editor clips to the Image on its object.
                 if (c is UnityEngine.UI.Mask && child.GetComponent<UnityEngine.UI.Image>() == null) child.AddComponent<UnityEngine.UI.Image>();
                 if (c is MonoBehaviour && Serialized.IsGameType(type) && depth < MaxDepth) Fill(c, child, depth + 1);
+                if (SceneArt.OnRoot.Contains(SceneArt.PathOf(holder, name))) child.transform.SetParent(holder.transform.root, false);
                 // A view's prefab carries its art's animator.
                 if (c is MonoBehaviour && Serialized.IsGameType(type) && type.Name.EndsWith("View") && child.GetComponent<Animator>() == null) child.AddComponent<Animator>();
                 // A view drawn in the world (its parts are renderers, not UI graphics) is touched through its collider, as the
@@ -201,6 +212,8 @@ namespace UnityEngine.SceneManagement
             }
             // A scene's text asset (a word or character list) is the Resources text of the field's name, where the game ships one.
             if (type == typeof(TextAsset) && Resources.Load<TextAsset>(name) is TextAsset text) return text;
+            if (type == typeof(AnimationClip) && SceneArt.ClipLengths.TryGetValue(SceneArt.PathOf(holder, name), out var length))
+                return new AnimationClip { name = name, length = length };
             if (typeof(Object).IsAssignableFrom(type)) return Placeholder(type, name) ?? current;
             if (type.IsClass && (Serialized.IsSerializableClass(type) || type.Namespace == "UnityEngine.Events"))
             {
@@ -265,6 +278,8 @@ namespace UnityEngine.SceneManagement
                 }
             }
             else return null;
+            if (items.Count > 0 && SceneArt.Extra.TryGetValue(SceneArt.PathOf(holder, name), out var extra))
+                items.Add(Beside(Blank(items[0].GetType(), extra, null, holder, depth), items.Count));
             return ListOf(type, items);
         }
 
@@ -278,7 +293,8 @@ namespace UnityEngine.SceneManagement
         {
             var element = Serialized.ListElement(type);
             var items = new List<object>();
-            for (var i = 0; i < ListLength; i++)
+            if (!SceneArt.Lengths.TryGetValue(SceneArt.PathOf(holder, name), out var length)) length = ListLength;
+            for (var i = 0; i < length; i++)
             {
                 if (element == typeof(Color)) items.Add(Color.white);
                 else if (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element) && !element.IsAbstract) items.Add(Beside(Blank(element, name + i, null, holder, depth), i));
