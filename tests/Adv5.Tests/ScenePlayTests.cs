@@ -158,6 +158,17 @@ namespace Adv5.Tests
         }
 
         [Fact]
+        public void ANewPlayersPhotobookOpensWithTheBundledDefaults()
+        {
+            StartGame();
+
+            var loader = Get<SceneLoader>();
+            injectionService.Inject(new global::Alsanor.Adv5.Island.OpenPhotobookCommand(null)).Execute();
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<global::Alsanor.Adv5.Island.PhotobookController>() != null &&
+                loader.GetLoadedController<global::Alsanor.Adv5.Island.PhotobookController>().SceneRoot.IndexPage.activeInHierarchy, 60));
+        }
+
+        [Fact]
         public void APhotoOfThePhotobookOpensItsPageAndItsPuzzleWhichCompletesWhenEveryPieceIsInPlace()
         {
             StartGame();

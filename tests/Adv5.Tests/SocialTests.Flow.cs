@@ -67,6 +67,26 @@ namespace Adv5.Tests
         }
 
         [Fact]
+        public void ARoundOfDrinksThatRanOutShowsInTheSendersActivityLog()
+        {
+            StartGame();
+            Get<ActivityLogService>().Init();
+            Run(Get<SceneLoader>().Load<HudController>(typeof(HudRoot)));
+            var bar = Get<BarStateService>();
+            Run(injectionService.Inject(new SendRoundOfDrinksCommand("1", bar.GetDrinkCost())).Execute());
+
+            // A day later the round has run out: the start's log of finished drinks writes its entry.
+            Get<IScheduler>().Init(Start.AddDays(2));
+            bar.ScheduleLogFinishDrinks();
+            Engine.RunFrames(30);
+            Run(Get<PopupLoader>().Load<CafeRoot, CafeController>(true, controller => controller.Init(CafeScreenType.Log, () => { })));
+            Engine.RunFrames(30);
+
+            var entry = UnityEngine.Object.FindObjectsOfType<DrinkFinishedMessageView>().Single(view => view.gameObject.activeInHierarchy);
+            Assert.Equal("activity_log.message.drink_finished", entry.MessageText);
+        }
+
+        [Fact]
         public void TheConnectReminderStartsTheFacebookLoginFromItsConnectButton()
         {
             FB.StandInReset();

@@ -79,6 +79,12 @@ namespace Alsanor.Adv5.Core
                     controller.Init(config, config.Id);
                     return controller;
                 }
+                case RewardType.Drink:
+                {
+                    var controller = InjectionService.Inject(new DrinkRewardController());
+                    controller.Init(config);
+                    return controller;
+                }
                 case RewardType.Drinkupgrade:
                 {
                     var controller = InjectionService.Inject(new DrinkUpgradeRewardController());

@@ -37,6 +37,7 @@ namespace Alsanor.Adv5.Services
         [Inject] public StorageStateService StorageStateService { private get; set; }
         [Inject] public ITrackingService TrackingService { private get; set; }
         [Inject] public IGameStateService GameStateService { private get; set; }
+        [Inject] public InjectionService InjectionService { private get; set; }
 
         public SeasonalState State { get; protected set; }
 
@@ -144,6 +145,11 @@ namespace Alsanor.Adv5.Services
             if (!wasComplete && State.IsComplete())
             {
                 TrackSeason(TrackingValues.Season.Completed, string.Empty);
+                InjectionService.Inject(new LogActivityCommand(new SeasonCompleteLogEntry
+                {
+                    SeasonId = State.Config.Id,
+                    DisplayedDate = Scheduler.UtcNow
+                })).Execute();
             }
         }
 

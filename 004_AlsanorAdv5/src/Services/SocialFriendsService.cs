@@ -115,13 +115,18 @@ namespace Alsanor.Adv5.Services
         }
 
         /// <summary>
-        /// The friend with this SBS user id, or null when the player has no such friend.
+        /// The player herself or the friend with this SBS user id, or null when there is no such
+        /// user.
         /// </summary>
         public ISocialUser GetUserBySbsUserId(string sbsUserId)
         {
             if (string.IsNullOrEmpty(sbsUserId))
             {
                 return null;
+            }
+            if (GetMeUser().GetSbsUserId() == sbsUserId)
+            {
+                return GetMeUser();
             }
             return Friends.FirstOrDefault(friend => friend.GetSbsUserId() == sbsUserId);
         }
