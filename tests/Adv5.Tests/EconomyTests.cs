@@ -66,6 +66,25 @@ namespace Adv5.Tests
         }
 
         [Fact]
+        public void TheSettingsBadgeCountsTheSupportsUnreadRepliesUntilTheHelpScreenReadsThem()
+        {
+            // Two replies of the support wait for the device (the Helpshift stand-in's file).
+            var replies = System.IO.Path.Combine(Application.persistentDataPath, "helpshift", "unread-replies.json");
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(replies));
+            System.IO.File.WriteAllText(replies, "[\"Hello\", \"Fixed\"]");
+            var ui = StartOnTheIsland(beforeTheIsland: () => injectionService.Inject(new InitHelpshiftServiceCommand()).Execute());
+            var badge = ui.SceneRoot.SettingsButton.NotificationBadge;
+            Assert.Equal("2", badge.Text.text);
+
+            // The settings' help opens the support's screens, where they are read: the next count hides the badge.
+            Assert.True(EventSystem.Tap(ui.SceneRoot.SettingsButton.Button.gameObject));
+            Assert.True(EventSystem.Tap(AwaitPopup<SettingsController>().SceneRoot.BasicPanel.HelpButton.Button.gameObject));
+            Get<IHelpshiftService>().RequestNotificationCountUpdate();
+            Engine.RunFrames(30);
+            Assert.Equal(Vector3.zero, badge.transform.localScale);
+        }
+
+        [Fact]
         public void TheTruckStaysOffTheIslandWhileTheDailyLoginBonusIsOff()
         {
             StartOnTheIsland(beforeTheIsland: () => Get<IGameStateService>().Save(() =>

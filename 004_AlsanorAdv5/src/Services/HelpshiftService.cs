@@ -9,11 +9,11 @@ namespace Alsanor.Adv5.Services
 {
     /// <summary>
     /// The Helpshift support SDK: FAQs, the support conversation and the campaign inbox. It keeps
-    /// the inbox's read and seen marks and removals, and reports the count of unread campaign
-    /// messages through OnDidReceiveNewNotification. Platform variants add their own campaign
-    /// properties.
+    /// the inbox's read and seen marks and removals, and hands the SDK's count of the support's
+    /// unread messages on through OnDidReceiveNewNotification. Platform variants add their own
+    /// campaign properties.
     /// </summary>
-    public class HelpshiftService : IHelpshiftService
+    public class HelpshiftService : IHelpshiftService, IHelpshiftEventsListener
     {
         const string DeleteCampaignMessagesKey = "helpshift_delete_campaign_messages";
 
@@ -47,6 +47,7 @@ namespace Alsanor.Adv5.Services
         protected virtual void InitHelpshift()
         {
             CampaignProperties = CreateCampaignProperties();
+            HelpshiftSdk.GetInstance().SetHelpshiftEventsListener(this);
             Log.Debug("Helpshift initialised with {0} campaign properties", CampaignProperties.Count);
         }
 
@@ -65,6 +66,7 @@ namespace Alsanor.Adv5.Services
         public void DisplayFAQ()
         {
             Log.Info("Helpshift FAQ requested");
+            HelpshiftSdk.GetInstance().ShowFAQs(CampaignProperties);
         }
 
         public void DisplaySingleFAQ(HelpshiftConstants.Question question)
@@ -75,10 +77,12 @@ namespace Alsanor.Adv5.Services
         public void DisplayConversation()
         {
             Log.Info("Helpshift conversation requested");
+            HelpshiftSdk.GetInstance().ShowConversation(CampaignProperties);
         }
 
         /// <summary>
-        /// Answers with the count of campaign messages not yet read; nothing before Init.
+        /// Asks the SDK for the count of the support's unread messages, which it answers through
+        /// HandleHelpshiftEvent; nothing before Init.
         /// </summary>
         public void RequestNotificationCountUpdate()
         {
@@ -87,10 +91,14 @@ namespace Alsanor.Adv5.Services
                 return;
             }
 
-            int unread = inbox.Count(message => !IsRead(message));
-            if (OnDidReceiveNewNotification != null)
+            HelpshiftSdk.GetInstance().RequestUnreadMessageCount(true);
+        }
+
+        public void HandleHelpshiftEvent(string eventName, Dictionary<string, object> eventData)
+        {
+            if (eventName == HelpshiftEvent.RECEIVED_UNREAD_MESSAGE_COUNT && OnDidReceiveNewNotification != null)
             {
-                OnDidReceiveNewNotification(unread);
+                OnDidReceiveNewNotification(Convert.ToInt32(eventData[HelpshiftEvent.DATA_MESSAGE_COUNT]));
             }
         }
 
