@@ -180,6 +180,38 @@ namespace Adv5.Tests
         }
 
         [Fact]
+        public void ALandmarksRenovationStepsEndInItsUpgradeAfterWhichItMakesEnergy()
+        {
+            StartGame();
+            Config("51").Unlock.Chapter = 1;
+            Get<IGameStateService>().Save(() => Get<TutorialStateService>().SetHasSeenLandmarkTutorial());
+            OpenIslandScene();
+            var landmark = Get<IsoItemStateService>().CurrentIsoItems.Single(isoItem => isoItem.Id == "51");
+            var scheduler = Get<IScheduler>();
+            var coins = Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Coins);
+            injectionService.Inject(new OpenLandmarkPopupCommand(landmark)).Execute();
+            var popup = AwaitPopup<LandmarkPopupController>();
+
+            // The defaults' first level: two dots of 5 flowers and the level, each two bars, each bar
+            // followed by an hour's cooldown; the last bar buys the upgrade.
+            for (var bar = 0; bar < 6; bar++)
+            {
+                Assert.True(Engine.RunUntil(() => popup.SceneRoot.BarkView.RenovationButton.gameObject.activeInHierarchy, 90), "bar " + bar);
+                Tap(popup.SceneRoot.BarkView.RenovationButton);
+                Engine.RunFrames(30);
+                scheduler.Update(3600);
+            }
+            Assert.True(landmark.IsUpgradeInProgress);
+            Assert.Equal(coins - 100, Get<CurrencyStateService>().GetUsersAmountOfType(CurrencyType.Coins));
+            Assert.Equal(10, landmark.GetFlowers());
+
+            injectionService.Inject(new AcceptUpgradeIsoItemCommand(landmark)).Execute();
+            Assert.Equal((2, 0, 20), (landmark.Level, landmark.LevelBarProgress, landmark.GetFlowers()));
+            Assert.Equal(BarkState.None, landmark.GetBarkState(scheduler.UtcNow));
+            Assert.Equal(20, landmark.GetCurrentGeneratedCoins(scheduler.UtcNow.AddHours(1)).Amount);
+        }
+
+        [Fact]
         public void TheLandmarkTutorialEndsOnItsPopupWhoseCloseGivesTheIslandItsButtonsBack()
         {
             StartGame();

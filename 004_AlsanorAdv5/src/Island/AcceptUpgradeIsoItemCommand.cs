@@ -7,8 +7,8 @@ using Alsanor.Coroutines;
 namespace Alsanor.Adv5.Island
 {
     /// <summary>
-    /// Finishes an upgrade whose time has run out: the item goes up a level and the player gets
-    /// the flowers the new level adds (a finished seasonal collection item counts for the season),
+    /// Finishes an upgrade whose time has run out: the item goes up a level (a landmark's
+    /// renovation starts over) and the player gets the flowers the new level adds (a finished seasonal collection item counts for the season),
     /// in one save; the construction site goes and the view shows
     /// the new level, and a scene those flowers unlock is unlocked and announced. An upgrade still
     /// running is left alone (Accepted stays false).
@@ -46,6 +46,13 @@ namespace Alsanor.Adv5.Island
             {
                 var flowersBefore = isoItem.GetFlowers();
                 isoItem.FinishUpgrade(now);
+                if (isoItem.Config.Landmark != null)
+                {
+                    // A landmark's renovation starts over on its new level.
+                    isoItem.LevelBarProgress = 0;
+                    isoItem.LevelDotProgress = 0;
+                    InjectionService.Inject(new UpdateLandmarkAccomplishmentCommand()).Execute();
+                }
                 SeasonalStateService.TryCollectCurrency(isoItem.Id);
                 flowers = isoItem.GetFlowers() - flowersBefore;
                 FlowerStateService.AddFlowers(flowers);
