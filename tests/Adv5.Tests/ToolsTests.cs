@@ -86,6 +86,22 @@ namespace Adv5.Tests
         }
 
         [Fact]
+        public void ASceneFileWithoutAnObjectsItemLayerIsRefusedByTheValidator()
+        {
+            // As the editor validates a file: read, made a graph of its groups, then validated.
+            var path = System.IO.Path.Combine(Folder, "scene_001_02.psd");
+            System.IO.Directory.CreateDirectory(Folder);
+            var black = new Color32(0, 0, 0, 255);
+            System.IO.File.WriteAllBytes(path, new PsdFile(300, 200)
+                .Divider().Divider().Pixels("item", 20, 20, 100, 100, black, rle: false).Pixels("hit", 20, 20, 100, 100, black, rle: false).Group("vase", null)
+                .Divider().Pixels("hit", 150, 20, 100, 100, black, rle: true).Group("lamp", null).Group("main", null).Bytes());
+
+            var validator = new HiddenObjectSceneValidator();
+            Assert.False(validator.TryValidate(new ScenePSD(PSDExtensions.CreateGraph(PSDExtensions.CreateAndLoad(path)))));
+            Assert.Equal("'lamp' requires one 'item' in layer", validator.GetOutput().First());
+        }
+
+        [Fact]
         public void TheItemImporterReadsTheLayeredFileAndPlacesItsItemWithTheLevelSprites()
         {
             // A file as the artists lay it out: groups "level_2" and "level_1" (each with its "item"
