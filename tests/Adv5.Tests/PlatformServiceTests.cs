@@ -69,7 +69,7 @@ namespace Adv5.Tests
 
             var friend = friends.GetUserBySbsUserId(peer.user_id);
             Assert.IsType<PeerGroupUser>(friend);
-            Assert.Null(friends.GetUserBySbsUserId(me.user_id));
+            Assert.IsType<LocalSocialUser>(friends.GetUserBySbsUserId(me.user_id));
             Assert.Equal(1, friends.PeerGroupFriendsAmount());
             Assert.Equal(peer.user_id, friends.GetRandomPeerGroupFriendUserId());
         }
