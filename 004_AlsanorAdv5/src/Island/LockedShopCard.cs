@@ -1,6 +1,5 @@
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
-using Alsanor.Adv5.Services.Identifiers;
 using NavBarService = Alsanor.Adv5.Services.NavigationBarService ;
 
 namespace Alsanor.Adv5.Island
@@ -16,5 +15,10 @@ namespace Alsanor.Adv5.Island
         /// Alpha applied to the item image once it loads, to dim locked items.
         /// </summary>
         public float ImageTransparancy = 0.75f;
+
+        public UnityEngine.UI.Image ItemImage
+        {
+            get { return IsoItemUiView.ItemImage; }
+        }
     }
 }

@@ -1,4 +1,5 @@
 using UnityEngine.UI;
+using Alsanor.Adv5.IslandUI;
 
 namespace Alsanor.Adv5.Island
 {

@@ -6,6 +6,7 @@ using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
 using static Alsanor.Adv5.Services.SeasonalConfig;
 using DateTime = System.DateTime;
+using SeasonalPopupController_v2 = Alsanor.Adv5.Island.SeasonalPopupController;
 
 namespace Alsanor.Adv5.Island
 {

@@ -68,6 +68,19 @@ namespace Alsanor.Adv5.Services
             return characterConfig ?? FallbackConfig();
         }
 
+        /// <summary>
+        /// The lookup of the versions with one volume: the default volume's character.
+        /// </summary>
+        public CharacterConfig GetConfigByName(string characterName)
+        {
+            return GetConfigByName(characterName, DefaultVolume);
+        }
+
+        public CharacterConfig GetConfigById(string characterId)
+        {
+            return GetConfigById(characterId, DefaultVolume);
+        }
+
         public CharacterConfig GetConfigById(string characterId, int volume)
         {
             // The fallback id is answered directly, so a placeholder passed back in never triggers

@@ -7,6 +7,7 @@ using UnityEngine.UI;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Hud;
 using Alsanor.Adv5.Island;
+using Alsanor.Adv5.IslandUI;
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Shared;
 using Alsanor.Coroutines;

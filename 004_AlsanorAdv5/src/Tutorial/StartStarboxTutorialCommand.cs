@@ -5,7 +5,6 @@ using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Island;
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Shared;
-using Alsanor.Adv5.Zone;
 using Alsanor.Coroutines;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -2,7 +2,6 @@ using System.Collections;
 using Newtonsoft.Json;
 using NLog;
 using Alsanor.Adv5.Core;
-using Alsanor.Adv5.Core.Services;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
 using Alsanor.PubSub.Core.Types;

@@ -130,6 +130,14 @@ namespace Alsanor.Coroutines
 		}
 
 		/// <summary>
+		/// The older name of <see cref="ContinueWith(IEnumerator, Action)"/>: calls the action after the routine.
+		/// </summary>
+		public static IEnumerator Then (this IEnumerator routine, Action next)
+		{
+			return ContinueWith (routine, next);
+		}
+
+		/// <summary>
 		/// Runs the routine made by next after the routine.
 		/// </summary>
 		public static IEnumerator ContinueWith (this IEnumerator routine, Func<IEnumerator> next)
