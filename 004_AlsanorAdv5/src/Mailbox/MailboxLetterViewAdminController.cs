@@ -11,5 +11,10 @@ namespace Alsanor.Adv5.Mailbox
             view.LetterImageContainer.gameObject.SetActive(false);
             base.SetMessage(message);
         }
+
+        public override bool CanDisplay(Services.MailboxMessageConfig config)
+        {
+            return config.Type == Services.MailboxMessageType.AdminTool;
+        }
     }
 }

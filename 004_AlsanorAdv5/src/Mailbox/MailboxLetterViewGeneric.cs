@@ -14,6 +14,7 @@ namespace Alsanor.Adv5.Mailbox
         public TMP_Text SenderText;
         public AttachmentView AttachmentView;
         public Animator Animator;
+        public RectTransform LetterImageContainer;
     }
     
 }

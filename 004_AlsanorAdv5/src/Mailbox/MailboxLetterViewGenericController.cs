@@ -28,6 +28,14 @@ namespace Alsanor.Adv5.Mailbox
             Hide();
         }
 
+        /// <summary>
+        /// The older form, which took the letter view as a behaviour.
+        /// </summary>
+        public virtual void Init(MonoBehaviour view)
+        {
+            Init((MailboxLetterView) view);
+        }
+
         public virtual void SetMessage(MailboxMessage message)
         {
             this.message = message;

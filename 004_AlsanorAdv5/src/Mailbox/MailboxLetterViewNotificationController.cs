@@ -14,5 +14,10 @@ namespace Alsanor.Adv5.Mailbox
             if (view.AttachmentView != null)
                 view.AttachmentView.gameObject.SetActive(false);
         }
+
+        public override bool CanDisplay(Services.MailboxMessageConfig config)
+        {
+            return config.Type == Services.MailboxMessageType.Notification;
+        }
     }
 }

@@ -13,6 +13,11 @@ namespace Alsanor.Adv5.Services
 
         public bool AreMailboxCampaignsEnabled() => config.MailboxCampaignsEnabled;
 
+        /// <summary>
+        /// The older name of AreMailboxCampaignsEnabled.
+        /// </summary>
+        public bool AreMailboxCampaignsActive() => AreMailboxCampaignsEnabled();
+
         public bool IsPubSubEnabled() => config.PubSub;
 
         public bool AreIsoItemEffectsEnabled() => config.IsoItemEffects;

@@ -122,6 +122,14 @@ namespace Alsanor.Adv5.Services
             PlayerPrefs.Save();
         }
 
+        /// <summary>
+        /// The campaign messages of the inbox, in the order they came.
+        /// </summary>
+        public List<HelpshiftInboxMessage> GetAllInboxMessages()
+        {
+            return new List<HelpshiftInboxMessage>(inbox);
+        }
+
         public bool IsRead(HelpshiftInboxMessage message)
         {
             return message.GetReadStatus() || readMessages.Contains(message.GetIdentifier());

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using Helpshift;
 
 namespace Alsanor.Adv5.Services
 {
@@ -27,5 +29,7 @@ namespace Alsanor.Adv5.Services
         void RemoveMessage(string messageId);
 
         void DeleteCampaignMessagesOnInit();
+
+        List<HelpshiftInboxMessage> GetAllInboxMessages();
     }
 }

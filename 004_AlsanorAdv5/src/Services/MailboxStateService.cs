@@ -110,6 +110,34 @@ namespace Alsanor.Adv5.Services {
             notificationMessages.Add(MailboxMessageFactory.CreateClubNotificationMessage(messageState, msgConfig.Value, clubId, clubName, senderName));
         }
 
+        /// <summary>
+        /// The older names of FetchAdminMessages and FetchAndUpdateStoryProgress.
+        /// </summary>
+        public void UpdateAdminMessages()
+        {
+            FetchAdminMessages();
+        }
+
+        public void UpdateStoryProgress()
+        {
+            FetchAndUpdateStoryProgress();
+        }
+
+        /// <summary>
+        /// Makes the campaign messages those of the given inbox: the ones it no longer holds are
+        /// dropped, and each new one is added as AddHelpshiftInboxMessage adds it.
+        /// </summary>
+        public void UpdateHelpshiftInboxMessages(List<HelpshiftInboxMessage> inboxMessages)
+        {
+            var ids = inboxMessages.Select(message => message.GetIdentifier()).ToList();
+            helpshiftMessages.RemoveAll(m => !ids.Contains(((MailboxCampaignMessage) m).HelpshiftIdentifier));
+            var known = helpshiftMessages.Select(m => ((MailboxCampaignMessage) m).HelpshiftIdentifier).ToList();
+            foreach (var message in inboxMessages.Where(message => !known.Contains(message.GetIdentifier())))
+            {
+                AddHelpshiftInboxMessage(message);
+            }
+        }
+
         public void FetchAndUpdateStoryProgress()
         {
             // The new ids are computed against State before they are added; the wrappers are then
