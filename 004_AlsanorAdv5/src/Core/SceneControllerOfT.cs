@@ -35,6 +35,9 @@ namespace Alsanor.Adv5.Core
         public SceneLoader SceneLoader { protected get; set; }
 
         [Inject]
+        public InjectionFactory InjectionFactory { protected get; set; }
+
+        [Inject]
         public PopupLoader PopupLoader { protected get; set; }
 
         [Inject]

@@ -31,6 +31,7 @@ namespace Alsanor.Adv5.Island
                     () => new LandmarkTutorialTrigger(),
                     () => new VisitingFriendsTutorialTrigger(),
                     () => new ChallengesTutorialTrigger(),
+                    () => new StorageTutorialTrigger(),
                     () => new PlayerProfileFollowUpTutorialTrigger(),
                     () => new UnlockLandmarkTrigger(),
                     () => new FacebookConnectEnergyRewardTrigger(),

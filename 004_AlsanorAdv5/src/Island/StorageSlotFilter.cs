@@ -20,6 +20,14 @@ namespace Alsanor.Adv5.Island
             if (!list.Contains(isoItemId)) list.Add(isoItemId);
         }
 
+        /// <summary>
+        /// An id of the placed items (not of the inbox).
+        /// </summary>
+        public void AddIsoItemId(string isoItemId)
+        {
+            AddIsoItemId(isoItemId, false);
+        }
+
         public bool IsValid(string isoItemId, bool isFromInbox)
         {
             List<string> list = isFromInbox ? InboxIsoItems : DefaultIsoItems;

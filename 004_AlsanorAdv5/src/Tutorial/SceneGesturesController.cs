@@ -115,6 +115,14 @@ namespace Alsanor.Adv5.Tutorial
         }
 
         /// <summary>
+        /// The older form: a drag from a point of the UI to a point that the island's camera renders.
+        /// </summary>
+        public void ShowDrag(Vector3 fromWorldPosition, Vector3 toWorldPosition, Camera isoCamera)
+        {
+            ShowDrag(fromWorldPosition, toWorldPosition, null, isoCamera);
+        }
+
+        /// <summary>
         /// Always uses the fixed offset and the zoom-in trigger; the wait lasts only as long as the
         /// fade-in.
         /// </summary>

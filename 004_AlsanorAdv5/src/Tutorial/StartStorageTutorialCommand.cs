@@ -10,6 +10,7 @@ using Alsanor.Coroutines;
 using static Alsanor.Coroutines.Coroutines;
 
 namespace Alsanor.Adv5.Tutorial {
+	using static Alsanor.Coroutines.Coroutines;
 	/// <summary>
 	/// Runs the storage tutorial for one decoration. The steps are chained, so each starts only
 	/// after the previous one finishes. Touch stays blocked from the start, except during the drag

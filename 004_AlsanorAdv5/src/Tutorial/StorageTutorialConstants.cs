@@ -21,5 +21,10 @@ namespace Alsanor.Adv5.Tutorial {
 		public static Vector2 SpotlightSizeStorageSlot = new Vector2(450, 450);
 		public static Vector2 SpotlightSizeItemToStore = new Vector2(250, 250);
 		public static Vector2 SpotlightSizeCloseButton = new Vector2(200, 200);
+
+		// Where StorageTutorialController awaits a tap, in the overlay's canvas space: the spotlight
+		// of the ship or the item, which the camera has just centred (CenterAt before each).
+		public static Rect CargoShipOverlayRect = new Rect(-600, -600, 1200, 1200);
+		public static Rect ItemToStoreOverlayRect = new Rect(-125, -125, 250, 250);
 	}
 }
