@@ -35,7 +35,7 @@ namespace Alsanor.Adv5.Island
         public void Execute()
         {
             var type = isFromStorageInbox
-                ? StorageStateService.BucketType.InboxSeasonal
+                ? StorageStateService.BucketType.Inbox
                 : StorageStateService.BucketType.Default;
             
             if (StorageStateService.GetBucketAmount(type) <= 0)
