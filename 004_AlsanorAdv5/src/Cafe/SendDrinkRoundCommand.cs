@@ -2,13 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using NLog;
-using Services;
-using Services.Backend;
-using Alsanor.Adv5.Conversation;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
-using Alsanor.Gameplay;
 using LogLevel = NLog.LogLevel;
 
 namespace Alsanor.Adv5.Cafe

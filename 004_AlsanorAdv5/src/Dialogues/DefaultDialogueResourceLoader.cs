@@ -10,6 +10,7 @@ using Alsanor.Coroutines;
 using Alsanor.Services.AssetBundleManager;
 
 namespace Alsanor.Adv5.Dialogues {
+    using Alsanor.Adv5.Core;
     /// <summary>
     /// Loads dialogue lines, character prefabs and backgrounds, and substitutes the fallback
     /// character when a character's bundle fails.

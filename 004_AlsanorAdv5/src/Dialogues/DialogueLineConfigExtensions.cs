@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Alsanor.Adv5.Characters;
 using Alsanor.Adv5.Services;
+using Alsanor.Coroutines;
 
 namespace Alsanor.Adv5.Dialogues
 {
@@ -41,6 +42,26 @@ namespace Alsanor.Adv5.Dialogues
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// The names of the line's speaker and of the characters at its positions.
+        /// </summary>
+        public static IEnumerable<string> GetSpeakerAndAllCharacters(this DialogueLineConfig line)
+        {
+            return GetCharacters(line).Select(character => character.Key);
+        }
+
+        /// <summary>
+        /// The mood the line shows the named character in, where the line shows it with one.
+        /// </summary>
+        public static OptionalResult<string> GetMood(this DialogueLineConfig line, string characterName)
+        {
+            var mood = GetCharacters(line)
+                .Where(character => character.Key == characterName)
+                .Select(character => character.Value[1])
+                .FirstOrDefault(value => !string.IsNullOrEmpty(value));
+            return mood == null ? OptionalResult.None : OptionalResult.Some(mood);
         }
 
         /// <summary>

@@ -338,6 +338,16 @@ namespace Alsanor.Adv5.Services
             return false;
         }
 
+        /// <summary>
+        /// The older send cooldown: the refill's drinks are spent and the next refill comes once
+        /// the cooldown has passed.
+        /// </summary>
+        public void StartDrinkCooldown(TimeSpan cooldown)
+        {
+            State.DrinksSent = CafeConfigService.GetDrinksPerRefill();
+            State.LastRefillAt = Scheduler.UtcNow + cooldown - CafeConfigService.GetDrinkRefillTime();
+        }
+
         public void ForceRefillDrinks()
         {
             RefillDrinks();

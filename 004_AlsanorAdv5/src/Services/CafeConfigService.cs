@@ -49,6 +49,11 @@ namespace Alsanor.Adv5.Services
         /// </summary>
         public TimeSpan GetDrinkRefillTime() => TimeSpan.FromSeconds(config.DrinksFeatureConfig.RefillTime);
 
+        /// <summary>
+        /// The older name of the refill time: how long after a round the next can be sent.
+        /// </summary>
+        public TimeSpan GetDrinkRefreshCooldown() => GetDrinkRefillTime();
+
         public TimeSpan GetDrinkActiveTime() => TimeSpan.FromSeconds(config.DrinksFeatureConfig.ActiveTime);
 
         public CostConfig GetExtraDrinkCost()

@@ -21,6 +21,14 @@ namespace Alsanor.Adv5.Services
         [JsonProperty("expires")]
         public DateTime ExpirationDate;
         
+        /// <summary>
+        /// The older name of CreateUniqueDrinkId.
+        /// </summary>
+        public static string CreateDrinkId(IScheduler scheduler)
+        {
+            return CreateUniqueDrinkId(scheduler);
+        }
+
         public static string CreateUniqueDrinkId(IScheduler scheduler)
         {
             // Hash of the user id and the current Unix time, so two drinks created by one user
