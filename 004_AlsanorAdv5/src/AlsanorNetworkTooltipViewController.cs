@@ -1,5 +1,4 @@
 using UnityEngine;
-using Alsanor.Adv5.DevOps;
 using Alsanor.Adv5.Island;
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Core;

@@ -25,6 +25,14 @@ namespace Alsanor.Adv5.AlsanorNetwork
             return base.Display(null);
         }
 
+        /// <summary>
+        /// The older form, opened from an item's tooltip: the popup is the same for every item.
+        /// </summary>
+        public IEnumerator Init(AlsanorNetworkConfig config, IsoItemState isoItem)
+        {
+            return Init(config);
+        }
+
         protected override void AddListeners()
         {
             AddListeners(SceneRoot.CloseButton);

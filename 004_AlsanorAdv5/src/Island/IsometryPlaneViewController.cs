@@ -17,6 +17,10 @@ view.Collider.enabled = true;
 return;
 })));
 }
+// The older tooltip's way to make the plane tappable once its config has loaded.
+public void EnableCollider() {
+((IsometryPlaneView)View).Collider.enabled = true;
+}
 public override void Dispose() {
 // Stops the pending load so the callback does not run after disposal.
 Alsanor.Adv5.Core.DisposableExtension.SafeDispose(this.loadingFuture);
