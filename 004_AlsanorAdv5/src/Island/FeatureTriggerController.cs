@@ -27,6 +27,7 @@ namespace Alsanor.Adv5.Island
                 {
                     () => new EnergyRefillNotificationTrigger(),
                     () => new SeasonalTutorialContinueTrigger(),
+                    () => new Play3rdSceneTutorialTrigger(),
                     () => new IslandMapTutorialTrigger(),
                     () => new LandmarkTutorialTrigger(),
                     () => new VisitingFriendsTutorialTrigger(),
