@@ -9,6 +9,9 @@ namespace Alsanor.Adv5.Tutorial
 		BottomRight,
 		None,
 		TopLeft,
-		TopRight
+		TopRight,
+		// Beside what it points at, level with it: the arrow of that side's lower corner.
+		Left,
+		Right
 	}
 }

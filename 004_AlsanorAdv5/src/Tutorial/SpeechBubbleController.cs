@@ -98,6 +98,14 @@ namespace Alsanor.Adv5.Tutorial
                     SceneRoot.TopRightArrow.gameObject.SetActive(true);
                     SceneRoot.RectTransform.pivot = Const.PivotTopRight;
                     break;
+                case SpeechBubbleArrowPosition.Left:
+                    SceneRoot.BottomLeftArrow.gameObject.SetActive(true);
+                    SceneRoot.RectTransform.pivot = Const.PivotLeft;
+                    break;
+                case SpeechBubbleArrowPosition.Right:
+                    SceneRoot.BottomRightArrow.gameObject.SetActive(true);
+                    SceneRoot.RectTransform.pivot = Const.PivotRight;
+                    break;
                 case SpeechBubbleArrowPosition.None:
                     SceneRoot.RectTransform.pivot = Const.PivotCenter;
                     break;
@@ -124,6 +132,8 @@ namespace Alsanor.Adv5.Tutorial
             public static readonly int FadeOutTrigger = Animator.StringToHash("fadeout");
 
             public static readonly Vector2 PivotCenter = new Vector2(0.5f, 0.5f);
+            public static readonly Vector2 PivotLeft = new Vector2(0f, 0.5f);
+            public static readonly Vector2 PivotRight = new Vector2(1f, 0.5f);
             public static readonly Vector2 PivotBottomRight = new Vector2(0.96f, 0f);
             public static readonly Vector2 PivotBottomLeft = new Vector2(0.057f, 0f);
             public static readonly Vector2 PivotTopLeft = new Vector2(0.057f, 1.04f);
