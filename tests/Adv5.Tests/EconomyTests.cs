@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.DailyLoginBonus;
@@ -120,6 +121,57 @@ namespace Adv5.Tests
             Engine.RunFrames(60);
             Assert.Equal(coins + 100, currency.GetUsersAmountOfType(CurrencyType.Coins));
             Assert.Equal(1, dailyBonus.State.DayIndex);
+        }
+
+        [Fact]
+        public void TheStorageTutorialStartsOnArrivalAndStoresTheItemItPointsAt()
+        {
+            // The storage from chapter 1 (the operator's constants) and a new player's island with
+            // the garden chairs (size 1, not bought again), whose sprite the storage's fly-in shows:
+            // the arrival starts the storage tutorial, each of whose steps waits for a tap on the
+            // touch overlay, and at the store button the chairs go into the storage.
+            var config = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "config", "constants.json")));
+            config["storage"]["unlock"] = 1;
+            var state = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "config", "default_game_state.json")));
+            state["user"]["iso_items"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("{\"id\": \"457\", \"pos\": {\"x\": 46, \"y\": 51}}"));
+            StartOnTheIsland("{\"constants\": " + config.ToJsonString() + ", \"default_game_state\": " + state.ToJsonString() + "}", () =>
+            {
+                var sprite = Path.Combine(Get<AssetBundleService>().BundleFolder, "iso_items", "iso-decoration", "457.png");
+                Directory.CreateDirectory(Path.GetDirectoryName(sprite));
+                File.WriteAllBytes(sprite, new Texture2D(4, 4).EncodeToPNG());
+            });
+            var storage = Get<StorageStateService>();
+            Assert.True(Engine.RunUntil(() =>
+            {
+                var overlay = PathologicalGames.PoolManager.Pools["TouchOverlay"].transform;
+                for (var i = 0; i < overlay.childCount; i++)
+                    if (overlay.GetChild(i).gameObject.activeSelf) EventSystem.Tap(overlay.GetChild(i).gameObject);
+                return storage.GetStoredIsoItemAmount("457") == 1;
+            }, 3000));
+            Assert.True(Get<TutorialStateService>().HasSeenStorageTutorial());
+            Assert.DoesNotContain(Get<IsoItemStateService>().PlayerIsoItems, item => item.Id == "457");
+            // The tutorial's own item waits in the storage's inbox, to be placed next.
+            Assert.Equal(1, storage.GetStoredIsoItemAmount("485", StorageStateService.BucketType.Inbox));
+        }
+
+        [Fact]
+        public void TheFunnelsSecondSceneWithBothCluesLeadsToThePlayButtonOnArrival()
+        {
+            // A player whose latest scene is the funnel's second, with both its clues: the arrival
+            // points at the island's play button, and its tap opens the scenes.
+            var state = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "config", "default_game_state.json")));
+            state["user"]["scenes"]["001-02"] = System.Text.Json.Nodes.JsonNode.Parse("{\"id\": \"001-02\", \"clues\": 2}");
+            StartOnTheIsland("{\"default_game_state\": " + state.ToJsonString() + "}");
+            var loader = Get<SceneLoader>();
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<global::Alsanor.Adv5.Tutorial.SpeechBubbleController>() is var bubble
+                && bubble != null && bubble.SceneRoot.Text.text == global::Alsanor.Adv5.Tutorial.FunnelPlayThirdSceneCommand.TextKey, 300));
+            var popups = Get<PopupLoader>();
+            Assert.NotEqual(typeof(global::Alsanor.Adv5.SceneBrowser.SceneBrowserController), popups.GetTopControllerType());
+
+            var overlay = PathologicalGames.PoolManager.Pools["TouchOverlay"].transform;
+            Assert.True(Engine.RunUntil(() => overlay.childCount > 0 && overlay.GetChild(0).gameObject.activeSelf, 300));
+            Assert.True(EventSystem.Tap(overlay.GetChild(0).gameObject));
+            Assert.True(Engine.RunUntil(() => popups.GetTopControllerType() == typeof(global::Alsanor.Adv5.SceneBrowser.SceneBrowserController), 600));
         }
 
         /// <summary>
