@@ -27,10 +27,12 @@ namespace Alsanor.Adv5.Island
                 {
                     () => new EnergyRefillNotificationTrigger(),
                     () => new SeasonalTutorialContinueTrigger(),
+                    () => new Play3rdSceneTutorialTrigger(),
                     () => new IslandMapTutorialTrigger(),
                     () => new LandmarkTutorialTrigger(),
                     () => new VisitingFriendsTutorialTrigger(),
                     () => new ChallengesTutorialTrigger(),
+                    () => new StorageTutorialTrigger(),
                     () => new PlayerProfileFollowUpTutorialTrigger(),
                     () => new UnlockLandmarkTrigger(),
                     () => new FacebookConnectEnergyRewardTrigger(),
