@@ -98,7 +98,8 @@ namespace Adv5.Tests
                 "{\"offer_id\": \"energy\", \"cost\": {\"diamonds\": 2}, \"rewards\": [{\"type\": \"energy\", \"amount\": 10}]}]}");
             var popup = AwaitPopup<global::Alsanor.Adv5.LifeCycleSales.LifeCycleSalesPopupController>();
             var cards = popup.SceneRoot.Cards;
-            Assert.True(Engine.RunUntil(() => cards.All(card => card.BuyButtonText.text != ""), 300));
+            // The money offer has no price in the store's console; the diamond offers show theirs.
+            Assert.True(Engine.RunUntil(() => cards.Skip(1).All(card => card.BuyButtonText.text != ""), 300));
             var currency = Get<CurrencyStateService>();
             var coins = currency.GetUsersAmountOfType(CurrencyType.Coins);
             var diamonds = currency.GetUsersAmountOfType(CurrencyType.Diamonds);
