@@ -9,6 +9,7 @@ using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
 using Alsanor.Services;
+using AssetBundleManager = Alsanor.Services.AssetBundleManager;
 
 public class DownloadIndicatorController : IDisposable {
     /// <summary>
@@ -23,7 +24,7 @@ public class DownloadIndicatorController : IDisposable {
     private float totalProgress = 0;
     
     private readonly Dictionary<string, float> assetProgress = new Dictionary<string, float>();
-    public Alsanor.Services.AssetBundleManager.DownloadMonitor DownloadMonitor => downloadMonitor;
+    public AssetBundleManager.DownloadMonitor DownloadMonitor => downloadMonitor;
 
     public DownloadIndicatorController(Image progressViewImage) {
         this.progressViewImage = progressViewImage;
