@@ -45,7 +45,7 @@ namespace Alsanor.Adv5.TimeAttack
             AudioService.StopMusic();
             // The loading screen is displayed first and the island scene loads in Single mode,
             // replacing the time attack scene.
-            LoadingController.Display(false)
+            LoadingController.Display()
                 .ContinueWith(() => SceneLoader.Load<IslandController>(typeof(IslandRoot), LoadSceneMode.Single, false))
                 .StartAndCatch();
         }

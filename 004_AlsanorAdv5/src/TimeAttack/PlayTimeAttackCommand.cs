@@ -29,7 +29,7 @@ namespace Alsanor.Adv5.TimeAttack
             // controller, then hide the HUD.
             Alsanor.Coroutines.Coroutines.ContinueWith(
                 Alsanor.Coroutines.Coroutines.ContinueWith(
-                    LoadingController.Display(false).ContinueWith(() => SceneLoader.Load<TimeAttackController>(typeof(TimeAttackRoot), LoadSceneMode.Single, true)),
+                    LoadingController.Display().ContinueWith(() => SceneLoader.Load<TimeAttackController>(typeof(TimeAttackRoot), LoadSceneMode.Single, true)),
                     (TimeAttackController controller) => controller.Init(SceneConfigService.GetConfig("013-02"), TimeAttackConfigService.DifficultyConfigAtTier(0))
                 ),
                 () => HudController.Hide().Await()
