@@ -143,11 +143,6 @@ namespace Alsanor.Adv5.Services
             return message.GetReadStatus() || readMessages.Contains(message.GetIdentifier());
         }
 
-        public bool IsSeen(HelpshiftInboxMessage message)
-        {
-            return message.GetSeenStatus() || seenMessages.Contains(message.GetIdentifier());
-        }
-
         public virtual void Dispose()
         {
             OnDidReceiveNewNotification = null;
