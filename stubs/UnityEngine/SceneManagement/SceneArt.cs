@@ -50,6 +50,24 @@ namespace UnityEngine.SceneManagement
             ["DooberUI/Doobers"] = "HeartDoober",
         };
 
+        // Objects that the art gives a polygon collider, a unit square here, as a blank box is.
+        internal static readonly HashSet<string> PolygonColliders = new HashSet<string>
+        {
+            // Tutorial/StartStorageTutorialCommand.ShowCargoShip: "cargoShipView.View.GetComponentInChildren<PolygonCollider2D>().bounds",
+            // the view of Island/IslandIsometryEnvironmentIsland1Controller and IslandDefaultController's
+            // "controller.Init(SceneRoot.StorageCargoShipView, ...)": the cargo ship's collider, within which a tap goes on.
+            "IslandIsometryEnvironmentIsland1/StorageCargoShipView",
+            "IslandIsometryEnvironmentIslandDefault/StorageCargoShipView",
+        };
+
+        // Buttons whose first child is the art's background, an image.
+        internal static readonly HashSet<string> Backgrounds = new HashSet<string>
+        {
+            // Tutorial/StartStorageTutorialCommand and StorageTutorialController.SelectAndStoreItem: "var storeButtonBg =
+            // IslandContextMenuController.SceneRoot.DecorationsView.StorageButton.transform.GetChild(0).gameObject;", highlighted.
+            "IslandContextMenu/DecorationsView/StorageButton",
+        };
+
         // The mailbox's stack (Mailbox/AnimatedScrollBehaviourController): each envelope's container is placed by its director,
         // whose time is "this.view.ScrollPos + (pos * this.view.Clip.length)", clamped to the clip; the front envelope's time is
         // "MaxPos = 1.41f" and each next one's 0.19 of the clip (times the scale) later. So the container carries a director of

@@ -200,14 +200,9 @@ namespace UnityEngine.SceneManagement
                 // art's are: the code finds it by a raycast.
                 if (c is MonoBehaviour && Serialized.IsGameType(type) && type.Name.EndsWith("View") && DrawnInWorld(c) && child.GetComponent<Collider>() == null)
                     child.AddComponent<BoxCollider>();
-                // The art's facts that no generic rule gives, each where a line of the game reads it.
-                if (name == "StorageCargoShipView" && child.GetComponent<PolygonCollider2D>() == null)
-                    // StartStorageTutorialCommand.ShowCargoShip awaits a tap within the bounds of the ship's polygon collider
-                    // (a unit square here, as a blank box is).
+                if (SceneArt.PolygonColliders.Contains(SceneArt.PathOf(holder, name)) && child.GetComponent<PolygonCollider2D>() == null)
                     child.AddComponent<PolygonCollider2D>().points = new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
-                if (name == "StorageButton" && c is UnityEngine.UI.Button && child.transform.childCount == 0)
-                    // The storage tutorial highlights the store button's first child, its background (StartStorageTutorialCommand
-                    // and StorageTutorialController, SelectAndStoreItem).
+                if (SceneArt.Backgrounds.Contains(SceneArt.PathOf(holder, name)) && child.transform.childCount == 0)
                     Child(child, "Background").AddComponent<UnityEngine.UI.Image>();
                 return c;
             }
