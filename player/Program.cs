@@ -154,7 +154,12 @@ public static class Program
                 // Cameras are objects of the scene; the rest are prefabs, which are not in any scene (kept inactive).
                 var blank = new GameObject(field.Name);
                 if (field.FieldType != typeof(Camera)) blank.transform.SetParent(holder.transform);
-                field.SetValue(prefabs, blank.AddComponent(field.FieldType));
+                var component = blank.AddComponent(field.FieldType);
+                // The UI camera draws the scenes' canvases, which fill the screen a unit a pixel about the world's origin (as
+                // RectTransformUtility places them): it shows the screen's height in world units (the mailbox's stack scrolls
+                // by a drag's world units over "ScrollHeightInPixels").
+                if (field.Name == "UICamera") ((Camera)component).orthographicSize = UnityEngine.Screen.height / 2f;
+                field.SetValue(prefabs, component);
             }
             behaviour.GetField("StartPrefabs")?.SetValue(start.AddComponent(behaviour), prefabs);
         };

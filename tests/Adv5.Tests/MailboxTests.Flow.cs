@@ -119,13 +119,13 @@ namespace Adv5.Tests
             var receiver = mailboxController.SceneRoot.TouchInteractionReceiver;
             Engine.RunFrames(90); // the stack slides in first, and a tap while it scrolls is none
 
-            // A drag up brings the second envelope to the stack's front (a step of the stack is 0.19 of its clip's 2.82 s,
-            // times the scale, 1.25, and a scroll unit 2463 world units of drag: some 160000 pixels through the blank UI
-            // camera, which shows ten units over the screen), and a tap there opens its letter (the list's raycast finds the
-            // front envelope before the others behind it and the island's objects).
+            // A drag up of half the screen brings the second envelope to the stack's front (a step of the stack is 0.19 of
+            // its clip's 2.82 s, times the scale, 1.25, and a scroll unit 2463 pixels of drag through the UI camera), and a
+            // tap there opens its letter (the list's raycast finds the front envelope before the others behind it and the
+            // island's objects).
             var front = Get<UICameraService>().UICamera.WorldToScreenPoint(Vector3.zero);
             receiver.OnBeginDrag(new UnityEngine.EventSystems.PointerEventData(null) { position = front });
-            receiver.OnDrag(new UnityEngine.EventSystems.PointerEventData(null) { position = front, delta = new Vector2(0, 160000) });
+            receiver.OnDrag(new UnityEngine.EventSystems.PointerEventData(null) { position = front, delta = new Vector2(0, 1000) });
             receiver.OnEndDrag(new UnityEngine.EventSystems.PointerEventData(null) { position = front });
             Engine.RunFrames(90);
             receiver.OnPointerUp(new UnityEngine.EventSystems.PointerEventData(null) { position = front });

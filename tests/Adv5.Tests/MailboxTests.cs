@@ -67,7 +67,10 @@ namespace Adv5.Tests
             var userId = StartAndSignIn();
             SetupBinding();
             Get<IScheduler>().Init(Start);
-            injectionService.Inject(new InitUICameraCommand(new GameObject("UICamera").AddComponent<Camera>())).Execute();
+            // The UI camera as the player's start scene makes it: it shows the screen's height, a unit a pixel.
+            var uiCamera = new GameObject("UICamera").AddComponent<Camera>();
+            uiCamera.orthographicSize = Screen.height / 2f;
+            injectionService.Inject(new InitUICameraCommand(uiCamera)).Execute();
             injectionService.Inject(new InitSpriteLibraryCommand(new GameObject("IconsSpriteLibrary").AddComponent<SpriteLibrary>())).Execute();
             // The server's config gives what the bundled one lacks: the shrub gifting rules and
             // the admin letters' config.
