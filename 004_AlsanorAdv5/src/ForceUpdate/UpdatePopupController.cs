@@ -24,14 +24,15 @@ namespace Alsanor.Adv5.ForceUpdate
 		public override IEnumerator Init()
 		{
 			// The forced update's texts, else the optional one's.
-			var kind = SupportedVersionConfigService.NeedsUpdate() ? "force_update" : "optional_update";
+			var optional = !SupportedVersionConfigService.NeedsUpdate();
+			var kind = optional ? "optional_update" : "force_update";
 			SceneRoot.Title.text = LocalisationService.GetText("popup." + kind + ".title");
 			SceneRoot.Description.text = LocalisationService.GetText("popup." + kind + ".description");
 			SceneRoot.ConfirmText.text = LocalisationService.GetText("popup." + kind + ".confirm");
 			SceneRoot.SbsUserIdText.text = SBSUtil.FormattedUserId();
-			SceneRoot.CloseButton.gameObject.SetActive(!SupportedVersionConfigService.NeedsUpdate());
+			SceneRoot.CloseButton.gameObject.SetActive(optional);
 			AddListeners();
-			if (!SupportedVersionConfigService.NeedsUpdate())
+			if (optional)
 			{
 				SceneRoot.CloseButton.onClick.AddListener(Close);
 				SceneRoot.Background.onClick.AddListener(OnBackgroundClick);
@@ -58,6 +59,7 @@ namespace Alsanor.Adv5.ForceUpdate
 		protected override void RemoveListeners()
 		{
 			SceneRoot.ConfirmButton.onClick.RemoveListener(OpenStore);
+			SceneRoot.CloseButton.onClick.RemoveListener(Close);
 			SceneRoot.Background.onClick.RemoveListener(OnBackgroundClick);
 			base.RemoveListeners();
 		}
