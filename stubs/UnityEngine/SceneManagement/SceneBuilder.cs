@@ -141,12 +141,14 @@ namespace UnityEngine.SceneManagement
             if (Serialized.ListElement(type) != null)
                 return current ?? OnePerKind(type, name, holder, depth) ?? Several(type, name, holder, depth) ?? (type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : Activator.CreateInstance(type));
             if (current is Object o && o) return current;
+            // Where the art holds a fact of this part (SceneArt), it is found by the part's path in the scene.
+            var path = SceneArt.PathOf(holder, name);
             if (type == typeof(GameObject))
             {
                 // A prefab's art carries its animator, as a view's does.
                 var go = Child(holder, name);
                 if (name.EndsWith("Prefab")) go.AddComponent<Animator>();
-                if (SceneArt.Timelines.TryGetValue(SceneArt.PathOf(holder, name), out var timeline))
+                if (SceneArt.Timelines.TryGetValue(path, out var timeline))
                 {
                     var director = go.AddComponent<Playables.PlayableDirector>();
                     director.playableAsset = timeline;
@@ -167,7 +169,7 @@ namespace UnityEngine.SceneManagement
                 // parts (a flock's target: the spline, not the point).
                 if (type.IsAbstract && Serialized.IsGameType(type)) type = FullestKind(type);
                 if (type.IsAbstract) return current;
-                if (SceneArt.Kinds.TryGetValue(SceneArt.PathOf(holder, name), out var kindName))
+                if (SceneArt.Kinds.TryGetValue(path, out var kindName))
                     type = Array.Find(type.Assembly.GetTypes(), t => t.Name == kindName && type.IsAssignableFrom(t)) ?? type;
                 var child = Child(holder, name);
                 var c = typeof(Transform).IsAssignableFrom(type) ? child.transform : child.AddComponent(type);
@@ -193,16 +195,16 @@ namespace UnityEngine.SceneManagement
                 // A mask made in the editor clips to the Image on its object.
                 if (c is UnityEngine.UI.Mask && child.GetComponent<UnityEngine.UI.Image>() == null) child.AddComponent<UnityEngine.UI.Image>();
                 if (c is MonoBehaviour && Serialized.IsGameType(type) && depth < MaxDepth) Fill(c, child, depth + 1);
-                if (SceneArt.OnRoot.Contains(SceneArt.PathOf(holder, name))) child.transform.SetParent(holder.transform.root, false);
+                if (SceneArt.OnRoot.Contains(path)) child.transform.SetParent(holder.transform.root, false);
                 // A view's prefab carries its art's animator.
                 if (c is MonoBehaviour && Serialized.IsGameType(type) && type.Name.EndsWith("View") && child.GetComponent<Animator>() == null) child.AddComponent<Animator>();
                 // A view drawn in the world (its parts are renderers, not UI graphics) is touched through its collider, as the
                 // art's are: the code finds it by a raycast.
                 if (c is MonoBehaviour && Serialized.IsGameType(type) && type.Name.EndsWith("View") && DrawnInWorld(c) && child.GetComponent<Collider>() == null)
                     child.AddComponent<BoxCollider>();
-                if (SceneArt.PolygonColliders.Contains(SceneArt.PathOf(holder, name)) && child.GetComponent<PolygonCollider2D>() == null)
+                if (SceneArt.PolygonColliders.Contains(path) && child.GetComponent<PolygonCollider2D>() == null)
                     child.AddComponent<PolygonCollider2D>().points = new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
-                if (SceneArt.Backgrounds.Contains(SceneArt.PathOf(holder, name)) && child.transform.childCount == 0)
+                if (SceneArt.Backgrounds.Contains(path) && child.transform.childCount == 0)
                     Child(child, "Background").AddComponent<UnityEngine.UI.Image>();
                 return c;
             }
@@ -216,7 +218,7 @@ namespace UnityEngine.SceneManagement
             }
             // A scene's text asset (a word or character list) is the Resources text of the field's name, where the game ships one.
             if (type == typeof(TextAsset) && Resources.Load<TextAsset>(name) is TextAsset text) return text;
-            if (type == typeof(AnimationClip) && SceneArt.ClipLengths.TryGetValue(SceneArt.PathOf(holder, name), out var length))
+            if (type == typeof(AnimationClip) && SceneArt.ClipLengths.TryGetValue(path, out var length))
                 return new AnimationClip { name = name, length = length };
             if (typeof(Object).IsAssignableFrom(type)) return Placeholder(type, name) ?? current;
             if (type.IsClass && (Serialized.IsSerializableClass(type) || type.Namespace == "UnityEngine.Events"))
