@@ -53,6 +53,7 @@ namespace Alsanor.Adv5.Adventure
             {
                 return;
             }
+            View.Image.sprite = sprite;
             View.Image.color = new Color(1f, 1f, 1f, alpha);
         }
     }
