@@ -131,7 +131,13 @@ namespace Adv5.Tests
             // A day later the round has run out: the start's log of finished drinks writes its entry.
             Get<IScheduler>().Init(Start.AddDays(2));
             bar.ScheduleLogFinishDrinks();
-            Engine.RunFrames(30);
+            // The entry's push reaches the server on its own time: the log is read again until it is there.
+            var log = Get<ActivityLogService>();
+            for (var tries = 0; tries < 30 && !log.HasMessage(message => message.Content is DrinkFinishedLogEntry); tries++)
+            {
+                Engine.RunFrames(10);
+                Run(log.UpdateLogs());
+            }
             Run(Get<PopupLoader>().Load<CafeRoot, CafeController>(true, controller => controller.Init(CafeScreenType.Log, () => { })));
             Engine.RunFrames(30);
 
