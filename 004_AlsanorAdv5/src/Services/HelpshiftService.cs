@@ -138,11 +138,6 @@ namespace Alsanor.Adv5.Services
             return new List<HelpshiftInboxMessage>(inbox);
         }
 
-        public bool IsRead(HelpshiftInboxMessage message)
-        {
-            return message.GetReadStatus() || readMessages.Contains(message.GetIdentifier());
-        }
-
         public virtual void Dispose()
         {
             OnDidReceiveNewNotification = null;
