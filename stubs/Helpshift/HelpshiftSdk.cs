@@ -1,6 +1,5 @@
 // Stand-in for the Helpshift Unity SDK: the support's screens (the FAQs, the conversation) and the count of the
-// support's replies that the device has not read. Nothing reaches Helpshift and no screen shows: the calls are
-// recorded in Calls. The support's replies to the device's conversation are kept in
+// support's replies that the device has not read. Nothing reaches Helpshift and no screen shows. The support's replies to the device's conversation are kept in
 // ADV5_DATA/helpshift/unread-replies.json (a JSON array of the replies' texts; the support adds one there); the
 // player reads them in the support's screens, which the FAQs lead to, so opening either empties that list. A
 // count asked for (RequestUnreadMessageCount) is answered through the events listener.
@@ -27,8 +26,6 @@ namespace Helpshift
 
         private IHelpshiftEventsListener listener;
 
-        public static readonly List<string> Calls = new List<string>();
-
         public static HelpshiftSdk GetInstance()
         {
             return instance;
@@ -41,19 +38,16 @@ namespace Helpshift
 
         public void ShowFAQs(Dictionary<string, object> configMap)
         {
-            Calls.Add("ShowFAQs");
             ReadReplies();
         }
 
         public void ShowConversation(Dictionary<string, object> configMap)
         {
-            Calls.Add("ShowConversation");
             ReadReplies();
         }
 
         public void RequestUnreadMessageCount(bool shouldFetchFromServer)
         {
-            Calls.Add("RequestUnreadMessageCount");
             listener?.HandleHelpshiftEvent(HelpshiftEvent.RECEIVED_UNREAD_MESSAGE_COUNT,
                 new Dictionary<string, object> { { HelpshiftEvent.DATA_MESSAGE_COUNT, UnreadReplies().Count } });
         }
