@@ -146,7 +146,7 @@ namespace Adv5.Tests
         }
 
         [Fact]
-        public void TheStorageTutorialStartsOnArrivalAndStoresTheItemItPointsAt()
+        public void TheStorageTutorialStoresTheItemItPointsAtAndEndsWithItsOwnItemPlaced()
         {
             // The storage from chapter 1 (the operator's constants) and a new player's island with
             // the garden chairs (size 1, not bought again), whose sprite the storage's fly-in shows:
@@ -161,6 +161,8 @@ namespace Adv5.Tests
                 var sprite = Path.Combine(Get<AssetBundleService>().BundleFolder, "iso_items", "iso-decoration", "457.png");
                 Directory.CreateDirectory(Path.GetDirectoryName(sprite));
                 File.WriteAllBytes(sprite, new Texture2D(4, 4).EncodeToPNG());
+                // The UI camera as the player's start scene makes it: the screen's height, a unit a pixel.
+                Get<UICameraService>().UICamera.orthographicSize = Screen.height / 2f;
             });
             var storage = Get<StorageStateService>();
             Assert.True(Engine.RunUntil(() =>
@@ -172,8 +174,29 @@ namespace Adv5.Tests
             }, 3000));
             Assert.True(Get<TutorialStateService>().HasSeenStorageTutorial());
             Assert.DoesNotContain(Get<IsoItemStateService>().PlayerIsoItems, item => item.Id == "457");
-            // The tutorial's own item waits in the storage's inbox, to be placed next.
-            Assert.Equal(1, storage.GetStoredIsoItemAmount("485", StorageStateService.BucketType.Inbox));
+
+            // The tutorial's own item, in the storage's inbox, is dragged out of its slot (sideways
+            // off the list, then on as the item's drag through the island camera) onto a free tile
+            // up and left of the origin, where the blank island's camera stays; confirmed there, the
+            // tutorial ends at the storage's close button.
+            var loader = Get<SceneLoader>();
+            var storageUi = loader.GetLoadedController<StorageController>();
+            Assert.True(Engine.RunUntil(() => loader.GetLoadedController<global::Alsanor.Adv5.Tutorial.SpeechBubbleController>().SceneRoot.Text.text == "storage.tutorial4", 300));
+            var slot = storageUi.FirstOrDefaultCellContainer.GetCellViewController().View.PointerListener.gameObject;
+            var start = EventSystem.ScreenPoint(slot);
+            var finger = EventSystem.Press(slot, start);
+            for (var step = 1; step <= 10; step++)
+            {
+                EventSystem.Move(finger, start + new Vector2(-80, 50) * step);
+                Engine.RunFrames(1);
+            }
+            EventSystem.Release(finger);
+            Assert.True(EventSystem.Tap(loader.GetLoadedController<IslandContextMenuController>().SceneRoot.PlacementView.ConfirmButton.gameObject));
+            Assert.True(Engine.RunUntil(() => storageUi.SceneRoot.CloseButton.gameObject.activeInHierarchy, 300));
+            Assert.True(EventSystem.Tap(storageUi.SceneRoot.CloseButton.gameObject));
+            Assert.True(Engine.RunUntil(() => !storageUi.SceneRoot.gameObject.activeSelf, 300));
+            Assert.Equal(0, storage.GetStoredIsoItemAmount("485", StorageStateService.BucketType.Inbox));
+            Assert.Contains(Get<IsoItemStateService>().PlayerIsoItems, item => item.Id == "485");
         }
 
         [Fact]
