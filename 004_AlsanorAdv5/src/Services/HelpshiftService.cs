@@ -9,9 +9,8 @@ namespace Alsanor.Adv5.Services
 {
     /// <summary>
     /// The Helpshift support SDK: FAQs, the support conversation and the campaign inbox. It keeps
-    /// the inbox's read and seen marks and removals, and hands the SDK's count of the support's
-    /// unread messages on through OnDidReceiveNewNotification. Platform variants add their own
-    /// campaign properties.
+    /// the inbox's removals, and hands the SDK's count of the support's unread messages on through
+    /// OnDidReceiveNewNotification. Platform variants add their own campaign properties.
     /// </summary>
     public class HelpshiftService : IHelpshiftService, IHelpshiftEventsListener
     {
@@ -20,8 +19,6 @@ namespace Alsanor.Adv5.Services
         readonly NLog.Log Log = NLog.Log.Logger<HelpshiftService>();
 
         readonly List<HelpshiftInboxMessage> inbox = new List<HelpshiftInboxMessage>();
-        readonly HashSet<string> readMessages = new HashSet<string>();
-        readonly HashSet<string> seenMessages = new HashSet<string>();
 
         bool initialized;
 
@@ -34,8 +31,6 @@ namespace Alsanor.Adv5.Services
             if (PlayerPrefs.GetInt(DeleteCampaignMessagesKey) == 1)
             {
                 inbox.Clear();
-                readMessages.Clear();
-                seenMessages.Clear();
                 PlayerPrefs.DeleteKey(DeleteCampaignMessagesKey);
                 PlayerPrefs.Save();
             }
@@ -104,13 +99,10 @@ namespace Alsanor.Adv5.Services
 
         public void MarkMessageAsSeen(string messageId)
         {
-            seenMessages.Add(messageId);
         }
 
         public void MarkMessageAsRead(string messageId)
         {
-            seenMessages.Add(messageId);
-            readMessages.Add(messageId);
             RequestNotificationCountUpdate();
         }
 
