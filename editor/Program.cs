@@ -94,7 +94,7 @@ public static class Program
     /// The editor's validator of a hidden-object scene file: its layers' names, and the objects of its scene group
     /// ("main"), each with its one item and hit layer, unique and large enough.
     /// </summary>
-    private class HiddenObjectSceneValidator : SceneValidator
+    public class HiddenObjectSceneValidator : SceneValidator
     {
         protected override bool Validate(ScenePSD psd)
         {

@@ -75,7 +75,7 @@ namespace Adv5.Tests
             var lamp = scene.AddChild(new PsdParser.PSDLayer { name = "lamp", isGroup = true });
             lamp.AddChild(Layer("hit", 100, 100));
             lamp.AddChild(Layer("item", 100, 100)).Layer.name = "//item";
-            var validator = new HiddenObjectSceneValidator();
+            var validator = new Program.HiddenObjectSceneValidator();
 
             Assert.False(validator.TryValidate(new ScenePSD(root)));
             Assert.Contains("'lamp' requires one 'item' in layer", validator.GetOutput());
@@ -96,7 +96,7 @@ namespace Adv5.Tests
                 .Divider().Divider().Pixels("item", 20, 20, 100, 100, black, rle: false).Pixels("hit", 20, 20, 100, 100, black, rle: false).Group("vase", null)
                 .Divider().Pixels("hit", 150, 20, 100, 100, black, rle: true).Group("lamp", null).Group("main", null).Bytes());
 
-            var validator = new HiddenObjectSceneValidator();
+            var validator = new Program.HiddenObjectSceneValidator();
             Assert.False(validator.TryValidate(new ScenePSD(PSDExtensions.CreateGraph(PSDExtensions.CreateAndLoad(path)))));
             Assert.Equal("'lamp' requires one 'item' in layer", validator.GetOutput().First());
         }
@@ -252,18 +252,6 @@ namespace Adv5.Tests
         private static PsdParser.PSDLayer Layer(string name, int width, int height)
         {
             return new PsdParser.PSDLayer { name = name, rect = new PsdParser.PSDRect { right = width, bottom = height } };
-        }
-
-        /// <summary>
-        /// Runs the base validator's checks on the scene group of the file, as a scene's validator does.
-        /// </summary>
-        private class HiddenObjectSceneValidator : SceneValidator
-        {
-            protected override bool Validate(ScenePSD psd)
-            {
-                ValidateInteractablesInScene(psd.Graph.FindChild("main"));
-                return !AnyErrors();
-            }
         }
 
         /// <summary>
