@@ -15,8 +15,8 @@ using Assert = Xunit.Assert;
 
 namespace Adv5.Tests
 {
-    // The game's core (issue 7): the injector as BindDependenciesCommand sets it up for the program, the
-    // SceneLoader and the PopupLoader, with scene and popup roots of the game.
+    // The game's core: the injector as BindDependenciesCommand sets it up for the program, the SceneLoader
+    // and the PopupLoader, with scene and popup roots of the game, and the scheduler.
     public class CoreTests : TestGame
     {
         class StackListener : IPopupStackListener

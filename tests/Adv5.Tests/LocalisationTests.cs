@@ -14,7 +14,7 @@ using Assert = Xunit.Assert;
 namespace Adv5.Tests
 {
     /// <summary>
-    /// Localisation and downloads of issue 9 as the program joins them: the bundled locale that
+    /// Localisation and downloads as the program joins them: the bundled locale that
     /// ships in the game's Resources, and asset bundles from the CDN folder (ADV5_CDN). Each test
     /// has a data folder and a CDN folder of its own.
     /// </summary>

@@ -9,7 +9,7 @@ using Assert = Xunit.Assert;
 namespace Adv5.Tests
 {
     /// <summary>
-    /// The platform services of issue 9 as the program joins them: the game server's peer groups
+    /// The platform services as the program joins them: the game server's peer groups
     /// as friends. Each test has a data folder of its own (ADV5_DATA).
     /// </summary>
     public class PlatformServiceTests : TestGame
