@@ -8,6 +8,7 @@ using Alsanor.Adv5.Services;
 using Alsanor.Coroutines;
 using Object = UnityEngine.Object;
 using DG.Tweening;
+using Alsanor.Adv5.UI;
 
 namespace Alsanor.Adv5.Cafe {
     /// <summary>

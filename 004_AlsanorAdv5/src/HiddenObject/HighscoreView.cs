@@ -3,6 +3,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.UI;
 
 namespace Alsanor.Adv5.HiddenObject
 {

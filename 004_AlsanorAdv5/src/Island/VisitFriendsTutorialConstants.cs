@@ -1,6 +1,7 @@
 using Alsanor.Adv5.Core;
 using UnityEngine;
 using UnityEngine.UI;
+using Alsanor.Adv5.UI;
 namespace Alsanor.Adv5.Island
 {
 	public class VisitFriendsTutorialConstants

@@ -2,6 +2,7 @@ using System.Collections;
 using UnityEngine.SceneManagement;
 using Alsanor.Adv5.Core;
 using Alsanor.Coroutines;
+using Coroutines = Alsanor.Coroutines.Coroutines;
 
 namespace Alsanor.Adv5.SceneBrowser
 {

@@ -12,6 +12,7 @@ using Alsanor.Coroutines;
 using Alsanor.Foundation.Json;
 using NLog;
 using static Alsanor.Services.SBS;
+using Coroutines = Alsanor.Coroutines.Coroutines;
 
 namespace Alsanor.Adv5.Services
 {

@@ -6,6 +6,7 @@ using System.Text;
 using Newtonsoft.Json;
 using UnityEngine;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.UI;
 using Alsanor.Coroutines;
 using NLog;
 using Alsanor.UnityFramework;
