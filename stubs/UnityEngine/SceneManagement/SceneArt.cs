@@ -29,6 +29,19 @@ namespace UnityEngine.SceneManagement
             ["StorePopup/StoreListView/DiamondsCard"] = "SpecialOfferStoreCardView",
         };
 
+        // Components that an object of the start scene (the scene's name, then its StartPrefabs field's) carries beside its
+        // field's type. Services/SBSErrorAnalyticsLogAppenderBehaviour keeps the error reports' appender "registered with
+        // LoggerFactory only while this component is enabled", and no code adds it: Start/UpdateLoggerCommand
+        // ("loggerGameObject.gameObject.AddOrReplace<SBSTrackingLogAppenderBehaviour>()") and
+        // AdminTool/AppendLoggingAdminCommand add the other appenders to the object made from StartPrefabs' logger prefabs
+        // ("public NLogConfig LoggerPrefab;"): the logger prefabs carry it.
+        internal static readonly Dictionary<string, string> Components = new Dictionary<string, string>
+        {
+            ["Start/LoggerPrefab"] = "SBSErrorAnalyticsLogAppenderBehaviour",
+            ["Start/LoggerDebugPrefab"] = "SBSErrorAnalyticsLogAppenderBehaviour",
+            ["Start/LoggerWebGLPrefab"] = "SBSErrorAnalyticsLogAppenderBehaviour",
+        };
+
         // Serialized values that the art sets, by the path of their object and the field's name.
         internal static readonly Dictionary<string, object> Values = new Dictionary<string, object>
         {

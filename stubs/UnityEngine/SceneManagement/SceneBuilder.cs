@@ -47,6 +47,15 @@ namespace UnityEngine.SceneManagement
             }
         }
 
+        // The start scene, which the player builds, with the components that the art gives its objects (SceneArt.Components).
+        internal static void AddArtComponents(SceneData scene)
+        {
+            foreach (var root in scene.roots.ToArray())
+                foreach (var t in root.GetComponentsInChildren<Transform>(true))
+                    if (SceneArt.Components.TryGetValue(scene.name + "/" + t.name, out var kind))
+                        t.gameObject.AddComponent(SceneFile.FindType(kind, typeof(MonoBehaviour)));
+        }
+
         // A non-abstract MonoBehaviour named typeName with a base class named SceneRoot.
         internal static Type FindRootType(string typeName)
         {

@@ -1,7 +1,7 @@
 // Stands in for the Unity engine's UnityEngine.SceneManagement.SceneManager. A scene of a loaded asset bundle is built from
 // its scene file (see SceneFile). The game's own engine scenes are not written: such a scene holds one GameObject named after
 // it, carrying the game's SceneRoot subclass "<name>Root" with blank objects in its fields (see SceneBuilder); the scene
-// "Start" is built by StartSceneBuilder, which the player sets.
+// "Start" is built by StartSceneBuilder, which the player sets, with the components that the art gives its objects (SceneArt).
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -93,7 +93,11 @@ namespace UnityEngine.SceneManagement
             creating = scene;
             try
             {
-                if (scene.name == "Start" && StartSceneBuilder != null) StartSceneBuilder(new Scene(scene));
+                if (scene.name == "Start" && StartSceneBuilder != null)
+                {
+                    StartSceneBuilder(new Scene(scene));
+                    SceneBuilder.AddArtComponents(scene);
+                }
                 else if (!SceneFile.Load(scene)) SceneBuilder.Build(scene);
             }
             catch (Exception e)
