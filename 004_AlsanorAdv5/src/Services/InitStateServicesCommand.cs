@@ -9,6 +9,7 @@ namespace Alsanor.Adv5.Services
     /// </summary>
     public class InitStateServicesCommand : ICommand
     {
+        [Inject] public IGameStateService GameStateService { private get; set; }
         [Inject] public MetaStateService MetaStateService { private get; set; }
         [Inject] public TimeTravelStateService TimeTravelStateService { private get; set; }
         [Inject] public CurrencyStateService CurrencyStateService { private get; set; }
@@ -88,8 +89,8 @@ namespace Alsanor.Adv5.Services
             MessageQueueService.Init(user.MessageQueueState);
             ChallengesStateService.Init(user.ChallengesState);
             // The tip shop seeds its energy per drink from the cafe config, so the config services
-            // must have run before.
-            TipShopStateService.Init(user.TipShopState);
+            // must have run before; the seed is a change of the state.
+            GameStateService.ManipulateGameState(() => TipShopStateService.Init(user.TipShopState));
             BarStateService.Init(user.BarState);
             TimeLimitedEventStateService.Init(user.TimeLimitedEventState);
             SpotTheDifferenceStateService.Init(user.SpotTheDifferenceState);

@@ -31,6 +31,7 @@ namespace Alsanor.Adv5.Services
         [Inject] public ConstantsConfigService ConstantsConfigService { private get; set; }
         [Inject] public IsoItemConfigService IsoItemConfigService { private get; set; }
         [Inject] public RandomService RandomService { private get; set; }
+        [Inject] public IGameStateService GameStateService { private get; set; }
 
         public VisitFriendsState State { get; protected set; }
 
@@ -113,12 +114,15 @@ namespace Alsanor.Adv5.Services
             if (now < State.LastShopRefillTime + TimeSpan.FromHours(ShrubConfig.ShrubRefillInHours)) return;
 
             var hadPlacements = State.ShrubPlacementCountLookup.Values.Any(count => count > 0);
-            State.ShrubPlacementCountLookup.Clear();
-            State.LastShopRefillTime = now;
-            if (hadPlacements)
+            GameStateService.ManipulateGameState(() =>
             {
-                State.ShopReplenishedTooltipSeen = false;
-            }
+                State.ShrubPlacementCountLookup.Clear();
+                State.LastShopRefillTime = now;
+                if (hadPlacements)
+                {
+                    State.ShopReplenishedTooltipSeen = false;
+                }
+            });
         }
 
         /// <summary>
