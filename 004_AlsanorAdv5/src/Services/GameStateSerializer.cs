@@ -1,4 +1,5 @@
 using System;
+using Alsanor.Adv5.Core;
 using Newtonsoft.Json;
 
 namespace Alsanor.Adv5.Services
@@ -36,7 +37,18 @@ namespace Alsanor.Adv5.Services
                 return null;
             }
 
-            var gameState = JsonConvert.DeserializeObject<GameState>(json, Settings);
+            // Reading sets the states' properties, some through their setters, which assert write
+            // mode (SettingsState.ShowPlayerNames), as in a transaction of GameStateService.
+            GameState gameState;
+            Assert.StartWrite();
+            try
+            {
+                gameState = JsonConvert.DeserializeObject<GameState>(json, Settings);
+            }
+            finally
+            {
+                Assert.FinishWrite();
+            }
             if (gameState == null)
             {
                 return null;
