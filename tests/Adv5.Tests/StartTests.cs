@@ -252,10 +252,46 @@ namespace Adv5.Tests
 
             var file = Path.Combine(DataFolder, "sbs-server", "errors", AppEnvironment.GetCurrent().ErrorAnalyticsGameId + ".json");
             JsonArray Reports() => File.Exists(file) ? (JsonArray) JsonNode.Parse(File.ReadAllText(file)) : new JsonArray();
-            Assert.True(Engine.RunUntil(() => Reports().Any(r => (string) r["kind"] == "error"), 900), "no error report reached the server");
+            Assert.True(Engine.RunUntil(() => Reports().Any(r => (string) r["payload"]["error_class"] == "InvalidOperationException"), 900), "no error report reached the server");
             Assert.Contains(Reports(), r => (string) r["kind"] == "start" && (string) r["custom_user_id"] == SBS.Authentication.GetUserContext().user_id);
-            var error = Reports().Single(r => (string) r["kind"] == "error")["payload"];
-            Assert.Equal(("InvalidOperationException", "the tap failed"), ((string) error["error_class"], (string) error["error_message"]));
+            var error = Reports().Single(r => (string) r["payload"]["error_class"] == "InvalidOperationException")["payload"];
+            Assert.Equal("the tap failed", (string) error["error_message"]);
+        }
+
+        [Fact]
+        public void AWarningAndAnErrorLoggedReachTheErrorReportsWithTheirSeverities()
+        {
+            Boot();
+            var log = NLog.Log.Logger<StartTests>();
+            log.Warn("the test warns");
+            log.Error("the test fails");
+
+            var file = Path.Combine(DataFolder, "sbs-server", "errors", AppEnvironment.GetCurrent().ErrorAnalyticsGameId + ".json");
+            string Severity(string message) => (File.Exists(file) ? (JsonArray) JsonNode.Parse(File.ReadAllText(file)) : new JsonArray())
+                .Select(r => r["payload"]).Where(p => (string) p?["error_message"] == message).Select(p => (string) p["severity"]).SingleOrDefault();
+            Assert.True(Engine.RunUntil(() => Severity("the test fails") != null, 900), "no error report reached the server");
+            Assert.Equal(("Warning", "Error"), (Severity("the test warns"), Severity("the test fails")));
+        }
+
+        [Fact]
+        public void AStartAndARestartChangeTheStateOnlyInItsTransactions()
+        {
+            var errors = new List<string>();
+            NLog.LogDelegate record = (logger, level, message) => { if (level == NLog.LogLevel.Error) errors.Add(message); };
+            NLog.LoggerFactory.AddAppender(record);
+            try
+            {
+                Boot();
+                Assert.True(Run(Get<IGameStateService>().ForceSaveGameState().Await()));
+                CoroutineRunner.Shutdown();
+                Engine.Reset();
+                Boot();
+            }
+            finally
+            {
+                NLog.LoggerFactory.RemoveAppender(record);
+            }
+            Assert.DoesNotContain("Not in WriteMode", errors);
         }
 
         [Fact]
