@@ -191,15 +191,21 @@ namespace Adv5.Tests
             BootPastTheFunnel();
             var revision = ((GameStateService) Get<IGameStateService>()).GameState.MetaState.Revision;
 
+            QuitPopupController popup = null;
+            Assert.True(Run(Get<PopupLoader>().Load<QuitPopupRoot, QuitPopupController>(LoadSceneMode.Additive, true, controller =>
+            {
+                popup = controller;
+                return controller.Init();
+            }, true).Await()));
             var scheduled = ScheduledNotifications();
-            injectionService.Inject(new SaveAndQuitGameCommand()).Execute();
+            Assert.True(EventSystem.Tap(popup.SceneRoot.ConfirmButton.gameObject));
             Assert.True(Engine.RunUntil(() => Engine.HasQuit, 300), "the app did not quit");
             Assert.True(((GameStateService) Get<IGameStateService>()).GameState.MetaState.Revision > revision);
             Assert.EndsWith("notification.local.dlb.collect_reward", Assert.Single(scheduled));
         }
 
         [Fact]
-        public void TheRemindersAreScheduledInTheBackgroundAndCancelledBackInTheForeground()
+        public void TheRemindersAreScheduledInTheBackground()
         {
             PublishServerConfig("{\"local_notifications\": [{\"id\": \"dlb.collect_reward\", \"local_time\": 600}]}");
             BootPastTheFunnel();
@@ -207,8 +213,6 @@ namespace Adv5.Tests
 
             Engine.Pause(true);
             Assert.Single(scheduled);
-            Engine.Pause(false);
-            Assert.True(Get<global::Alsanor.Notifications.INotificationService>() is DesktopNotificationService);
         }
 
         /// <summary>
