@@ -28,6 +28,8 @@ public static class Program
     {
         var mode = args.Length > 0 ? args[0] : "start";
         StartServers();
+        // The frames keep pace with the wall clock, as on a device: the game's clock runs on them.
+        Engine.Paced = true;
         switch (mode)
         {
             case "start":

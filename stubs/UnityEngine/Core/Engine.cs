@@ -1,6 +1,8 @@
 // Stands in for the Unity engine's player loop: a stand-in-only entry that the player and the tests drive, one fixed-step frame at a time.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -17,6 +19,11 @@ namespace UnityEngine
         // end-of-frame coroutines, pending destroys; keys pressed for the frame go up; then time advances by 1/30 s (scaled by Time.timeScale).
         public static void Frame()
         {
+            if (pace != null)
+            {
+                var wait = TimeSpan.FromSeconds(paced++ * (double)Time.FrameStep) - pace.Elapsed;
+                if (wait > TimeSpan.Zero) Thread.Sleep(wait);
+            }
             foreach (var step in pending.ToArray())
                 if (step()) pending.Remove(step);
 
@@ -52,6 +59,19 @@ namespace UnityEngine
             Input.EndFrame();
             Time.Advance();
         }
+
+        // The host's pace (the player's): while on, a frame never comes before its time, as on a device: the n-th frame
+        // from the moment it was turned on not before n/30 s of real time have passed. Off (the tests), frames run at full speed.
+        public static bool Paced
+        {
+            set
+            {
+                pace = value ? Stopwatch.StartNew() : null;
+                paced = 0;
+            }
+        }
+        static Stopwatch pace;
+        static long paced;
 
         // Set once the behaviours have heard OnApplicationQuit: the host's loop ends there.
         public static bool HasQuit { get; private set; }
