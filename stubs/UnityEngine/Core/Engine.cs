@@ -125,6 +125,7 @@ namespace UnityEngine
         // Destroys every object and scene and resets time, for tests and restarts.
         public static void Reset()
         {
+            Networking.WebTransfer.WaitForAll(5000);
             AssetBundle.UnloadAllAssetBundles(true);
             foreach (var go in gameObjects.ToArray())
                 if (!go.destroyed && go.transform.parent == null) DestroyNow(go);

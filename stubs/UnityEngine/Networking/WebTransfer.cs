@@ -21,6 +21,7 @@ namespace UnityEngine.Networking
         readonly CancellationTokenSource cancel = new CancellationTokenSource();
         readonly ManualResetEventSlim finished = new ManualResetEventSlim();
         volatile bool aborted;
+        static int running;
         internal long status, contentLength = -1;
         internal string reason, error;
 
@@ -29,6 +30,7 @@ namespace UnityEngine.Networking
             url = OnThisMachine(url);
             var t = new WebTransfer();
             if (timeoutSeconds > 0) t.cancel.CancelAfter(TimeSpan.FromSeconds(timeoutSeconds));
+            Interlocked.Increment(ref running);
             Task.Run(() => t.Run(method, url, new Dictionary<string, string>(headers), body, contentType));
             return t;
         }
@@ -86,12 +88,19 @@ namespace UnityEngine.Networking
             catch (OperationCanceledException) { error = aborted ? "Request aborted" : "Request timeout"; }
             catch (HttpRequestException e) { error = e.InnerException is System.Net.Sockets.SocketException s && s.SocketErrorCode == System.Net.Sockets.SocketError.HostNotFound ? "Cannot resolve destination host" : "Cannot connect to destination host"; }
             catch (Exception e) { error = e.Message; }
-            finally { finished.Set(); }
+            finally
+            {
+                finished.Set();
+                Interlocked.Decrement(ref running);
+            }
         }
 
         // Waits a while for the transfer to end, so that a frame loop that runs faster than the network
         // still sees a quick local answer on the next frame; true once it has ended.
         internal bool Wait(int milliseconds) => finished.Wait(milliseconds);
+
+        // Waits a while for the transfers in flight to end (Engine.Reset), so that none reaches the server after the run.
+        internal static void WaitForAll(int milliseconds) => SpinWait.SpinUntil(() => Volatile.Read(ref running) == 0, milliseconds);
 
         internal void Abort()
         {
