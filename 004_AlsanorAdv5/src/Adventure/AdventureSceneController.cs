@@ -76,11 +76,6 @@ namespace Alsanor.Adv5.Adventure
         /// </summary>
         public AdventureSceneItem ActiveItem { get; private set; }
 
-        public bool IsBlurred
-        {
-            get { return blur.IsBlurred; }
-        }
-
         /// <summary>
         /// The scene loads from its bundle, also in test mode (the adventure start's), where the
         /// scene checked is the bundle's.

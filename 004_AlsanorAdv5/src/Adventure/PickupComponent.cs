@@ -18,11 +18,6 @@ namespace Alsanor.Adv5.Adventure
 
         public PickupComponent CombinableResult { get; private set; }
 
-        public bool IsCombinable
-        {
-            get { return CombinableResult != null; }
-        }
-
         public void SetCombinableResult(PickupComponent result)
         {
             CombinableResult = result;

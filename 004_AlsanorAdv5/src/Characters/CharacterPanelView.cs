@@ -8,6 +8,5 @@ namespace Alsanor.Adv5.Island
     /// </summary>
     public class CharacterPanelView : MonoBehaviour
     {
-        public Image CharacterImage;
     }
 }

@@ -37,14 +37,6 @@ namespace Alsanor.Adv5.Core
             }
         }
 
-        public static void SafeSetTrigger(this Animator animator, string triggerName)
-        {
-            if (animator != null && animator.isActiveAndEnabled)
-            {
-                animator.SetTrigger(triggerName);
-            }
-        }
-
         /// <summary>
         /// Jumps straight to the state, at normalizedTime (0 its start, 1 its end), on the layer.
         /// </summary>

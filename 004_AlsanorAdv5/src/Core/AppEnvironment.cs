@@ -6,17 +6,14 @@ namespace Alsanor.Adv5.Core
     /// The backend environment the build talks to, with the ids and keys of its services and the
     /// hosts it connects to. Every host is on this machine (127.0.0.1). The current environment is
     /// named by the environment variable ADV5_ENV ("ci", "staging" or "production", the default);
-    /// ADV5_CDN_URL moves the content delivery folder's address; ADV5_SBS_PUBLIC_KEY is the game
-    /// server's public key; ADV5_SBS_URL and ADV5_PUBSUB_URL give the game server's and its message
-    /// service's addresses (Alsanor.Core.Network.SbsSettings, Alsanor.PubSub.PubSubSettings).
+    /// ADV5_SBS_PUBLIC_KEY is the game server's public key; ADV5_SBS_URL and ADV5_PUBSUB_URL give
+    /// the game server's and its message service's addresses (Alsanor.Core.Network.SbsSettings,
+    /// Alsanor.PubSub.PubSubSettings).
     /// </summary>
     public class AppEnvironment
     {
         public const string EnvironmentVariable = "ADV5_ENV";
-        public const string CdnUrlVariable = "ADV5_CDN_URL";
         public const string SbsPublicKeyVariable = "ADV5_SBS_PUBLIC_KEY";
-        public const string LocalHost = "127.0.0.1";
-        public const string DefaultCdnUrl = "http://" + LocalHost + ":18080/cdn";
 
         public static readonly AppEnvironment CI = new AppEnvironment("ci", "adv5-ci");
         public static readonly AppEnvironment Staging = new AppEnvironment("staging", "adv5-staging");
@@ -44,27 +41,6 @@ namespace Alsanor.Adv5.Core
         public string SBSPublicKey
         {
             get { return System.Environment.GetEnvironmentVariable(SbsPublicKeyVariable) ?? string.Empty; }
-        }
-
-        /// <summary>
-        /// Base URL of the content delivery folder (configs, manifests and asset bundles), with the
-        /// environment's own sub-folder.
-        /// </summary>
-        public string CdnUrl
-        {
-            get
-            {
-                var baseUrl = System.Environment.GetEnvironmentVariable(CdnUrlVariable);
-                return (string.IsNullOrEmpty(baseUrl) ? DefaultCdnUrl : baseUrl.TrimEnd('/')) + "/" + EnvironmentID;
-            }
-        }
-
-        /// <summary>
-        /// The real-time message service (see Alsanor.PubSub.PubSubSettings).
-        /// </summary>
-        public string PubSubUrl
-        {
-            get { return Alsanor.PubSub.PubSubSettings.EndpointUrl; }
         }
 
         public static AppEnvironment GetCurrent()

@@ -47,11 +47,6 @@ namespace Alsanor.Adv5.Core
             return new IntVector(a.X - b.X, a.Y - b.Y);
         }
 
-        public static IntVector operator -(IntVector a)
-        {
-            return new IntVector(-a.X, -a.Y);
-        }
-
         public static IntVector operator *(IntVector a, int factor)
         {
             return new IntVector(a.X * factor, a.Y * factor);

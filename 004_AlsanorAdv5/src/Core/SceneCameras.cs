@@ -18,17 +18,6 @@ namespace Alsanor.Adv5.Core
 
         public Camera UICamera { get; private set; }
 
-        /// <summary>
-        /// The UI world position that shows on screen where the scene position shows; the depth is
-        /// the UI camera's near plane.
-        /// </summary>
-        public Vector3 SceneToUIWorldPosition(Vector3 sceneWorldPosition)
-        {
-            Vector3 screenPosition = SceneCamera.WorldToScreenPoint(sceneWorldPosition);
-            screenPosition.z = UICamera.nearClipPlane;
-            return UICamera.ScreenToWorldPoint(screenPosition);
-        }
-
         public Vector3 UIToSceneWorldPosition(Vector3 uiWorldPosition)
         {
             Vector3 screenPosition = UICamera.WorldToScreenPoint(uiWorldPosition);

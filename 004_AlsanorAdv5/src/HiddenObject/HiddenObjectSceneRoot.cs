@@ -15,8 +15,6 @@ namespace Alsanor.Adv5.HiddenObject
 		public BoxCollider2D Collider;
 		public TouchInteractionReceiver TouchInteractionReceiver;
 		public Transform SceneParent;
-		public CollectItemAnimationData CollectItemAnimationData;
 		public SpawnChestAnimationData SpawnChestAnimationData;
-		public Material FindItemMaterial;
 	}
 }

@@ -44,14 +44,6 @@ namespace Alsanor.Adv5.HiddenObject
 			get { return allItems; }
 		}
 
-		/// <summary>
-		/// The items not found yet, in the order the round asks for them.
-		/// </summary>
-		public IEnumerable<SceneItem> RemainingItems
-		{
-			get { return allItems.Where(item => !foundItems.Contains(item)); }
-		}
-
 		public int ItemsFound
 		{
 			get { return foundItems.Count; }

@@ -18,11 +18,6 @@ namespace Alsanor.Adv5.Island
         public const string UnlockedRegionId = "unlocked_region";
         public const string SubregionId = "301";
 
-        private static readonly IntVector[] Sides =
-        {
-            IntVector.SouthWest, IntVector.NorthWest, IntVector.NorthEast, IntVector.SouthEast
-        };
-
         private readonly GridMapLookup lookup = new GridMapLookup();
         private readonly HashSet<IsoItemState> placed = new HashSet<IsoItemState>();
 

@@ -11,7 +11,6 @@ namespace Alsanor.Adv5.Island
     /// </summary>
     public class ShopPopupRoot : PopupSceneRoot<ShopPopupRoot, ShopPopupController>
     {
-        public TextMeshProUGUI TitleText;
         public Button CloseButton;
         public PointerListener BlockingBackground;
 
@@ -21,7 +20,6 @@ namespace Alsanor.Adv5.Island
         public ShopTabView DecorationTab;
         public ShopTabView InstantTab;
         public ShopTabView SeasonalTab;
-        public ShopTabAnimationData TabAnimationData = new ShopTabAnimationData();
 
         public override Type[] GetPopupSources()
         {

@@ -7,6 +7,5 @@ namespace Alsanor.Adv5.SceneBrowser
     /// </summary>
     public class JournalCard : SceneBrowserCard
     {
-        public Image Cover;
     }
 }

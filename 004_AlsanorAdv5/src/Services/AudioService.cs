@@ -41,19 +41,6 @@ namespace Alsanor.Adv5.Services
         }
 
         /// <summary>
-        /// The music that plays (or is paused), null when none.
-        /// </summary>
-        public AudioClip CurrentMusic
-        {
-            get { return musicSource != null ? musicSource.clip : null; }
-        }
-
-        public bool IsMusicPlaying
-        {
-            get { return musicSource != null && musicSource.isPlaying; }
-        }
-
-        /// <summary>
         /// The sound effect played last, null before the first.
         /// </summary>
         public AudioId? LastSFX { get; private set; }

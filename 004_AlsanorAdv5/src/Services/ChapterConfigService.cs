@@ -31,11 +31,6 @@ namespace Alsanor.Adv5.Services
             }
         }
 
-        public IEnumerable<ChapterConfig> Configs
-        {
-            get { return chapters.Values.OrderBy(config => config.ChapterNumber); }
-        }
-
         public bool HasChapterConfig(int chapterNumber)
         {
             return chapters.ContainsKey(chapterNumber);

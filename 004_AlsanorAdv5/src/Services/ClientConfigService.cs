@@ -43,11 +43,6 @@ namespace Alsanor.Adv5.Services
             get { return config.BuildNumber; }
         }
 
-        public string Environment
-        {
-            get { return config.Environment; }
-        }
-
         public string FacebookId
         {
             get { return config.FacebookID; }

@@ -15,11 +15,6 @@ namespace Alsanor.Adv5.Services
             configs = energyOfferConfigs != null ? energyOfferConfigs.Where(config => config != null).ToList() : new List<EnergyOfferConfig>();
         }
 
-        public IEnumerable<EnergyOfferConfig> Configs
-        {
-            get { return configs; }
-        }
-
         /// <summary>
         /// Null for an unknown id.
         /// </summary>

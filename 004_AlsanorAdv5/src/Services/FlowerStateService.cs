@@ -32,16 +32,6 @@ namespace Alsanor.Adv5.Services
             this.currentIsland = currentIsland;
         }
 
-        /// <summary>
-        /// The current flowers become those kept for the other island (none for an island never
-        /// visited); MaxFlowers stays, since it counts the best the player ever reached.
-        /// </summary>
-        public void SwitchToOtherIsland(IslandId island)
-        {
-            currentIsland = island;
-            state.CurrentFlowers = state.FlowersPerIsland.TryGetValue(island, out var flowers) ? flowers : 0;
-        }
-
         public int GetCurrentFlowers()
         {
             return state.CurrentFlowers;

@@ -81,11 +81,6 @@ namespace Alsanor.Adv5.Services
 
         public void CopyTo(KeyValuePair<TKey, TValue>[] array, int arrayIndex) => ((ICollection<KeyValuePair<TKey, TValue>>) items).CopyTo(array, arrayIndex);
 
-        /// <summary>
-        /// A copy of the entries; changing it leaves the state as it is.
-        /// </summary>
-        public Dictionary<TKey, TValue> ToDictionary() => new Dictionary<TKey, TValue>(items);
-
         public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator() => items.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();

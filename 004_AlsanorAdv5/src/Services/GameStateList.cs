@@ -45,12 +45,6 @@ namespace Alsanor.Adv5.Services
             items.Add(item);
         }
 
-        public void AddRange(IEnumerable<T> range)
-        {
-            Core.Assert.InWriteMode();
-            items.AddRange(range);
-        }
-
         public void Insert(int index, T item)
         {
             Core.Assert.InWriteMode();
@@ -81,25 +75,9 @@ namespace Alsanor.Adv5.Services
             items.Clear();
         }
 
-        public void Sort(Comparison<T> comparison)
-        {
-            Core.Assert.InWriteMode();
-            items.Sort(comparison);
-        }
-
         public bool Contains(T item) => items.Contains(item);
 
         public int IndexOf(T item) => items.IndexOf(item);
-
-        public T Find(Predicate<T> match) => items.Find(match);
-
-        public List<T> FindAll(Predicate<T> match) => items.FindAll(match);
-
-        public int FindIndex(Predicate<T> match) => items.FindIndex(match);
-
-        public bool Exists(Predicate<T> match) => items.Exists(match);
-
-        public void ForEach(Action<T> action) => items.ForEach(action);
 
         public void CopyTo(T[] array, int arrayIndex) => items.CopyTo(array, arrayIndex);
 
@@ -107,8 +85,6 @@ namespace Alsanor.Adv5.Services
         /// A copy of the items; changing it leaves the state as it is.
         /// </summary>
         public List<T> ToList() => new List<T>(items);
-
-        public T[] ToArray() => items.ToArray();
 
         public IEnumerator<T> GetEnumerator() => items.GetEnumerator();
 

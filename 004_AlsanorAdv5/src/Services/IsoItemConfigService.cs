@@ -84,10 +84,5 @@ namespace Alsanor.Adv5.Services
 
             return category == ShopCategory.All || config.Value.ShopCategory == category;
         }
-
-        public IEnumerable<IsoItemConfig> Configs
-        {
-            get { return configs; }
-        }
     }
 }

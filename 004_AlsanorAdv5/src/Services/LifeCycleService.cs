@@ -32,11 +32,6 @@ namespace Alsanor.Adv5.Services
 
         public bool IsHardReloadEnabled { get; private set; }
 
-        public bool IsInBackground
-        {
-            get { return wentToBackground.HasValue; }
-        }
-
         public void Init(LifeCycle lifeCycle)
         {
             Unsubscribe();

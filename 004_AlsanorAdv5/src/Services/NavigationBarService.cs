@@ -8,11 +8,6 @@ namespace Alsanor.Adv5.Services
     {
         public bool IsVisible { get; private set; } = true;
 
-        public void Show()
-        {
-            IsVisible = true;
-        }
-
         public void Hide()
         {
             IsVisible = false;

@@ -61,15 +61,6 @@ namespace Alsanor.Adv5.Services
         }
 
         /// <summary>
-        /// The scene that follows the given one in the config, null after the last scene.
-        /// </summary>
-        public SceneConfig GetNextConfig(SceneConfig config)
-        {
-            var index = GetSceneIndex(config);
-            return index >= 0 && index + 1 < configs.Count ? configs[index + 1] : null;
-        }
-
-        /// <summary>
         /// Null when the volume has no scenes.
         /// </summary>
         public SceneConfig GetFirstSceneInVolume(int volume)

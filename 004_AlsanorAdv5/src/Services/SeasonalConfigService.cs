@@ -26,11 +26,6 @@ namespace Alsanor.Adv5.Services
             }
         }
 
-        public IEnumerable<SeasonalConfig> Configs
-        {
-            get { return configs; }
-        }
-
         /// <summary>
         /// Null for an unknown season id.
         /// </summary>

@@ -21,14 +21,6 @@ namespace Alsanor.Adv5.Services
             get { return configs; }
         }
 
-        /// <summary>
-        /// The products on sale: those the config marks active.
-        /// </summary>
-        public List<StoreProductConfig> ActiveConfigs
-        {
-            get { return configs.Where(config => config.IsActive).ToList(); }
-        }
-
         public OptionalResult<StoreProductConfig> GetConfig(string productId)
         {
             return OptionalResult.Create(configs.FirstOrDefault(config => config.Id == productId));

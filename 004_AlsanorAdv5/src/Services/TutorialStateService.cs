@@ -74,8 +74,6 @@ namespace Alsanor.Adv5.Services
 
         public void SetHasSeenStorageTutorial() => state.HasSeenStorageTutorial = true;
 
-        public bool HasSeenStarboxTutorial() => state.HasSeenStarboxTutorial;
-
         public void SetHasSeenStarboxTutorial() => state.HasSeenStarboxTutorial = true;
 
         public bool HasSeenLandmarkTutorial() => state.HasSeenLandmarkTutorial;

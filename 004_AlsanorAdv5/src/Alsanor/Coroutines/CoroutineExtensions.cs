@@ -60,14 +60,6 @@ namespace Alsanor.Coroutines
 		}
 
 		/// <summary>
-		/// Starts all routines side by side and waits until all are done.
-		/// </summary>
-		public static IEnumerator StartAllAndAwait (this IEnumerable<IEnumerator> routines)
-		{
-			return Coroutines.StartAllAndAwait (routines);
-		}
-
-		/// <summary>
 		/// Starts a routine for every item and waits until all are done.
 		/// </summary>
 		public static IEnumerator StartAllAndAwait<T> (this IEnumerable<T> items, Func<T, IEnumerator> routine)

@@ -28,18 +28,6 @@ namespace Alsanor.Coroutines
 			}
 		}
 
-		/// <summary>
-		/// Number of routines that are still running.
-		/// </summary>
-		public static int RunningCount
-		{
-			get
-			{
-				running.RemoveAll (future => future.IsCompleted);
-				return running.Count;
-			}
-		}
-
 		internal static void Run (Future future)
 		{
 			var runner = Instance;

@@ -92,15 +92,6 @@ namespace Alsanor.Coroutines
 			return Start (routine).Await ();
 		}
 
-		/// <summary>
-		/// Starts all routines side by side and gives a routine that waits until all are done. If one fails, the
-		/// others are cancelled and the waiting routine fails with its exception.
-		/// </summary>
-		public static IEnumerator StartAllAndAwait (params IEnumerator[] routines)
-		{
-			return StartAllAndAwait ((IEnumerable<IEnumerator>) routines);
-		}
-
 		public static IEnumerator StartAllAndAwait (IEnumerable<IEnumerator> routines)
 		{
 			// Started here, not when the waiting routine first runs.
@@ -241,11 +232,6 @@ namespace Alsanor.Coroutines
 				action ();
 				return new ReturnOperation (result);
 			});
-		}
-
-		public static IEnumerator<T> OnComplete<T> (this IEnumerator<T> routine, Action action)
-		{
-			return new Routine<T> (OnComplete ((IEnumerator) routine, action));
 		}
 
 		/// <summary>

@@ -8,11 +8,6 @@ namespace Alsanor.Logging
 	/// </summary>
 	public static class Log
 	{
-		public static void Debug (string message, params object[] args)
-		{
-			Alsanor.Core.Utilities.Log.Write (SeverityId.Debug, message, args);
-		}
-
 		public static void Info (string message, params object[] args)
 		{
 			Alsanor.Core.Utilities.Log.Write (SeverityId.Info, message, args);
@@ -21,11 +16,6 @@ namespace Alsanor.Logging
 		public static void Warn (string message, params object[] args)
 		{
 			Alsanor.Core.Utilities.Log.Write (SeverityId.Warning, message, args);
-		}
-
-		public static void Error (string message, params object[] args)
-		{
-			Alsanor.Core.Utilities.Log.Write (SeverityId.Error, message, args);
 		}
 	}
 }

@@ -8,11 +8,6 @@ namespace Alsanor.Core.Utilities
 	/// </summary>
 	public static class Log
 	{
-		public static void Debug (string message, params object[] args)
-		{
-			Write (SeverityId.Debug, message, args);
-		}
-
 		public static void Info (string message, params object[] args)
 		{
 			Write (SeverityId.Info, message, args);
@@ -21,11 +16,6 @@ namespace Alsanor.Core.Utilities
 		public static void Warning (string message, params object[] args)
 		{
 			Write (SeverityId.Warning, message, args);
-		}
-
-		public static void Error (string message, params object[] args)
-		{
-			Write (SeverityId.Error, message, args);
 		}
 
 		public static void Write (SeverityId severity, string message, params object[] args)

@@ -148,30 +148,5 @@ namespace Alsanor.Core.Utilities
 		{
 			return !(a == b);
 		}
-
-		public static bool operator < (SemVersion a, SemVersion b)
-		{
-			return Compare (a, b) < 0;
-		}
-
-		public static bool operator > (SemVersion a, SemVersion b)
-		{
-			return Compare (a, b) > 0;
-		}
-
-		public static bool operator <= (SemVersion a, SemVersion b)
-		{
-			return Compare (a, b) <= 0;
-		}
-
-		public static bool operator >= (SemVersion a, SemVersion b)
-		{
-			return Compare (a, b) >= 0;
-		}
-
-		private static int Compare (SemVersion a, SemVersion b)
-		{
-			return ReferenceEquals (a, null) ? (ReferenceEquals (b, null) ? 0 : -1) : a.CompareTo (b);
-		}
 	}
 }

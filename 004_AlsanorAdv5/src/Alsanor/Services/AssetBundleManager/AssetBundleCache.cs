@@ -28,19 +28,6 @@ namespace Alsanor.Services.AssetBundleManager {
 		}
 
 		/// <summary>
-		/// Unloads the bundle kept under the name and forgets it.
-		/// </summary>
-		public static void Remove( string bundleName, bool unloadAllLoadedObjects = true ) {
-			AssetBundle bundle;
-			if ( bundles.TryGetValue( bundleName, out bundle ) ) {
-				bundles.Remove( bundleName );
-				if ( bundle != null ) {
-					bundle.Unload( unloadAllLoadedObjects );
-				}
-			}
-		}
-
-		/// <summary>
 		/// True while any bundle is kept here or still loaded in the engine.
 		/// </summary>
 		public static bool HasBundles() {

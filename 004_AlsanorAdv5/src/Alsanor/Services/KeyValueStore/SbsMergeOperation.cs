@@ -17,11 +17,6 @@ namespace Alsanor.Services.KeyValueStore
 			ServerData = serverData;
 		}
 
-		public bool IsResolved
-		{
-			get { return MergedData != null; }
-		}
-
 		public void Resolve( ISbsData mergedData )
 		{
 			MergedData = mergedData;
