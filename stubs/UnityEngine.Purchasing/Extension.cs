@@ -39,7 +39,6 @@ namespace UnityEngine.Purchasing.Extension
 
     public interface IStoreCallback
     {
-        void OnSetupFailed(InitializationFailureReason reason);
         void OnProductsRetrieved(List<ProductDescription> products);
         void OnPurchaseSucceeded(string storeSpecificId, string receipt, string transactionIdentifier);
         void OnPurchaseFailed(PurchaseFailureDescription desc);

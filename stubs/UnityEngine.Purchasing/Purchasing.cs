@@ -30,8 +30,6 @@ namespace UnityEngine.Purchasing
             this.type = type;
         }
 
-        public ProductDefinition(string id, ProductType type) : this(id, id, type) { }
-
         public string id { get; private set; }
         public string storeSpecificId { get; private set; }
         public ProductType type { get; private set; }
@@ -66,7 +64,6 @@ namespace UnityEngine.Purchasing
         public bool availableToPurchase { get; internal set; }
         public string transactionID { get; internal set; }
         public string receipt { get; internal set; }
-        public bool hasReceipt => !string.IsNullOrEmpty(receipt);
     }
 
     public class ProductCollection
@@ -88,22 +85,6 @@ namespace UnityEngine.Purchasing
         public Product purchasedProduct { get; }
     }
 
-    // A product's IDs in the stores: store name -> ID there.
-    public class IDs : IEnumerable<KeyValuePair<string, string>>
-    {
-        readonly Dictionary<string, string> ids = new Dictionary<string, string>();
-
-        public void Add(string id, params string[] stores)
-        {
-            foreach (var store in stores) ids[store] = id;
-        }
-
-        internal string For(string store) => ids.TryGetValue(store, out var id) ? id : null;
-
-        public IEnumerator<KeyValuePair<string, string>> GetEnumerator() => ids.GetEnumerator();
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
-    }
-
     public interface IStoreListener
     {
         void OnInitializeFailed(InitializationFailureReason error);
@@ -115,24 +96,16 @@ namespace UnityEngine.Purchasing
     public interface IStoreController
     {
         ProductCollection products { get; }
-        void InitiatePurchase(Product product, string payload);
-        void InitiatePurchase(string productId, string payload);
         void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
-
-    public interface IStoreExtension { }
 
     public interface IExtensionProvider
     {
-        T GetExtension<T>() where T : IStoreExtension;
     }
 
     public class ConfigurationBuilder : IPurchasingBinder
     {
         readonly HashSet<ProductDefinition> m_Products = new HashSet<ProductDefinition>();
-        internal string storeName;
         internal IStore store;
 
         ConfigurationBuilder() { }
@@ -148,20 +121,15 @@ namespace UnityEngine.Purchasing
 
         void IPurchasingBinder.RegisterStore(string name, IStore store)
         {
-            storeName = name;
             this.store = store;
         }
 
         public HashSet<ProductDefinition> products => m_Products;
 
-        public ConfigurationBuilder AddProduct(string id, ProductType type) => AddProduct(id, type, null);
-
-        // The store-specific ID is the one given for the store in use, else the product ID.
-        public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
+        public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            var storeId = storeIDs?.For(storeName ?? "") ?? id;
             m_Products.RemoveWhere(p => p.id == id);
-            m_Products.Add(new ProductDefinition(id, storeId, type));
+            m_Products.Add(new ProductDefinition(id, id, type));
             return this;
         }
     }

@@ -24,8 +24,6 @@ namespace UnityEngine.Purchasing
         public ProductCollection products => collection;
 
         public void InitiatePurchase(Product product) => InitiatePurchase(product, "");
-        public void InitiatePurchase(string productId) => InitiatePurchase(productId, "");
-        public void InitiatePurchase(string productId, string payload) => InitiatePurchase(collection.WithID(productId), payload);
 
         public void InitiatePurchase(Product product, string payload)
         {
@@ -47,15 +45,6 @@ namespace UnityEngine.Purchasing
             inProgress = product;
             store.Purchase(product.definition, payload);
         }
-
-        public void ConfirmPendingPurchase(Product product)
-        {
-            if (product != null && product.hasReceipt) store.FinishTransaction(product.definition, product.transactionID);
-        }
-
-        public T GetExtension<T>() where T : IStoreExtension => store is T extension ? extension : default;
-
-        public void OnSetupFailed(InitializationFailureReason reason) => listener.OnInitializeFailed(reason);
 
         public void OnProductsRetrieved(List<ProductDescription> descriptions)
         {

@@ -1,15 +1,6 @@
-// Stands in for the Unity engine: UnityEngine.Assertions.Assert, which throws AssertionException
-// when a check fails (as the engine does with Assert.raiseExceptions set).
-using System;
-using System.Collections.Generic;
-
+// Stands in for the Unity engine: UnityEngine.Assertions, which the game's files name; no Assert check is called.
 namespace UnityEngine.Assertions
 {
-    public class AssertionException : Exception
-    {
-        public AssertionException(string message, string userMessage) : base(userMessage == null ? message : message + "\n" + userMessage) { }
-    }
-
     public static class Assert
     {
     }

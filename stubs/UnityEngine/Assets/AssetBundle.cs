@@ -103,7 +103,6 @@ namespace UnityEngine
                 if (pair.Key == sceneName || Path.GetFileNameWithoutExtension(pair.Key) == sceneName) return pair.Value();
             return null;
         }
-        public bool Contains(string name) => Find(name) != null;
 
         string Find(string name)
         {
@@ -115,7 +114,6 @@ namespace UnityEngine
         }
 
         public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
-        public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
         public Object LoadAsset(string name, Type type)
         {
             string key = Find(name);
@@ -207,17 +205,5 @@ namespace UnityEngine
         }
 
         public AssetBundle assetBundle { get; }
-    }
-
-    public class AssetBundleRequest : AsyncOperation
-    {
-        internal AssetBundleRequest(Object[] assets)
-        {
-            allAssets = assets;
-            Engine.pending.Add(() => { Complete(); return true; });
-        }
-
-        public Object asset => allAssets.Length > 0 ? allAssets[0] : null;
-        public Object[] allAssets { get; }
     }
 }

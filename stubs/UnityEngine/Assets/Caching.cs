@@ -1,18 +1,11 @@
-// Stands in for the Unity engine's asset bundle cache: bundles downloaded with a hash or version are kept
-// as files <persistentDataPath>/UnityCache/<bundle name>/<hash>/__data, where later requests find them.
+// Stands in for the Unity engine's asset bundle cache: its folder <persistentDataPath>/UnityCache, which
+// ClearCache empties (the game downloads its bundles without a hash, so none is kept there).
 using System;
 using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
 {
-    public struct CachedAssetBundle
-    {
-        public CachedAssetBundle(string name, Hash128 hash) { this.name = name; this.hash = hash; }
-        public string name { get; set; }
-        public Hash128 hash { get; set; }
-    }
-
     // A handle on a cache folder: settings written through a copy hold for the folder.
     public struct Cache
     {
@@ -20,7 +13,6 @@ namespace UnityEngine
         readonly string folder;
         internal Cache(string folder) { this.folder = folder; }
 
-        public bool valid => folder != null;
         public long maximumAvailableStorageSpace { get => maxSpace.TryGetValue(folder, out var v) ? v : long.MaxValue; set => maxSpace[folder] = value; }
 
         public bool ClearCache()
@@ -43,15 +35,6 @@ namespace UnityEngine
         {
             string path = Uri.TryCreate(url, UriKind.Absolute, out var u) ? u.AbsolutePath : url.Split('?')[0];
             return Path.GetFileName(path.TrimEnd('/'));
-        }
-
-        internal static string FileOf(string name, Hash128 hash) => Path.Combine(Root, name, hash.ToString(), "__data");
-
-        internal static void Store(string name, Hash128 hash, byte[] bytes)
-        {
-            string file = FileOf(name, hash);
-            Directory.CreateDirectory(Path.GetDirectoryName(file));
-            File.WriteAllBytes(file, bytes);
         }
     }
 }

@@ -27,8 +27,6 @@ namespace UnityEngine
     public class MaterialPropertyBlock
     {
         internal readonly Dictionary<int, object> values = new Dictionary<int, object>();
-
-        public void Clear() => values.Clear();
         internal void CopyFrom(MaterialPropertyBlock other)
         {
             values.Clear();

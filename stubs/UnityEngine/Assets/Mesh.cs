@@ -22,7 +22,6 @@ namespace UnityEngine
         void SetUV2(int channel, Vector2[] value) => uvs[channel] = System.Array.ConvertAll(value ?? new Vector2[0], p => new Vector4(p.x, p.y, 0f, 0f));
 
         public void SetUVs(int channel, List<Vector4> uvs) => this.uvs[channel] = uvs.ToArray();
-        public void Clear() { verts = new Vector3[0]; triangles = new int[0]; normals = new Vector3[0]; colors = new Color[0]; uvs.Clear(); bounds = new Bounds(); }
 
         public void RecalculateBounds()
         {

@@ -24,8 +24,6 @@ namespace UnityEngine
         class LocalUser : ILocalUser
         {
             public bool authenticated { get; private set; }
-            public string userName => "Lerpz";
-            public string id => "1000";
             public void Authenticate(Action<bool> callback) { authenticated = true; callback?.Invoke(true); }
         }
     }
@@ -36,8 +34,6 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser
     {
         bool authenticated { get; }
-        string userName { get; }
-        string id { get; }
         void Authenticate(Action<bool> callback);
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
         public bool mute { get; set; }
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public int priority { get; set; } = 128;
 
         public bool isPlaying { get { Advance(); return playing && !paused; } }
         public float time { get { Advance(); return position; } set { Advance(); position = value; } }

@@ -56,6 +56,5 @@ namespace UnityEngine
         public void SetMaterial(Material material, int index) => materials[index] = material;
         public void SetAlpha(float alpha) => color.a = alpha;
         public float GetAlpha() => color.a;
-        public void Clear() { }
     }
 }

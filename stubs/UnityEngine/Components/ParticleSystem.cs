@@ -129,7 +129,6 @@ namespace UnityEngine
         public struct MinMaxCurve
         {
             public MinMaxCurve(float constant) { constantMin = constantMax = constant; }
-            public MinMaxCurve(float min, float max) { constantMin = min; constantMax = max; }
             public float constant { get => constantMax; set => constantMin = constantMax = value; }
             public float constantMin { get; set; }
             public float constantMax { get; set; }
@@ -144,7 +143,6 @@ namespace UnityEngine
             public Color color { get; set; }
             public Gradient gradient { get; set; }
             public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
-            public static implicit operator MinMaxGradient(Gradient gradient) => new MinMaxGradient(gradient);
         }
 
         // The modules are handles: setting a property writes straight through to the system.
@@ -152,7 +150,6 @@ namespace UnityEngine
         {
             readonly ParticleSystem ps;
             internal MainModule(ParticleSystem ps) { this.ps = ps; }
-            public float duration { get => ps.duration; set => ps.duration = value; }
             public int maxParticles { get => ps.maxParticles; set => ps.maxParticles = value; }
             public ParticleSystemSimulationSpace simulationSpace { get => ps.space; set => ps.space = value; }
             public MinMaxGradient startColor { get => ps.startColor; set => ps.startColor = value; }
@@ -178,7 +175,6 @@ namespace UnityEngine
         {
             readonly ParticleSystem ps;
             internal ColorOverLifetimeModule(ParticleSystem ps) { this.ps = ps; }
-            public bool enabled { get => ps.colorOverLifetimeEnabled; set => ps.colorOverLifetimeEnabled = value; }
             public MinMaxGradient color { get => ps.lifetimeColor; set => ps.lifetimeColor = value; }
         }
     }

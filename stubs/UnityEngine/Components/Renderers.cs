@@ -58,7 +58,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public Vector2 size { get; set; }
         internal override Bounds LocalBounds => sprite != null ? sprite.bounds : new Bounds();
     }
 
@@ -95,10 +94,7 @@ namespace UnityEngine
     public struct SortingLayer
     {
         static readonly List<string> names = new List<string> { "Default" };
-
-        public int id => NameToID(name);
         public string name { get; private set; }
-        public int value => names.IndexOf(name);
 
         public static SortingLayer[] layers => names.ConvertAll(n => new SortingLayer { name = n }).ToArray();
         public static int NameToID(string name) => name == "Default" ? 0 : Animator.StringToHash(name);

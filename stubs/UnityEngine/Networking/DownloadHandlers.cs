@@ -54,53 +54,12 @@ namespace UnityEngine.Networking
     public class DownloadHandlerScript : DownloadHandler
     {
         public DownloadHandlerScript() { }
-        public DownloadHandlerScript(byte[] preallocatedBuffer) { }
-    }
-
-    public class DownloadHandlerFile : DownloadHandler
-    {
-        readonly string path;
-        FileStream file;
-        public DownloadHandlerFile(string path) { this.path = path; }
-        public bool removeFileOnAbort { get; set; }
-        protected override bool ReceiveData(byte[] data, int dataLength)
-        {
-            if (file == null) { Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path))); file = File.Create(path); }
-            file.Write(data, 0, dataLength);
-            return true;
-        }
-        protected override byte[] GetData() => throw new NotSupportedException("Raw data access is not supported");
-        protected override void CompleteContent()
-        {
-            if (file == null) File.WriteAllBytes(path, new byte[0]);
-            file?.Dispose();
-            file = null;
-        }
-        public override void Dispose()
-        {
-            file?.Dispose();
-            if (file != null && removeFileOnAbort && !isDone) File.Delete(path);
-            file = null;
-        }
-    }
-
-    public class DownloadHandlerTexture : DownloadHandler
-    {
-        Texture2D made;
-        public DownloadHandlerTexture() : this(true) { }
-        public DownloadHandlerTexture(bool readable) { }
-        internal override void Made()
-        {
-            made = new Texture2D(2, 2);
-            made.LoadImage(Received);
-        }
     }
 
     public class DownloadHandlerAudioClip : DownloadHandler
     {
         readonly string url;
         public DownloadHandlerAudioClip(string url, AudioType audioType) { this.url = url; }
-        public DownloadHandlerAudioClip(Uri uri, AudioType audioType) : this(uri.AbsoluteUri, audioType) { }
         // A blank clip named after the file: no audio is decoded.
         public AudioClip audioClip { get; private set; }
         internal override void Made() => audioClip = AudioClip.Create(Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath), 0, 1, 44100, false);
@@ -110,29 +69,13 @@ namespace UnityEngine.Networking
     public class DownloadHandlerAssetBundle : DownloadHandler
     {
         readonly string url;
-        readonly Hash128 hash;
-        readonly bool cached;
-        bool fromCache;
 
         public DownloadHandlerAssetBundle(string url, uint crc) { this.url = url; }
-        public DownloadHandlerAssetBundle(string url, uint version, uint crc) : this(url, new Hash128(0, version), crc) { }
-        public DownloadHandlerAssetBundle(string url, Hash128 hash, uint crc) { this.url = url; this.hash = hash; cached = true; }
-        public DownloadHandlerAssetBundle(string url, CachedAssetBundle cachedBundle, uint crc) { this.url = url; hash = cachedBundle.hash; cached = true; name = cachedBundle.name; }
-        readonly string name;
 
         public AssetBundle assetBundle { get; private set; }
         public static AssetBundle GetContent(UnityWebRequest www) => (www.downloadHandler as DownloadHandlerAssetBundle)?.assetBundle;
 
-        string BundleName => name ?? Caching.NameOf(url);
-
-        // With a hash or version, a bundle already in the cache is read from there instead of the network.
-        internal string CachedFile()
-        {
-            if (!cached) return null;
-            string file = Caching.FileOf(BundleName, hash);
-            fromCache = File.Exists(file);
-            return fromCache ? file : null;
-        }
+        string BundleName => Caching.NameOf(url);
 
         internal override void Made()
         {
@@ -140,7 +83,6 @@ namespace UnityEngine.Networking
             assetBundle = AssetBundle.LoadFromMemory(bytes);
             if (assetBundle == null) { error = "Failed to decompress data for the AssetBundle '" + url + "'."; return; }
             assetBundle.name = BundleName;
-            if (cached && !fromCache) Caching.Store(BundleName, hash, bytes);
         }
     }
 

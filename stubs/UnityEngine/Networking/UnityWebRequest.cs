@@ -19,8 +19,6 @@ namespace UnityEngine.Networking
         bool lengthGiven;
 
         public UnityWebRequest() : this(null, kHttpVerbGET) { }
-        public UnityWebRequest(string url) : this(url, kHttpVerbGET) { }
-        public UnityWebRequest(Uri uri) : this(uri.AbsoluteUri, kHttpVerbGET) { }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler) : this(url, method)
         {
@@ -65,10 +63,7 @@ namespace UnityEngine.Networking
             if (transfer != null || isDone) throw new InvalidOperationException("UnityWebRequest has already been sent. You cannot send another request with the same UnityWebRequest.");
             operation = new UnityWebRequestAsyncOperation(this);
             result = Result.InProgress;
-            string cached = (downloadHandler as DownloadHandlerAssetBundle)?.CachedFile();
-            transfer = cached != null
-                ? WebTransfer.Start(kHttpVerbGET, new Uri(cached).AbsoluteUri, requestHeaders, null, null, 0)
-                : WebTransfer.Start(method, url, requestHeaders, uploadHandler?.data, uploadHandler?.contentType, timeout);
+            transfer = WebTransfer.Start(method, url, requestHeaders, uploadHandler?.data, uploadHandler?.contentType, timeout);
             Engine.pending.Add(Step);
             return operation;
         }
@@ -135,10 +130,6 @@ namespace UnityEngine.Networking
     {
         public static UnityWebRequest GetAssetBundle(string uri, uint crc = 0) => Make(uri, new DownloadHandlerAssetBundle(uri, crc));
         static UnityWebRequest Make(string uri, DownloadHandler handler) => new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, handler, null);
-    }
-
-    public static class UnityWebRequestTexture
-    {
     }
 
     public static class UnityWebRequestMultimedia

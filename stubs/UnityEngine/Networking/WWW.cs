@@ -10,10 +10,8 @@ namespace UnityEngine
     {
         readonly UnityWebRequest request;
         Texture2D madeTexture;
-        AssetBundle madeBundle;
 
         public WWW(string url) : this(url, null, null) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             request = new UnityWebRequest(url, postData == null ? UnityWebRequest.kHttpVerbGET : UnityWebRequest.kHttpVerbPOST, new DownloadHandlerBuffer(),
@@ -22,10 +20,7 @@ namespace UnityEngine
             request.SendWebRequest();
         }
 
-        WWW(UnityWebRequest request) { this.request = request; request.SendWebRequest(); }
-
         public override bool keepWaiting => !request.isDone;
-        public string url => request.url;
         public bool isDone => request.isDone;
         public float progress => request.downloadProgress;
         // As the engine's WWW reports it: "404 Not Found" for an HTTP error.
@@ -46,16 +41,6 @@ namespace UnityEngine
         public void LoadImageIntoTexture(Texture2D tex)
         {
             if (isDone && tex != null) tex.LoadImage(bytes);
-        }
-
-        public AssetBundle assetBundle
-        {
-            get
-            {
-                if (!isDone) return null;
-                if (request.downloadHandler is DownloadHandlerAssetBundle handler) return handler.assetBundle;
-                return madeBundle ?? (madeBundle = AssetBundle.LoadFromMemory(bytes));
-            }
         }
 
         public static string EscapeURL(string s) => UnityWebRequest.EscapeURL(s);

@@ -37,9 +37,6 @@ namespace UnityEngine
             foreach (var b in BitConverter.GetBytes(u64_1)) sb.Append(b.ToString("x2"));
             return sb.ToString();
         }
-
-        public static bool operator ==(Hash128 a, Hash128 b) => a.Equals(b);
-        public static bool operator !=(Hash128 a, Hash128 b) => !a.Equals(b);
         public bool Equals(Hash128 o) => u64_0 == o.u64_0 && u64_1 == o.u64_1;
         public override bool Equals(object o) => o is Hash128 h && Equals(h);
         public override int GetHashCode() => HashCode.Combine(u64_0, u64_1);

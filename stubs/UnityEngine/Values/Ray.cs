@@ -23,7 +23,6 @@ namespace UnityEngine
         private float m_Distance;
 
         public Plane(Vector3 inNormal, float d) { m_Normal = inNormal.normalized; m_Distance = d; }
-        public Plane(Vector3 inNormal, Vector3 inPoint) { m_Normal = inNormal.normalized; m_Distance = -Vector3.Dot(m_Normal, inPoint); }
 
         // Distance along the ray to the plane; false when parallel or behind (enter is then 0 or negative).
         public bool Raycast(Ray ray, out float enter)

@@ -5,15 +5,12 @@ namespace UnityEngine.Video
 {
     public enum VideoAudioOutputMode { None = 0, AudioSource = 1, Direct = 2, APIOnly = 3 }
     public enum VideoSource { VideoClip = 0, Url = 1 }
-    public enum VideoRenderMode { CameraFarPlane = 0, CameraNearPlane = 1, RenderTexture = 2, MaterialOverride = 3, APIOnly = 4 }
     public enum VideoAspectRatio { NoScaling = 0, FitVertically = 1, FitHorizontally = 2, FitInside = 3, FitOutside = 4, Stretch = 5 }
 
     public class VideoClip : Object
     {
         public double length { get; set; }
         public double frameRate { get; set; } = 30;
-        public uint width { get; set; }
-        public uint height { get; set; }
     }
 
     public class VideoPlayer : Behaviour
