@@ -1,12 +1,14 @@
 // Stands in for the SBS real-time message service: a websocket server on 127.0.0.1 (websocket-sharp) speaking the
 // Phoenix channel frames [join_ref, ref, topic, event, payload]. The handshake carries the signed SBS headers in its
 // query; a user joins "messages/v1/queue/{queue}/{user id}" with {"since": microseconds} and gets the queued messages
-// newer than that, then every new one pushed to that queue (SbsMessageQueue).
+// newer than that, then every new one pushed to that queue (SbsMessageQueue), also by another process serving the same
+// data folder (a second player's device): the joined queues' files are read again four times a second.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Net;
 using System.Text.Json.Nodes;
+using System.Threading;
 using WebSocketSharp;
 using WebSocketSharp.Server;
 
@@ -18,6 +20,7 @@ namespace SbsStandIn
         public const string ServicePath = "/pubsub/v1/users/websocket";
 
         private static WebSocketServer server;
+        private static Timer poll;
         internal static readonly ConcurrentDictionary<string, PubSubSession> Sessions = new ConcurrentDictionary<string, PubSubSession>();
 
         public static bool IsRunning => server != null && server.IsListening;
@@ -37,12 +40,15 @@ namespace SbsStandIn
             Port = port;
             SbsMessageQueue.Pushed -= Deliver;
             SbsMessageQueue.Pushed += Deliver;
+            poll = new Timer(_ => { foreach (var session in Sessions.Values) session.Poll(); }, null, 250, 250);
             return port;
         }
 
         public static void Stop()
         {
             SbsMessageQueue.Pushed -= Deliver;
+            poll?.Dispose();
+            poll = null;
             if (server != null) server.Stop();
             server = null;
             Sessions.Clear();
@@ -67,6 +73,8 @@ namespace SbsStandIn
     {
         private string userId;
         private readonly ConcurrentDictionary<string, string> joinReferences = new ConcurrentDictionary<string, string>();
+        // The latest message's timestamp sent on each joined topic: a message comes once, by push or by poll.
+        private readonly ConcurrentDictionary<string, long> delivered = new ConcurrentDictionary<string, long>();
 
         public PubSubSession()
         {
@@ -130,9 +138,10 @@ namespace SbsStandIn
                     Reply(joinReference, reference, topic, "error");
                     return;
                 }
+                long since = payload["since"] == null ? 0 : (long)payload["since"];
+                delivered[topic] = since;
                 joinReferences[topic] = joinReference;
                 Reply(joinReference, reference, topic, "ok");
-                long since = payload["since"] == null ? 0 : (long)payload["since"];
                 foreach (var message in SbsMessageQueue.Since(parts[3], userId, since))
                 {
                     Deliver(topic, (JsonObject)message);
@@ -149,10 +158,26 @@ namespace SbsStandIn
             }
         }
 
+        internal void Poll()
+        {
+            foreach (var topic in joinReferences.Keys)
+            {
+                foreach (var message in SbsMessageQueue.Since(topic.Split('/')[3], userId, delivered.GetValueOrDefault(topic)))
+                {
+                    Deliver(topic, (JsonObject)message);
+                }
+            }
+        }
+
         internal void Deliver(string topic, JsonObject message)
         {
-            if (State != WebSocketState.Open || !joinReferences.TryGetValue(topic, out var joinReference)) return;
-            Send(new JsonArray(joinReference, null, topic, "message", message.DeepClone()).ToJsonString());
+            lock (delivered)
+            {
+                if (State != WebSocketState.Open || !joinReferences.TryGetValue(topic, out var joinReference)) return;
+                if ((long)message["timestamp"] <= delivered.GetValueOrDefault(topic)) return;
+                delivered[topic] = (long)message["timestamp"];
+                Send(new JsonArray(joinReference, null, topic, "message", message.DeepClone()).ToJsonString());
+            }
         }
 
         private void Reply(string joinReference, string reference, string topic, string status)
