@@ -7,12 +7,14 @@
 // Lines: tap <name>, type <name> <text>, drag <name> <dx> <dy>, back, background, foreground, frames <n>, screen, quit. A name is an active object's
 // name, or a path of names (Parent/Child), with #n for the n-th of those of that name (Card#2), in the order screen lists them.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Text.Json.Nodes;
+using System.Threading;
 using Alsanor.Adv5.Core;
 using Alsanor.Adv5.Start;
 using SbsStandIn;
@@ -58,7 +60,12 @@ public static class Program
 
         RunUntilIdle();
         OpenToolOnceStarted();
-        for (string line; !Engine.HasQuit && (line = Console.ReadLine()) != null;)
+        // The lines come as the user types them, and meanwhile the game runs on, as on a device in the foreground: its
+        // clock keeps to the wall clock, and what arrives (a friend's drink) comes in its time.
+        var lines = new BlockingCollection<string>();
+        new Thread(() => { for (string typed; (typed = Console.ReadLine()) != null;) lines.Add(typed); lines.CompleteAdding(); }) { IsBackground = true }.Start();
+        var inBackground = false;
+        for (string line; !Engine.HasQuit && (line = NextLine(lines, inBackground)) != null;)
         {
             var words = line.Trim().Split(' ', 2);
             if (words[0] == "quit") break;
@@ -72,6 +79,7 @@ public static class Program
             {
                 // The device sends the app to the background or brings it back.
                 Engine.Pause(words[0] == "background");
+                inBackground = words[0] == "background";
                 RunUntilIdle();
             }
             else if (words[0] == "frames" && words.Length == 2 && int.TryParse(words[1], out var n)) Engine.RunUntil(() => Engine.HasQuit, n);
@@ -177,6 +185,18 @@ public static class Program
     /// <summary>
     /// Runs frames until the screen has not changed for three seconds of game time (at most ten minutes), or the app quit.
     /// </summary>
+    /// <summary>The next typed line; frames run while none has come, unless the app is in the background. Null at the input's end.</summary>
+    private static string NextLine(BlockingCollection<string> lines, bool inBackground)
+    {
+        string line;
+        while (!lines.TryTake(out line, inBackground ? -1 : 0))
+        {
+            if (lines.IsCompleted || Engine.HasQuit) return null;
+            Engine.Frame();
+        }
+        return line;
+    }
+
     private static void RunUntilIdle()
     {
         var last = "";
