@@ -182,9 +182,6 @@ public static class Program
         return false;
     }
 
-    /// <summary>
-    /// Runs frames until the screen has not changed for three seconds of game time (at most ten minutes), or the app quit.
-    /// </summary>
     /// <summary>The next typed line; frames run while none has come, unless the app is in the background. Null at the input's end.</summary>
     private static string NextLine(BlockingCollection<string> lines, bool inBackground)
     {
@@ -197,6 +194,9 @@ public static class Program
         return line;
     }
 
+    /// <summary>
+    /// Runs frames until the screen has not changed for three seconds of game time (at most ten minutes), or the app quit.
+    /// </summary>
     private static void RunUntilIdle()
     {
         var last = "";

@@ -40,7 +40,12 @@ namespace SbsStandIn
             Port = port;
             SbsMessageQueue.Pushed -= Deliver;
             SbsMessageQueue.Pushed += Deliver;
-            poll = new Timer(_ => { foreach (var session in Sessions.Values) session.Poll(); }, null, 250, 250);
+            poll = new Timer(_ =>
+            {
+                // A queue's file that a test's clean-up removes while it is read is read again at the next tick.
+                try { foreach (var session in Sessions.Values) session.Poll(); }
+                catch (System.IO.IOException) { }
+            }, null, 250, 250);
             return port;
         }
 
