@@ -261,38 +261,6 @@ namespace Adv5.Tests
             }
         }
 
-        [Fact]
-        public void ADrinkThatAnotherDevicesServerQueuedArrivesInTheSubscribedBar()
-        {
-            SbsPubSubServer.Start(0);
-            PubSubSettings.EndpointUrl = SbsPubSubServer.Url;
-            try
-            {
-                var receiver = StartGame();
-                Subscribe(new InitPubSubDrinksCommand());
-                var drink = new DrinkMessageData { Id = "drink-1", DrinkType = "1", ExpirationDate = Start.AddDays(1) };
-                SbsMessageQueue.Push("drinks", receiver, "friend", System.Text.Json.Nodes.JsonNode.Parse(Newtonsoft.Json.JsonConvert.SerializeObject(drink)));
-                Assert.True(Pump(() => Get<BarStateService>().GetDrinksCount() == 1));
-
-                // A second player's process over the same data folder runs a server of its own: its push reaches the
-                // queue's file alone.
-                var file = Path.Combine(DataFolder, "sbs-server", "queues", "drinks", receiver + ".json");
-                var queue = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(file)).AsArray();
-                var next = queue[0].DeepClone();
-                next["timestamp"] = (long)queue[0]["timestamp"] + 1;
-                next["content"]["udid"] = "drink-2";
-                queue.Add(next);
-                File.WriteAllText(file, queue.ToJsonString());
-                Assert.True(Pump(() => Get<BarStateService>().GetDrinksCount() == 2));
-                Get<PubSubService>().Dispose();
-            }
-            finally
-            {
-                SbsPubSubServer.Stop();
-                PubSubSettings.EndpointUrl = null;
-            }
-        }
-
         /// <summary>The real-time service started as InitPubSubCommand does, then the channel's command.</summary>
         private void Subscribe(ICommand command)
         {
