@@ -67,6 +67,28 @@ namespace Adv5.Tests
         }
 
         [Fact]
+        public void ADrinkShownAgainFromTheSavedStateCountsDownAndLeavesTheTrayAtItsExpiry()
+        {
+            StartGame();
+            Run(Get<SceneLoader>().Load<HudController>(typeof(HudRoot)));
+            Get<IGameStateService>().Save(() =>
+            {
+                Get<TutorialStateService>().SetHasSeenCafeReceivedDrinksTutorial();
+                Get<TutorialStateService>().SetHasSeenCafeGiftDrinksTutorial();
+                Get<BarStateService>().AddReceivedDrink("friend", new DrinkMessageData { Id = "drink-3", DrinkType = "1", ExpirationDate = Get<IScheduler>().UtcNow.AddSeconds(10) });
+            });
+
+            // The bar rebuilds the saved drink as the cafe opens: its timer counts, and at its expiry it goes.
+            Run(Get<PopupLoader>().Load<CafeRoot, CafeController>(true, controller => controller.Init(CafeScreenType.Bar, () => { })));
+            var parent = UnityEngine.Object.FindObjectOfType<BarRoot>().ReceivedDrinksParent;
+            var drink = Assert.Single(parent.GetComponentsInChildren<ReceivedDrinkView>());
+            Get<IScheduler>().Update(2);
+            Assert.NotEqual(string.Empty, drink.TimerTxt.text);
+            Get<IScheduler>().Update(10);
+            Assert.True(Engine.RunUntil(() => parent.GetComponentsInChildren<ReceivedDrinkView>().Length == 0, 300));
+        }
+
+        [Fact]
         public void SkippingTheDrinksWaitPaysItsDiamondsAndRefillsTheDrinksInOneSave()
         {
             var user = StartGame();

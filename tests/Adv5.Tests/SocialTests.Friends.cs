@@ -1,8 +1,10 @@
 using System.IO;
 using System.Linq;
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.Hud;
 using Alsanor.Adv5.Island;
 using Alsanor.Adv5.Services;
+using Alsanor.Adv5.Start;
 using Alsanor.Services;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -64,6 +66,7 @@ namespace Adv5.Tests
             File.WriteAllText(CredentialsFile, friendCredentials);
             StartGame();
             Run(Get<SceneLoader>().Load<global::Alsanor.Adv5.Loading.LoadingController>(typeof(global::Alsanor.Adv5.Loading.LoadingRoot)));
+            injectionService.Inject(new InitUICameraCommand(new GameObject("UICamera").AddComponent<Camera>())).Execute();
             LoadIsland();
             var shrub = Assert.Single(Get<IsoItemStateService>().PlayerNonStaticIsoItems, item => item.SenderId == player);
             var currency = Get<CurrencyStateService>();
@@ -75,6 +78,10 @@ namespace Adv5.Tests
             Engine.RunFrames(30);
             Assert.DoesNotContain(shrub, Get<IsoItemStateService>().PlayerNonStaticIsoItems);
             Assert.Equal(hearts + shrub.Config.Cost.Amount, currency.GetUsersAmountOfType(CurrencyType.Tips));
+
+            // The hearts fly to the HUD's counter, which then shows the saved amount without a reload.
+            var counter = Get<SceneLoader>().GetLoadedController<HudController>().SceneRoot.Groups.First(group => group.Type == HudGroupType.Island).HeartsHud.AmountText;
+            Assert.True(Engine.RunUntil(() => counter.text == (hearts + shrub.Config.Cost.Amount).ToString(), 300));
         }
     }
 }

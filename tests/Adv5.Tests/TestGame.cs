@@ -51,7 +51,12 @@ namespace Adv5.Tests
             Engine.Reset();
             Environment.SetEnvironmentVariable("ADV5_DATA", previousData);
             Environment.SetEnvironmentVariable(AppEnvironment.SbsPublicKeyVariable, previousSbsKey);
-            if (Directory.Exists(Folder)) Directory.Delete(Folder, true);
+            // The server stand-in may still be answering a request of the run, writing into the folder as it is deleted.
+            for (var tries = 0; Directory.Exists(Folder); tries++)
+            {
+                try { Directory.Delete(Folder, true); }
+                catch (IOException) when (tries < 20) { System.Threading.Thread.Sleep(100); }
+            }
         }
 
         /// <summary>A new binder, bound by the program's BindDependenciesCommand.</summary>

@@ -239,7 +239,7 @@ namespace Alsanor.Adv5.Cafe
 			var receivedDrinks = BarStateService.GetReceivedDrinks();
 			foreach (DrinkState drinkState in receivedDrinks)
 			{
-				CreateReceivedDrink(drinkState);
+				CreateReceivedDrink(drinkState).ShowAgain();
 			}
 		}
 
@@ -254,7 +254,7 @@ namespace Alsanor.Adv5.Cafe
 			var giftedDrinks = BarStateService.GetGiftedDrinks(false);
 			foreach (DrinkState drink in giftedDrinks)
 			{
-				CreateGiftedDrink(drink);
+				CreateGiftedDrink(drink).ShowAgain();
 			}
 		}
 

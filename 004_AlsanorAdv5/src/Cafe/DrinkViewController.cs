@@ -84,6 +84,15 @@ namespace Alsanor.Adv5.Cafe
 			drinkViewState = DrinkViewState.Served;
 		}
 
+		/// <summary>
+		/// A drink rebuilt from the saved state was served before: its timer counts down again,
+		/// without the serve.
+		/// </summary>
+		public void ShowAgain()
+		{
+			drinkViewState = DrinkViewState.ShownOnce;
+		}
+
 		protected virtual void ShowDrinkOutAnimation(int animationTrigger)
 		{
 			cmv.Animator.SetTrigger(animationTrigger);

@@ -1,4 +1,5 @@
 using Alsanor.Adv5.Core;
+using Alsanor.Adv5.IslandUI;
 using Alsanor.Adv5.Services;
 
 namespace Alsanor.Adv5.Island
@@ -16,6 +17,8 @@ namespace Alsanor.Adv5.Island
         [Inject] public IsoItemStateService IsoItemStateService { private get; set; }
         [Inject] public RewardControllerFactory RewardControllerFactory { private get; set; }
         [Inject] public InjectionService InjectionService { private get; set; }
+        [Inject] public IslandIsometryController IslandIsometryController { private get; set; }
+        [Inject] public IslandUIController IslandUIController { private get; set; }
 
         public ClearShrubCommand(IsoItemState isoItem)
         {
@@ -34,11 +37,24 @@ namespace Alsanor.Adv5.Island
         }
 
         /// <summary>
-        /// The shrub's worth is claimed, saved.
+        /// The shrub's worth is claimed, saved, and flies as doobers from the shrub's tile to its
+        /// counter in the HUD.
         /// </summary>
         protected virtual void CollectShrub(RewardController reward)
         {
             GameStateService.Save(() => reward.Claim());
+
+            var resource = new DooberResource { Type = reward.Config.GetResourceType(), Amount = reward.Amount };
+            var flyConfig = new DooberFlyConfig
+            {
+                Direction = DooberFlyDirection.ToResource,
+                Resource = resource,
+                ScreenPos = Grid.GridToScreenPosition(isoItem.Origin, IslandIsometryController.SceneRoot.IsoCamera),
+                SortingOrder = IslandUIController.SceneRoot.Canvas.sortingOrder,
+                ShowFlourish = true,
+                BlockInput = false
+            };
+            CoroutinesExtension.StartAndCatch(InjectionService.Inject(new ResourceDooberFlyCommand(resource.Type, flyConfig)).Execute());
         }
     }
 }

@@ -53,6 +53,10 @@ namespace UnityEngine.SceneManagement
             // Core/DooberUIController.GetDooberByResourceType finds by name ("item.Name == type.ToString()"): the box doober.
             ["DooberUI/BoxDoober/resourceName"] = "Masterybox",
             ["DooberUI/HeartDoober/resourceName"] = "Heart",
+            // Cafe/ReceivedDrinkViewController.Init: "this.view.TimerTxt.color = this.view.NormalTextColor;", the drink's
+            // time left, and UpdateTimeLeft: "view.TimerTxt.DOColor(view.AlertTextColor, 0.5f)" near its expiry: both show.
+            ["Bar/ReceivedDrinkPrefab/NormalTextColor"] = Color.white,
+            ["Bar/ReceivedDrinkPrefab/AlertTextColor"] = Color.red,
         };
 
         // An element of a list beyond its blank ones, of the kind of its first, named so that Values reach it.
