@@ -94,7 +94,12 @@ namespace Alsanor.Adv5.Adventure
                 }
             }
 
-            // First() throws if the matched condition has no lines.
+            // A matched condition with no lines displays nothing.
+            if (feedback.Count == 0)
+            {
+                return;
+            }
+
             DisplayLineCommand command = InjectionService.Inject(new DisplayLineCommand(feedback.First()));
             command.Execute();
         }
