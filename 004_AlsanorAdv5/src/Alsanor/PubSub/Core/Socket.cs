@@ -60,6 +60,7 @@ namespace Alsanor.PubSub.Core
         /// </summary>
         private Dictionary<ChannelIdentifier, IChannel> channelsByIdentifier = new Dictionary<ChannelIdentifier, IChannel>();
         private Dictionary<string, IChannel> channelsByTopic = new Dictionary<string, IChannel>();
+        private readonly System.Object channelsLock = new System.Object();
 
         public void Awake()
         {
@@ -135,8 +136,11 @@ namespace Alsanor.PubSub.Core
 
         private void ClearChannels()
         {
-            channelsByIdentifier.Clear();
-            channelsByTopic.Clear();
+            lock (channelsLock)
+            {
+                channelsByIdentifier.Clear();
+                channelsByTopic.Clear();
+            }
         }
 
         private IEnumerator SendHeartbeat()
@@ -224,8 +228,11 @@ namespace Alsanor.PubSub.Core
             var channel = new Channel<T>(this, topic);
             var identifier = new ChannelIdentifier(topic, channel.JoinReference);
 
-            channelsByIdentifier.Add(identifier, channel);
-            channelsByTopic.Add(topic, channel);
+            lock (channelsLock)
+            {
+                channelsByIdentifier.Add(identifier, channel);
+                channelsByTopic.Add(topic, channel);
+            }
             return channel;
         }
 
@@ -266,7 +273,12 @@ namespace Alsanor.PubSub.Core
             if (!transport.JoinReference.Equals(string.Empty))
             {
                 var identifier = new ChannelIdentifier(transport.Topic, transport.JoinReference);
-                if (channelsByIdentifier.TryGetValue(identifier, out channel))
+                bool found;
+                lock (channelsLock)
+                {
+                    found = channelsByIdentifier.TryGetValue(identifier, out channel);
+                }
+                if (found)
                 {
                     QueueEventOnMainThread(delegate { channel.Dispatch(transport); });
                 }
@@ -274,7 +286,12 @@ namespace Alsanor.PubSub.Core
             // else we try with the topic and fallback to channel that are not joined yet and wait for the next attempt
             else
             {
-                if (channelsByTopic.TryGetValue(transport.Topic, out channel))
+                bool found;
+                lock (channelsLock)
+                {
+                    found = channelsByTopic.TryGetValue(transport.Topic, out channel);
+                }
+                if (found)
                 {
                     QueueEventOnMainThread(delegate { channel.Dispatch(transport); });
                 }
