@@ -17,7 +17,7 @@ namespace Alsanor.Adv5.Aviary
         {
         }
 
-        public void Execute()
+        public override void Execute()
         {
             // The bird is read before base.Execute, which leads to UpdateUserState resetting the
             // bird in progress.
