@@ -13,6 +13,7 @@ namespace Alsanor.Adv5.Cafe {
         [Inject]
         public ActivityLogService ActivityLogService { private get; set; }
         private ActivityLogListController ListController;
+        private UnityAction OpenClubBrowserAction;
 
         protected override void OnActivate() {
             AddListeners();
@@ -31,7 +32,11 @@ namespace Alsanor.Adv5.Cafe {
         }
 
         protected override void AddListeners() {
-            SceneRoot.OpenClubBrowserButton.onClick.AddListener(() => InjectionService.Inject(new OpenClubBrowserCommand()).Execute());
+            if(OpenClubBrowserAction == null) {
+                OpenClubBrowserAction = () => InjectionService.Inject(new OpenClubBrowserCommand()).Execute();
+            }
+            SceneRoot.OpenClubBrowserButton.onClick.RemoveListener(OpenClubBrowserAction);
+            SceneRoot.OpenClubBrowserButton.onClick.AddListener(OpenClubBrowserAction);
         }
     }
 }
