@@ -17,9 +17,9 @@ namespace Alsanor.Adv5.Cafe
 				return;
 			}
 			
-			// Days are measured from local now back to DisplayedDate; 1.5 days reads "yesterday",
+			// Days are measured from UTC now back to DisplayedDate; 1.5 days reads "yesterday",
 			// 3.9 days reads "3".
-			double daysPassed = (Scheduler.UtcNow.ToLocalTime() - data.Content.DisplayedDate).TotalDays;
+			double daysPassed = (Scheduler.UtcNow - data.Content.DisplayedDate).TotalDays;
 
 			if (daysPassed < 1)
 			{
