@@ -69,6 +69,7 @@ public class ChapterViewController : IDisposable {
 
     public void ShowChapterLocked() {
 		view.CanvasGroup.alpha = 1f;
+		view.CanvasGroup.interactable = true;
 	    view.Animator.SetBool(chapterVolumeParameter, false);
 	    view.Animator.SetBool(chapterUnlockedParameter, false);
 	    view.Animator.SetBool(chapterMasteredParameter, false);
