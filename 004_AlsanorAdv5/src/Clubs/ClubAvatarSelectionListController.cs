@@ -47,7 +47,10 @@ namespace Alsanor.Adv5.Clubs
         {
             selectionChanging = index => {};
             snappingController.SafeDispose();
-            DisposeViewData(currentData);
+            if (currentData != null)
+            {
+                DisposeViewData(currentData);
+            }
 
             base.Dispose();
         }
