@@ -42,7 +42,7 @@ namespace Alsanor.Adv5.Core
 		/// slash, e.g. "zh-Hant/jj-easter-egg/" gives language "zh-Hant" and feature
 		/// "jj-easter-egg".
 		/// </summary>
-		public static readonly string FeatureDialogueLocalesSourcePattern = "(?<language>\\w*)[\\/\\\\](?<feature>jj-.*)[\\/\\\\]"; // zh-Hant/jj-easter-egg/dialog_easter_egg.json
+		public static readonly string FeatureDialogueLocalesSourcePattern = "(?<language>[\\w-]*)[\\/\\\\](?<feature>jj-.*)[\\/\\\\]"; // zh-Hant/jj-easter-egg/dialog_easter_egg.json
 		public static readonly string FeatureDialogueLocalesBundleFormat = "{0}-locale";
 		/// <summary>
 		/// Matches bundle names built from FeatureDialogueLocalesBundleFormat when the feature
@@ -57,7 +57,7 @@ namespace Alsanor.Adv5.Core
 		/// The chapter group needs at least three digits, so chapter ids must be zero padded, e.g.
 		/// "chapter-001" matches but "chapter-1" does not.
 		/// </summary>
-		public static readonly string ChapterLocalesSourcePattern = "(?<language>\\w*)[\\/\\\\]chapter-(?<chapter>\\d{3,})[\\/\\\\]"; // en/chapter-001/xyz.json
+		public static readonly string ChapterLocalesSourcePattern = "(?<language>[\\w-]*)[\\/\\\\]chapter-(?<chapter>\\d{3,})[\\/\\\\]"; // en/chapter-001/xyz.json
 		public static readonly string ChapterLocalesBundleFormat = "chapter-{0}-locale";
 		public static readonly string ChapterLocalesBundlePattern = "chapter-(?<chapter>\\d{3,})-locale";
 		
