@@ -36,16 +36,16 @@ namespace Alsanor.Adv5.Core
 			BlurMaterial.SetVector("_Parameter",
 				new Vector4(BlurSize * downscaleMultiplier, -BlurSize * downscaleMultiplier, 0.0f, 0.0f));
 
-			var sourceWidth = source.width;
-			var sourceHeight = source.height;
+			var sourceWidth = source.width >> DownSample;
+			var sourceHeight = source.height >> DownSample;
 
 			// downsample
 			var buffer =
 				RenderTexture.GetTemporary(sourceWidth, sourceHeight, 0, targetTexture.format); // mmmm pooling.
 			buffer.filterMode = FilterMode.Bilinear;
 			buffer.wrapMode = TextureWrapMode.Clamp;
-			// Pass 0 of the blur shader fills the first buffer; the buffers are all source sized,
-			// so this pass does not change resolution.
+			// Pass 0 of the blur shader fills the first buffer; the buffers are the source size
+			// divided by 2^DownSample, so this pass reduces resolution.
 			Graphics.Blit(source, buffer, BlurMaterial, 0); // downsample to buffer using fasblur downsample pass
 
 			// blur
