@@ -33,11 +33,11 @@ namespace Alsanor.Adv5.Core
     public class EnumConverter<TEnum> : JsonConverter where TEnum : struct, IConvertible
     {
         /// <summary>
-        /// CanConvert accepts any enum, but reading and writing cast to TEnum. Register it only
+        /// CanConvert accepts only TEnum, the type that reading and writing cast to. Register it only
         /// where TEnum is the enum in use.
         /// </summary>
         public override bool CanWrite { get { return true; } }
-        public override bool CanConvert(Type objectType) { return objectType.IsEnum; }
+        public override bool CanConvert(Type objectType) { return objectType == typeof(TEnum); }
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
