@@ -38,6 +38,10 @@ namespace Alsanor.Adv5.Core
                 }
                 return ranges;
             }
+            if (reader.TokenType == JsonToken.Null)
+            {
+                return objectType.IsValueType ? System.Activator.CreateInstance(objectType) : null;
+            }
             return Convert(reader.Value.ToString());
         }
 
