@@ -44,6 +44,7 @@ namespace Alsanor.Adv5.Core
 			else
 			{
 				Hide(animate);
+				return;
 			}
 
 			// Stored after Show, which sets -1, so the final state holds the real count.
