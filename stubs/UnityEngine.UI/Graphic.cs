@@ -34,6 +34,9 @@ namespace UnityEngine.UI
             set { if (m_Material == value) return; m_Material = value; SetMaterialDirty(); }
         }
 
+        // The material as drawn: the engine applies the material modifiers (a mask's stencil); there are none here.
+        public virtual Material materialForRendering => material;
+
         public virtual Texture mainTexture => null;
 
         // Whether the graphic raycasters hit it (EventSystem.RaycastAt).

@@ -144,7 +144,7 @@ namespace Alsanor.Adv5.Core
 
         /// <summary>
         /// Rebuilds the UI geometry from the mesh every time vertices are dirty. The mesh must
-        /// provide colors and uv for every vertex, or indexing fails.
+        /// provide uv for every vertex, or indexing fails.
         /// </summary>
         protected override void OnPopulateMesh(VertexHelper vh)
         {
@@ -198,7 +198,7 @@ namespace Alsanor.Adv5.Core
                 vertexStream[i].position.x = outer.x + InverseLerp(preAdjustedBB.min.x, preAdjustedBB.max.x, vertices[i].x) * outer.z;
                 vertexStream[i].position.y = outer.y + InverseLerp(preAdjustedBB.min.y, preAdjustedBB.max.y, vertices[i].y) * outer.w;
 
-                vertexStream[i].color = colors[i];
+                vertexStream[i].color = i < colors.Length ? colors[i] : (Color32)color;
                 vertexStream[i].uv0 = uv[i];
             }
 
@@ -214,7 +214,7 @@ namespace Alsanor.Adv5.Core
             if (m_MaskMaterial != null) { m_MaskMaterial.SetColor("_Color", color); }
 
             canvasRenderer.materialCount = 1;
-            canvasRenderer.SetMaterial(m_Material, 0);
+            canvasRenderer.SetMaterial(materialForRendering, 0);
         }
 
 
