@@ -82,6 +82,7 @@ namespace Alsanor.Adv5.DailyLoginBonus
             // Init can run again on a page change, so any earlier sprite load is stopped before a
             // new one starts.
             loadSpriteCoroutine.SafeDispose();
+            isoItemUiController.SafeDispose();
             if (data.IsFinalDay())
             {
                 // The final day is assumed to hold an iso item reward; any other reward type makes
