@@ -123,7 +123,8 @@ namespace Features.SceneBrowser
             {
                 CoroutinesExtension.StartAndCatch(HideAndAwait()
                     .ContinueWith(() =>
-                        InjectionService.Inject(new OpenStarBoxPopupFromSceneBrowserCommand()).Execute()));
+                        InjectionService.Inject(new OpenStarBoxPopupFromSceneBrowserCommand()).Execute())
+                    .ContinueWith(() => waitForCompletion.Complete(false)));
             }
         }
         
