@@ -65,6 +65,7 @@ namespace Alsanor.Adv5.Features.Shared
 				.ContinueWith(() => ShowRetryPopupOrContinue(downloadMonitor, bundleName))
 				.Catch(e => SetSceneDownloadResultFailed(e))
 				.ContinueWith(() => ShowRetryPopupOrContinue(downloadMonitor, bundleName))
+				.ContinueWith(() => FailIfSceneNotLoaded())
 				.Catch(e =>
 				{
 					Log.Warn("failed to load scene from bundle ", bundleName);
@@ -95,6 +96,15 @@ namespace Alsanor.Adv5.Features.Shared
 							sceneDownloadResult = DownloadResult.Cancelled;
 							return Alsanor.Coroutines.Coroutines.Empty();
 						});
+			}
+			return Alsanor.Coroutines.Coroutines.Empty();
+		}
+
+		private IEnumerator FailIfSceneNotLoaded()
+		{
+			if (sceneDownloadResult != DownloadResult.Success)
+			{
+				throw new InvalidOperationException("Scene " + sceneId + " was not loaded: " + sceneDownloadResult);
 			}
 			return Alsanor.Coroutines.Coroutines.Empty();
 		}
