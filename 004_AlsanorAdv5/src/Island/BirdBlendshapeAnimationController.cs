@@ -34,9 +34,9 @@ namespace Alsanor.Adv5.Island
     {
       this.materialPropertyBlock = new MaterialPropertyBlock();
       this.MeshRenderer.GetPropertyBlock(materialPropertyBlock);
-      // The material comes from sharedMaterial, so this matrix is shared by every renderer using
-      // that material.
-      this.blendShapeMaterial.SetMatrix(this.InvMatrixId, this.invMatrix);
+      // The matrix goes into this renderer's property block, so each bird keeps its own.
+      this.materialPropertyBlock.SetMatrix(this.InvMatrixId, this.invMatrix);
+      this.MeshRenderer.SetPropertyBlock(materialPropertyBlock);
 
       if (updateRotationsEveryFrame)
       {
@@ -64,14 +64,16 @@ namespace Alsanor.Adv5.Island
 
     private void SetRotations()
     {
-      this.blendShapeMaterial.SetMatrix(this.InvMatrixId, this.invMatrix);
+      this.materialPropertyBlock.SetMatrix(this.InvMatrixId, this.invMatrix);
 
       Quaternion rot = transform.rotation;
       rot.x = rot.x;
       rot.y = rot.y;
       rot.z = rot.z;
       rot.w = rot.w;
-      this.blendShapeMaterial.SetVector(this.Rotations0Id, this.rotation);
+      this.rotation = new Vector4(rot.x, rot.y, rot.z, rot.w);
+      this.materialPropertyBlock.SetVector(this.Rotations0Id, this.rotation);
+      this.MeshRenderer.SetPropertyBlock(materialPropertyBlock);
     }
     
     private void SetIdsToMesh()
