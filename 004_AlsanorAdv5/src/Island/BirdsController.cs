@@ -47,6 +47,7 @@ namespace Alsanor.Adv5.Island
         private Vector3 cameraForward;
         private Vector3 cameraPlaneProjectedForward;
         private Vector3 cameraPlaneProjectedRight;
+        private Vector3 cameraVelocity;
 
         /// <summary>
         /// Cameras and flocks must exist before flights start; geese, starlings and seagulls fly at
@@ -246,9 +247,7 @@ namespace Alsanor.Adv5.Island
 
             // Position us directly above the desired position
             var targetCameraPosition = camFloorIntersectionPoint - cameraForward * CameraDistance;
-            // Velocity restarts at zero each frame, so the easing never builds speed across
-            // frames.
-            var cameraVelocity = Vector3.zero;
+            // Velocity carries over between frames, so the easing builds speed across frames.
 
             // Move camera smoothly there
             var dampPosition = Vector3.SmoothDamp(currentCameraPosition, targetCameraPosition, ref cameraVelocity,
