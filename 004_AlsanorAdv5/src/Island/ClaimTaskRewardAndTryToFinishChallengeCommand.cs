@@ -51,6 +51,7 @@ namespace Alsanor.Adv5.Island
         /// Fixed when built; decides whether event tokens are granted and animated.
         /// </summary>
         private bool isEventRunning;
+        private RewardController claimedChallengeReward;
 
         public ClaimTaskRewardAndTryToFinishChallengeCommand(ChallengeTaskDifficulty taskDifficulty, 
             FinishedChallengeTaskView finishedTaskView, RewardController rewardController, bool isEventRunning)
@@ -111,6 +112,7 @@ namespace Alsanor.Adv5.Island
 
         private void GiveChallengeReward()
         {
+            claimedChallengeReward = ChallengesStateService.RewardController;
             TrackChallengeIncome(ChallengesStateService.RewardController);
             ChallengesStateService.RewardController.Claim();
         }
@@ -154,7 +156,7 @@ namespace Alsanor.Adv5.Island
                     .ForceLoad<FullscreenRewardRoot, FullscreenRewardController>(true)
                     .ContinueWith(controller =>
                         controller.ShowAndAwait<ChallengesFullscreenRewardController>(
-                            ChallengesStateService.RewardController, 0))
+                            claimedChallengeReward, 0))
                     .ContinueWith(() =>
                         {
                             ChallengesPopupController.UpdateAllViews();
