@@ -222,9 +222,9 @@ namespace Alsanor.Adv5.Island
 
 		private void InitProgressBar()
 		{
-			// A complete season that still has a reward swaps the bar for the completion
-			// container.
-			bool seasonCompletedNotRewarded = IsComplete(seasonalState) && HasReward(seasonalState);
+			// A complete season whose reward the player has not had yet swaps the bar for the
+			// completion container.
+			bool seasonCompletedNotRewarded = IsComplete(seasonalState) && !HasReward(seasonalState);
 			SceneRoot.ProgressBarView.gameObject.SetActive(!seasonCompletedNotRewarded);
 			SceneRoot.SeasonCompleteContainer.SetActive(seasonCompletedNotRewarded);
 
