@@ -81,6 +81,7 @@ namespace Alsanor.Adv5.Island
         {
             AudioService.PlaySFX(AudioId.iso_ui_popup_open);
             EventSystemService.DisableEventSystem();
+            InitHud();
             
             SceneRoot.gameObject.SetActive(true);
             // Captures the island shop button position before the slide moves it; SlideIn and
@@ -272,10 +273,10 @@ namespace Alsanor.Adv5.Island
 
         private void ShowShrubRefillTimer()
         {
-            // Reads the refill time before RefreshShopState runs, so the label uses the value from
-            // before the refresh.
-            var timeToRefill = VisitFriendsStateService.GetNextRefillTime();
+            // Reads the refill time after RefreshShopState runs, so the label uses the value from
+            // after the refresh.
             VisitFriendsStateService.RefreshShopState();
+            var timeToRefill = VisitFriendsStateService.GetNextRefillTime();
             var refillSeconds = LocalisationService.GetShortLocalizedTimeSpan(timeToRefill);
             
             SceneRoot.ShrubTimerText.gameObject.SetActive(true);
@@ -297,8 +298,8 @@ namespace Alsanor.Adv5.Island
             
             var cost = isoItemConfig.GetShrubCost(VisitFriendsStateService.State);
             // A zero cost shows the free label; otherwise the amount shown is taken from
-            // isoItemConfig.Cost, not from the state-dependent cost.
-            item.ButtonCardView.PriceText.text = LocalisationService.GetText("visit_friends.shop.item_cost", "icon", cost.CurrencyType.ToTextMeshProIcon().ToFormattedString(string.Empty), "amount", cost.Amount != 0 ? isoItemConfig.Cost.Amount.ToString() : LocalisationService.GetText("visit_friends.free_button"));
+            // the state-dependent cost.
+            item.ButtonCardView.PriceText.text = LocalisationService.GetText("visit_friends.shop.item_cost", "icon", cost.CurrencyType.ToTextMeshProIcon().ToFormattedString(string.Empty), "amount", cost.Amount != 0 ? cost.Amount.ToString() : LocalisationService.GetText("visit_friends.free_button"));
                 
             InitCardState(isoItemConfig, item);
         }
