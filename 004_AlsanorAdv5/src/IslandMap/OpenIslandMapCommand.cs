@@ -211,7 +211,7 @@ namespace Alsanor.Adv5.IslandMap
 		/// </summary>
 		private IEnumerator BlendMapIn()
 		{
-			while (GetRemainingZoomInTime() < 0.5f)
+			while (GetRemainingZoomInTime() > 0.5f)
 			{
 				yield return null;
 			}
