@@ -128,10 +128,13 @@ namespace Alsanor.Adv5.IslandUI
 
 		private void AddListeners()
 		{
-			view.Button.onClick.AddListener(() =>
-			{
-				InjectionService.Inject(new OpenHolidaySalePopupCommand(true)).Execute();
-			});
+			view.Button.onClick.RemoveListener(OnButtonClicked);
+			view.Button.onClick.AddListener(OnButtonClicked);
+		}
+
+		private void OnButtonClicked()
+		{
+			InjectionService.Inject(new OpenHolidaySalePopupCommand(true)).Execute();
 		}
 
 		private IEnumerator PrepareButton()
