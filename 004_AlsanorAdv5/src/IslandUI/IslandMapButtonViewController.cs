@@ -42,6 +42,7 @@ namespace Alsanor.Adv5.IslandUI
 			if (value && IslandStateService.IsFeatureAvailable)
 			{
 				Refresh();
+				refreshSchedule.SafeDispose();
 				refreshSchedule = Scheduler.ScheduleSecond(GetType().ToString(), Refresh);
 			}
 
