@@ -101,6 +101,7 @@ namespace Alsanor.Adv5.IslandUI
 		    }
 		    else
 		    {
+			    view.GlowImage.DOKill();
 			    view.GlowImage.Alpha(0f);
 		    }
 	    }
