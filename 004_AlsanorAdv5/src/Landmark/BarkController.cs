@@ -69,6 +69,8 @@ namespace Alsanor.Adv5.Landmark {
             // Drops any pending character transition before rebuilding the character, so a
             // repeated Init does not leave the old future running.
             characterTransition.SafeDispose();
+            uiCharacterController.SafeDispose();
+            uiCharacterController = null;
 
             view.gameObject.SetActive(false);
             // Clears characters left by an earlier Init so only one is ever spawned in the
@@ -82,6 +84,9 @@ namespace Alsanor.Adv5.Landmark {
         }
 
         private void AddListeners() {
+            view.RenovationButton.onClick.RemoveListener(OnPressedRenovate);
+            view.WatchAdButton.onClick.RemoveListener(OnPressedWatchAd);
+            view.SkipTimerButton.onClick.RemoveListener(OnSkipTimer);
             view.RenovationButton.onClick.AddListener(OnPressedRenovate);
             view.WatchAdButton.onClick.AddListener(OnPressedWatchAd);
             // The skip-timer button only gets a listener in the CI environment; UpdateSkipButton
