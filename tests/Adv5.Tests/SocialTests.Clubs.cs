@@ -44,6 +44,8 @@ namespace Adv5.Tests
             // The club's profile, its invitations tab: the friend's card invites her.
             Run(injectionService.Inject(new OpenClubProfileCommand(club.Id)).Execute());
             var profile = Shown<ClubProfileRoot>();
+            // The spinner shown while the club loaded is gone with the loading screen.
+            Assert.False(loader.GetLoadedController<global::Alsanor.Adv5.Loading.LoadingController>().SceneRoot.LoadingSpinnerContainer.activeSelf);
             Assert.True(EventSystem.Tap(profile.TabInvitations.Button.gameObject));
             InvitationCardView card = null;
             Assert.True(Engine.RunUntil(() => (card = profile.InvitationListView.ScrollRect.content.GetComponentsInChildren<InvitationCardView>()

@@ -175,9 +175,8 @@ namespace Alsanor.Adv5.Loading
 
         private void HideLoadingSpinner()
         {
-            // Spinner is hidden only when the basic container is still active, which
-            // HideLoadingBasic has just switched off after its fade.
-            if (SceneRoot.LoadingBasicContainer.gameObject.activeInHierarchy)
+            // Spinner is hidden whenever it is currently shown.
+            if (SceneRoot.LoadingSpinnerContainer.activeSelf)
             {
                SceneRoot.LoadingSpinnerContainer.SetActive(false);
             }
