@@ -252,7 +252,7 @@ namespace Alsanor.Adv5.Mailbox
 			var hits = Physics.RaycastAll(cameraRay);
 			// FirstOrDefault on an empty hit array gives a default RaycastHit whose collider is
 			// null.
-			Collider collider = hits.FirstOrDefault().collider;
+			Collider collider = hits.OrderBy(hit => hit.distance).FirstOrDefault().collider;
 
 			if (collider == null)
 			{
