@@ -36,6 +36,7 @@ namespace Alsanor.Adv5.PlayerProfiles
 		{
 			CreateOrUpdateAvatarSelectionData();
 			waitForAvatarChanged.Reset();
+			avatarChanged = false;
 			BlurController.Blur(BlurCamera.All, typeof(PlayerProfileAvatarSelectionRootController));
 			InitToggle();
 			// The list and listeners are built after Init completes; the returned coroutine then
@@ -174,7 +175,7 @@ namespace Alsanor.Adv5.PlayerProfiles
 			listController.SafeDispose();
 			listController = null;
 
-			avatarSelectionData.Clear();
+			if (avatarSelectionData != null) avatarSelectionData.Clear();
 			avatarSelectionData = null;
 			base.Dispose();
 		}
