@@ -52,9 +52,12 @@ public static class SbsResponseExtensions
 		switch (response.StatusCode)
 		{
 			case HttpStatusCode.OK:
-			// The body is deserialized even on 204 No Content.
+			// A 204 No Content has no body, so the placeholder is kept and marked as a success.
 			case HttpStatusCode.NoContent:
-				club = JSON.Deserialize<ClubResponse<TClubMetaData>>(response.BodyString);
+				if (response.StatusCode != HttpStatusCode.NoContent)
+				{
+					club = JSON.Deserialize<ClubResponse<TClubMetaData>>(response.BodyString);
+				}
 				club.Result = ClubResponseResult.Success;
 				break;
 			// A 403 is reported as its own result so callers can tell a refused join from a
