@@ -124,7 +124,7 @@ namespace Alsanor.Adv5.SceneBrowser
 
             // The countdown only runs once the last chapter of the volume is mastered; otherwise
             // the text names the chapter still required.
-            if (SceneStateService.HasMasteredAdventureScene(SceneConstants.MaxChaptersPerVolume))
+            if (SceneStateService.HasMasteredAdventureScene(volumeConfig.ChapterRange.Max))
             {
                 ScheduleTimerToUnlock();
             }
