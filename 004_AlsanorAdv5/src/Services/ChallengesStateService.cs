@@ -131,7 +131,11 @@ namespace Alsanor.Adv5.Services
         }
 
         [CanBeNull]
-        public ChallengeTask GetTaskByDifficulty(ChallengeTaskDifficulty difficulty) { return tasks[difficulty]; }
+        public ChallengeTask GetTaskByDifficulty(ChallengeTaskDifficulty difficulty)
+        {
+            ChallengeTask task;
+            return tasks.TryGetValue(difficulty, out task) ? task : null;
+        }
 
         public bool CanSkip() { return Scheduler.UtcNow >= State.NextSkipTime; }
 
