@@ -51,7 +51,7 @@ namespace Alsanor.Adv5.Services
 		Future<object> DownloadAndPlayFromAssetBundle()
 		{
 			return Coroutines.Coroutines.Start(
-				AssetBundleService.LoadAssetAsyncIfAvailable<AudioClip>(BundleName(), AssetName(), audioClip => { AudioService.PlayMusic(audioClip, true); })
+				AssetBundleService.LoadAssetAsyncIfAvailable<AudioClip>(BundleName(), AssetName(), audioClip => { AudioService.PlayMusic(audioClip, isLooping); })
 			);
 		}
 
