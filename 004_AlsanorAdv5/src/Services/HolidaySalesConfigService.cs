@@ -91,7 +91,7 @@ namespace Alsanor.Adv5.Services
 
         public virtual OptionalResult<HolidaySaleConfig> GetSale(string saleId, string productId)
         {
-            var result = OptionalResult.Create(sales.FirstOrDefault(e => e.ProductId == productId));
+            var result = OptionalResult.Create(sales.FirstOrDefault(e => e.Id == saleId && e.ProductId == productId));
             if (result.HasNothing)
             {
                 Log.Warn("Could not find sale with Id '{0}' and product '{1}'", saleId, productId);
