@@ -81,12 +81,26 @@ namespace Alsanor.Adv5.Services
         }
         
         public float LastResponseTime { get; private set; }
+
+        private readonly List<byte> received = new List<byte>();
         
         protected override bool ReceiveData(byte[] data, int dataLength)
         {
             // Each received chunk resets the inactivity clock.
             LastResponseTime = Time.realtimeSinceStartup;
+            if (data != null)
+            {
+                for (int i = 0; i < dataLength; i++)
+                {
+                    received.Add(data[i]);
+                }
+            }
             return base.ReceiveData(data, dataLength);
+        }
+
+        protected override byte[] GetData()
+        {
+            return received.ToArray();
         }
 
     }
