@@ -43,7 +43,7 @@ namespace Alsanor.Adv5.Services
             NumberFormatForCurrency["EGP"] = CreateNumberFormat("ar-EG");
             NumberFormatForCurrency["HUF"] = CreateNumberFormat("hu-HU");
             NumberFormatForCurrency["MXN"] = CreateNumberFormat("es-MX");
-            NumberFormatForCurrency["MYR"] = CreateNumberFormat("en-US");
+            NumberFormatForCurrency["MYR"] = CreateNumberFormat("ms-MY");
             NumberFormatForCurrency["COP"] = CreateNumberFormat("es-CO");
             NumberFormatForCurrency["BGN"] = CreateNumberFormat("bg-BG");
             NumberFormatForCurrency["CLP"] = CreateNumberFormat("es-CL");
