@@ -39,13 +39,15 @@ namespace Alsanor.Adv5.Services
         }
 
         /// <summary>
-        /// The list defaults to empty rather than null, so a deserialized config with no start time
-        /// can still return true.
+        /// The list defaults to empty rather than null, so an empty list counts as no ranges
+        /// configured; a last-login trigger counts as configured.
         /// </summary>
         public static bool ShouldBeSentOncePerConfiguredTime(this Notification config)
         {
             return !config.IsNull()
-                && (config.StartTime != DateTime.MinValue || !config.DayRangesSinceFirstLogin.IsNull());
+                && (config.StartTime != DateTime.MinValue
+                    || (!config.DayRangesSinceFirstLogin.IsNull() && config.DayRangesSinceFirstLogin.Any())
+                    || config.DaysSinceLastLogin != Notification.LastLoginDefaultValue);
         }
 
         /// <summary>
