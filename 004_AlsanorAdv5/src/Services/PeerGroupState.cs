@@ -38,7 +38,7 @@ namespace Alsanor.Adv5.Services
 		{
 			// Copies the serialized list into a fresh GameStateList, so later edits go through the
 			// wrapper rather than the raw field.
-			DebugFriends = new GameStateList<string>(debugFriends.ToList());
+			DebugFriends = new GameStateList<string>((debugFriends ?? new List<string>()).ToList());
 		}
 
 		[OnSerializing]
