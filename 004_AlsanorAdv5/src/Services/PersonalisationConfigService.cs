@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using Alsanor.Coroutines;
 
@@ -34,7 +35,7 @@ namespace Alsanor.Adv5.Services
     public float CurrentSpentAmount()
     {
       float result;
-      return !this.transactionsGross.HasValue || !float.TryParse(this.transactionsGross.Value.Value, out result) ? 0.0f : result;
+      return !this.transactionsGross.HasValue || !float.TryParse(this.transactionsGross.Value.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result) ? 0.0f : result;
     }
 
     /// <summary>
