@@ -31,7 +31,7 @@ namespace Alsanor.Adv5.Services
 
         /// <summary>
         /// Float version with the same rules: "2.5" gives 0 and "&gt;2.5" gives 2.5. Parsing uses
-        /// the current culture.
+        /// the invariant culture.
         /// </summary>
         public static float GetRequirementValueAsFloat(string input)
         {
@@ -39,7 +39,7 @@ namespace Alsanor.Adv5.Services
             var value = 0f;
             if (splitStrings.Length > 1)
             {
-                float.TryParse(splitStrings[1], out value);
+                float.TryParse(splitStrings[1], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out value);
             }
             return value;
         }
