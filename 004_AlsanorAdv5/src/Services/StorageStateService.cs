@@ -215,8 +215,9 @@ namespace Alsanor.Adv5.Services
             // off the source.
             UpdateFlowerCount(from, -CalculateFlowersInBucket(bucket));
             
-            // The source lookup is not cleared here, so ids stay in it after the list is emptied.
+            // The source lookup is cleared along with the list, so no ids stay in it.
             bucket.Clear();
+            GetLookupTable(from).Clear();
         }
 
         /// <summary>
