@@ -18,10 +18,14 @@ namespace Alsanor.Adv5.Services
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
             DateTime date = (DateTime) value;
-            // DateTime.MinValue writes no value at all.
+            // DateTime.MinValue writes null.
             if (date > DateTime.MinValue)
             {
                 writer.WriteValue(date.ToUnixTimestamp());
+            }
+            else
+            {
+                writer.WriteNull();
             }
         }
 
@@ -29,8 +33,8 @@ namespace Alsanor.Adv5.Services
         {
             if (reader.Value == null)
             {
-                // A null token returns null, which fails if the target is a non-nullable DateTime.
-                return null;
+                // A null token, as WriteJson writes DateTime.MinValue, reads back as DateTime.MinValue.
+                return DateTime.MinValue;
             }
             // The unbox needs the token to be a long. Json.NET gives long for integer tokens,
             // while float or string values throw.
