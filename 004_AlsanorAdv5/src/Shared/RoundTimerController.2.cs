@@ -86,6 +86,7 @@ namespace Alsanor.Adv5.Shared
         public void Resume()
         {
             lastPauseStartTime = DateTime.MinValue;
+            lastUpdateTime = Scheduler.UtcNow;
 
             StartTimeoutSchedule();
         }
