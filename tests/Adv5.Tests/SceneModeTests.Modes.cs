@@ -99,7 +99,7 @@ namespace Adv5.Tests
             Assert.True(Engine.RunUntil(() => loader.GetLoadedController<SpotTheDifferenceTapToStartController>() != null &&
                 loader.GetLoadedController<SpotTheDifferenceTapToStartController>().SceneRoot.gameObject.activeSelf, 300));
             Assert.Single(UnityEngine.Object.FindObjectsOfType<SpotTheDifferenceSceneRoot>());
-            Assert.Equal(energy - 15, Get<EnergyStateService>().EnergyState.CurrentEnergy);
+            Assert.Equal(energy - Get<EnergyStateService>().GetEnergyPerScene(), Get<EnergyStateService>().EnergyState.CurrentEnergy);
             Assert.Equal("061-01", Get<SpotTheDifferenceSession>().SceneConfig.SceneId);
         }
 

@@ -164,10 +164,10 @@ namespace Alsanor.Adv5.SpotTheDifference
 		Close();
 		
 		// The dev time-attack flag selects the time-attack cost and command; otherwise the cost is
-		// a fixed 15.
+		// the configured energy per scene.
 		int energyCost = PlayerPrefsUtil.GetBool(PlayerPrefsConstants.TimeAttackModeDev)
 			? TimeAttackConfigService.GeneralConfig().EnergyPerGameplay
-			: 15;	
+			: EnergyStateService.GetEnergyPerScene();	
 		
 		if (!EnergyStateService.HasEnoughEnergyToPlayScene(energyCost))
 		{
