@@ -35,16 +35,14 @@ namespace Alsanor.Adv5.Tools {
 			Create(targetDirectory);
 			
 			//Copy all files
-			foreach (var file in Directory.GetFiles(sourceDirectory, "*", SearchOption.AllDirectories)) {
+			foreach (var file in Directory.GetFiles(sourceDirectory, "*", SearchOption.TopDirectoryOnly)) {
 				CopyFile(targetDirectory, file);
 			}
 						
-			foreach (var directory in Directory.GetDirectories(sourceDirectory, "*", SearchOption.AllDirectories)) {
+			foreach (var directory in Directory.GetDirectories(sourceDirectory, "*", SearchOption.TopDirectoryOnly)) {
 				string target = Paths.Combine(targetDirectory, Path.GetFileName(directory));
 				Create(target);
-				foreach (var file in Directory.GetFiles(directory, "*.*", SearchOption.AllDirectories)) {
-					CopyFile(target, file);
-				}
+				Copy(directory, target);
 			}
 		}
 
