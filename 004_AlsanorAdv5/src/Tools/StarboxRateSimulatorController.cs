@@ -188,7 +188,7 @@ namespace Alsanor.Adv5.Tools
 				var dropId = GetDropId(cards[index]);
 				if (drops.Contains(dropId))
 				{
-					break;
+					continue;
 				}
 				perBoxRewardsCounters[dropId] =
 					perBoxRewardsCounters.GetValueOrDefault(dropId) + 1;
