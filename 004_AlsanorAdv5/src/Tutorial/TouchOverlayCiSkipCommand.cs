@@ -50,8 +50,11 @@ namespace Alsanor.Adv5.Tutorial
 
         public void Dispose()
         {
-            skipButton.onClick.RemoveListener(ClickAction);
-            skipButton.gameObject.SetActive(false);
+            if (skipButton != null)
+            {
+                skipButton.onClick.RemoveListener(ClickAction);
+                skipButton.gameObject.SetActive(false);
+            }
             onClick = null;
         }
     }
