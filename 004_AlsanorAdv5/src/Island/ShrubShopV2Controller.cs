@@ -88,6 +88,7 @@ namespace Alsanor.Adv5.Island
         {
             AudioService.PlaySFX(AudioId.iso_ui_popup_open);
             EventSystemService.DisableEventSystem();
+            InitHud();
             SceneRoot.gameObject.SetActive(true);
 
             // Captured before the slide moves the island button. Both slide tweens clamp the
@@ -302,12 +303,11 @@ namespace Alsanor.Adv5.Island
         
         private void ShowShrubRefillTimer()
         {
-            // The remaining time is read before RefreshShopState runs, so the countdown shown
-            // reflects the state from before the refresh.
-            System.TimeSpan timeUntilNextRefill = VisitFriendsStateService.GetNextRefillTime();
-
+            // The remaining time is read after RefreshShopState runs, so the countdown shown
+            // reflects the state from after the refresh.
             //Bugfix: avoid keeping players stuck on zero countdown
             VisitFriendsStateService.RefreshShopState();
+            System.TimeSpan timeUntilNextRefill = VisitFriendsStateService.GetNextRefillTime();
             
             string formattedTime = LocalisationService.GetShortLocalizedTimeSpan(timeUntilNextRefill);
             EnableShrubTimers(LocalisationService.GetText("visit_friends.shop.new_plants.desc", "time", formattedTime));
