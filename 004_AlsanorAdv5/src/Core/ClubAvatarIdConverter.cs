@@ -22,7 +22,11 @@ namespace Alsanor.Adv5.Core
 
         public override object ReadJson(JsonReader reader, System.Type objectType, object existingValue, JsonSerializer serializer)
         {
-            // A null token value throws here.
+            // A null token, as WriteJson writes a null id, gives a default id.
+            if (reader.TokenType == JsonToken.Null)
+            {
+                return new ClubAvatarId();
+            }
             string value = reader.Value.ToString();
             // Negative ids also contain '-', so they split into more than three parts and read
             // back as the default id.
