@@ -84,8 +84,12 @@ namespace Alsanor.Adv5.Adventure
                 }
             }
 
-            // Assumes the matched condition has at least one line; an empty list has no first
-            // element.
+            // A matched condition with no lines displays nothing.
+            if (lineComponents.Count == 0)
+            {
+                return;
+            }
+
             var displayLineCommand = InjectionService.Inject(new DisplayLineCommand(lineComponents[0]));
             displayLineCommand.Execute();
         }
