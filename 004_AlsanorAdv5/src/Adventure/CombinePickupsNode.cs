@@ -79,22 +79,21 @@ namespace Alsanor.Adv5.Adventure
             base.ValidateConnections();
             if (outConnections.Count > 0)
             {
-                // The flag actually tracks whether a PickupNode target has been seen.
-                var containsBlockerConnection = false;
+                var containsPickupConnection = false;
                 foreach(var outConnection in outConnections)
                 {
                     var typedNode = outConnection.targetNode as PickupNode;
                     if (typedNode != null)
                     {
-                        if (containsBlockerConnection)
+                        if (containsPickupConnection)
                         {
                             AreConnectionsValid = false;
                             return;
                         }
-                        containsBlockerConnection = true;
+                        containsPickupConnection = true;
                     }
                 }
-                AreConnectionsValid = containsBlockerConnection;
+                AreConnectionsValid = containsPickupConnection;
             }
         }
 

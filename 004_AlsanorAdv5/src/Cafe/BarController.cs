@@ -151,12 +151,12 @@ namespace Alsanor.Adv5.Cafe
 			var countNotOwnDrinks = drinkControllers.Count(d => !IsOwnDrink(d.DrinkState));
 			// Saves the content position because changing the padding shifts the scroll content;
 			// it is restored right after.
-			var could = SceneRoot.ScrollRect.content.anchoredPosition; //HACK. Otherwise the scrollrect moves the content a bit upwards.
+			var contentPosition = SceneRoot.ScrollRect.content.anchoredPosition; //HACK. Otherwise the scrollrect moves the content a bit upwards.
 			// Padding only counts drinks from other players, so they start at screen centre.
 			// Example: width 1080 with one drink gives max(0, 540-500) = 40; two or more drinks
 			// give 0.
 			SceneRoot.ReceivedDrinksParentLayoutGroup.padding.right = Mathf.Max(0, Screen.width / 2 - countNotOwnDrinks * DrinkWidth);
-			SceneRoot.ScrollRect.content.anchoredPosition = could;
+			SceneRoot.ScrollRect.content.anchoredPosition = contentPosition;
 		}
 
 		private void ClearDrinks()

@@ -71,10 +71,7 @@ namespace Alsanor.Adv5.Core
         public static readonly string LocaleJournalAssetNameFormat = BundleRoot + "{0}/locales/{1}/chapter-{2}/jj-chapter-{2}-journal.json";
         public static readonly string LocalePeerNamesAssetNameFormat = BundleRoot + "/locales/{0}/peer_names.json";
 
-        /// <summary>
-        /// Despite the name this is a bundle name format and needs one argument.
-        /// </summary>
-        public static readonly string LandmarkDialoguesAssetBundleName = "locale/jj-landmarks-{0}-locale";
+        public static readonly string LandmarkDialoguesAssetBundleNameFormat = "locale/jj-landmarks-{0}-locale";
         public static readonly string LandmarkDialogueAssetNameFormat = BundleRoot + "/locales/{0}/jj-landmarks-{1}/jj-landmarks-{1}.json"; 
 
 		public static readonly string ChapterThumbnailsBundleFormat = "chapter-{0}-thumbnails";

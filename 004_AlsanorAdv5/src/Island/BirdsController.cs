@@ -131,9 +131,9 @@ namespace Alsanor.Adv5.Island
 
         private void InitFlock(FlockView flockView, int flockCount)
         {
-            var contr = new FlockController(flockView);
-            contr.Init(flockCount);
-            flockControllers.SafeAdd(flockView.BirdType, contr);
+            var flockController = new FlockController(flockView);
+            flockController.Init(flockCount);
+            flockControllers.SafeAdd(flockView.BirdType, flockController);
         }
 
         /// <summary>

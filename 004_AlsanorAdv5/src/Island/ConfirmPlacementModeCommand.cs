@@ -117,9 +117,8 @@ namespace Alsanor.Adv5.Island
 
         private bool CanPlaceAnother(IsoItemState isoItem)
         {
-            // Despite the name, this only checks that the item can be bought again.
-            var orMoreItemsThanOnePlaced = isoItem.Config.Behaviour.CanBeBoughtAgain;
-            return IsoItemStateService.CurrentIsoItems.Any() && orMoreItemsThanOnePlaced;
+            var canBeBoughtAgain = isoItem.Config.Behaviour.CanBeBoughtAgain;
+            return IsoItemStateService.CurrentIsoItems.Any() && canBeBoughtAgain;
         }
 
         /// <summary> Choose the best orientation for the buildings to be placed. </summary>

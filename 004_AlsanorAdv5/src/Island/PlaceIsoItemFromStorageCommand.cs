@@ -33,12 +33,11 @@ namespace Alsanor.Adv5.Island
 
         public virtual void Execute()
         {
-            // Holds IsFromStorageInbox, not IsInstantUpgrade(); step 1 is tracked for every inbox
-            // item, step 0 only for inbox instant upgrades.
-            var isInstantUpgrade = isoItem.IsFromStorageInbox;
+            // Step 1 is tracked for every inbox item, step 0 only for inbox instant upgrades.
+            var isFromStorageInbox = isoItem.IsFromStorageInbox;
             if (isoItem.IsInstantUpgrade())
             {
-                if (isInstantUpgrade)
+                if (isFromStorageInbox)
                 {
                     TrackBuildingStep(0);
                 }
@@ -57,7 +56,7 @@ namespace Alsanor.Adv5.Island
                 FlowerStateService.AddFlowers(isoItem.GetFlowers());
             });
 
-            if (isInstantUpgrade)
+            if (isFromStorageInbox)
             {
                 TrackBuildingStep(1);
             }

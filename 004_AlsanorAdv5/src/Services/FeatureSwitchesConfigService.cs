@@ -26,11 +26,7 @@ namespace Alsanor.Adv5.Services
 
         public int TargetFrameRateSd() => config.FramesPerSecondSd;
 
-        /// <summary>
-        /// The method name says Bush while the field says Shrub; both names refer to the same
-        /// setting.
-        /// </summary>
-        public bool IsBushShopReplenishedTooltipEnabled() => config.IsShrubShopReplenishedTooltipEnabled;
+        public bool IsShrubShopReplenishedTooltipEnabled() => config.IsShrubShopReplenishedTooltipEnabled;
         
         public bool IsShrubLoyaltyCardEnabled() => config.IsShrubLoyaltyCardEnabled;
         

@@ -97,10 +97,10 @@ namespace Alsanor.Adv5.Services
             // inactive; the product must also be attached.
             bool saleNotRedeemed = PaymentStateService.ContainsSale(salesState.ActiveSale.Id) == false;
             bool active = salesState.ActiveSale.IsActiveOrLastChance(Scheduler.UtcNow);
-            bool configstuff = SalesConfigService.HasSaleConfig(salesState.ActiveSale.Id);
+            bool hasSaleConfig = SalesConfigService.HasSaleConfig(salesState.ActiveSale.Id);
             bool productAvailable = SalesConfigService.HasActiveStoreProduct(salesState.ActiveSale.ProductId);
 
-            if (saleNotRedeemed == false || active == false || configstuff == false)
+            if (saleNotRedeemed == false || active == false || hasSaleConfig == false)
             {
                 return false;
             }

@@ -193,8 +193,7 @@ namespace Alsanor.Adv5.Services
         {
             var unlockConfig = new IsoItemConfig.UnlockConfig();
 
-            // The variable reuses the mailbox name, but this builds the "truck" item.
-            var isoItemMailbox = new IsoItemConfig
+            var isoItemTruck = new IsoItemConfig
             {
                 Id = "truck",
                 Unlock = unlockConfig,
@@ -204,9 +203,9 @@ namespace Alsanor.Adv5.Services
             };
 
             var isoItem = new IsoItemState {
-                Id = isoItemMailbox.Id,
+                Id = isoItemTruck.Id,
                 BaseFlowers = 0,
-                Config = isoItemMailbox,
+                Config = isoItemTruck,
                 Origin = new IntVector(43, 51),
             };
 

@@ -35,11 +35,11 @@ namespace Alsanor.Adv5.Shared
         /// A null sprite leaves that part exactly as it was, hidden after Reset or still showing an
         /// earlier sprite. Call Reset first to clear it.
         /// </summary>
-        public void Set(Sprite s1, Sprite s2, Sprite s3)
+        public void Set(Sprite top, Sprite center, Sprite bottom)
         {
-            if (s1 != null)
+            if (top != null)
             {
-                view.top.sprite = s1;
+                view.top.sprite = top;
                 // The size has to be native before ApplyPivot runs, so the pivot is applied to the
                 // final size.
                 view.top.SetNativeSize();
@@ -47,17 +47,17 @@ namespace Alsanor.Adv5.Shared
                 view.top.gameObject.SetActive(true);
             }
 
-            if (s2 != null)
+            if (center != null)
             {
-                view.center.sprite = s2;
+                view.center.sprite = center;
                 view.center.SetNativeSize();
                 view.center.ApplyPivot();
                 view.center.gameObject.SetActive(true);
             }
 
-            if (s3 != null)
+            if (bottom != null)
             {
-                view.bottom.sprite = s3;
+                view.bottom.sprite = bottom;
                 view.bottom.SetNativeSize();
                 view.bottom.ApplyPivot();
                 view.bottom.gameObject.SetActive(true);

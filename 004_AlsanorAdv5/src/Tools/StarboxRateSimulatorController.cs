@@ -82,30 +82,30 @@ namespace Alsanor.Adv5.Tools
 			SetSeasonalDrops(true);
 		}
 
-		private void SetSeasonalDrops(bool arg0)
+		private void SetSeasonalDrops(bool dropItems)
 		{
-			SimulatorSeasonalStateService.DropStarboxItems = arg0;
+			SimulatorSeasonalStateService.DropStarboxItems = dropItems;
 		}
 
-		private void SetCharacterCardsCount(float arg0)
+		private void SetCharacterCardsCount(float count)
 		{
-			SimulatorPhotobookStateService.MaximumDroppingCards = (int)arg0;
-			SceneRoot.CharacterCardsLabel.text = $"Max. character cards {(int)arg0}";
+			SimulatorPhotobookStateService.MaximumDroppingCards = (int)count;
+			SceneRoot.CharacterCardsLabel.text = $"Max. character cards {(int)count}";
 		}
 
-		private void SetBoxType(float arg0)
+		private void SetBoxType(float value)
 		{
 			// The slider value is cast straight to BoxType, so the slider range must match the
 			// enum values.
-			boxType = (BoxType)(int)arg0;
+			boxType = (BoxType)(int)value;
 			SceneRoot.BoxTypeLabel.text = $"Box type {boxType.ToString()}";
 		}
 
-		private void SetSampleSize(float arg0)
+		private void SetSampleSize(float position)
 		{
 			// Slider positions 0 to 3 select 10^3 to 10^6 boxes; any other value keeps the
 			// previous size.
-			switch ((int)arg0)
+			switch ((int)position)
 			{
 				case 0:
 					iterations = 1000;
