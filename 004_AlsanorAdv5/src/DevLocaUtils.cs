@@ -15,18 +15,15 @@ public class DevLocaUtils
     {
         // Gives "/" plus the dev identifier to add to asset paths, or an empty string, so the path
         // is left as is.
-        var modifier =
+        return
             IsUsingDevelopmentLocalisation() ?
             "/" + AssetBundleConstants.LocalisationDevIdentifier
             : string.Empty;
-
-        return modifier;
     }
 
     public static string PrependDevPath(string path)
     {
-        var result = Path.Combine(AssetBundleConstants.LocalisationDevIdentifier, path);
-        return result;
+        return Path.Combine(AssetBundleConstants.LocalisationDevIdentifier, path);
     }
 
     public static string AppendDevBundleModifier(string path)

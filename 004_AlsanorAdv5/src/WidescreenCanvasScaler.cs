@@ -30,7 +30,7 @@ public class WidescreenCanvasScaler : MonoBehaviour
     private void UpdateCanvasScaler()
     {
         // Aspect is width over height, e.g. 2436x1125 gives about 2.17.
-        float screenAspect = (float)Screen.width / (float)Screen.height;
+        float screenAspect = (float)Screen.width / Screen.height;
         float matchWidthOrHeight = 0;
 
         // widescreen devices get additional vertical FOV so that background is not zoomed to far

@@ -64,7 +64,7 @@ namespace Alsanor.Adv5.Adventure
                 {
                     if(combinedItems.Length > 0)
                         combinedItems += " X ";
-                    combinedItems += ((PickupNode) connection.sourceNode).AdventureSceneItem.Root.name;
+                    combinedItems += pickup.AdventureSceneItem.Root.name;
                 }
             }
             return combinedItems;

@@ -119,7 +119,7 @@ namespace Alsanor.Adv5.Cafe
 
 		public override IEnumerator ChildrenInitialized()
 		{
-			drinkSelectorController = (DrinkSelectorController)SceneLoader.GetLoadedController<DrinkSelectorController>();
+			drinkSelectorController = SceneLoader.GetLoadedController<DrinkSelectorController>();
 			drinkSelectorController.AddCloseCallback(OnDrinkSelectorClose);
 			SceneRoot.DrinkSelectorButton.enabled = true;
 			SceneRoot.TipShopButton.enabled = true;
@@ -348,7 +348,7 @@ namespace Alsanor.Adv5.Cafe
 
 		private void OpenTipShop()
 		{
-			var tipShopController = (TipShopController)SceneLoader.GetLoadedController<TipShopController>();
+			var tipShopController = SceneLoader.GetLoadedController<TipShopController>();
 			tipShopController?.Display();
 		}
 

@@ -48,9 +48,9 @@ namespace Alsanor.Adv5.Core
 
         public static float GetSqrMagnitude(this IntVector vector)
         {
-            // The integer sum can overflow before it is cast to float.
+            // The integer sum can overflow before it is converted to float.
             var value = vector.X * vector.X + vector.Y * vector.Y;
-            return (float)value;
+            return value;
         }
     }
 }

@@ -51,9 +51,9 @@ namespace Alsanor.Adv5.DailyLoginBonus {
       // If the next day is already on this page only two cards refresh; otherwise the page moves,
       // and the final page also brings in the final card.
       var nextPageAction = cards.ContainsKey(dayClaimedIndex) ?
-          (IEnumerator)ClaimTransitionToSamePage(dayClaimedIndex) :
+          ClaimTransitionToSamePage(dayClaimedIndex) :
         dailyLoginBonusState.IsFinalPage() ?
-          (IEnumerator)ClaimTransitionToFinalPage(dayClaimedIndex) :
+          ClaimTransitionToFinalPage(dayClaimedIndex) :
           ClaimTransitionToNextPage(dayClaimedIndex);
       transitionFuture = nextPageAction.StartAndCatch();
     }

@@ -145,7 +145,7 @@ namespace Alsanor.Adv5.HiddenObject
         private void InitPlayerProfile()
         {
             avatarViewController =
-                InjectionService.Inject(new PlayerProfileAvatarViewController()) as PlayerProfileAvatarViewController;
+                InjectionService.Inject(new PlayerProfileAvatarViewController());
             avatarViewController.Init(View.AvatarView, user);
         }
     }

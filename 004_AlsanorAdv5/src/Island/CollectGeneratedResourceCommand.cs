@@ -78,7 +78,7 @@ namespace Alsanor.Adv5.Island
                 // amount collected.
                 if (isoItem.Id == FunnelConstants.EstateId)
                 {
-                    ChallengesStateService.ProgressTask(11, reward.Amount);
+                    ChallengesStateService.ProgressTask(ChallengeTaskId.EarnCoinsFromEstate, reward.Amount);
                 }
             });
             // Tracking and the tooltip refresh run after the save, so they reflect the collected

@@ -10,7 +10,7 @@ this.view = view;
 public void UpdateWater() {
 // Frame index from elapsed time, e.g. 2.5 s at 15 fps gives frame 37, which with 16 textures wraps
 // to 5.
-int index = (int)(UnityEngine.Time.time * (float)view.FramesPerSecond) % view.causticsTextures.Length;
+int index = (int)(UnityEngine.Time.time * view.FramesPerSecond) % view.causticsTextures.Length;
 // The shared material is changed, so every renderer using it animates together.
 view.WaterRenderer.sharedMaterial.SetTexture(CausicTextureProperty, view.causticsTextures[index]);
 }

@@ -53,8 +53,7 @@ namespace Alsanor.Adv5.Island
 
         private StorageListLayout CreateLayout(int elementCount)
         {
-            var layout = new StorageListLayout(elementCount, gridLayoutGroup.padding, gridLayoutGroup.spacing, gridLayoutGroup.cellSize, viewport.rect.size);
-            return layout;
+            return new StorageListLayout(elementCount, gridLayoutGroup.padding, gridLayoutGroup.spacing, gridLayoutGroup.cellSize, viewport.rect.size);
         }
     }
 }

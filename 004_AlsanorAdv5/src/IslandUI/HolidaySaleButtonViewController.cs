@@ -174,8 +174,7 @@ namespace Alsanor.Adv5.IslandUI
 		private RewardController GetIsoRewardController()
 		{
 			var rewardConfig = GetHighlightRewardConfig();
-			var rewardController = RewardControllerFactory.Create(rewardConfig);
-			return rewardController;
+			return RewardControllerFactory.Create(rewardConfig);
 		}
 
 		private RewardConfig GetHighlightRewardConfig()

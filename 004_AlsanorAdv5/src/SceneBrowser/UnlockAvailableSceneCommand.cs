@@ -69,7 +69,7 @@ namespace Alsanor.Adv5.SceneBrowser
         {
             for (var i = chapterBeforeUnlock; i < chapterAfterUnlock; i++)
             {
-                ChallengesStateService.ProgressTask(17);
+                ChallengesStateService.ProgressTask(ChallengeTaskId.TravelToNewChapter);
             }
         }
     }

@@ -113,8 +113,7 @@ namespace Alsanor.Adv5.Services
         /// </summary>
         public bool HasMessage(Predicate<Message<LogEntry>> predicate)
         {
-            var found = ActivityLog.Find(predicate) != null;
-            return found;
+            return ActivityLog.Find(predicate) != null;
         }
     }
 }

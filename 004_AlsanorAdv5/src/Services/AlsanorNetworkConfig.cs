@@ -116,8 +116,7 @@ namespace Alsanor.Adv5.Services
         private Sprite CreateSprite(Texture2D texture)
         {
             // Uses the whole texture with the pivot at the bottom-left corner.
-            var sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
-            return sprite;
+            return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
         }
 
         private string AdId()

@@ -100,8 +100,7 @@ namespace Alsanor.Adv5.Services
         /// </summary>
         public TimeSpan GetCurrentCooldownProgressAsTimeSpan(DateTime now)
         {
-            var timeSpan = State.LastCooldownFinished - now;
-            return timeSpan;
+            return State.LastCooldownFinished - now;
         }
 
         /// <summary>

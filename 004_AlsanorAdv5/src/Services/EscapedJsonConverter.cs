@@ -14,8 +14,7 @@ namespace Alsanor.Adv5.Services {
 
     public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer) {
       // The token must be a string; other token types fail the cast.
-      var retVal = serializer.Deserialize(new StringReader((string) reader.Value), objectType);
-      return retVal;
+      return serializer.Deserialize(new StringReader((string) reader.Value), objectType);
     }
 
     /// <summary>

@@ -55,7 +55,7 @@ namespace Alsanor.Adv5.Services
             {
                 // Buildings at level 6 and above are affected. A building at exactly 5 is left
                 // alone.
-                if (building.Level > 5)
+                if (building.Level > MaxSupportedBuildingLevel)
                 {
                     affectedBuildings.Add(building);
                 }
@@ -68,8 +68,8 @@ namespace Alsanor.Adv5.Services
         {
             foreach (IsoItemState building in buildings)
             {
-                if (building.Level > 5)
-                    building.Level = 5;
+                if (building.Level > MaxSupportedBuildingLevel)
+                    building.Level = MaxSupportedBuildingLevel;
             }
         }
 

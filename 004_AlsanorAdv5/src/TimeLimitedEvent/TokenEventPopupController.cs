@@ -451,7 +451,7 @@ namespace Alsanor.Adv5.TimeLimitedEvent
                 milestoneTarget -= this.milestoneThresholds[currentIndex - 1];
             }
 
-            return (float)currentProgress / (float)milestoneTarget;
+            return (float)currentProgress / milestoneTarget;
         }
 
         private int GetPartialProgressAmount(int currentIndex, int progress)

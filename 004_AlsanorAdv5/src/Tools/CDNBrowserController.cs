@@ -284,8 +284,7 @@ namespace Alsanor.Adv5.Tools
             var sceneName = appEnvironment.SBSGameId;
             // Adds the current tick count as a query value so each request has a new URL and is
             // not served from a cache.
-            var url = $"https://cdn-sbs-config.example/ab_config/{sceneName}.json?time{DateTime.UtcNow.Ticks}";
-            return url;
+            return $"https://cdn-sbs-config.example/ab_config/{sceneName}.json?time{DateTime.UtcNow.Ticks}";
         }
         public static Config ExtractGameConfigFromOldConfigJson(string json)
         {

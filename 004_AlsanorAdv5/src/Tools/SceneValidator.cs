@@ -291,8 +291,8 @@ namespace Alsanor.Adv5.Tools
 		protected bool IsMoreThanPercentLarger(PsdParser.PSDLayer layer, PsdParser.PSDLayer originalLayer, float percent)
 		{
 			float percentAsFloat = percent / 100;
-			float percentWidth = (float)layer.Width() / (float)originalLayer.Width();
-			float percentHeight = (float)layer.Height() / (float)originalLayer.Height();
+			float percentWidth = (float)layer.Width() / originalLayer.Width();
+			float percentHeight = (float)layer.Height() / originalLayer.Height();
 			return percentWidth > percentAsFloat || percentHeight > percentAsFloat;
 		}
 

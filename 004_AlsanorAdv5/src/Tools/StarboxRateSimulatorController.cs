@@ -168,7 +168,7 @@ namespace Alsanor.Adv5.Tools
 				// reaches 1 before the results appear.
 				if (iterationCount % 500 == 0)
 				{
-					double progress = (double)iterationCount / (double)iterations;
+					double progress = (double)iterationCount / iterations;
 					yield return progress;
 					Log.Debug("progress: " + progress * 100.0d + "%");
 					SceneRoot.ProgressBar.fillAmount = (float)progress;
