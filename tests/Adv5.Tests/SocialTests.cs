@@ -20,10 +20,9 @@ using Assert = Xunit.Assert;
 namespace Adv5.Tests
 {
     /// <summary>
-    /// The social jobs through the game's own commands and the program's binder, with players on
-    /// the stand-in game server who sign in one after the other on the same device (a player's
-    /// credentials are put back to switch to that player again): clubs, their invitations and the
-    /// Facebook login.
+    /// Clubs, their invitations and the Facebook login through the game's own commands and the
+    /// program's binder, with players on the stand-in game server who sign in one after the other
+    /// on the same device (a player's credentials are put back to switch to that player again).
     /// </summary>
     public partial class SocialTests : TestGame
     {

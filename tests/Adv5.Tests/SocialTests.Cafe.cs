@@ -26,9 +26,8 @@ using PubSubSettings = Alsanor.PubSub.PubSubSettings;
 namespace Adv5.Tests
 {
     /// <summary>
-    /// The social jobs that wait on other areas' types (the out-of-currency popup, the cafe's
-    /// tutorial, the out-of-energy popup): the cafe's screen, drinks and hearts over the real-time
-    /// message service, the player's name and the Facebook connect reminder.
+    /// The cafe's screen, drinks and hearts over the real-time message service, the player's name
+    /// and the Facebook connect reminder.
     /// </summary>
     public partial class SocialTests
     {

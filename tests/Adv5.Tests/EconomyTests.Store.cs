@@ -16,8 +16,7 @@ using Assert = Xunit.Assert;
 namespace Adv5.Tests
 {
     /// <summary>
-    /// The store and the out-of-currency and out-of-energy popups, which wait on other areas'
-    /// popup roots (their popup sources). The bundled config: coins_small gives 250 coins for 10
+    /// The store and the out-of-currency and out-of-energy popups. The bundled config: coins_small gives 250 coins for 10
     /// diamonds, coins_large 1200 coins for 40, diamonds_small 20 diamonds for money; an energy
     /// refill costs 10 diamonds. The stand-in store refuses every payment.
     /// </summary>
