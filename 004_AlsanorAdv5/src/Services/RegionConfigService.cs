@@ -1,71 +1,52 @@
-using Newtonsoft.Json;
+using System.Collections.Generic;
+using System.Linq;
 using Alsanor.Adv5.Core;
-using System.ComponentModel;
-using System.Runtime.Serialization;
 
 namespace Alsanor.Adv5.Services
 {
-    public class RegionConfig
+    /// <summary>
+    /// The regions of the islands (RegionConfig, in RegionConfigService.cs): the areas the player
+    /// unlocks, each at its origin on the grid. Configs and ConfigAt answer for the island the
+    /// player is on, which SwitchIsland changes.
+    /// </summary>
+    public class RegionConfigService
     {
-        [JsonProperty("island")]
-        public IslandId Island;
+        private List<RegionConfig> configs = new List<RegionConfig>();
 
-        [JsonProperty("cost")]
-        public CostConfig Cost;
+        public IslandId CurrentIsland { get; private set; } = IslandId.Island_1;
 
-        [JsonIgnore]
-        public IntVector Origin;
-
-        [DefaultValue(5)]
-        [JsonProperty("size")]
-        public int Size = 5;
-
-        [JsonProperty("required_stars")]
-        public int RequiredStars;
-
-        [JsonProperty("x")]
-        private int x;
-
-        [JsonProperty("y")]
-        private int y;
-
-        [JsonProperty("obstacles")]
-        public ObstaclesConfig Obstacles;
-
-        [JsonProperty("links")]
-        private int[] links = new int[0];
-
-        [JsonIgnore]
-        public IntVector[] LinkedRegions;
-
-        public class ObstaclesConfig
+        public void Init(IEnumerable<RegionConfig> regionConfigs)
         {
-            [JsonProperty("1x1")]
-            public int SmallAmount;
-
-            [JsonProperty("2x2")]
-            public int LargeAmount;
+            configs = regionConfigs == null ? new List<RegionConfig>() : regionConfigs.ToList();
         }
 
-        [OnDeserialized]
-        internal void OnDeserializedMethod(StreamingContext context)
+        public void SwitchIsland(IslandId island)
         {
-            Origin.X = x;
-            Origin.Y = y;
-            LinkedRegions = new IntVector[this.links.Length / 2];
-
-            for (var i = 0; i < this.links.Length / 2; i++)
-            {
-                LinkedRegions[i] = new IntVector(this.links[i * 2], this.links[i * 2 + 1]);
-            }
+            CurrentIsland = island;
         }
-    }
 
-    public static class RegionConfigExtensions
-    {
-        public static bool IsSubregion(this RegionConfig config)
+        /// <summary>
+        /// The regions of the current island.
+        /// </summary>
+        public IEnumerable<RegionConfig> Configs
         {
-            return config.RequiredStars == 0;
+            get { return configs.Where(config => IslandOf(config) == CurrentIsland); }
+        }
+
+        /// <summary>
+        /// The current island's region at the origin, or null.
+        /// </summary>
+        public RegionConfig ConfigAt(IntVector origin)
+        {
+            return Configs.FirstOrDefault(config => config.Origin == origin);
+        }
+
+        /// <summary>
+        /// A config that names no island belongs to the first.
+        /// </summary>
+        private static IslandId IslandOf(RegionConfig config)
+        {
+            return config.Island == 0 ? IslandId.Island_1 : config.Island;
         }
     }
 }
