@@ -6,7 +6,6 @@ public class WebGLSbsConfigValidation : Service.ISbsConfigValidation
 
     public bool VerifySBSResponse(string body, string signature, string signatureAlgo, string publicKey)
     {
-        Log.Debug("validate configs skipped on WebGL");
-        return true;
+        return Service.SbsConfigValidation.singleton.VerifySBSResponse(body, signature, signatureAlgo, publicKey);
     }
 }

@@ -92,6 +92,16 @@ namespace Adv5.Tests
         }
 
         [Fact]
+        public void ADoobersParticlesForAGivenAmountFollowItsMapAboveItsMaximumAsItsFlightWould()
+        {
+            // A particle a coin up to its maximum of 10; above 20 coins, 12 particles.
+            var doober = new GameObject("CoinDoober").AddComponent<CoinDoober>();
+            doober.ResourceToDooberAmountMap[20] = 12;
+            Assert.Equal(12, doober.GetDooberParticleAmountByResourceAmount(50));
+            Assert.Equal(10, doober.GetDooberParticleAmountByResourceAmount(15));
+        }
+
+        [Fact]
         public void TheSchedulerRunsEveryActionDueInOneUpdateEvenAfterAOneShotLeavesIt()
         {
             var scheduler = new Scheduler();

@@ -65,8 +65,9 @@ namespace Adv5.Tests
         [Fact]
         public void ALifeCyclePackageStartsOnArrivalWhileNoHolidaySaleRunsAndIsNotOfferedAgainAfterItsEnd()
         {
-            // An hour long, for every player (the fallback segment), one offer of the bundled diamonds_small.
-            var ui = StartOnTheIslandWith("{\"lifecycle_packages\": [{\"id\": \"welcome\", \"req\": {}, \"dur\": 3600, " +
+            // An hour long, for every player (the fallback segment) with fewer than 1000000 coins (a bare
+            // number: less than it), one offer of the bundled diamonds_small.
+            var ui = StartOnTheIslandWith("{\"lifecycle_packages\": [{\"id\": \"welcome\", \"req\": {\"coins_v2\": \"1000000\"}, \"dur\": 3600, " +
                 "\"segments\": {\"fallback\": {\"offers\": [\"welcome_1\"]}}}], \"lifecycle_offers\": [{\"offer_id\": \"welcome_1\", " +
                 "\"prod_id\": \"diamonds_small\", \"rewards\": [{\"type\": \"currency\", \"id\": \"diamonds\", \"amount\": 20}]}]}");
             var sale = Get<LifeCycleSaleStateService>();

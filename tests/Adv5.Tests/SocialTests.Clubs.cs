@@ -69,6 +69,7 @@ namespace Adv5.Tests
             StartGame();
             Get<IGameStateService>().Save(() => Get<TutorialStateService>().SetCurrentStep(string.Empty));
             GiveGenericPopupsTheirBackgrounds();
+            Run(injectionService.Inject(new InitBlurControllerCommand()).Execute());
             var loader = Get<SceneLoader>();
             Run(loader.Load<global::Alsanor.Adv5.Loading.LoadingController>(typeof(global::Alsanor.Adv5.Loading.LoadingRoot)));
             Run(loader.Load<global::Alsanor.Adv5.Hud.HudController>(typeof(global::Alsanor.Adv5.Hud.HudRoot)));
@@ -94,6 +95,23 @@ namespace Adv5.Tests
             Assert.True(Engine.RunUntil(() => Get<PopupLoader>().GetTopControllerType() == typeof(ClubProfileController), 300));
             Assert.Equal("Roses and tea", Shown<ClubProfileRoot>().ClubOverviewView.Description.text);
             Assert.Equal("Garden Guild", Get<PlayerProfileStateService>().State.ClubName);
+
+            // Deleted from another device meanwhile: the next edit's save shows its error, and so
+            // does the profile's refresh that follows, which shows no profile of the club gone.
+            Get<SceneLoader>().GetLoadedController<ClubProfileController>().Close();
+            Engine.RunFrames(30);
+            Run(injectionService.Inject(new OpenClubProfileCommand(club.Id)).Execute());
+            Assert.True(EventSystem.Tap(Shown<ClubProfileRoot>().ClubOverviewView.EditButton.gameObject));
+            edit = Shown<ClubCreationConfirmationRoot>();
+            Assert.Equal(ClubResponseResult.Success, Run(Get<ClubsService>().DeleteClub()));
+            Assert.True(EventSystem.Tap(edit.CreateButton.gameObject));
+            for (var error = 0; error < 2; error++)
+            {
+                Assert.True(Engine.RunUntil(() => Get<PopupLoader>().GetTopControllerType() == typeof(GenericPopupController), 300));
+                Assert.True(EventSystem.Tap(Shown<GenericPopupRoot>().ConfirmButton.gameObject));
+                Engine.RunFrames(30);
+            }
+            Assert.NotEqual(typeof(ClubProfileController), Get<PopupLoader>().GetTopControllerType());
         }
     }
 }

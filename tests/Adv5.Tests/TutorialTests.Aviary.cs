@@ -6,6 +6,7 @@ using Alsanor.Adv5.Landmark;
 using Alsanor.Adv5.Services;
 using Alsanor.Adv5.Start;
 using Alsanor.Adv5.Tutorial;
+using Alsanor.Foundation.Json;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -18,7 +19,7 @@ namespace Adv5.Tests
     /// The aviary, opened from its tooltip on the island: an egg chosen, incubated a step at a
     /// time (each step waits out its phase's time), cracked and named, hatched, and the bird
     /// released. The bundled config has one bird, the parrot (3): one dot (four steps) a phase,
-    /// an hour a step.
+    /// an hour a step; the test gives its hatching two dots (six steps).
     /// </summary>
     public partial class TutorialTests
     {
@@ -28,6 +29,8 @@ namespace Adv5.Tests
         public void AnEggChosenInTheAviaryHatchesAfterItsTimeAndTheNamedBirdIsReleased()
         {
             StartGame();
+            Get<AviaryConfigService>().GetBirdConfigById((int) BirdType.Parrot).Phases[BirdPhase.Hatching].Dots = 2;
+            Get<LocalisationService>().AddGameLocales(JSON.Deserialize("{\"popup.aviary.confirmation.body2\": \"[[amount]] steps\"}"));
             injectionService.Inject(new InitUICameraCommand(new GameObject("UICamera").AddComponent<Camera>())).Execute();
             GiveTheAviaryScenesTheirArt();
             LoadIsland();
@@ -48,12 +51,14 @@ namespace Adv5.Tests
             Assert.True(EventSystem.Tap(card.CardButton.gameObject));
             Assert.True(EventSystem.Tap(card.CardButton.gameObject));
             var confirm = AwaitLoaded<EggSelectionConfirmPopupController>();
+            // It counts the incubation's steps, as the card does.
+            Assert.Equal("4 steps", confirm.SceneRoot.BodyText2.text);
             Assert.True(EventSystem.Tap(confirm.SceneRoot.ConfirmButton.gameObject));
             var hatching = AwaitLoaded<HatchingPopupController>();
             Assert.Equal((int) BirdType.Parrot, aviaryState.GetBird());
             Assert.Equal(BirdPhase.Incubation, aviaryState.GetBirdPhase());
 
-            TakeTheStepsOneAtATime(hatching.SceneRoot.BarkView, aviaryState);
+            TakeTheStepsOneAtATime(hatching.SceneRoot.BarkView, aviaryState, 4);
 
             // The egg cracks, and the bird is named.
             var cracking = AwaitLoaded<AviaryEggCrackingPopupController>();
@@ -70,7 +75,7 @@ namespace Adv5.Tests
             Get<IScheduler>().Update(2);
             Assert.True(EventSystem.Tap(tooltip.VideoAdAvailableButton.gameObject), "the aviary offers a video while its step waits");
             hatching = AwaitLoaded<HatchingPopupController>();
-            TakeTheStepsOneAtATime(hatching.SceneRoot.BarkView, aviaryState);
+            TakeTheStepsOneAtATime(hatching.SceneRoot.BarkView, aviaryState, 6);
             Assert.True(Engine.RunUntil(() => aviary.IsUpgradeInProgress, 300));
 
             // Hatched: the aviary's tooltip releases the bird, which is kept with the game.
@@ -107,13 +112,13 @@ namespace Adv5.Tests
         }
 
         /// <summary>
-        /// Takes a phase's four steps in the popup's speech bubble: while a step's time runs the
+        /// Takes a phase's steps in the popup's speech bubble: while a step's time runs the
         /// bubble's button is away and the egg stays as it is; once the time is over it is back.
         /// </summary>
-        private void TakeTheStepsOneAtATime(LandmarkBarkView bark, AviaryStateService aviaryState)
+        private void TakeTheStepsOneAtATime(LandmarkBarkView bark, AviaryStateService aviaryState, int steps)
         {
             var scheduler = Get<IScheduler>();
-            for (var step = 1; step <= 4; step++)
+            for (var step = 1; step <= steps; step++)
             {
                 if (aviaryState.IsCoolingDown(scheduler.UtcNow))
                 {

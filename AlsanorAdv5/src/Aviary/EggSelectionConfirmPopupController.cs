@@ -85,8 +85,9 @@ namespace Alsanor.Adv5.Aviary
         private void InitLocalisation()
         {
             string birdName = LocalisationService.GetBirdName(birdConfig.Id);
-            // The step count comes from the Hatching phase and fills the "amount" placeholder.
-            int incubationStepAmount = birdConfig.Phases[BirdPhase.Hatching].GetIncubationStepAmount();
+            // The step count comes from the Incubation phase, as on the egg's card, and fills the
+            // "amount" placeholder.
+            int incubationStepAmount = birdConfig.Phases[BirdPhase.Incubation].GetIncubationStepAmount();
 
             SceneRoot.TitleText.text = LocalisationService.GetText("popup.aviary.confirmation.title", "bird", birdName);
             SceneRoot.BodyText1.text = LocalisationService.GetText("popup.aviary.confirmation.body1", "bird", birdName);

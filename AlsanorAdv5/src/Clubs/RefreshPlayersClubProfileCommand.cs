@@ -26,11 +26,19 @@ namespace Alsanor.Adv5.Clubs
         public PlayerProfileStateService PlayerProfileStateService { private get; set; }
         [Inject]
         public IGameStateService GameStateService { private get; set; }
+        [Inject]
+        public InjectionService InjectionService { private get; set; }
 
         public IEnumerator Execute()
         {
             return Coroutines.Coroutines.ContinueWith(ClubsService.GetClub(clubId), (ClubDetail club) =>
                                                                                     {
+                                                                                        // A failed fetch shows its error, and no profile of
+                                                                                        // the club that could not be read.
+                                                                                        if (club.Result != ClubResponseResult.Success)
+                                                                                        {
+                                                                                            return InjectionService.Inject(new ShowClubErrorMessageCommand(club.Result.ToString())).Execute();
+                                                                                        }
                                                                                         // The stored club name is updated only for the
                                                                                         // player's own club. A rename then shows up outside
                                                                                         // the clubs screens, while viewing another club

@@ -201,7 +201,7 @@ namespace Alsanor.Adv5.Core
 
         //Club avatar
         public static readonly string ClubAvatarBundleFormat = "club-{0}";
-		public static readonly string ClubAvatarBundlePathFormat = "player_profiles/player_profile_avatar_{0}";
+		public static readonly string ClubAvatarBundlePathFormat = "clubs/club-{0}";
 		public static readonly string ClubAvatarBundlePattern = "club-avatars\\.(hd|hd.meta|sd|sd.meta)";
 
 		// asset bundleModifier

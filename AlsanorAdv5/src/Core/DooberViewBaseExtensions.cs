@@ -6,21 +6,21 @@ namespace Alsanor.Adv5.Core
 	{
 		public static int GetDooberParticleAmountByResourceAmount(this DooberViewBase doober)
 		{
-			// The resource amount is clamped to MaxAmount before it is mapped.
-			var amount = Mathf.Min(doober.DooberResource.Amount, doober.MaxAmount);
-
-			return GetDooberParticleAmountByResourceAmount(doober, amount);
+			return GetDooberParticleAmountByResourceAmount(doober, doober.DooberResource.Amount);
 		}
 		
-		public static int GetDooberParticleAmountByResourceAmount(this DooberViewBase doober, int amount)
+		public static int GetDooberParticleAmountByResourceAmount(this DooberViewBase doober, int resourceAmount)
 		{
+			// The resource amount is clamped to MaxAmount before it is mapped.
+			var amount = Mathf.Min(resourceAmount, doober.MaxAmount);
+
 			// The map is used only when the resource amount is above MaxAmount; its entries are
 			// read in order, and the value of the last key below the amount wins.
-			if (doober.ResourceToDooberAmountMap.Dictionary != null && doober.DooberResource.Amount > doober.MaxAmount)
+			if (doober.ResourceToDooberAmountMap.Dictionary != null && resourceAmount > doober.MaxAmount)
 			{
 				foreach (var particleAmountItem in doober.ResourceToDooberAmountMap.Dictionary)
 				{
-					if (doober.DooberResource.Amount > particleAmountItem.Key)
+					if (resourceAmount > particleAmountItem.Key)
 					{
 						amount = particleAmountItem.Value;
 					}

@@ -14,32 +14,31 @@ namespace Alsanor.Adv5.Services
         }
 
         /// <summary>
-        /// Reads only the text after a '&gt;' or '&lt;'. A bare "2" has no operator, so nothing is
-        /// split off and the result is 0. "&lt;2" and "&gt;2" both give 2, and unparsable text also
-        /// gives 0.
+        /// Reads the text after a '&gt;' or '&lt;', or the whole text where it has no operator:
+        /// "&lt;2", "&gt;2" and "2" all give 2, and unparsable text gives 0.
         /// </summary>
         public static int GetRequirementValueAsInt(string input)
         {
             var splitStrings = input.Split('>', '<');
             var value = 0;
-            if (splitStrings.Length > 1)
+            if (splitStrings.Length > 0)
             {
-                int.TryParse(splitStrings[1], out value);
+                int.TryParse(splitStrings[splitStrings.Length - 1], out value);
             }
             return value;
         }
 
         /// <summary>
-        /// Float version with the same rules: "2.5" gives 0 and "&gt;2.5" gives 2.5. Parsing uses
+        /// Float version with the same rules: "2.5" and "&gt;2.5" give 2.5. Parsing uses
         /// the invariant culture.
         /// </summary>
         public static float GetRequirementValueAsFloat(string input)
         {
             var splitStrings = input.Split('>', '<');
             var value = 0f;
-            if (splitStrings.Length > 1)
+            if (splitStrings.Length > 0)
             {
-                float.TryParse(splitStrings[1], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out value);
+                float.TryParse(splitStrings[splitStrings.Length - 1], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out value);
             }
             return value;
         }

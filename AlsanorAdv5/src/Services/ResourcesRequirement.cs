@@ -11,7 +11,7 @@ namespace Alsanor.Adv5.Services
 
         /// <summary>
         /// For "&gt;5" the threshold is 5 and greater-than is used. For "&lt;5" or "5" the
-        /// threshold is 5 or 0 respectively, compared with less-than.
+        /// threshold is 5, compared with less-than.
         /// </summary>
         protected ResourcesRequirement(string requirement) : base(RequirementsUtil.GetRequirementValueAsInt(requirement))
         {

@@ -18,12 +18,12 @@ namespace Alsanor.Clubs
         public TData Data;
 
         /// <summary>
-        /// Always serialized; left unset it is sent as 0.
+        /// Left unset (0) it is not sent, nor are unset members, so an edit keeps the club's own.
         /// </summary>
-        [JsonProperty("max_members")]
+        [JsonProperty("max_members", DefaultValueHandling = DefaultValueHandling.Ignore)]
         public int MaxMembers;
 
-        [JsonProperty("members")]
+        [JsonProperty("members", NullValueHandling = NullValueHandling.Ignore)]
         public List<ClubMember> Members;
 
         [JsonProperty("status")]

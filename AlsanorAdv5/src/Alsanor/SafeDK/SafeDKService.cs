@@ -1,7 +1,10 @@
+using UnityEngine;
+
 namespace Alsanor.SafeDK
 {
     /// <summary>
-    /// Always uses the Android implementation, whatever the platform.
+    /// Uses the implementation of the platform it runs on: Android's Java plug-in, iOS's native
+    /// one, and none elsewhere (the editor).
     /// </summary>
     public class SafeDKService : ISafeDKService
     {
@@ -9,7 +12,12 @@ namespace Alsanor.SafeDK
 
         public SafeDKService()
         {
-            _service = new Android.AndroidSafeDKService();
+            if (Application.platform == RuntimePlatform.Android)
+                _service = new Android.AndroidSafeDKService();
+            else if (Application.platform == RuntimePlatform.IPhonePlayer)
+                _service = new iOS.IOSSafeDKService();
+            else
+                _service = new Unsupported.NullSafeDKService();
         }
 
         public string GetUserId() {
