@@ -21,10 +21,7 @@ namespace Alsanor.Adv5.Services
         {
             var splitStrings = input.Split('>', '<');
             var value = 0;
-            if (splitStrings.Length > 0)
-            {
-                int.TryParse(splitStrings[splitStrings.Length - 1], out value);
-            }
+            int.TryParse(splitStrings[splitStrings.Length - 1], out value);
             return value;
         }
 
@@ -36,10 +33,7 @@ namespace Alsanor.Adv5.Services
         {
             var splitStrings = input.Split('>', '<');
             var value = 0f;
-            if (splitStrings.Length > 0)
-            {
-                float.TryParse(splitStrings[splitStrings.Length - 1], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out value);
-            }
+            float.TryParse(splitStrings[splitStrings.Length - 1], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out value);
             return value;
         }
     }
